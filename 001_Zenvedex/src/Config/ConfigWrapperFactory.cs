@@ -1,0 +1,14 @@
+namespace Zenvedex.Config
+{
+    public static class ConfigWrapperFactory
+    {
+        /// <summary>
+        /// Returns the shared ConfigWrapper.Instance rather than creating a new wrapper on each
+        /// call.
+        /// </summary>
+        public static IConfigWrapper CreateConfigWrapper()
+        {
+            return ConfigWrapper.Instance;
+        }
+    }
+}

@@ -1,0 +1,136 @@
+using System;
+using System.Data;
+using System.Data.SqlClient;
+using System.Globalization;
+using Zenvedex.Database.Logon;
+using Zenvedex.Database.Tools;
+using Zenvedex.Data.Resources;
+
+namespace Zenvedex.Config.Obsolete
+{
+    public class ConfigurationDataCache : ConfigurationData
+    {
+        /// <summary>
+        /// Static, so every instance and the static accessor share one DataSet.
+        /// </summary>
+        protected static DataSet ConfigData;
+
+        public ConfigurationDataCache()
+        {
+            if (ConfigData == null)
+            {
+                // The constructor creates a configurationSet, but GetConfigData creates a plain
+                // DataSet if it is accessed first. Which type exists depends on call order.
+                ConfigData = new configurationSet();
+                ConfigData.Locale = CultureInfo.InvariantCulture;
+            }
+        }
+
+        public static DataSet GetConfigData
+        {
+            get
+            {
+                if (ConfigData == null)
+                {
+                    ConfigData = new DataSet();
+                    ConfigData.Locale = CultureInfo.InvariantCulture;
+                }
+                return ConfigData;
+            }
+
+        }
+
+        public static bool GetStoredProcResultBool(string execstr, params SqlParameter[] pars)
+        {
+            int toret;
+            // Uses the shared static connection, so the same one-open-at-a-time rule applies.
+            SqlCommand query = new SqlCommand(execstr, connection);
+            SqlConnection thecon = query.Connection;
+            try
+            {
+                thecon.Open();
+                SecurityContextManager.SetSecurityContext(thecon, Logon.SecurityContext);
+                using (new ApplicationRoles(thecon))
+                {
+                    // Parameters are added after the open, while still inside the role scope. A
+                    // SqlParameter already owned by another command throws.
+                    foreach (SqlParameter par in pars)
+                    {
+                        query.Parameters.Add(par);
+                    }
+                    // The cast requires the first column to be an int. A NULL or empty result, or
+                    // another type, throws.
+                    toret = (int)query.ExecuteScalar();
+                }
+            }
+            finally
+            {
+                query.Connection.Close();
+            }
+            // Only a result of exactly 1 counts as true.
+            return (toret == 1);
+        }
+
+        public static Object GetResultObjectWithReturnParamter(SqlCommand commandIn, string returnParameter)
+        {
+            object toret;
+            // Opens whatever connection the caller's command carries, not necessarily the shared
+            // one.
+            SqlConnection dbcon = commandIn.Connection;
+            try
+            {
+                dbcon.Open();
+                SecurityContextManager.SetSecurityContext(dbcon, Logon.SecurityContext);
+                using (new ApplicationRoles(dbcon))
+                {
+                    commandIn.ExecuteNonQuery();
+                    // Returns the raw value, so a database NULL comes back as DBNull.Value, not
+                    // null.
+                    toret = commandIn.Parameters[returnParameter].Value;
+                }
+            }
+            finally
+            {
+                commandIn.Connection.Close();
+            }
+
+            return toret;
+        }
+
+
+        public static Object GetStoredProcResultObject(string execstr, params SqlParameter[] pars)
+        {
+            SqlCommand query = new SqlCommand(execstr, connection);
+            SqlConnection con = query.Connection;
+            SqlDataReader reader;
+            try
+            {
+                con.Open();
+                SecurityContextManager.SetSecurityContext(con, Logon.SecurityContext);
+                using (new ApplicationRoles(con))
+                {
+                    foreach (SqlParameter par in pars)
+                    {
+                        query.Parameters.Add(par);
+                    }
+                    reader = query.ExecuteReader();
+                    // Only the first column of the first row is returned. An empty result gives
+                    // null, and a NULL cell gives DBNull.Value.
+                    if (reader.Read())
+                    {
+                        object toret = reader.GetValue(0);
+                        reader.Close();
+                        return toret;
+                    }
+                    reader.Close();
+
+                    return null;
+                }
+            }
+            finally
+            {
+                query.Connection.Close();
+            }
+        }
+    }
+}

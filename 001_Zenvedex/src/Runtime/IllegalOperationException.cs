@@ -1,0 +1,10 @@
+namespace Zenvedex.Runtime {
+	public class IllegalOperationException : ZenvedexException {
+
+		/// <summary>
+		/// The message is passed unchanged to the base exception.
+		/// </summary>
+		public IllegalOperationException(string msg) : base(msg) {
+		}
+	}
+}

@@ -1,0 +1,10 @@
+namespace Zenvedex.nTier.VOps.Client.Data
+{
+    public enum TextMessage
+    {
+        ConfigurationTypeError,
+        ProgressTopic,
+        TimeSeparator,
+        UpdateFailed,
+    }
+}

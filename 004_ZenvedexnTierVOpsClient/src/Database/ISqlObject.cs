@@ -1,0 +1,17 @@
+using System.Data.Common;
+using Zenvedex.nTier.VOps.Client.Database.Tools;
+
+namespace Zenvedex.nTier.VOps.Client.Database
+{
+    public interface ISqlObject
+    {
+        void Commit(DbCommand cmdOrNull);
+        void Delete(DbCommand cmdOrNull);
+        void ReloadAllData();
+
+        string TableName { get; }
+        bool NewObject { get; }
+
+        ChangedPropertyCollection ChangedProperties { get; }
+    }
+}

@@ -1,0 +1,10 @@
+using System;
+
+namespace Zenvedex.nTier.VOps.Client.Database.Tools
+{
+    internal interface ISqlRelational
+    {
+        Type[] Parents { get; }
+        Type[] Children { get; }
+    }
+}

@@ -1,0 +1,9 @@
+namespace Zenvedex.nTier.VOps.Client.Runtime
+{
+    public interface IProgressable
+    {
+        void Step();
+        void Finish();
+        void AddSteps(int steps);
+    }
+}

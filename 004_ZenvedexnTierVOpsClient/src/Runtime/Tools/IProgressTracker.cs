@@ -1,0 +1,3 @@
+namespace Zenvedex.nTier.VOps.Client.Runtime.Tools
+{
+}

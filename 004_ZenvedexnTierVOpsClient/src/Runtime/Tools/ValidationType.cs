@@ -1,0 +1,10 @@
+namespace Zenvedex.nTier.VOps.Client.Runtime.Tools
+{
+    public enum ValidationType
+    {
+        Mandatory,
+        Error,
+        Warning,
+        Information
+    }
+}

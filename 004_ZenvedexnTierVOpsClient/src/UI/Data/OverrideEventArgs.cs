@@ -1,0 +1,13 @@
+using System;
+
+namespace Zenvedex.nTier.VOps.Client.UI.Data
+{
+    /// <summary>
+    /// Carries two separate flags from the handler back to the raiser; both start false.
+    /// </summary>
+    public class OverrideEventArgs : EventArgs
+    {
+        public bool Override { get; set; }
+        public bool CancelOverride { get; set; }
+    }
+}

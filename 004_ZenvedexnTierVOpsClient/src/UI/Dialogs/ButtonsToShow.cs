@@ -1,0 +1,9 @@
+namespace Zenvedex.nTier.VOps.Client.UI.Dialogs
+{
+    public enum ButtonsToShow
+    {
+        OK,
+        Cancel,
+        OKCancel
+    }
+}
