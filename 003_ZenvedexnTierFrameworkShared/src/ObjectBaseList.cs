@@ -146,7 +146,7 @@ namespace Zenvedex.nTier.Framework.Shared
         public T FindObjectByID(int objectID)
         {
             // Returns the first match, or default(T), meaning null for this reference type.
-            T obj = this.Find(v => v.ObjectID == objectID);
+            T obj = this.Find(v => v.ID == objectID);
 
             return obj;
         }
@@ -159,7 +159,7 @@ namespace Zenvedex.nTier.Framework.Shared
         public int IndexOf(int objectID)
         {
             // This overload takes an ID, unlike List.IndexOf(T), which compares by item.
-            return this.FindIndex(v => v.ObjectID == objectID);
+            return this.FindIndex(v => v.ID == objectID);
         }
 
         /// <summary>

@@ -46,7 +46,7 @@ namespace Zenvedex.nTier.Framework.Shared.Logging.Log4Net
                 if (!loggers.ContainsKey(item.Source))
                 {
                     Hierarchy hierarchy = LogManager.GetRepository() as Hierarchy;
-                    log4net.Repository.Hierarchy.Logger logger = hierarchy.LoggerFactory.CreateLogger(item.Source);
+                    log4net.Repository.Hierarchy.Logger logger = hierarchy.LoggerFactory.CreateLogger(hierarchy, item.Source);
 
                     IAppender[] appenders = hierarchy.GetAppenders();
                     foreach (IAppender app in appenders)
