@@ -11,4 +11,6 @@ namespace Zenvedex.nTier.Framework.Client
         public string CellValue { get; set; }
         public Keys KeyCode { get; set; }
     }
+
+    public delegate void LookupEventHandler(object sender, LookupEventArgs e);
 }

@@ -14,4 +14,6 @@ namespace Zenvedex.nTier.Framework.Client
         }
         public object SearchCriteria { get; set;}
     }
+
+    public delegate void SearchClickEventHandler(object sender, SearchClickEventArgs e);
 }

@@ -1,4 +1,3 @@
-using Zenvedex.nTier.Framework.Shared.Common;
 
 namespace Zenvedex.nTier.Framework.Client.Common
 {

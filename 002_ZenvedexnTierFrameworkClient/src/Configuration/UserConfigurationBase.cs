@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Windows.Forms;
 using Zenvedex.nTier.Framework.Shared.Configuration;
-using Zenvedex.nTier.Framework.Shared.BusinessEntities;
 using System.Drawing;
 
 namespace Zenvedex.nTier.Framework.Client.Configuration

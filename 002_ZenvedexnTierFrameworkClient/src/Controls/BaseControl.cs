@@ -167,6 +167,10 @@ namespace Zenvedex.nTier.Framework.Client.Controls {
         }
 
         protected void SetButtonFocus(Control control, SimpleButton button) {
+            // The button becomes the default button of the window, so Enter presses it.
+            var form = FindParentForm(control);
+            if (form != null)
+                form.AcceptButton = button;
         }
 
         /// <summary>

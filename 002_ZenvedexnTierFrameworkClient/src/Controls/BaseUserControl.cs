@@ -6,7 +6,6 @@ using Zenvedex.nTier.Framework.Client.Common;
 using Zenvedex.nTier.Framework.Client.Dialogs;
 using Zenvedex.nTier.Framework.Client.UI.Common;
 using Zenvedex.nTier.Framework.Shared.Communication.Messaging;
-using Zenvedex.nTier.Framework.Client.UI.CustomizedControls;
 using Zenvedex.nTier.Framework.Client.UI.Controls;
 using DevExpress.XtraBars;
 using DevExpress.XtraBars.Docking;
@@ -246,6 +245,14 @@ namespace Zenvedex.nTier.Framework.Client.Controls
         {
             DockPanel returnpanel = dockContainer.ShowAsTab(baseControl, tabsPosition);
             return returnpanel;
+        }
+
+        /// <summary>
+        /// shows a control as a tab, with the tabs at the top.
+        /// </summary>
+        protected DockPanel ShowAsTab(BaseControl baseControl)
+        {
+            return ShowAsTab(baseControl, TabsPosition.Top);
         }
 
         /// <summary>

@@ -10,9 +10,6 @@ using Zenvedex.nTier.Framework.Client.Dialogs;
 using Zenvedex.nTier.Framework.Client.UI.Common;
 using Zenvedex.nTier.Framework.Client.UI.Controls;
 using Zenvedex.nTier.Framework.Client.Common;
-using Zenvedex.nTier.Framework.Client.Localization;
-using Zenvedex.nTier.Framework.Shared.Model.Contract;
-using Zenvedex.nTier.Framework.Shared.Resources.Localization;
 
 namespace Zenvedex.nTier.Framework.Client.Controls
 {

@@ -17,12 +17,10 @@ using DevExpress.XtraGrid.Views.Base;
 using DevExpress.XtraGrid.Views.Grid;
 using DevExpress.XtraGrid.Views.Grid.ViewInfo;
 using Zenvedex.nTier.Framework.Client.Common;
-using Zenvedex.nTier.Framework.Client.Domain.Personalization;
 using Zenvedex.nTier.Framework.Client.UI.Common;
 using Zenvedex.nTier.Framework.Client.UI.Controls;
 using Zenvedex.nTier.Framework.Shared.Communication;
 using Zenvedex.nTier.Framework.Shared.Communication.Messaging;
-using Zenvedex.nTier.Framework.Shared.Communication.Service;
 
 namespace Zenvedex.nTier.Framework.Client.Controls
 {

@@ -4,7 +4,6 @@ using System.ComponentModel;
 using System.Windows.Forms;
 using Zenvedex.nTier.Framework.Client.Common;
 using Zenvedex.nTier.Framework.Shared.Communication.Messaging;
-using Zenvedex.nTier.Framework.Client.UI.Pro.Controls;
 using DevExpress.XtraBars.Docking;
 
 namespace Zenvedex.nTier.Framework.Client.Controls

@@ -4,8 +4,6 @@ using System.ComponentModel;
 using System.Windows.Forms;
 using System.Collections.Generic;
 using Zenvedex.nTier.Framework.Client.Common;
-using Zenvedex.nTier.Framework.Shared.Globalization;
-using Zenvedex.nTier.Framework.Shared.BusinessEntities;
 using Zenvedex.nTier.Framework.Shared.Communication.Messaging;
 using Zenvedex.nTier.Framework.Shared.Communication;
 

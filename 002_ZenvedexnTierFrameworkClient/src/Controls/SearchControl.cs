@@ -5,10 +5,7 @@ using System.Windows.Forms;
 using DevExpress.XtraVerticalGrid;
 using DevExpress.XtraEditors;
 using Zenvedex.nTier.Framework.Client.Common;
-using Zenvedex.nTier.Framework.Client.Helper;
-using Zenvedex.nTier.Framework.Client.SystemTableService;
 using Zenvedex.nTier.Framework.Client.UI.Common;
-using Zenvedex.nTier.Framework.Client.UI.ControlExtension;
 using Zenvedex.nTier.Framework.Shared.Communication;
 using Zenvedex.nTier.Framework.Shared.Communication.Messaging;
 

@@ -28,10 +28,20 @@ namespace Zenvedex.nTier.Framework.Shared.Configuration
         public static class XMLConfigurationConstants
         {
             /// <summary>
-            /// The root element of a configuration file of the given type, such as "ServerConfiguration".
+            /// The root element of a configuration file of the given type, such as "ServerConfiguration";
+            /// XML shares the server file's root and XMLUSER the user file's, as the factory serves them
+            /// from those files.
             /// </summary>
             public static string CreateXMLRootNode(ConfigType configType)
             {
+                if (configType == ConfigType.XML)
+                {
+                    configType = ConfigType.Server;
+                }
+                else if (configType == ConfigType.XMLUSER)
+                {
+                    configType = ConfigType.User;
+                }
                 return configType + "Configuration";
             }
         }

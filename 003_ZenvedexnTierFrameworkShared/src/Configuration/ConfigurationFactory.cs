@@ -29,6 +29,7 @@ namespace Zenvedex.nTier.Framework.Shared.Configuration
             switch (type)
             {
                 case ConfigurationConstants.ConfigType.Server:
+                case ConfigurationConstants.ConfigType.XML:
                     // GetFullPath also creates the directory and an empty settings file when
                     // missing, so loading afterwards finds a file.
                     fullpath = GetFullPath(ConfigurationConstants.ConfigType.Server, string.Empty);
@@ -44,6 +45,7 @@ namespace Zenvedex.nTier.Framework.Shared.Configuration
                     // on it.
                     return new XMLConfiguration(serverXMLDocument, type, appName);
                 case ConfigurationConstants.ConfigType.User:
+                case ConfigurationConstants.ConfigType.XMLUSER:
                     fullpath = GetFullPath(ConfigurationConstants.ConfigType.User, string.Empty);
 
                     if (userXMLDocument == null)
@@ -69,12 +71,14 @@ namespace Zenvedex.nTier.Framework.Shared.Configuration
             switch (type)
             {
                 case ConfigurationConstants.ConfigType.Server:
+                case ConfigurationConstants.ConfigType.XML:
                     fullpath = GetFullPath(ConfigurationConstants.ConfigType.Server, string.Empty);
                     // Replaces the cached document. XMLConfiguration objects made earlier still
                     // hold the old instance and do not see the reload.
                     serverXMLDocument = GetDocument(type, fullpath);
                     break;
                 case ConfigurationConstants.ConfigType.User:
+                case ConfigurationConstants.ConfigType.XMLUSER:
                     fullpath = GetFullPath(ConfigurationConstants.ConfigType.User, string.Empty);
                     userXMLDocument = GetDocument(type, fullpath);
                     break;
@@ -92,10 +96,12 @@ namespace Zenvedex.nTier.Framework.Shared.Configuration
             switch (type)
             {
                 case ConfigurationConstants.ConfigType.Server:
+                case ConfigurationConstants.ConfigType.XML:
                     fullpath = GetFullPath(ConfigurationConstants.ConfigType.Server, string.Empty);
                     SaveDocument(serverXMLDocument, fullpath);
                     break;
                 case ConfigurationConstants.ConfigType.User:
+                case ConfigurationConstants.ConfigType.XMLUSER:
                     fullpath = GetFullPath(ConfigurationConstants.ConfigType.User, string.Empty);
                     SaveDocument(userXMLDocument, fullpath);
                     break;
@@ -214,12 +220,14 @@ namespace Zenvedex.nTier.Framework.Shared.Configuration
             switch (configurationType)
             {
                 case ConfigurationConstants.ConfigType.Server:
+                case ConfigurationConstants.ConfigType.XML:
                     fullPath = Path.Combine(FrameworkSharedGlobals.Paths.ServerConfigFilePath, fileName);
                     // The directory check runs on every call, so a deleted config folder is
                     // recreated on next access.
                     CheckDirectory(FrameworkSharedGlobals.Paths.ServerConfigFilePath);
                     break;
                 case ConfigurationConstants.ConfigType.User:
+                case ConfigurationConstants.ConfigType.XMLUSER:
                     fullPath = Path.Combine(FrameworkSharedGlobals.Paths.UserConfigFilePath, fileName);
                     CheckDirectory(FrameworkSharedGlobals.Paths.UserConfigFilePath);
                     break;

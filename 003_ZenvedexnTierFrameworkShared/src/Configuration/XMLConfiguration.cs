@@ -643,7 +643,7 @@ namespace Zenvedex.nTier.Framework.Shared.Configuration
         /// <param name="doc">The document to store.</param>
         private void SaveDocument(XmlDocument doc)
         {
-            ConfigurationFactory.FlushConfiguration(ConfigurationConstants.ConfigType.Server);
+            ConfigurationFactory.FlushConfiguration(configurationType);
         }
 
 

@@ -1,0 +1,8 @@
+namespace Zenvedex.nTier.Framework.Client.Dialogs
+{
+    public enum FormType
+    {
+        Modeless,
+        Modal
+    }
+}
