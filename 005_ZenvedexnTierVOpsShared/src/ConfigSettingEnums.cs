@@ -30,6 +30,8 @@ namespace Zenvedex.nTier.VOps.Shared
             [Description("UIFramework")]
             UIFramework = 4,
 
+            AcrossUI = 4,
+
             /// <summary>
             /// Declared out of order: System is 7 while BS and VMVOY take 5 and 6, so the numbers
             /// and not the declaration order decide each module's value.
@@ -157,29 +159,47 @@ namespace Zenvedex.nTier.VOps.Shared
             [Description("MandatoryColor")]
             MandatoryColor = 1500,
 
+            SSLMandatoryColor = 1500,
+
             [Description("ErrorMessageColor")]
             ErrorMessageColor = 1501,
+
+            SSLErrorMsgColor = 1501,
 
             [Description("InformationMessageColor")]
             InformationMessageColor = 1502,
 
+            SSLInformationMsgColor = 1502,
+
             [Description("SuccessMessageColor")]
             SuccessMessageColor = 1503,
+
+            SSLSuccessMsgColor = 1503,
 
             [Description("WarningMessageColor")]
             WarningMessageColor = 1504,
 
+            SSLWarningMsgColor = 1504,
+
             [Description("MessageLength")]
             MessageLength = 1505,
+
+            SSLMessageLength = 1505,
 
             [Description("AppTheme")]
             AppTheme = 1506,
 
+            SSLAppThemeColor = 1506,
+
             [Description("DateTimeFormat")]
             DateTimeFormat = 1507,
 
+            SSLDateTimeFormat = 1507,
+
             [Description("ToolBar")]
             ToolBar = 1508,
+
+            SSLMenuDisplayType = 1508,
 
             [Description("MenuBar")]
             MenuBar = 1509,
@@ -187,11 +207,17 @@ namespace Zenvedex.nTier.VOps.Shared
             [Description("EnterFreeText")]
             EnterFreeText = 1510,
 
+            SSLEllipseEnterFreeText = 1510,
+
             [Description("AutoWildCard")]
             AutoWildCard = 1511,
 
+            SSLEllipseAutoWildCard = 1511,
+
             [Description("FilterRowColor")]
             FilterRowColor = 1512,
+
+            SSLFilterRowColor = 1512,
         }
     }
 }

@@ -8,7 +8,7 @@ namespace Zenvedex.Config
         /// </summary>
         public static IConfigWrapper CreateConfigWrapper()
         {
-            return ConfigWrapper.Instance;
+            return Zenvedex.nTier.VOps.Client.Config.ConfigWrapper.Instance;
         }
     }
 }

@@ -89,7 +89,7 @@ namespace Zenvedex.Data
         }
         public Lookup(int lookupRef, bool lemptyAllowed, string lparameter1, string lparameter2, string lparameter3, string lcontrolName)
         {
-            Lookup lkuP = Zenvedex.Data.Obsolete.LookUpCache.GetLookUpInfo(lookupRef, lemptyAllowed, lparameter1, lparameter2, lparameter3, lcontrolName);
+            Lookup lkuP = Zenvedex.Data.LookUpCache.GetLookUpInfo(lookupRef, lemptyAllowed, lparameter1, lparameter2, lparameter3, lcontrolName);
             this.tableName = lkuP.tableName;
             this.codeColumnName = lkuP.codeColumnName;
             this.decodeColumnName = lkuP.decodeColumnName;

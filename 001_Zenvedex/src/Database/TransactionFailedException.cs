@@ -44,7 +44,7 @@ namespace Zenvedex.Database
 
                     // Only Insert gets "a"; every other action gets "an", e.g. "an Update on
                     // Orders".
-                    return "An error occurred while performing " + (dbAction.Equals(SqlObjectHandler.Type.Insert) ? "a " + dbAction : "an " + dbAction) + " on " + this.table;
+                    return "An error occurred while performing " + (dbAction.Equals(SqlObjectHandler.Type.Commit) ? "a " + dbAction : "an " + dbAction) + " on " + this.table;
                 }
                 else
                 {

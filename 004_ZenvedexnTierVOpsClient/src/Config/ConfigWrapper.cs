@@ -4,12 +4,13 @@ using System.IO;
 using System.Text;
 using System.Xml;
 using Microsoft.Win32;
+using ConfigFileCorruptException = Zenvedex.Config.ConfigFileCorruptException;
 namespace Zenvedex.nTier.VOps.Client.Config
 {
   /// <summary>
   /// A class that can be used to store user and system configuration settings
   /// </summary>
-  public class ConfigWrapper : IConfigWrapper
+  public class ConfigWrapper : IConfigWrapper, Zenvedex.Config.IConfigWrapper
   {
     private static ConfigWrapper instance;
     private string systemConfigFilePath;

@@ -4,7 +4,6 @@ using Zenvedex.nTier.Framework.Shared.Configuration;
 using Zenvedex.nTier.UtilityServices.Client;
 using Zenvedex.nTier.UtilityServices.DTO.Configuration;
 using Zenvedex.nTier.VOps.Shared;
-using Zenvedex.nTier.VOps.Shared.ConfigSettingEnums;
 using Zenvedex.nTier.VOps.Shared.Configuration;
 
 namespace Zenvedex.nTier.VOps.Client.Configuration

@@ -8,6 +8,8 @@ using System.IO;
 using System.Reflection;
 using Zenvedex.nTier.VOps.Client.Database.Logon;
 using Zenvedex.nTier.VOps.Client.Database.Tools;
+using SecurityContextManager = Zenvedex.Database.Tools.SecurityContextManager;
+using ApplicationRoles = Zenvedex.Database.Tools.ApplicationRoles;
 
 namespace Zenvedex.nTier.VOps.Client.Data
 {
@@ -27,7 +29,7 @@ namespace Zenvedex.nTier.VOps.Client.Data
                 // The typed set supplies the "deltaField" table that the rest of the class looks
                 // up by name. On either caught exception, the empty invariant-culture set from
                 // above stays.
-                fieldinfo = new Zenvedex.nTier.VOps.Client.Data.Resources.deltaFieldInfoSet();
+                fieldinfo = new Zenvedex.Data.Resources.deltaFieldInfoSet();
             }
             catch (System.IO.FileNotFoundException)
             {

@@ -172,6 +172,7 @@ namespace DevExpress.XtraEditors
             {
                 EditValue = parsed;
             }
+            OnEditorValueParsed();
         }
 
         /// <summary>Whether two values are the same (no change is raised then).</summary>
@@ -191,6 +192,15 @@ namespace DevExpress.XtraEditors
         protected virtual void UpdateDisplayText()
         {
             string text = Properties.GetDisplayText(EditValue) ?? string.Empty;
+            if (base.Text != text)
+            {
+                base.Text = text;
+            }
+        }
+
+        /// <summary>Sets the shown text (Control.Text) without changing the value.</summary>
+        internal void SetShownText(string text)
+        {
             if (base.Text != text)
             {
                 base.Text = text;
@@ -309,6 +319,11 @@ namespace DevExpress.XtraEditors
         internal virtual object GetEnteredValue()
         {
             return fEditValue;
+        }
+
+        /// <summary>Called after ParseEditorValue() has applied the entered value (editors may show it formatted).</summary>
+        internal virtual void OnEditorValueParsed()
+        {
         }
 
         /// <summary>Sets the value with notifications; false if unchanged or cancelled.</summary>

@@ -232,6 +232,12 @@ namespace DevExpress.XtraEditors
             ApplyProperties();
         }
 
+        /// <summary>Turns the text being typed into a value; throws while it is not (yet) a valid value.</summary>
+        internal virtual object ParseTypedText(string text)
+        {
+            return ExtractParsedValue(new ConvertEditValueEventArgs(text));
+        }
+
         /// <summary>Hook for editors that react to a click into the text box (e.g. to open a popup).</summary>
         internal virtual void OnMaskBoxMouseDown(MouseEventArgs e)
         {
@@ -270,7 +276,7 @@ namespace DevExpress.XtraEditors
             object value;
             try
             {
-                value = ExtractParsedValue(new ConvertEditValueEventArgs(maskBox.Text));
+                value = ParseTypedText(maskBox.Text);
             }
             catch (Exception)
             {
@@ -288,8 +294,9 @@ namespace DevExpress.XtraEditors
             }
             if (base.Text != maskBox.Text && CompareEditValue(fEditValue, value, false))
             {
-                // The value is unchanged but the text differs (e.g. formatting): keep the typed text.
-                base.Text = maskBox.Text;
+                // The value is unchanged but the text differs (e.g. formatting): keep the typed text
+                // as the shown text (not as the value: base.Text would set EditValue).
+                SetShownText(maskBox.Text);
             }
         }
 

@@ -5,7 +5,6 @@ using System.Windows.Forms;
 using DevExpress.UserSkins;
 using DevExpress.XtraEditors;
 using Zenvedex.Config;
-using Zenvedex.Config.Config_File;
 using Zenvedex.Database.Logon;
 using Zenvedex.Logging;
 using Zenvedex.Runtime;

@@ -2,6 +2,7 @@ using System;
 using System.Windows.Forms;
 using Zenvedex.nTier.Framework.Shared.Communication.Messaging;
 using Zenvedex.nTier.VOps.Client.UI.Dialogs;
+using AboutForm = Zenvedex.UI.Dialogs.AboutForm;
 
 namespace Zenvedex.nTier.VOps.Client.UIFramework.Controls
 {

@@ -212,7 +212,7 @@ namespace Zenvedex.ReleaseManager.Client.Controls
             this.txtAdminUser.EditValue = "";
             this.txtAdminUser.Location = new System.Drawing.Point(129, 91);
             this.txtAdminUser.Name = "txtAdminUser";
-            this.txtAdminUser.Properties.MaxLength = 4;
+            this.txtAdminUser.Properties.MaxLength = 100;
             this.txtAdminUser.Size = new System.Drawing.Size(243, 20);
             this.txtAdminUser.TabIndex = 2;
             // 

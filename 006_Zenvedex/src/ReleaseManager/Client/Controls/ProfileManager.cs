@@ -13,6 +13,7 @@ using Zenvedex.nTier.VOps.Client.UIFramework.Controls;
 using Zenvedex.ReleaseManager.Client.DTO;
 using Zenvedex.ReleaseManager.Client.Service;
 using Zenvedex.ReleaseManager.Logging;
+using BaseControl = Zenvedex.nTier.VOps.Client.UIFramework.Controls.BaseControl;
 
 namespace Zenvedex.ReleaseManager.Client.Controls
 {

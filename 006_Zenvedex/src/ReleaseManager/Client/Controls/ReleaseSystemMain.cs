@@ -15,9 +15,6 @@ using Zenvedex.nTier.VOps.Client.UIFramework.Controls;
 using DevExpress.XtraGrid.Views.Grid.ViewInfo;
 using Zenvedex.ReleaseManager.Client.Service;
 using System.IO;
-using Zenvedex.nTier.Framework.Shared.Utils;
-using Zenvedex.nTier.Framework.Client.UI.Dialogs;
-using Zenvedex.nTier.VOps.Client.UI.Common;
 
 #endregion
 
@@ -177,6 +174,20 @@ namespace Zenvedex.ReleaseManager.Client.Controls
             // separator starts before each. Reordering the list moves the separators.
             barTools.ItemLinks[3].BeginGroup = true;
             barTools.ItemLinks[4].BeginGroup = true;
+        }
+
+        /// <summary>
+        /// This method adds the same items to the main menubar.
+        /// </summary>
+        private void AddMenubarItems()
+        {
+            List<BarItem> menuItems = new List<BarItem>();
+            menuItems.Add(barItemAddProfile);
+            menuItems.Add(barItemEditProfile);
+            menuItems.Add(barItemDuplicateProfile);
+            menuItems.Add(barItemDeleteProfile);
+            menuItems.Add(barItemVesselOpsUpgrade);
+            AddMenuBarItems(menuItems, Zenvedex.nTier.Framework.Client.UI.Common.DisplayMenuType.ContextMenu);
         }
 
         /// <summary>

@@ -31,5 +31,15 @@ namespace Zenvedex.ReleaseManager.Client.Enums
             Failed = 2
 
         }
+
+        /// <summary>
+        /// Outcome of one step of an upgrade; None is a step that did not run.
+        /// </summary>
+        public enum Status
+        {
+            None = 0,
+            Successful = 1,
+            ErrorOccured = 2
+        }
     }
 }

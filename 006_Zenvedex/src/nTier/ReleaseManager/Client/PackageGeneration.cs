@@ -1,5 +1,4 @@
 using Zenvedex.ReleaseManager.Client.ReleaseService;
-using Zenvedex.nTier.VOps.Client.UIFramework.Constants;
 using System;
 using System.Windows.Forms;
 using DevExpress.XtraEditors;
@@ -12,10 +11,11 @@ using Zenvedex.ReleaseManager.Cryptography;
 using Zenvedex.ReleaseManager.Client.Service;
 using Zenvedex.ReleaseManager.Client.Controls;
 using DevExpress.XtraEditors.DXErrorProvider;
-using Zenvedex.ReleaseManager.Client.UI;
+using DevExpress.XtraEditors.Controls;
 using Zenvedex.nTier.VOps.Client.UIFramework.Controls;
 using Zenvedex.ReleaseManager.Logging;
 using System.Linq;
+using BaseControl = Zenvedex.nTier.VOps.Client.UIFramework.Controls.BaseControl;
 
 namespace Zenvedex.nTier.ReleaseManager.Client
 {

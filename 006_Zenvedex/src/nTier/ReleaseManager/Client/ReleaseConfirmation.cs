@@ -6,15 +6,14 @@ using Zenvedex.nTier.VOps.Client.UIFramework.Controls;
 using DevExpress.XtraSplashScreen;
 using Zenvedex.nTier.VOps.Client.UI.Dialogs;
 using Zenvedex.ReleaseManager.Client.Properties;
-using Zenvedex.nTier.Framework.Client.Logging;
-using VOpsDAL = Zenvedex.nTier.VOps.Client.BusinessLayer;
-using Zenvedex.nTier.Framework.BusinessEntities;
 using Zenvedex.ReleaseManager.Client.ReleaseService;
 using Zenvedex.ReleaseManager.Client.Controls;
 using Zenvedex.ReleaseManager.Client.DTO;
 using System.IO;
 using System.Diagnostics.CodeAnalysis;
 using Zenvedex.nTier.ReleaseManager.Client;
+using Zenvedex.ReleaseManager.Client;
+using Enums = Zenvedex.ReleaseManager.Client.Enums;
 
 namespace Zenvedex.nTier.ReleaseManager.Client
 {
