@@ -70,7 +70,7 @@ namespace Zenvedex.Tests
                 File.WriteAllText(configFile,
                     "<ServerConfiguration><log4net><appender name=\"FrameworkFile\" type=\"log4net.Appender.FileAppender\">" +
                     "<file value=\"" + logFile + "\" /><layout type=\"log4net.Layout.PatternLayout\"><conversionPattern value=\"%level %logger %message%newline\" /></layout>" +
-                    "</appender><root><appender-ref ref=\"FrameworkFile\" /></root></log4net></ServerConfiguration>");
+                    "</appender><logger name=\"FrameworkTests\"><appender-ref ref=\"FrameworkFile\" /></logger></log4net></ServerConfiguration>");
                 Log4NetLogger logger = new Log4NetLogger(configFile);
                 List<string> arrived = new List<string>();
                 logger.OnLogArrived += item => arrived.Add(item.Message);

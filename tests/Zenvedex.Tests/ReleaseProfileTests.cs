@@ -1,0 +1,196 @@
+using System;
+using System.IO;
+using System.Linq;
+using System.Windows.Forms;
+using Xunit;
+using Zenvedex.nTier.VOps.Client.UIFramework.Dialogs;
+using Zenvedex.ReleaseManager.Client;
+using Zenvedex.ReleaseManager.Client.Controls;
+using Zenvedex.ReleaseManager.Client.DTO;
+
+namespace Zenvedex.Tests
+{
+    /// <summary>
+    /// 006 profiles against the client database that .ci/run sets up and the release server stand-in:
+    /// the profile screen's checks, saving, editing and duplicating, and the upgrade check.
+    /// </summary>
+    public class ReleaseProfileTests : IClassFixture<ReleaseServerFixture>, IDisposable
+    {
+        private readonly ReleaseServerFixture server;
+
+        public ReleaseProfileTests(ReleaseServerFixture server)
+        {
+            this.server = server;
+            File.Delete(Util.ProfilesFilePath);
+        }
+
+        public void Dispose()
+        {
+            File.Delete(Util.ProfilesFilePath);
+        }
+
+        private ReleaseProfileDTO Profile(string name, string clientId)
+        {
+            ReleaseProfileDTO profile = ReleaseManagerTests.Profile(name);
+            profile.ClientID = clientId;
+            profile.SQLServerUserPassword = "release";
+            profile.ReleaseServer = server.Address;
+            return profile;
+        }
+
+        private static void Fill(Form dialog, string field, string text)
+        {
+            Screen.Named<Control>(dialog, field).Text = text;
+        }
+
+        /// <summary>Fills the profile screen, saves, and returns the message bar's text.</summary>
+        private static string Save(Form dialog, string name, string clientId, string dsn, string password, string releaseServer)
+        {
+            Fill(dialog, "txtProfileName", name);
+            Fill(dialog, "txtClientId", clientId);
+            Fill(dialog, "txtDSNName", dsn);
+            Fill(dialog, "txtAdminUser", "release");
+            Fill(dialog, "txtPassword", password);
+            Fill(dialog, "txtReleaseServer", releaseServer);
+            Fill(dialog, "txtDefaultPath", Path.GetTempPath());
+            Screen.BarItem(dialog, "&Save").PerformClick();
+            Screen.Pump();
+            return Screen.Named<Control>(dialog, "informationBarBottom").Visible ? Screen.Named<Control>(dialog, "informationBarBottom").Text : string.Empty;
+        }
+
+        [Fact]
+        public void ProfileScreenRefusesAWrongDataSourceAndClientIdsTheDatabaseOrServerDoNotHold()
+        {
+            using (ClientRepositoryTests.TestClient unknownToServer = new ClientRepositoryTests.TestClient(1))
+            using (BaseForm window = ReleaseManagerTests.MainWindow())
+            {
+                Screen.WithModal(() => Screen.BarItem(window, "&Add Profile").PerformClick(), dialog =>
+                {
+                    Save(dialog, "Fleet", ReleaseServerFixture.UpgradableClient, "NoSuchDataSource", "release", server.Address);
+                    Assert.Equal("Data source 'NoSuchDataSource' was not found or its driver cannot be loaded.", ReleaseManagerTests.Error(dialog, "txtDSNName"));
+                    Save(dialog, "Fleet", ReleaseServerFixture.UpgradableClient, "ReleaseClient", "wrong", server.Address);
+                    Assert.Equal("Login failed for user 'release'. Please check the user name and password.", ReleaseManagerTests.Error(dialog, "txtDSNName"));
+
+                    Save(dialog, "Fleet", "not a guid", "ReleaseClient", "release", server.Address);
+                    Assert.Equal("Please enter a valid Client ID.", ReleaseManagerTests.Error(dialog, "txtClientId") + ReleaseManagerTests.Error(dialog, "txtReleaseServer"));
+                    Save(dialog, "Fleet", Guid.NewGuid().ToString(), "ReleaseClient", "release", server.Address);
+                    Assert.Equal("Please enter a valid Client ID.", ReleaseManagerTests.Error(dialog, "txtClientId") + ReleaseManagerTests.Error(dialog, "txtReleaseServer"));
+                    // In the client database, but the release server refuses it.
+                    Save(dialog, "Fleet", unknownToServer.Id, "ReleaseClient", "release", server.Address);
+                    Assert.Equal("Please enter a valid Client ID.", ReleaseManagerTests.Error(dialog, "txtClientId") + ReleaseManagerTests.Error(dialog, "txtReleaseServer"));
+
+                    Save(dialog, "Fleet", ReleaseServerFixture.UpgradableClient, "ReleaseClient", "release", "http://127.0.0.1:1/ReleaseService.svc");
+                    Assert.Equal("Invalid release server URL.", ReleaseManagerTests.Error(dialog, "txtReleaseServer"));
+                    Assert.False(File.Exists(Util.ProfilesFilePath));
+                    dialog.Close();
+                });
+            }
+        }
+
+        [Fact]
+        public void NewProfileSavesAndShowsEditRenamesItAndDuplicateSavesACopy()
+        {
+            using (BaseForm window = ReleaseManagerTests.MainWindow())
+            {
+                Screen.WithModal(() => Screen.BarItem(window, "&Add Profile").PerformClick(), dialog =>
+                {
+                    Assert.Equal("Profile 'Fleet' saved successfully.", Save(dialog, "Fleet", ReleaseServerFixture.UpgradableClient, "ReleaseClient", "release", server.Address));
+                    dialog.Close();
+                });
+                Assert.Equal("Fleet", ((ReleaseProfileDTO)ReleaseManagerTests.Profiles(window).GetRow(0)).ProfileName);
+
+                ReleaseManagerTests.Profiles(window).FocusedRowHandle = 0;
+                Screen.WithModal(() => Screen.BarItem(window, "&Edit Profile").PerformClick(), dialog =>
+                {
+                    Assert.Equal("Edit Profile Fleet", dialog.Text);
+                    Assert.Equal(server.Address, Screen.Named<Control>(dialog, "txtReleaseServer").Text);
+                    Assert.Equal("Profile 'Fleet One' saved successfully.", Save(dialog, "Fleet One", ReleaseServerFixture.UpgradableClient, "ReleaseClient", "release", server.Address));
+                    dialog.Close();
+                });
+                Assert.Equal(new[] { "Fleet One" }, Util.Instance.GetAllReleaseProfile().Select(p => p.ProfileName));
+
+                ReleaseManagerTests.Profiles(window).FocusedRowHandle = 0;
+                Screen.WithModal(() => Screen.BarItem(window, "Dup&licate Profile").PerformClick(), dialog =>
+                {
+                    Assert.Equal("Fleet One_Copy", Screen.Named<Control>(dialog, "txtProfileName").Text);
+                    Screen.BarItem(dialog, "&Save").PerformClick();
+                    Screen.Pump();
+                    dialog.Close();
+                });
+                Assert.Equal(new[] { "Fleet One", "Fleet One_Copy" }, Util.Instance.GetAllReleaseProfile().Select(p => p.ProfileName));
+                Assert.Equal(2, ReleaseManagerTests.Profiles(window).RowCount);
+            }
+        }
+
+        [Fact]
+        public void AutoDetectProxyFillsTheProxyFieldsFromTheSystemProxy()
+        {
+            string saved = Environment.GetEnvironmentVariable("http_proxy");
+            Environment.SetEnvironmentVariable("http_proxy", "http://proxy.example:3128");
+            try
+            {
+                using (BaseForm window = ReleaseManagerTests.MainWindow())
+                {
+                    Screen.WithModal(() => Screen.BarItem(window, "&Add Profile").PerformClick(), dialog =>
+                    {
+                        ((DevExpress.XtraEditors.CheckEdit)Screen.Named<Control>(dialog, "chkUserProxy")).Checked = true;
+                        ((DevExpress.XtraEditors.CheckEdit)Screen.Named<Control>(dialog, "chkAutoDetect")).Checked = true;
+                        Assert.Equal("proxy.example", Screen.Named<Control>(dialog, "txtProxyServer").Text);
+                        Assert.Equal("3128", Screen.Named<Control>(dialog, "txtProxyPort").Text);
+                        dialog.Close();
+                    });
+                }
+            }
+            finally
+            {
+                Environment.SetEnvironmentVariable("http_proxy", saved);
+            }
+        }
+
+        /// <summary>Clicks VesselOps Upgrade on the profile and waits for the check's outcome.</summary>
+        private static string Upgrade(Form window, Action<Form> upgradeWindow)
+        {
+            ReleaseManagerTests.Profiles(window).FocusedRowHandle = 0;
+            Control bar = Screen.Named<Control>(window, "informationBarBottom");
+            Action click = () =>
+            {
+                Screen.BarItem(window, "&VesselOps Upgrade").PerformClick();
+                for (int i = 0; i < 300 && (!bar.Visible || bar.Text.StartsWith("Validating")) && !window.OwnedForms.Any(); i++)
+                {
+                    System.Threading.Thread.Sleep(50);
+                    Screen.Pump();
+                }
+            };
+            if (upgradeWindow == null)
+            {
+                click();
+            }
+            else
+            {
+                Screen.WithModal(click, upgradeWindow);
+            }
+            return bar.Visible ? bar.Text : string.Empty;
+        }
+
+        [Fact]
+        public void UpgradeCheckReadsTheInstalledReleaseAndOpensTheUpgradeWindowOnlyWhenANewerOneExists()
+        {
+            Util.Instance.CreateProfile(Profile("Latest", ReleaseServerFixture.LatestClient));
+            using (BaseForm window = ReleaseManagerTests.MainWindow())
+            {
+                Assert.StartsWith("No further updates are available for profile 'Latest' (Client ID " + ReleaseServerFixture.LatestClient + "). The latest version of Zenvedex (release 3) is already installed.", Upgrade(window, null));
+            }
+
+            File.Delete(Util.ProfilesFilePath);
+            Util.Instance.CreateProfile(Profile("Behind", ReleaseServerFixture.UpgradableClient));
+            using (BaseForm window = ReleaseManagerTests.MainWindow())
+            {
+                Upgrade(window, upgrade =>
+                {
+                    Assert.Equal("VesselOps Upgrade Behind", upgrade.Text);
+                    upgrade.Close();
+                });
+            }
+        }
+    }
+}
