@@ -148,7 +148,7 @@ namespace Zenvedex.Tests
         }
 
         /// <summary>Clicks VesselOps Upgrade on the profile and waits for the check's outcome.</summary>
-        private static string Upgrade(Form window, Action<Form> upgradeWindow)
+        internal static string Upgrade(Form window, Action<Form> upgradeWindow)
         {
             ReleaseManagerTests.Profiles(window).FocusedRowHandle = 0;
             Control bar = Screen.Named<Control>(window, "informationBarBottom");

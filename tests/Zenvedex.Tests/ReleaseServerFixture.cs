@@ -60,10 +60,11 @@ namespace Zenvedex.Tests
 
         private static bool Answers(string address)
         {
+            HttpWebRequest request = (HttpWebRequest)WebRequest.Create(address);
+            request.Timeout = 2000;
+            request.KeepAlive = false;
             try
             {
-                HttpWebRequest request = (HttpWebRequest)WebRequest.Create(address);
-                request.Timeout = 2000;
                 using (request.GetResponse())
                 {
                     return true;
@@ -71,6 +72,8 @@ namespace Zenvedex.Tests
             }
             catch (WebException)
             {
+                // A request that timed out keeps its connection until it is aborted.
+                request.Abort();
                 return false;
             }
         }

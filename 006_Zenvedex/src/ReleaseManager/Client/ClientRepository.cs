@@ -564,6 +564,8 @@ namespace Zenvedex.ReleaseManager.Client
                 }
 
                 request.Method = "GET";
+                // A check: the connection is not kept for later requests.
+                request.KeepAlive = false;
                 request.Timeout = UrlTimeout;
                 request.ReadWriteTimeout = UrlTimeout;
                 using (HttpWebResponse response = (HttpWebResponse)request.GetResponse())
