@@ -55,6 +55,13 @@ namespace Zenvedex.Tests
             Fill(dialog, "txtDefaultPath", Path.GetTempPath());
             Screen.BarItem(dialog, "&Save").PerformClick();
             Screen.Pump();
+            if (!releaseServer.Contains(":1/") && ReleaseManagerTests.Error(dialog, "txtReleaseServer") == "Invalid release server URL.")
+            {
+                // Mono 6.8's WCF now and then leaves a request unanswered (seen with a plain loop of
+                // calls too); the client then reports the live server as invalid after its timeout.
+                Screen.BarItem(dialog, "&Save").PerformClick();
+                Screen.Pump();
+            }
             return Screen.Named<Control>(dialog, "informationBarBottom").Visible ? Screen.Named<Control>(dialog, "informationBarBottom").Text : string.Empty;
         }
 
@@ -115,6 +122,11 @@ namespace Zenvedex.Tests
                     Assert.Equal("Fleet One_Copy", Screen.Named<Control>(dialog, "txtProfileName").Text);
                     Screen.BarItem(dialog, "&Save").PerformClick();
                     Screen.Pump();
+                    if (ReleaseManagerTests.Error(dialog, "txtReleaseServer") != string.Empty)
+                    {
+                        Screen.BarItem(dialog, "&Save").PerformClick();
+                        Screen.Pump();
+                    }
                     dialog.Close();
                 });
                 Assert.Equal(new[] { "Fleet One", "Fleet One_Copy" }, Util.Instance.GetAllReleaseProfile().Select(p => p.ProfileName));
