@@ -564,10 +564,6 @@ namespace Zenvedex.ReleaseManager.Client
                 }
 
                 request.Method = "GET";
-                // A check on a connection of its own: it neither takes nor leaves a connection in
-                // the pool that the release server's client uses.
-                request.ConnectionGroupName = Guid.NewGuid().ToString();
-                request.KeepAlive = false;
                 request.Timeout = UrlTimeout;
                 request.ReadWriteTimeout = UrlTimeout;
                 using (HttpWebResponse response = (HttpWebResponse)request.GetResponse())
