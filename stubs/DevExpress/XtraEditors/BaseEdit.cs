@@ -147,6 +147,7 @@ namespace DevExpress.XtraEditors
                     else
                     {
                         viewInfo.OwnerEdit = this;
+                        viewInfo.UpdateEditValue();
                     }
                 }
                 return viewInfo;
@@ -303,6 +304,29 @@ namespace DevExpress.XtraEditors
                 }
             }
             base.OnValidating(e);
+        }
+
+        /// <summary>Hovering over a value whose text does not fit shows the view info's tool tip.</summary>
+        protected override void OnMouseHover(EventArgs e)
+        {
+            base.OnMouseHover(e);
+            BaseEditViewInfo info = ViewInfo;
+            TextEditViewInfo textInfo = info as TextEditViewInfo;
+            if (textInfo == null)
+            {
+                return;
+            }
+            DevExpress.Utils.ToolTipControlInfo tip = textInfo.GetToolTipInfo(PointToClient(Cursor.Position));
+            if (tip != null && !string.IsNullOrEmpty(tip.Text) && TextRenderer.MeasureText(tip.Text, Font).Width > ClientSize.Width - 4)
+            {
+                DevExpress.Utils.ToolTipController.Default.ShowHint(this, tip.Text);
+            }
+        }
+
+        protected override void OnMouseLeave(EventArgs e)
+        {
+            DevExpress.Utils.ToolTipController.Default.HideHint();
+            base.OnMouseLeave(e);
         }
 
         protected override void Dispose(bool disposing)

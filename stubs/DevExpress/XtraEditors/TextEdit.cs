@@ -74,6 +74,14 @@ namespace DevExpress.XtraEditors
             maskBox.SelectAll();
         }
 
+        /// <summary>Selects a part of the text.</summary>
+        public void Select(int start, int length)
+        {
+            int textLength = maskBox.TextLength;
+            start = Math.Max(0, Math.Min(start, textLength));
+            maskBox.Select(start, Math.Max(0, Math.Min(length, textLength - start)));
+        }
+
         protected override Control InnerControl
         {
             get { return IsMaskBoxInUse ? maskBox : null; }

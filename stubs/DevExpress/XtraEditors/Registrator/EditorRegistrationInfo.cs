@@ -3,6 +3,7 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using System.Drawing;
+using System.Reflection;
 using DevExpress.XtraEditors.Drawing;
 using DevExpress.XtraEditors.Repository;
 using DevExpress.XtraEditors.ViewInfo;
@@ -15,6 +16,7 @@ namespace DevExpress.XtraEditors.Registrator
         private static readonly EditorRegistrationInfo defaultInfo = new EditorRegistrationInfo();
 
         private readonly EditorClassInfoCollection editors = new EditorClassInfoCollection();
+        private readonly HashSet<Assembly> scannedAssemblies = new HashSet<Assembly>();
 
         public EditorRegistrationInfo()
         {
@@ -24,6 +26,8 @@ namespace DevExpress.XtraEditors.Registrator
             editors.Add(new EditorClassInfo("ComboBoxEdit", typeof(ComboBoxEdit), typeof(RepositoryItemComboBox), typeof(ButtonEditViewInfo), new ButtonEditPainter(), true, null, typeof(DevExpress.Accessibility.PopupEditAccessible)));
             editors.Add(new EditorClassInfo("DateEdit", typeof(DateEdit), typeof(RepositoryItemDateEdit), typeof(DateEditViewInfo), new ButtonEditPainter(), true, EditImageIndexes.DateEdit, typeof(DevExpress.Accessibility.PopupEditAccessible)));
             editors.Add(new EditorClassInfo("HyperLinkEdit", typeof(HyperLinkEdit), typeof(RepositoryItemHyperLinkEdit), typeof(ButtonEditViewInfo), new ButtonEditPainter(), true));
+            editors.Add(new EditorClassInfo("MemoEdit", typeof(MemoEdit), typeof(RepositoryItemMemoEdit), typeof(TextEditViewInfo), new TextEditPainter(), true));
+            editors.Add(new EditorClassInfo("ProgressBarControl", typeof(ProgressBarControl), typeof(RepositoryItemProgressBar), typeof(BaseEditViewInfo), new BaseEditPainter(), true));
             editors.Add(new EditorClassInfo("CheckEdit", typeof(CheckEdit), typeof(RepositoryItemCheckEdit), typeof(BaseEditViewInfo), new BaseEditPainter(), true));
         }
 
@@ -38,12 +42,17 @@ namespace DevExpress.XtraEditors.Registrator
         }
 
         /// <summary>
-        /// The registration for an editor: by its EditorTypeName, else the registration of the
-        /// nearest registered base type of the editor.
+        /// The registration for an editor: by its EditorTypeName (running the registration methods
+        /// named by [UserRepositoryItem] in the editor's assembly if the name is not known yet),
+        /// else the registration of the nearest registered base type of the editor.
         /// </summary>
         internal EditorClassInfo Find(string editorTypeName, Type editorType)
         {
             EditorClassInfo info = editors[editorTypeName];
+            if (info == null && editorType != null && RegisterUserRepositoryItems(editorType.Assembly))
+            {
+                info = editors[editorTypeName];
+            }
             if (info != null)
             {
                 return info;
@@ -57,6 +66,51 @@ namespace DevExpress.XtraEditors.Registrator
                 }
             }
             return null;
+        }
+
+        /// <summary>
+        /// Calls the static registration method named by [UserRepositoryItem] on each repository
+        /// item class of an assembly (once per assembly). False if the assembly was scanned before.
+        /// </summary>
+        private bool RegisterUserRepositoryItems(Assembly assembly)
+        {
+            lock (scannedAssemblies)
+            {
+                if (!scannedAssemblies.Add(assembly))
+                {
+                    return false;
+                }
+            }
+            Type[] types;
+            try
+            {
+                types = assembly.GetTypes();
+            }
+            catch (ReflectionTypeLoadException e)
+            {
+                types = e.Types;
+            }
+            foreach (Type type in types)
+            {
+                UserRepositoryItemAttribute attribute = type == null ? null : (UserRepositoryItemAttribute)Attribute.GetCustomAttribute(type, typeof(UserRepositoryItemAttribute), false);
+                if (attribute == null || string.IsNullOrEmpty(attribute.RegisterMethodName))
+                {
+                    continue;
+                }
+                MethodInfo register = type.GetMethod(attribute.RegisterMethodName, BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Static, null, Type.EmptyTypes, null);
+                try
+                {
+                    if (register != null)
+                    {
+                        register.Invoke(null, null);
+                    }
+                }
+                catch (Exception)
+                {
+                    // A registration that fails leaves that editor to the base-type registration.
+                }
+            }
+            return true;
         }
     }
 
