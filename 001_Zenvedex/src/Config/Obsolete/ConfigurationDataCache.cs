@@ -5,6 +5,7 @@ using System.Globalization;
 using Zenvedex.Database.Logon;
 using Zenvedex.Database.Tools;
 using Zenvedex.Data.Resources;
+using configurationSet = Zenvedex.nTier.VOps.Client.Data.Resources.configurationSet;
 
 namespace Zenvedex.Config.Obsolete
 {

@@ -18,6 +18,8 @@ namespace Zenvedex.Data.Types {
 		/// </summary>
 		/// <param name="value">The nullable decimal value for this instance.</param>
 		/// <param name="curr">The string currency for this instance.</param>
+		public MoneyValue() {
+		}
 		public MoneyValue(System.Nullable<decimal> value, string curr) {
 			val = value;
 			currency = curr;
@@ -125,6 +127,8 @@ namespace Zenvedex.Data.Types {
 		/// </summary>
 		/// <param name="mv">The MoneyValue to use for this instance.</param>
 		/// <param name="u">The string unit for this instance.</param>
+		public MoneyValueUnit() {
+		}
 		public MoneyValueUnit(MoneyValue mv, string u) {
 			this.money = mv;
 			this.unit = u;

@@ -45,7 +45,7 @@ namespace Zenvedex.Database.Tools
         /// <summary>
         /// Settings are read from HKEY_LOCAL_MACHINE, so they apply to every user on the machine.
         /// </summary>
-        private static RegistryKey baseRegistryKey = Registry.LocalMachine;
+        private static RegistryKey baseRegistryKey = Microsoft.Win32.Registry.LocalMachine;
 
 
         #region Constructors

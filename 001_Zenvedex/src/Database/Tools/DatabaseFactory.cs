@@ -72,10 +72,7 @@ namespace Zenvedex.Database.Tools
             if (SqlServerConnectionString != null)
                 return SqlServerHelper.Instance;
             else if (OdbcDsn != null)
-            {
-                logger.Log(this.GetType().Name, "The factory does not support odbc sql helper yet", LogType.Error);
-                return null;
-            }
+                return SqlServerHelper.Instance;
             else
             {
                 logger.Log(this.GetType().Name, "The factory does not have enough information to create a sql helper", LogType.Error);

@@ -2,6 +2,7 @@ using System;
 using System.Data;
 using System.Data.Common;
 using System.Data.SqlClient;
+using System.Linq;
 
 namespace Zenvedex.Database.Tools
 {
@@ -216,6 +217,11 @@ namespace Zenvedex.Database.Tools
                 }
             }
 
+            // ODBC takes a stored procedure as its call escape with one marker a parameter.
+            if (command is System.Data.Odbc.OdbcCommand && commandType == CommandType.StoredProcedure)
+            {
+                command.CommandText = "{call " + commandText + "(" + string.Join(",", new string[command.Parameters.Count].Select(p => "?")) + ")}";
+            }
             return command;
         }
 

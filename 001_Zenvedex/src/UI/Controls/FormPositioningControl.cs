@@ -5,7 +5,6 @@ namespace Zenvedex.UI.Controls {
     using System.Windows.Forms;
     using DevExpress.XtraEditors;
     using Zenvedex.Database.Logon;
-    using Zenvedex.Database.DataStore;
     using DevExpress.XtraEditors.Repository;
 
     /// <summary>

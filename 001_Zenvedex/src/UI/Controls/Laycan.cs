@@ -3,7 +3,6 @@ using System.Text;
 using System.ComponentModel;
 using System.Windows.Forms;
 using Zenvedex.UI.Controls;
-using Zenvedex.Data.Structs;
 using Zenvedex.Runtime;
 using datetime = Zenvedex.Runtime.DateTimeHelper;
 using Zenvedex.UI.Controls.Tools;

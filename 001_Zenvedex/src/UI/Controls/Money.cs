@@ -4,7 +4,6 @@ namespace Zenvedex.UI.Controls
     using DevExpress.Data;
     using DevExpress.XtraEditors;
     using DevExpress.XtraEditors.Repository;
-    using Zenvedex.Utility.Tools;
     using Zenvedex.UI.Controls.Tools;
     using System;
     using System.ComponentModel;

@@ -16,15 +16,15 @@ namespace Zenvedex.UI.Controls
         private int deltaFieldID;
         private DeltaField deltaField;
 
-        private Data.Types.MoneyValueUnit valObject = null;
-        private Data.Types.MoneyValue moneyValue = null; 
+        private Zenvedex.Data.Types.MoneyValueUnit valObject = null;
+        private Zenvedex.Data.Types.MoneyValue moneyValue = null; 
 
         public event EventHandler ValueChanged;
 
         private bool lockEvents = false;
 
         
-        public Data.Types.MoneyValueUnit MoneyValueUnit
+        public Zenvedex.Data.Types.MoneyValueUnit MoneyValueUnit
         {
             get
             {
@@ -49,7 +49,7 @@ namespace Zenvedex.UI.Controls
         {
             if (valObject == null)
             {
-                valObject = new Data.Types.MoneyValueUnit(MoneyValue, Unit);
+                valObject = new Zenvedex.Data.Types.MoneyValueUnit(MoneyValue, Unit);
             }
             else
             {
@@ -58,14 +58,14 @@ namespace Zenvedex.UI.Controls
             }
         }
 
-        public Data.Types.MoneyValue MoneyValue
+        public Zenvedex.Data.Types.MoneyValue MoneyValue
         {
             get
             {
                 // The same cached object is refreshed from the money control on every read.
                 if (moneyValue == null)
                 {
-                    moneyValue = new Data.Types.MoneyValue(money.Value, money.Currency);
+                    moneyValue = new Zenvedex.Data.Types.MoneyValue(money.Value, money.Currency);
                 }
                 else
                 {

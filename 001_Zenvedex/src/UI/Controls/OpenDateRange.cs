@@ -15,7 +15,7 @@ namespace Zenvedex.UI.Controls
 	{
         private DateTime startDate;
         private DateTime endDate;
-        private Data.DeltaField deltaFieldInfo;
+        private Zenvedex.Data.DeltaField deltaFieldInfo;
         private int deltaFieldId;
         private bool isEmptyAllowed;
         private bool retainAsTyped;
@@ -52,7 +52,7 @@ namespace Zenvedex.UI.Controls
         // about the field, including non standard delta constraints
         private void InitDeltaField(int fieldId)
         {
-            deltaFieldInfo = new Data.DeltaField(fieldId);
+            deltaFieldInfo = new Zenvedex.Data.DeltaField(fieldId);
             deltaFieldId = fieldId;
         }
 
@@ -343,7 +343,7 @@ namespace Zenvedex.UI.Controls
             // Without a logon, or with FieldId 0, any field info loaded earlier is kept.
             if (Db.Logon.Logon.Established && this.FieldId != 0)
             {
-                deltaFieldInfo = new Data.DeltaField((int)this.FieldId);
+                deltaFieldInfo = new Zenvedex.Data.DeltaField((int)this.FieldId);
                 deltaFieldId = (int)this.FieldId;
             }
         }

@@ -26,7 +26,7 @@ namespace Zenvedex.UI.Controls
         const int FPAYMENTTERMS = 142;
 
         #region Member Variables
-        internal Data.DeltaField deltaField;   // Delta constraints for this field
+        internal Zenvedex.Data.DeltaField deltaField;   // Delta constraints for this field
         private int deltaFieldID;            // Id of the delta field to load constraints from
         private bool isEmptyAllowed;   // Should the Delta constraint for empty entry be ignored
         private bool firstPayment;
@@ -187,7 +187,7 @@ namespace Zenvedex.UI.Controls
         {
             // Loads at most once, and later calls keep the first field info.
             if (deltaField == null && Db.Logon.Logon.Established && this.deltaFieldID != 0)
-               deltaField = new Data.DeltaField(this.deltaFieldID);
+               deltaField = new Zenvedex.Data.DeltaField(this.deltaFieldID);
         }
 
 

@@ -1,9 +1,8 @@
 using System;
 using DevExpress.XtraEditors.Repository;
 using DevExpress.XtraEditors;
-using Zenvedex.UI.Common.Controls.Lookup.LookupGadgets;
 using Zenvedex.Data.Types;
-using Zenvedex.Data.Lookup;
+using static Zenvedex.Data.Lookup;
 using Zenvedex.Data;
 
 namespace Zenvedex.UI.Controls.GridCellEditors {

@@ -4,7 +4,6 @@ using DevExpress.XtraEditors;
 using Zenvedex.Data.Types;
 using System.Windows.Forms;
 using Zenvedex.Database.Logon;
-using Zenvedex.Utilities;
 using Zenvedex.Logging;
 
 namespace Zenvedex.UI.Controls.GridCellEditors {

@@ -8,7 +8,6 @@ using DevExpress.Utils;
 using System.Drawing;
 
 using Zenvedex.Logging;
-using Zenvedex.Data.Spots;
 
 namespace Zenvedex.UI.Controls.GridCellEditors
 {

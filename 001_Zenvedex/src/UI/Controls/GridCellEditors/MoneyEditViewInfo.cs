@@ -8,7 +8,6 @@ using DevExpress.Utils;
 using System.Drawing;
 
 using Zenvedex.Logging;
-using Zenvedex.Data.Schema;
 
 namespace Zenvedex.UI.Controls.GridCellEditors
 {

@@ -14,7 +14,7 @@ using DevExpress.XtraEditors.Repository;
 using DevExpress.XtraEditors.ViewInfo;
 using Zenvedex.Data.Types;
 using Zenvedex.Logging;
-using Zenvedex.UI.Controls.Initial.Rate;
+using static Zenvedex.UI.Controls.Initial.Rate;
 
 namespace Zenvedex.UI.Controls.GridCellEditors
 {

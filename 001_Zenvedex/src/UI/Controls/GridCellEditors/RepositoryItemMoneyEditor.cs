@@ -3,7 +3,6 @@ using DevExpress.XtraEditors.Registrator;
 using DevExpress.XtraEditors.Repository;
 using DevExpress.XtraEditors.Drawing;
 using DevExpress.XtraEditors.ViewInfo;
-using Zenvedex.Utilities.Editors;
 
 namespace Zenvedex.UI.Controls.GridCellEditors
 {

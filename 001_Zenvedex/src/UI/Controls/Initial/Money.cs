@@ -4,7 +4,6 @@ using System.Drawing.Design;
 using System.ComponentModel;
 using System.Windows.Forms;
 
-using Zenvedex.C1FlexGridHelper;
 using Zenvedex.Data;
 using Zenvedex.Data.Types;
 using Zenvedex.Database.Logon;
@@ -24,7 +23,7 @@ namespace Zenvedex.UI.Controls.Initial
 	public class Money : System.Windows.Forms.UserControl, INumericDeltaField, IC1EmbeddedEditor
 	{
 		protected ComboBox comboboxCurrency;
-		protected Zenvedex.UI.Controls.Initial.Decimal decimalMoney;
+		protected Zenvedex.UI.Controls.Decimal decimalMoney;
 
 		private string curr = null;
 		private decimal? amount = null;
@@ -476,8 +475,8 @@ namespace Zenvedex.UI.Controls.Initial
 		/// </summary>
 		private void InitializeComponent()
 		{
-            this.comboboxCurrency = new Zenvedex.UI.Controls.Initial.ComboBox();
-            this.decimalMoney = new Zenvedex.UI.Controls.Initial.Decimal();
+            this.comboboxCurrency = new Zenvedex.UI.Controls.ComboBox();
+            this.decimalMoney = new Zenvedex.UI.Controls.Decimal();
             ((System.ComponentModel.ISupportInitialize)(this.comboboxCurrency.Properties)).BeginInit();
             ((System.ComponentModel.ISupportInitialize)(this.decimalMoney.Properties)).BeginInit();
             this.SuspendLayout();

@@ -7,7 +7,7 @@ using System.Text;
 using Zenvedex.Data;
 using Zenvedex.Database.Logon;
 using Zenvedex.Database.Tools;
-using Zenvedex.UI.Controls.Initial.PortZone;
+using static Zenvedex.UI.Controls.Initial.PortZone;
 
 namespace Zenvedex.UI.Controls.Tools {
 

@@ -1,0 +1,11 @@
+namespace Zenvedex.Gui
+{
+    /// <summary>
+    /// Ids of the lookup lists (LookupRef) that the controls load by type.
+    /// </summary>
+    public static class LookupTypes
+    {
+        /// <summary>The currency codes (the id 004's twin of Initial.Money uses).</summary>
+        public const int Currency = 146;
+    }
+}

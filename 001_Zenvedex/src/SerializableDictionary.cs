@@ -1,0 +1,23 @@
+using System;
+using System.Collections.Generic;
+using System.Runtime.Serialization;
+
+namespace Zenvedex
+{
+    /// <summary>
+    /// The key/value pairs of a command line (001 and 004): a dictionary that can be serialized
+    /// (a missing key throws KeyNotFoundException, which the callers catch).
+    /// </summary>
+    [Serializable]
+    public class SerializableDictionary<TKey, TValue> : Dictionary<TKey, TValue>
+    {
+        public SerializableDictionary()
+        {
+        }
+
+        protected SerializableDictionary(SerializationInfo info, StreamingContext context)
+            : base(info, context)
+        {
+        }
+    }
+}
