@@ -3,6 +3,7 @@ using System.Windows.Forms;
 using System.Text.RegularExpressions;
 using Zenvedex.nTier.VOps.Client.Data;
 using Zenvedex.nTier.VOps.Client.UI.Tools;
+using Win32Window = Zenvedex.UI.Tools.Win32Window;
 
 namespace Zenvedex.nTier.VOps.Client.Config {
   /// <summary>

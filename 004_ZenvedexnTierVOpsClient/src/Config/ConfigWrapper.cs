@@ -276,7 +276,7 @@ namespace Zenvedex.nTier.VOps.Client.Config
     public object ReadRegistryConfigSetting(string key, string valuename)
     {
       // Passing null as the default makes a missing value come back as null instead of throwing.
-      return Registry.GetValue(key, valuename, null);
+      return Microsoft.Win32.Registry.GetValue(key, valuename, null);
     }
 
     /// <summary>

@@ -1,4 +1,3 @@
-using Zenvedex.nTier.Framework.Shared.Configurations;
 using Zenvedex.nTier.VOps.Shared;
 
 namespace Zenvedex.nTier.VOps.Client.Configuration

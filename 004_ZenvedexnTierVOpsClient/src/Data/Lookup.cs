@@ -309,9 +309,9 @@ namespace Zenvedex.nTier.VOps.Client.Data
 				try
 				{
 					sql_conn.Open();
-					Database.Tools.SecurityContextManager.SetSecurityContext(sql_conn, Database.Logon.Logon.SecurityContext);
+					Zenvedex.Database.Tools.SecurityContextManager.SetSecurityContext(sql_conn, Database.Logon.Logon.SecurityContext);
 
-					using (Database.Tools.ApplicationRoles app_roles = new Database.Tools.ApplicationRoles(sql_conn))
+					using (Zenvedex.Database.Tools.ApplicationRoles app_roles = new Zenvedex.Database.Tools.ApplicationRoles(sql_conn))
 					{
 						cmd.Connection = sql_conn;
 
@@ -519,9 +519,9 @@ namespace Zenvedex.nTier.VOps.Client.Data
                 {
                     sql_conn.Open();
 
-					Database.Tools.SecurityContextManager.SetSecurityContext(sql_conn, Database.Logon.Logon.SecurityContext);
+					Zenvedex.Database.Tools.SecurityContextManager.SetSecurityContext(sql_conn, Database.Logon.Logon.SecurityContext);
 
-					using (Database.Tools.ApplicationRoles app_roles = new Database.Tools.ApplicationRoles(sql_conn))
+					using (Zenvedex.Database.Tools.ApplicationRoles app_roles = new Zenvedex.Database.Tools.ApplicationRoles(sql_conn))
 					{
 						cmd.Connection = sql_conn;
 						string			clauseSQL;

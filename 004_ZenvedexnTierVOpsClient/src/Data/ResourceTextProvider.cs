@@ -1,5 +1,4 @@
 using System;
-using Zenvedex.nTier.Framework.Client.Data;
 
 namespace Zenvedex.nTier.VOps.Client.Data
 {

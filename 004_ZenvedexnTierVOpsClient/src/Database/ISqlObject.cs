@@ -1,5 +1,6 @@
 using System.Data.Common;
 using Zenvedex.nTier.VOps.Client.Database.Tools;
+using ChangedPropertyCollection = Zenvedex.Database.Tools.ChangedPropertyCollection;
 
 namespace Zenvedex.nTier.VOps.Client.Database
 {

@@ -42,7 +42,7 @@ namespace Zenvedex.nTier.VOps.Client.Database
         // With no reason, the message is built from the action and table, using "a" for Update and
         // "an" for every other action.
         if (string.IsNullOrEmpty (reason))            
-          return "An error occurred while performing " + (dbAction == SqlObjectHandler.Type.Update ? "a " + dbAction.ToString() : "an " + dbAction.ToString()) + " on " + table;                      
+          return "An error occurred while performing " + (dbAction == SqlObjectHandler.Type.Commit ? "a " + dbAction.ToString() : "an " + dbAction.ToString()) + " on " + table;                      
         else
           return reason;        
       }

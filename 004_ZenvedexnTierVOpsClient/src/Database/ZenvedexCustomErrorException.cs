@@ -1,3 +1,5 @@
+using LoggerFactory = Zenvedex.Logging.LoggerFactory;
+using LogType = Zenvedex.Logging.LogType;
 namespace Zenvedex.nTier.VOps.Client.Database
 {
     using System;

@@ -1,3 +1,5 @@
+using ILogger = Zenvedex.Logging.ILogger;
+using DefaultLogger = Zenvedex.Logging.DefaultLogger;
 namespace Zenvedex.nTier.VOps.Client.Logging {
     public class LoggerFactory {
 

@@ -1,5 +1,6 @@
 using System.Windows.Forms;
-using Zenvedex.nTier.VOps.Client.Logging.Forms;
+using DefaultLoggerConfigDialog = Zenvedex.Logging.DefaultLoggerConfigDialog;
+using DefaultLoggerLogViewer = Zenvedex.Logging.DefaultLoggerLogViewer;
 
 namespace Zenvedex.nTier.VOps.Client.Logging {
 public class LoggerUIFactory {

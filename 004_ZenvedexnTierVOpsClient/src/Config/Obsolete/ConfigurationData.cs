@@ -3,6 +3,8 @@ using System.Data;
 using System.Data.SqlClient;
 using Zenvedex.nTier.VOps.Client.Database.Logon;
 using Zenvedex.nTier.VOps.Client.Database.Tools;
+using ApplicationRoles = Zenvedex.Database.Tools.ApplicationRoles;
+using SecurityContextManager = Zenvedex.Database.Tools.SecurityContextManager;
 
 namespace Zenvedex.nTier.VOps.Client.Config.Obsolete
 {

@@ -4,12 +4,10 @@ namespace Zenvedex.nTier.VOps.Client.Data.Obsolete
     using System.Text.RegularExpressions;
     using System.Text;
     using Zenvedex.nTier.VOps.Client.Database.Logon;
-    using Zenvedex.nTier.VOps.Client.Security.Class;
     using Zenvedex.nTier.VOps.Client.Runtime;
     using Zenvedex.nTier.VOps.Client;
     using Zenvedex;
     using Zenvedex.nTier.VOps;
-    using Zenvedex.nTier.VOps.Client.Database.Core;
 
     /// <summary>
     /// Replaces parameter to actual values

@@ -4,8 +4,9 @@ using System.Data.SqlClient;
 
 using Zenvedex.nTier.VOps.Client.Database.Logon;
 using Zenvedex.nTier.VOps.Client.Database.Tools;
-using Zenvedex.nTier.VOps.Client.Data.ReferenceData;
 using Zenvedex.nTier.VOps.Client.Runtime;
+using ApplicationRoles = Zenvedex.Database.Tools.ApplicationRoles;
+using SecurityContextManager = Zenvedex.Database.Tools.SecurityContextManager;
 
 namespace Zenvedex.nTier.VOps.Client.Data.Types
 	{

@@ -5,9 +5,11 @@ using System.Data.Common;
 using System.Data;
 using Zenvedex.nTier.VOps.Client.Database.Tools;
 using Zenvedex.nTier.VOps.Client.Runtime;
-using Zenvedex.nTier.VOps.Client.Meta.Data;
 using Zenvedex.nTier.VOps.Client.Logging;
-using Zenvedex.nTier.VOps.Client.Database.SqlHelpers;
+using ChangedPropertyCollection = Zenvedex.Database.Tools.ChangedPropertyCollection;
+using ILogger = Zenvedex.Logging.ILogger;
+using LoggerFactory = Zenvedex.Logging.LoggerFactory;
+using LogType = Zenvedex.Logging.LogType;
 
 namespace Zenvedex.nTier.VOps.Client.Database.CRUD
 {

@@ -6,6 +6,10 @@ using System.Collections.Generic;
 using Zenvedex.nTier.VOps.Client.Logging;
 using Zenvedex.nTier.VOps.Client.Runtime;
 using Zenvedex.nTier.VOps.Client.Database.Tools;
+using ChangedPropertyCollection = Zenvedex.Database.Tools.ChangedPropertyCollection;
+using ILogger = Zenvedex.Logging.ILogger;
+using LoggerFactory = Zenvedex.Logging.LoggerFactory;
+using LogType = Zenvedex.Logging.LogType;
 
 namespace Zenvedex.nTier.VOps.Client.Database.CRUD
 {
@@ -484,7 +488,7 @@ namespace Zenvedex.nTier.VOps.Client.Database.CRUD
 		private void InitDefaults()
 		{
 			// Init change handler 
-			cpc = new Zenvedex.nTier.VOps.Client.Database.Tools.ChangedPropertyCollection();
+			cpc = new Zenvedex.Database.Tools.ChangedPropertyCollection();
 
 			_CreatedDate = DateTime.MinValue;
 			this._GUID = Guid.Empty;

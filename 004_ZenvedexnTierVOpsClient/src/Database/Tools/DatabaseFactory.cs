@@ -9,6 +9,11 @@ using System.Data.Odbc;
 using Zenvedex.nTier.VOps.Client.Logging;
 using Zenvedex.nTier.VOps.Client.Runtime;
 using Zenvedex.nTier.VOps.Client.Database.Logon;
+using ApplicationRoles = Zenvedex.Database.Tools.ApplicationRoles;
+using SecurityContextManager = Zenvedex.Database.Tools.SecurityContextManager;
+using ILogger = Zenvedex.Logging.ILogger;
+using LoggerFactory = Zenvedex.Logging.LoggerFactory;
+using LogType = Zenvedex.Logging.LogType;
 
 
 namespace Zenvedex.nTier.VOps.Client.Database.Tools

@@ -18,7 +18,7 @@ namespace Zenvedex.nTier.VOps.Client.UI.Controls
         {
         }
 
-        public BarManager(Container containter)
+        public BarManager(IContainer containter)
             : base(containter)
         {
         }

@@ -19,8 +19,17 @@ using Zenvedex.nTier.VOps.Client.Runtime.Tools;
 using Zenvedex.nTier.VOps.Client.Database.Tools;
 using Zenvedex.nTier.VOps.Client.Database.Logon;
 using Zenvedex.nTier.VOps.Client.Logging;
-using Zenvedex.nTier.VOps.Client.Data.Obsolete.DebugControl;
+using static Zenvedex.nTier.VOps.Client.Data.Obsolete.DebugControl;
 using C1.Win.C1FlexGrid;
+using FieldDebug = Zenvedex.UI.Controls.FieldDebug;
+using MandatoryProvider = Zenvedex.UI.Controls.Tools.MandatoryProvider;
+using NoteProvider = Zenvedex.UI.Controls.Tools.NoteProvider;
+using ComboBoxData = Zenvedex.UI.Controls.Tools.ComboBoxData;
+using Init = Zenvedex.UI.Controls.Tools.Init;
+using Validation = Zenvedex.Runtime.Tools.Validation;
+using ValidationType = Zenvedex.Runtime.Tools.ValidationType;
+using LoggerFactory = Zenvedex.Logging.LoggerFactory;
+using LogType = Zenvedex.Logging.LogType;
 
 namespace Zenvedex.nTier.VOps.Client.UI.Controls
 {
@@ -664,7 +673,7 @@ namespace Zenvedex.nTier.VOps.Client.UI.Controls
                 MandatoryProvider.SetError(this, "Mandatory field");
                 if (!string.IsNullOrEmpty(Name))
                 {
-                    Validation.ValidateControl(Tools.Init.ValidationList, this, "Mandatory field", ValidationType.Mandatory, Tools.Init.FindRoute(this));
+                    Validation.ValidateControl(Init.ValidationList, this, "Mandatory field", ValidationType.Mandatory, Init.FindRoute(this));
                 }
             }
             else if (this.ValidateAgainstList && Items.IndexOf(Text) == -1 && this.SelectedIndex == -1 && !string.IsNullOrEmpty(Text))
@@ -736,7 +745,7 @@ namespace Zenvedex.nTier.VOps.Client.UI.Controls
             MandatoryProvider.SetError(this, string.Empty);
             if (!string.IsNullOrEmpty(Name))
             {
-                Validation.ValidateControl(Tools.Init.ValidationList, this, string.Empty, ValidationType.Mandatory, null);
+                Validation.ValidateControl(Init.ValidationList, this, string.Empty, ValidationType.Mandatory, null);
             }
 
             if (!EmptyAllowed && IsEmpty)
@@ -746,7 +755,7 @@ namespace Zenvedex.nTier.VOps.Client.UI.Controls
 
                 if (!string.IsNullOrEmpty(Name))
                 {
-                    Validation.ValidateControl(Tools.Init.ValidationList, this, "Mandatory field", ValidationType.Mandatory, Tools.Init.FindRoute(this));
+                    Validation.ValidateControl(Init.ValidationList, this, "Mandatory field", ValidationType.Mandatory, Init.FindRoute(this));
                 }
             }
             else if (ValidateAgainstList && Items.IndexOf(Text) == -1 && !CompareTextWithList(Text, 0, Items.Count - 1) && !string.IsNullOrEmpty(Text))

@@ -5,7 +5,6 @@ namespace Zenvedex.nTier.VOps.Client.UI.Controls {
   using System.Linq;
   using System.Globalization;
   using System.Windows.Forms;
-  using Zenvedex.nTier.Framework.Client.Exceptions;
   using Tools;
   [ToolboxBitmap(typeof(Decimal), "Resources.Decimal.bmp")] 
   public class Decimal : TextEdit, INumericDeltaField {

@@ -8,6 +8,7 @@ using Zenvedex.nTier.ReferenceData.DTO;
 using Zenvedex.nTier.VOps.Client.Data.Types;
 using Zenvedex.nTier.VOps.Client.UI.Tools;
 using LaytimeShincShexDto = Zenvedex.nTier.ReferenceData.DTO.LaytimeShincShex;
+using LaytimeShincShexValue = Zenvedex.Data.Types.LaytimeShincShexValue;
 
 namespace Zenvedex.nTier.VOps.Client.UI.Controls
 {

@@ -9,6 +9,12 @@ using Zenvedex.nTier.VOps.Client.UI.Controls.Tools;
 using Zenvedex.nTier.VOps.Client.Runtime;
 using Zenvedex.nTier.VOps.Client.Runtime.Tools;
 using Zenvedex.nTier.VOps.Client.Data;
+using FieldDebug = Zenvedex.UI.Controls.FieldDebug;
+using MandatoryProvider = Zenvedex.UI.Controls.Tools.MandatoryProvider;
+using NoteProvider = Zenvedex.UI.Controls.Tools.NoteProvider;
+using Init = Zenvedex.UI.Controls.Tools.Init;
+using Validation = Zenvedex.Runtime.Tools.Validation;
+using ValidationType = Zenvedex.Runtime.Tools.ValidationType;
 
 namespace Zenvedex.nTier.VOps.Client.UI.Controls
 {
@@ -186,7 +192,7 @@ namespace Zenvedex.nTier.VOps.Client.UI.Controls
 
 		protected override void OnMouseHover(EventArgs e)
 			{
-			if(Data.Obsolete.DebugControl.DebugFieldsSwitch.Enabled == true)
+			if(Zenvedex.nTier.VOps.Client.Data.Obsolete.DebugControl.DebugFieldsSwitch.Enabled == true)
 				{
 				fielddebug = FieldDebug.ShowFieldTip(this);
 				}

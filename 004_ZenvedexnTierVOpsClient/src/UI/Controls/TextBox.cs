@@ -16,6 +16,12 @@ using Zenvedex.nTier.VOps.Client.Database.Logon;
 using Zenvedex.nTier.VOps.Client.Runtime;
 using Zenvedex.nTier.VOps.Client.Runtime.Tools;
 using Zenvedex.nTier.VOps.Client.UI.Controls.Tools;
+using FieldDebug = Zenvedex.UI.Controls.FieldDebug;
+using MandatoryProvider = Zenvedex.UI.Controls.Tools.MandatoryProvider;
+using NoteProvider = Zenvedex.UI.Controls.Tools.NoteProvider;
+using Init = Zenvedex.UI.Controls.Tools.Init;
+using Validation = Zenvedex.Runtime.Tools.Validation;
+using ValidationType = Zenvedex.Runtime.Tools.ValidationType;
 
 namespace Zenvedex.nTier.VOps.Client.UI.Controls
 {

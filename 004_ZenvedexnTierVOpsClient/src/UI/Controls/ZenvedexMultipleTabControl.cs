@@ -1,3 +1,4 @@
+using ZenvedexTabControl = Zenvedex.UI.Controls.ZenvedexTabControl;
 namespace Zenvedex.nTier.VOps.Client.UI.Controls
 {
     using System;

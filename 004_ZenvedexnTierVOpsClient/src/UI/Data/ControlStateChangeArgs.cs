@@ -1,6 +1,7 @@
 using System.Collections.Generic;
 using System.Windows.Forms;
 using System.ComponentModel;
+using Zenvedex.nTier.VOps.Client.UI.Controls.Tools;
 
 namespace Zenvedex.nTier.VOps.Client.UI.Data
 {
@@ -22,4 +23,5 @@ namespace Zenvedex.nTier.VOps.Client.UI.Data
 		}
 		List<Control> ignoreControls;
 	}
+    public delegate void ControlStateChangeDelegate(object sender, ControlStateChangeArgs e);
 }

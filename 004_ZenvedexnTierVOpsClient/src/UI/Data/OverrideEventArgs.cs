@@ -1,4 +1,7 @@
 using System;
+using Zenvedex.nTier.VOps.Client.Data;
+using Zenvedex.nTier.VOps.Client.UI.Controls;
+using Zenvedex.nTier.VOps.Client.UI.Controls.Tools;
 
 namespace Zenvedex.nTier.VOps.Client.UI.Data
 {
@@ -10,4 +13,5 @@ namespace Zenvedex.nTier.VOps.Client.UI.Data
         public bool Override { get; set; }
         public bool CancelOverride { get; set; }
     }
+    public delegate void OverrideChangedDelegate(object sender, OverrideEventArgs e);
 }

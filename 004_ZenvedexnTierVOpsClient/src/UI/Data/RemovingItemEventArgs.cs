@@ -22,4 +22,5 @@ namespace Zenvedex.nTier.VOps.Client.UI.Data
             this.Cancel = cancel;
         }
     }
+    public delegate void RemovingItemHandler(object sender, RemovingItemEventArgs e);
 }

@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Windows.Forms;
 using Zenvedex.nTier.VOps.Client.Runtime;
+using Zenvedex.nTier.VOps.Client.UI.Tools;
 using System.ComponentModel;
 
 namespace Zenvedex.nTier.VOps.Client.UI.Data

@@ -7,13 +7,10 @@ using System.ComponentModel.Design;
 using System.Collections.Generic;
 using System.Text;
 
-using Zenvedex.nTier.Framework.Shared.DTO;
 using Zenvedex.nTier.VOps.Client.UI.Controls.Tools;
 using Zenvedex.nTier.VOps.Client.Data;
 using Zenvedex.nTier.VOps.Client.Data.Types;
 using Zenvedex.nTier.VOps.Client.Database.Logon;
-using Zenvedex.nTier.VOps.Client.Config.Obsolete.Configuration;
-using Zenvedex.nTier.VOps.Client.Config.DTO;
 using Defaults = Zenvedex.nTier.VOps.Client.Config.Obsolete.Configuration.Global.Defaults;
 
 namespace Zenvedex.nTier.VOps.Client.UI.Controls.Initial

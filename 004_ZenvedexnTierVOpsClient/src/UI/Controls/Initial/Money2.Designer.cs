@@ -30,7 +30,7 @@ namespace Zenvedex.nTier.VOps.Client.UI.Controls.Initial
         private void InitializeComponent()
         {
             this.comboboxCurrency = new ComboBox();
-            this.decimalMoney = new Zenvedex.nTier.VOps.Client.UI.Controls.Initial.Decimal();
+            this.decimalMoney = new Zenvedex.nTier.VOps.Client.UI.Controls.Decimal();
             ((System.ComponentModel.ISupportInitialize)(this.comboboxCurrency.Properties)).BeginInit();
             ((System.ComponentModel.ISupportInitialize)(this.decimalMoney.Properties)).BeginInit();
             this.SuspendLayout();

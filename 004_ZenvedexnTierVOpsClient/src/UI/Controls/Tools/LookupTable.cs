@@ -2,6 +2,8 @@ using System.Data.SqlClient;
 using System.Text;
 using Zenvedex.nTier.VOps.Client.Database.Logon;
 using Zenvedex.nTier.VOps.Client.Database.Tools;
+using ApplicationRoles = Zenvedex.Database.Tools.ApplicationRoles;
+using SecurityContextManager = Zenvedex.Database.Tools.SecurityContextManager;
 
 namespace Zenvedex.nTier.VOps.Client.UI.Controls.Tools
 {

@@ -1,3 +1,5 @@
+using ApplicationRoles = Zenvedex.Database.Tools.ApplicationRoles;
+using SecurityContextManager = Zenvedex.Database.Tools.SecurityContextManager;
 namespace Zenvedex.nTier.VOps.Client.UI.Controls.Tools
 {
   using System;
@@ -8,7 +10,7 @@ namespace Zenvedex.nTier.VOps.Client.UI.Controls.Tools
   using System.Text;
   using Zenvedex.nTier.VOps.Client.Database.Logon;
   using Zenvedex.nTier.VOps.Client.Database.Tools;
-  using Zenvedex.nTier.VOps.Client.UI.Controls.Initial.PortZone;
+  using static Zenvedex.nTier.VOps.Client.UI.Controls.Initial.PortZone;
 
   internal class TankerPortZoneData : PortZoneData
   {
@@ -41,7 +43,7 @@ namespace Zenvedex.nTier.VOps.Client.UI.Controls.Tools
         cmd.Connection = actualConnection;
         positionAndZoneList.Clear();
 
-        if (wildCardTable == WildCardTable.PortZone)
+        if (wildCardTable == WildCardTable.VesselPort)
         {
           cmd.CommandText = "execute ssl_TankGetAutoPosVesselPort @pattern";
           cmd.Parameters.AddWithValue("@pattern", searchPattern.Trim());
@@ -72,7 +74,7 @@ namespace Zenvedex.nTier.VOps.Client.UI.Controls.Tools
           {
             string key;
             string val;
-            if (wildCardTable == WildCardTable.PortZone)
+            if (wildCardTable == WildCardTable.VesselPort)
             {
               key = dataReader.GetString(dataReader.GetOrdinal("Name")).Trim();
             }
