@@ -21,6 +21,8 @@ namespace Zenvedex.nTier.VOps.Shared
             [Description("Ops")]
             Ops = 1,
 
+            VesselOperation = 1,
+
             [Description("DELTA")]
             Delta = 2,
 
@@ -43,7 +45,9 @@ namespace Zenvedex.nTier.VOps.Shared
             BS = 5,
 
             [Description("VMVOY")]
-            VMVOY = 6
+            VMVOY = 6,
+
+            VoyageManagement = 6
 
         }
 
@@ -144,17 +148,27 @@ namespace Zenvedex.nTier.VOps.Shared
             [Description("BPA AutoPost in Schedule")]
             EnablePostToBPA = 652,
 
+            PostToBPAEnabled = 652,
+
             [Description("Confirm Stemmed with Master")]
             EnableConfirmedMaster = 147,
+
+            BunkerSoundingConfirmedMasterEnabled = 147,
 
             [Description("BPA Default Bunker Broker")]
             DefaultBunkerBroker = 1105,
 
+            BunkerBroker = 1105,
+
             [Description("Cascade SPaidFlag to LPaidFlag")]
             CascadePaidFlag = 114,
 
+            CascadePaidFlagEnabled = 114,
+
             [Description("Cascade LApproved to SApproved")]
             CascadePaymentApproved = 1217,
+
+            CascadePaymentApprovedEnabled = 1217,
 
             [Description("MandatoryColor")]
             MandatoryColor = 1500,

@@ -620,7 +620,7 @@ namespace Zenvedex.Runtime
                         }
                         else
                         {
-                            endDay = DateTime.DaysInMonth(startYear, startMonthFromMonth);
+                            endDay = DateTime.DaysInMonth(endYear, endMonthFromMonth);
                         }
                     }
 

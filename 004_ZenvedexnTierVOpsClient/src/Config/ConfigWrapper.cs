@@ -208,7 +208,7 @@ namespace Zenvedex.nTier.VOps.Client.Config
       {
         throw new ArgumentNullException("sAppName");
       }
-      if (string.IsNullOrEmpty(sAppName))
+      if (string.IsNullOrEmpty(valueName))
       {
         throw new ArgumentNullException("valueName");
       }

@@ -1,5 +1,3 @@
-using LoggerFactory = Zenvedex.Logging.LoggerFactory;
-using LogType = Zenvedex.Logging.LogType;
 namespace Zenvedex.nTier.VOps.Client.Database
 {
     using System;

@@ -3,11 +3,6 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Xml;
 using System.IO;
-using LoggerFactory = Zenvedex.Logging.LoggerFactory;
-using LogType = Zenvedex.Logging.LogType;
-using ILogItem = Zenvedex.Logging.ILogItem;
-using ILogReport = Zenvedex.Logging.ILogReport;
-using DefaultLogger = Zenvedex.Logging.DefaultLogger;
 
 namespace Zenvedex.nTier.VOps.Client.Logging
 {

@@ -1,5 +1,3 @@
-using ILogger = Zenvedex.Logging.ILogger;
-using DefaultLogger = Zenvedex.Logging.DefaultLogger;
 namespace Zenvedex.nTier.VOps.Client.Logging {
     public class LoggerFactory {
 

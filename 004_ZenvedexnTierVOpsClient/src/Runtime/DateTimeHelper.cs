@@ -4,6 +4,8 @@ namespace Zenvedex.nTier.VOps.Client.Runtime {
 	using System.Text.RegularExpressions;
 	using System.Globalization;
 	using Zenvedex.nTier.VOps.Client.Data;
+	using TextProviderFactory = Zenvedex.Data.TextProviderFactory;
+	using TextMessage = Zenvedex.Data.TextMessage;
 
 	public sealed class DateTimeHelper {
 		private DateTimeHelper() {

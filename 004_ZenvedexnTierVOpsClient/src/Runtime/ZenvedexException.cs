@@ -1,9 +1,6 @@
 using System;
 using Zenvedex.nTier.VOps.Client.Logging;
 using Zenvedex.nTier.VOps.Client.UI.Dialogs;
-using ILogger = Zenvedex.Logging.ILogger;
-using LoggerFactory = Zenvedex.Logging.LoggerFactory;
-using LogType = Zenvedex.Logging.LogType;
 
 namespace Zenvedex.nTier.VOps.Client.Runtime
 {

@@ -38,9 +38,8 @@ namespace Zenvedex.Database.Tools
 
         public static string GenerageDbGUID()
         {
-            // The D-format GUID string is 36 characters long, so Substring(1, 36) reads past the
-            // end and throws ArgumentOutOfRangeException.
-            return Guid.NewGuid().ToString().Substring(1, 36);
+            // The B-format GUID string is the 36 characters in braces; Substring(1, 36) takes them.
+            return Guid.NewGuid().ToString("B").Substring(1, 36);
         }
 
         /// <summary>

@@ -11,7 +11,7 @@ namespace Zenvedex.Database.Tools
     /// connection, so any provider works (SqlClient, or ODBC with positional '?' parameters).
     /// The helper keeps no state of its own; one instance serves every caller.
     /// </summary>
-    public sealed class SqlServerHelper : ISqlHelper
+    public sealed class SqlServerHelper : ISqlHelper, Zenvedex.nTier.VOps.Client.Database.Tools.ISqlHelper
     {
         private static readonly SqlServerHelper instance = new SqlServerHelper();
 

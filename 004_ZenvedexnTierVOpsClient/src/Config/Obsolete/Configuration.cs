@@ -5,6 +5,8 @@ using System.Globalization;
 using Zenvedex.nTier.VOps.Client.Database.Logon;
 using Zenvedex.nTier.VOps.Client.Data;
 using Zenvedex.nTier.VOps.Client.Data.Resources;
+using TextProviderFactory = Zenvedex.Data.TextProviderFactory;
+using TextMessage = Zenvedex.Data.TextMessage;
 
 namespace Zenvedex.nTier.VOps.Client.Config.Obsolete {
   /// <summary>

@@ -1,8 +1,6 @@
 using System;
 using Zenvedex.nTier.VOps.Client.Database.Tools;
 using Zenvedex.nTier.VOps.Client.Logging;
-using LoggerFactory = Zenvedex.Logging.LoggerFactory;
-using LogType = Zenvedex.Logging.LogType;
 
 namespace Zenvedex.nTier.VOps.Client.Database.CRUD
 {

@@ -7,9 +7,6 @@ using Zenvedex.nTier.VOps.Client.Database.Tools;
 using Zenvedex.nTier.VOps.Client.Runtime;
 using Zenvedex.nTier.VOps.Client.Logging;
 using ChangedPropertyCollection = Zenvedex.Database.Tools.ChangedPropertyCollection;
-using ILogger = Zenvedex.Logging.ILogger;
-using LoggerFactory = Zenvedex.Logging.LoggerFactory;
-using LogType = Zenvedex.Logging.LogType;
 
 namespace Zenvedex.nTier.VOps.Client.Database.CRUD
 {

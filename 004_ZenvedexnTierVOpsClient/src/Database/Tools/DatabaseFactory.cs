@@ -11,9 +11,7 @@ using Zenvedex.nTier.VOps.Client.Runtime;
 using Zenvedex.nTier.VOps.Client.Database.Logon;
 using ApplicationRoles = Zenvedex.Database.Tools.ApplicationRoles;
 using SecurityContextManager = Zenvedex.Database.Tools.SecurityContextManager;
-using ILogger = Zenvedex.Logging.ILogger;
-using LoggerFactory = Zenvedex.Logging.LoggerFactory;
-using LogType = Zenvedex.Logging.LogType;
+using SqlServerHelper = Zenvedex.Database.Tools.SqlServerHelper;
 
 
 namespace Zenvedex.nTier.VOps.Client.Database.Tools

@@ -6,8 +6,6 @@ using System.Threading;
 using Zenvedex.nTier.VOps.Client.Database;
 using Zenvedex.nTier.VOps.Client.Runtime;
 using Zenvedex.nTier.VOps.Client.Logging;
-using LoggerFactory = Zenvedex.Logging.LoggerFactory;
-using LogType = Zenvedex.Logging.LogType;
 
 namespace Zenvedex.nTier.VOps.Client.Database.Tools
 {

@@ -10,7 +10,6 @@ using DevExpress.XtraEditors;
 using Zenvedex.nTier.VOps.Client.Logging;
 using Zenvedex.nTier.VOps.Client.UI.Dialogs;
 using Zenvedex.nTier.VOps.Client.UI.Controls.Tools;
-using ILogReport = Zenvedex.Logging.ILogReport;
 
 namespace Zenvedex.nTier.VOps.Client.Runtime.Tools
 {

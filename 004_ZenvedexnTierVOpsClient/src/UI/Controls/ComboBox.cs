@@ -28,8 +28,6 @@ using ComboBoxData = Zenvedex.UI.Controls.Tools.ComboBoxData;
 using Init = Zenvedex.UI.Controls.Tools.Init;
 using Validation = Zenvedex.Runtime.Tools.Validation;
 using ValidationType = Zenvedex.Runtime.Tools.ValidationType;
-using LoggerFactory = Zenvedex.Logging.LoggerFactory;
-using LogType = Zenvedex.Logging.LogType;
 
 namespace Zenvedex.nTier.VOps.Client.UI.Controls
 {

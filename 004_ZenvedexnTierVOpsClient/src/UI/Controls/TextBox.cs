@@ -22,6 +22,7 @@ using NoteProvider = Zenvedex.UI.Controls.Tools.NoteProvider;
 using Init = Zenvedex.UI.Controls.Tools.Init;
 using Validation = Zenvedex.Runtime.Tools.Validation;
 using ValidationType = Zenvedex.Runtime.Tools.ValidationType;
+using TextBoxLongForm = Zenvedex.UI.Controls.TextBoxLongForm;
 
 namespace Zenvedex.nTier.VOps.Client.UI.Controls
 {

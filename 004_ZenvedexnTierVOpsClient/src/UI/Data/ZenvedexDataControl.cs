@@ -4,6 +4,7 @@ using System.Windows.Forms;
 using Zenvedex.nTier.VOps.Client.Runtime;
 using Zenvedex.nTier.VOps.Client.UI.Tools;
 using System.ComponentModel;
+using ZenvedexBindingSource = Zenvedex.UI.Data.ZenvedexBindingSource;
 
 namespace Zenvedex.nTier.VOps.Client.UI.Data
 {

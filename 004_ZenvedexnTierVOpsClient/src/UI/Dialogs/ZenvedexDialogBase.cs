@@ -14,8 +14,6 @@ using Zenvedex.nTier.VOps.Client.UI.Data;
 using Zenvedex.nTier.VOps.Client.UI.Tools;
 using NoSystemMenuException = Zenvedex.UI.Tools.NoSystemMenuException;
 using AboutForm = Zenvedex.UI.Dialogs.AboutForm;
-using LoggerFactory = Zenvedex.Logging.LoggerFactory;
-using LogType = Zenvedex.Logging.LogType;
 
 namespace Zenvedex.nTier.VOps.Client.UI.Dialogs
 {
