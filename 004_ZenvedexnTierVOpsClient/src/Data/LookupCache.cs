@@ -11,6 +11,10 @@ using Zenvedex.Database.Logon;
 
 namespace Zenvedex.nTier.VOps.Client.Data
 {
+    /// <summary>
+    /// 001's LookUpCache, for this part's Lookup: 001's makes 001's Lookup, which this part's Lookup
+    /// and ComboBox cannot take. The overloads they call, on 001's lookUpInfoSet and SQL roles.
+    /// </summary>
     public class LookUpCache
     {
         /// <summary>
@@ -357,109 +361,6 @@ namespace Zenvedex.nTier.VOps.Client.Data
         }
 
         /// <summary>
-        /// A cache hit returns a deep clone, so callers can change parameters or entries without
-        /// touching the cached definition. A miss looks in the preloaded rows first. With no row it
-        /// reads the database when prefill is set, otherwise it returns a blank Lookup.
-        /// </summary>
-        public static Lookup GetLookUpInfo(int id, bool emptyAllowed, string param1, string param2, string param3, string controlname, bool prefill)
-        {
-            if (self == null)
-            {
-                self = new LookUpCache();
-            }
-            Lookup retVal;
-            if (self.lookupdictionary.Contains(id.ToString()))
-            {
-                retVal = self.lookupdictionary[(id.ToString())] as Lookup;
-                retVal = (Lookup)retVal.Clone(true);
-            }
-            else
-            {
-                StringBuilder filter = new StringBuilder("id = ");
-                filter.Append(id.ToString());
-                // The filter uses the id's invariant digits, for example "id = 42". A negative id
-                // gives "id = -5", which the DataView expression also accepts.
-                DataView tables = new DataView(self.lookupset.Tables["lookUpRef"], filter.ToString(), string.Empty, DataViewRowState.CurrentRows);
-                System.Collections.IEnumerator rows;
-                // One row builds the definition and caches it. The first caller gets the cached
-                // instance itself, not a clone.
-                if (tables.Count == 1)
-                {
-                    retVal = new Lookup();
-                    rows = tables.GetEnumerator();
-                    rows.MoveNext();
-                    object tableName = ((DataRowView)rows.Current)["tableName"];
-                    if (tableName != System.DBNull.Value)
-                    {
-                        retVal.TableName = tableName.ToString().Trim();
-                    }
-                    object colName = ((DataRowView)rows.Current)["columnName"];
-                    if (colName != System.DBNull.Value)
-                    {
-                        retVal.CodeColumnName = colName.ToString().Trim();
-                    }
-                    colName = ((DataRowView)rows.Current)["deCodeColumnName"];
-                    if (colName != System.DBNull.Value)
-                    {
-                        retVal.DeCodeColumnName = colName.ToString().Trim();
-                    }
-                    else
-                    {
-                        retVal.DeCodeColumnName = retVal.CodeColumnName;
-                    }
-                    object clause = ((DataRowView)rows.Current)["clause"];
-                    if (clause != System.DBNull.Value)
-                    {
-                        retVal.Clause = clause.ToString().Trim();
-                    }
-                    object orderByCols = ((DataRowView)rows.Current)["orderBy"];
-                    if (orderByCols != System.DBNull.Value)
-                    {
-                        retVal.OrderByCols = orderByCols.ToString().Trim();
-                    }
-                    // The key was checked as absent at the start of the method, so this Add cannot
-                    // collide.
-                    self.lookupdictionary.Add(id.ToString(), retVal);
-                }
-                else if (tables.Count > 1)
-                {
-                    // More than one preloaded row for one id counts as corrupt data. No definition
-                    // is returned.
-                    throw new DataException("Found multiple entries for lookup reference " + id.ToString());
-                }
-                else
-                {
-                    if (prefill)
-                    {
-                        retVal = self.ReadLookUpRefInfo(id);
-                    }
-                    else
-                    {
-                        retVal = new Lookup();
-                    }
-                }
-            }
-            if (retVal != null)
-            {
-                if (retVal.CodeDecodeList == null || retVal.CodeDecodeList.Count == 0 ||
-                    retVal.Parameter1 != param1 || retVal.Parameter2 != param2 || retVal.Parameter3 != param3)
-                {
-                    retVal.EmptyAllowed = emptyAllowed;
-                    retVal.Parameter1 = param1;
-                    retVal.Parameter2 = param2;
-                    retVal.Parameter3 = param3;
-                    retVal.ControlName = controlname;
-                    retVal.PopulateCodeDecodeList(prefill);
-                }
-                return (Lookup)retVal;
-            }
-            else
-            {
-                return null;
-            }
-        }
-
-        /// <summary>
         /// Like the prefill overload with prefill always true: a missing id is always read from the
         /// database, and the list is always filled with true.
         /// </summary>
@@ -627,112 +528,6 @@ namespace Zenvedex.nTier.VOps.Client.Data
             {
                 return null;
             }
-        }
-
-        /// <summary>
-        /// Combines the like filter with the prefill choice for an id that is neither cached nor
-        /// preloaded. Prefill reads it from the database, otherwise a blank Lookup is used.
-        /// </summary>
-        public static Lookup GetLookUpInfo(int id, bool emptyAllowed, string param1, string param2, string param3, string controlname, string like, bool prefill)
-        {
-            if (self == null)
-            {
-                self = new LookUpCache();
-            }
-            Lookup retVal;
-            if (self.lookupdictionary.Contains(id.ToString()))
-            {
-                retVal = self.lookupdictionary[(id.ToString())] as Lookup;
-                retVal = (Lookup)retVal.Clone(true);
-            }
-            else
-            {
-                StringBuilder filter = new StringBuilder("id = ");
-                filter.Append(id.ToString());
-                DataView tables = new DataView(self.lookupset.Tables["lookUpRef"], filter.ToString(), string.Empty, DataViewRowState.CurrentRows);
-                System.Collections.IEnumerator rows;
-                if (tables.Count == 1)
-                {
-                    retVal = new Lookup();
-                    rows = tables.GetEnumerator();
-                    rows.MoveNext();
-                    object tableName = ((DataRowView)rows.Current)["tableName"];
-                    if (tableName != System.DBNull.Value)
-                    {
-                        retVal.TableName = tableName.ToString().Trim();
-                    }
-                    object colName = ((DataRowView)rows.Current)["columnName"];
-                    if (colName != System.DBNull.Value)
-                    {
-                        retVal.CodeColumnName = colName.ToString().Trim();
-                    }
-                    colName = ((DataRowView)rows.Current)["deCodeColumnName"];
-                    if (colName != System.DBNull.Value)
-                    {
-                        retVal.DeCodeColumnName = colName.ToString().Trim();
-                    }
-                    else
-                    {
-                        retVal.DeCodeColumnName = retVal.CodeColumnName;
-                    }
-                    object clause = ((DataRowView)rows.Current)["clause"];
-                    if (clause != System.DBNull.Value)
-                    {
-                        retVal.Clause = clause.ToString().Trim();
-                    }
-                    object orderByCols = ((DataRowView)rows.Current)["orderBy"];
-                    if (orderByCols != System.DBNull.Value)
-                    {
-                        retVal.OrderByCols = orderByCols.ToString().Trim();
-                    }
-                    self.lookupdictionary.Add(id.ToString(), retVal);
-                }
-                else
-                {
-                    // Duplicate rows are checked first, so a corrupt id throws whatever prefill
-                    // is.
-                    if (tables.Count > 1)
-                    {
-                        throw new DataException("Found multiple entries for lookup reference " + id.ToString());
-                    }
-                    else if (prefill)
-                    {
-                        retVal = self.ReadLookUpRefInfo(id);
-                    }
-                    else
-                    {
-                        retVal = new Lookup();
-                    }
-                }
-            }
-
-            if (retVal != null)
-            {
-                if (retVal.CodeDecodeList == null || retVal.CodeDecodeList.Count == 0 ||
-                    retVal.Parameter1 != param1 || retVal.Parameter2 != param2 || retVal.Parameter3 != param3)
-                {
-                    retVal.EmptyAllowed = emptyAllowed;
-                    retVal.Parameter1 = param1;
-                    retVal.Parameter2 = param2;
-                    retVal.Parameter3 = param3;
-                    retVal.ControlName = controlname;
-                    retVal.PopulateCodeDecodeList(like);
-                }
-                return (Lookup)retVal;
-            }
-            else
-            {
-                return null;
-            }
-        }
-
-        /// <summary>
-        /// Drops the shared instance. The next Get call builds a new cache and preloads again. The
-        /// old instance's finalizer may still write its manifest rows later.
-        /// </summary>
-        public static void Release()
-        {
-            self = null;
         }
     }
 }
