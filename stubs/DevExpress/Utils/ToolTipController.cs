@@ -6,8 +6,7 @@ using System.Windows.Forms;
 namespace DevExpress.Utils
 {
     /// <summary>
-    /// Shows tool tips: a text per control (SetToolTip), and the hints editors show for a value
-    /// whose text does not fit (through Default).
+    /// Shows the hints editors show for a value whose text does not fit (through Default).
     /// </summary>
     public class ToolTipController : Component
     {
@@ -41,16 +40,6 @@ namespace DevExpress.Utils
                 }
                 return defaultController;
             }
-        }
-
-        public void SetToolTip(Control control, string text)
-        {
-            toolTip.SetToolTip(control, text);
-        }
-
-        public string GetToolTip(Control control)
-        {
-            return toolTip.GetToolTip(control);
         }
 
         /// <summary>Shows a text below the mouse pointer over a control until HideHint().</summary>

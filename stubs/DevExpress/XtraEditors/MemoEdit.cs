@@ -32,14 +32,6 @@ namespace DevExpress.XtraEditors
             get { return "MemoEdit"; }
         }
 
-        /// <summary>The text split into lines.</summary>
-        [Browsable(false)]
-        public string[] Lines
-        {
-            get { return MaskBoxControl.Lines; }
-            set { Text = value == null ? string.Empty : string.Join("\r\n", value); }
-        }
-
         protected override Size DefaultSize
         {
             get { return new Size(100, 96); }
