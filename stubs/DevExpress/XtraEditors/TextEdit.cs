@@ -46,7 +46,17 @@ namespace DevExpress.XtraEditors
         public override string Text
         {
             get { return IsMaskBoxInUse ? maskBox.Text : base.Text; }
-            set { base.Text = value; }
+            set
+            {
+                base.Text = value;
+                if (typing && IsMaskBoxInUse)
+                {
+                    // Code rewrote the text while the user typed: the text box shows it, caret kept.
+                    int caret = maskBox.SelectionStart;
+                    WriteMaskBox(base.Text);
+                    maskBox.SelectionStart = Math.Min(caret, maskBox.TextLength);
+                }
+            }
         }
 
         [Browsable(false)]
@@ -131,6 +141,11 @@ namespace DevExpress.XtraEditors
 
         protected override void UpdateDisplayText()
         {
+            // The text box first, so that TextChanged handlers read the new text through Text.
+            if (maskBox != null && !typing)
+            {
+                WriteMaskBox(base.Properties.GetDisplayText(EditValue) ?? string.Empty);
+            }
             base.UpdateDisplayText();
             UpdateMaskBoxDisplayText();
         }
