@@ -94,6 +94,7 @@ namespace Zenvedex.Logging
                 this.DialogResult = DialogResult.None;
                 return;
             }
+            base.OnOkButtonClick();
         }
 
         /// <summary>

@@ -24,6 +24,7 @@ namespace Zenvedex.Logging
         public DefaultLoggerConfigDialog()
         {
             this.Text = "Logger settings";
+            this.AppName = "DefaultLoggerConfigDialog";
             TableLayoutPanel table = new TableLayoutPanel();
             table.Dock = DockStyle.Fill;
             table.ColumnCount = 2;

@@ -90,6 +90,10 @@ namespace Zenvedex.nTier.VOps.Client.Logging
         // instead of closing with OK.
         DialogResult = DialogResult.None;
       }
+      else
+      {
+        base.OnOkButtonClick();
+      }
     }
 #endregion
 

@@ -40,9 +40,12 @@ namespace Zenvedex.nTier.VOps.Client.Logging
             logger.Log(source, ex, (Zenvedex.Logging.LogType)type);
         }
 
+        /// <summary>A report of every entry, as 001's logger gives.</summary>
         public ILogReport CreateLogReport()
         {
-            return new DefaultLogReport();
+            DefaultLogReport report = new DefaultLogReport();
+            report.RunReport(DateTime.MinValue, DateTime.MaxValue, UInt32.MaxValue);
+            return report;
         }
 
         internal static bool LogToOutput(LogOutput output)

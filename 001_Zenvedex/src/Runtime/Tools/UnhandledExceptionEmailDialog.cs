@@ -28,6 +28,7 @@ namespace Zenvedex.Runtime.Tools
 		{
 			InitializeComponent();			
 			report = logReport;           
+			simpleButtonOK.Click += new EventHandler(simpleButtonOK_Click);
 		}
 
 		private void simpleButtonOK_Click(object sender, EventArgs e)

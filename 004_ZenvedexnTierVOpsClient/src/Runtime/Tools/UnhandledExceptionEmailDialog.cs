@@ -32,6 +32,7 @@ namespace Zenvedex.nTier.VOps.Client.Runtime.Tools
 			//
 			InitializeComponent();
             report = logReport;
+			simpleButtonOK.Click += new EventHandler(simpleButtonOK_Click);
 		}
 
         private void simpleButtonOK_Click(object sender, EventArgs e)
@@ -42,7 +43,7 @@ namespace Zenvedex.nTier.VOps.Client.Runtime.Tools
             // The name has one-second resolution, e.g. "LogReport05Jan2024 143015.xml", so two
             // saves in the same second overwrite each other.
             string path = System.IO.Path.Combine(System.Environment.GetFolderPath(System.Environment.SpecialFolder.Desktop), 
-                                                    "LogReport" + System.DateTime.Now.ToString("ddMMMyyyy HHmmss.xml"));            
+                                                    "LogReport" + System.DateTime.Now.ToString("ddMMMyyyy HHmmss") + ".xml");            
             // With ASCII encoding, any non-ASCII character in the XML is written as '?'.
             File.WriteAllBytes(path, Encoding.ASCII.GetBytes(report.SaveToXML().OuterXml));
             DialogResult = DialogResult.OK;
