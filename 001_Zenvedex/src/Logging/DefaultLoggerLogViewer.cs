@@ -26,9 +26,7 @@ namespace Zenvedex.Logging
             listViewLog.Columns.Add("Message", 370);
             this.Controls.Add(listViewLog);
 
-            DefaultLogReport report = new DefaultLogReport();
-            report.RunReport(DateTime.MinValue, DateTime.MaxValue, uint.MaxValue);
-            foreach (ILogItem item in report.LogItems)
+            foreach (ILogItem item in logger.CreateLogReport().LogItems)
             {
                 AddItem(item.Date, item.Source, item.Message, item.Type);
             }

@@ -192,11 +192,13 @@ namespace DevExpress.XtraEditors
         /// <summary>Shows the text of the current value.</summary>
         protected virtual void UpdateDisplayText()
         {
-            string text = Properties.GetDisplayText(EditValue) ?? string.Empty;
-            if (base.Text != text)
-            {
-                base.Text = text;
-            }
+            ShowDisplayText(Properties.GetDisplayText(EditValue) ?? string.Empty);
+        }
+
+        /// <summary>Shows the display text of the value; editors with an inner control show it there too.</summary>
+        internal virtual void ShowDisplayText(string text)
+        {
+            SetShownText(text);
         }
 
         /// <summary>Sets the shown text (Control.Text) without changing the value.</summary>

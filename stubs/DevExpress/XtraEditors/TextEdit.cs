@@ -141,13 +141,18 @@ namespace DevExpress.XtraEditors
 
         protected override void UpdateDisplayText()
         {
+            base.UpdateDisplayText();
+            UpdateMaskBoxDisplayText();
+        }
+
+        internal override void ShowDisplayText(string text)
+        {
             // The text box first, so that TextChanged handlers read the new text through Text.
             if (maskBox != null && !typing)
             {
-                WriteMaskBox(base.Properties.GetDisplayText(EditValue) ?? string.Empty);
+                WriteMaskBox(text);
             }
-            base.UpdateDisplayText();
-            UpdateMaskBoxDisplayText();
+            base.ShowDisplayText(text);
         }
 
         /// <summary>The editor passes its focus on to the text box.</summary>

@@ -220,7 +220,7 @@ namespace Zenvedex.Database.Tools
             // ODBC takes a stored procedure as its call escape with one marker a parameter.
             if (command is System.Data.Odbc.OdbcCommand && commandType == CommandType.StoredProcedure)
             {
-                command.CommandText = "{call " + commandText + "(" + string.Join(",", new string[command.Parameters.Count].Select(p => "?")) + ")}";
+                command.CommandText = "{call " + commandText + "(" + string.Join(",", Enumerable.Repeat("?", command.Parameters.Count)) + ")}";
             }
             return command;
         }
