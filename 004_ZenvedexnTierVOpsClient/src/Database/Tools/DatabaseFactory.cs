@@ -69,8 +69,8 @@ namespace Zenvedex.nTier.VOps.Client.Database.Tools
         }
 
         /// <summary>
-        /// SQL Server wins when both SQL Server and ODBC are configured. ODBC gets no helper and
-        /// returns null.
+        /// Both SQL Server and ODBC get the one SQL helper, as in 001's factory. Returns null when
+        /// neither is configured.
         /// </summary>
         public ISqlHelper CreateSqlHelper()
         {
@@ -80,8 +80,7 @@ namespace Zenvedex.nTier.VOps.Client.Database.Tools
             }
             else if (OdbcDsn != null)
             {
-                logger.Log("DatabaseFactory", "The factory does not support odbc sql helper yet", LogType.Error);
-                return null;
+                return SqlServerHelper.Instance;
             }
             else
             {

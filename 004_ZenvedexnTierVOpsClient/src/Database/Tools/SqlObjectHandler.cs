@@ -458,7 +458,7 @@ namespace Zenvedex.nTier.VOps.Client.Database.Tools
 
                     if (commitOption == Option.ContinueOnFailure)
                     {
-                        dontEndLoop = true;
+                        dontEndLoop = false;
                     }
                     else
                     {
