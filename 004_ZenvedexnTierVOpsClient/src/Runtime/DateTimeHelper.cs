@@ -262,6 +262,9 @@ namespace Zenvedex.nTier.VOps.Client.Runtime {
 					builder.Append("?");
 				}
 			}
+			if(includeTime) {
+				builder.Append(@"(\s+(?<" + hourGroup + @">\d{1,2}):?(?<" + minuteGroup + @">\d{2}))?");
+			}
 			
 			return builder.ToString();
 		}

@@ -50,25 +50,27 @@ namespace Zenvedex.nTier.VOps.Client.Runtime.Tools
                 ((long)version.Revision);
         }
         /// <summary>
-        /// Reverses VersionToInteger: the left shift drops the higher fields and the right shift by
-        /// 48 brings the wanted field down. Example: 0x0001000200030004 gives 1.2.3.4.
+        /// Reverses VersionToInteger: each field is shifted down and masked to its 16 bits, so fields
+        /// of 32768 and more keep their value. Example: 0x0001000200030004 gives 1.2.3.4.
         /// </summary>
         public static Version VersionIntegerToVersion(this long version)
         {
-            int major = (int)(version >> 48);
-            int minor = (int)((version << 16) >> 48);
-            int build = (int)((version << 32) >> 48);
-            int revision = (int)((version << 48) >> 48);
+            int major = (int)((version >> 48) & 0xFFFF);
+            int minor = (int)((version >> 32) & 0xFFFF);
+            int build = (int)((version >> 16) & 0xFFFF);
+            int revision = (int)(version & 0xFFFF);
 
             Version ver = new Version(major, minor, build, revision);
 
             return ver;
         } 
        /// <summary>
-       /// Returns the [Description] text of the enum member, or the member name when it has none.
+       /// Returns the [Description] text of the enum member, or the value's name when it has none
+       /// (the number of a value that names no member).
        /// </summary>
        public static string GetEnumDescription(this Enum value) {
             FieldInfo field = value.GetType().GetField(value.ToString());
+            if (field == null) return value.ToString();
             DescriptionAttribute[] attributes =
                                  (DescriptionAttribute[])field.GetCustomAttributes(typeof(DescriptionAttribute), false);
             if (attributes.Length > 0) return attributes[0].Description;
