@@ -183,8 +183,8 @@ namespace Zenvedex.Tests
             // Nothing stored gives the caller's default; another session sees nothing of this one.
             Assert.Equal("Clarksons", settings.GetString("Clarksons", "BunkerBroker", voyage));
             Assert.False(new UserDbConfiguration(Session()).GetBoolean(false, "PostToBPAEnabled", voyage));
-            // Without a session every read is empty rather than the default.
-            Assert.Equal("", new UserDbConfiguration(null).GetString("Clarksons", "BunkerBroker", voyage));
+            // Without a session every read gives the default.
+            Assert.Equal("Clarksons", new UserDbConfiguration(null).GetString("Clarksons", "BunkerBroker", voyage));
 
             Assert.Throws<ConfigurationException>(() => settings.GetString("", "BunkerBroker", voyage, "AcrossUI"));
             Assert.Throws<System.ArgumentException>(() => settings.GetString("", "NoSuchSetting", voyage));

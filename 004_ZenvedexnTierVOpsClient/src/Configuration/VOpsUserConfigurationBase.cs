@@ -15,8 +15,8 @@ namespace Zenvedex.nTier.VOps.Client.Configuration
     public class UserDbConfiguration : Zenvedex.nTier.Framework.Shared.Configuration.IConfiguration
     {
         /// <summary>
-        /// Stays null when no session id is given; reads then return empty, but writes dereference
-        /// it.
+        /// Stays null when no session id is given; reads then give the caller's default, and writes
+        /// do nothing.
         /// </summary>
         private UserConfigurationServiceProxy userConfigurationServiceProxy;
         public UserDbConfiguration(string sessionId)
@@ -39,9 +39,8 @@ namespace Zenvedex.nTier.VOps.Client.Configuration
         {
             if (userConfigurationServiceProxy == null)
             {
-                // Returns empty, not null, so Get* callers see a value and do not fall back to
-                // their defaults.
-                return string.Empty;
+                // No stored setting, so Get* callers fall back to their defaults.
+                return null;
             }
 
             UserConfigurationDTO userConfiguration = userConfigurationServiceProxy.GetUserConfigurationSetting(
@@ -55,7 +54,7 @@ namespace Zenvedex.nTier.VOps.Client.Configuration
 
         private void SetConfigSetting(string valueName, string value, params string[] subCategories)
         {
-            userConfigurationServiceProxy.SetUserConfigurationSetting(sessionID, (ConfigSettingEnums.ConfigModule)Enum.Parse(typeof(ConfigSettingEnums.ConfigModule), subCategories[0])
+            userConfigurationServiceProxy?.SetUserConfigurationSetting(sessionID, (ConfigSettingEnums.ConfigModule)Enum.Parse(typeof(ConfigSettingEnums.ConfigModule), subCategories[0])
                 , (ConfigSettingEnums.SSLUserConfigSetting)Enum.Parse(typeof(ConfigSettingEnums.SSLUserConfigSetting), DbConfigurationHelper.BuildDescription(valueName, subCategories))
                 , value);
         }

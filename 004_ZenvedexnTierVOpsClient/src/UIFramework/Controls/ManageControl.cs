@@ -26,7 +26,7 @@ namespace Zenvedex.nTier.VOps.Client.UIFramework.Controls
             InitManageControl();
         }
 
-        public ManageControl(MessageController controller)
+        public ManageControl(MessageController controller) : base(controller)
         {
             InitManageControl();
         }
