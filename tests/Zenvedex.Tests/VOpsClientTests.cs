@@ -623,7 +623,7 @@ namespace Zenvedex.Tests
                     Assert.True(enter("-3.5"));
                     Assert.Equal(new TimeSpan(-3, -30, 0), offset.UtcOffset);
                     Assert.False(enter("5:75"));
-                    Assert.False(enter("13"));
+                    Assert.False(enter("15"));
                     Assert.False(enter("5:30pm"));
                     Assert.True(enter(""));
                     Assert.Null(offset.UtcOffsetAsDecimal);

@@ -39,9 +39,9 @@ namespace Zenvedex.nTier.VOps.Client.UI.Controls
       set
       {
         utcOffset = value;
-        // Hours are written without padding and minutes as an absolute value, so -5:30 appears as
-        // "-5:30" and 5:05 appears as "5:5".
-        Text = utcOffset.Hours.ToString(CultureInfo.InvariantCulture) + timeSeparator +
+        // Hours are written without padding after the sign and minutes as an absolute value, so
+        // -5:30 appears as "-5:30", -0:30 as "-0:30" and 5:05 as "5:5".
+        Text = (utcOffset < TimeSpan.Zero ? "-" : "") + Math.Abs(utcOffset.Hours).ToString(CultureInfo.InvariantCulture) + timeSeparator +
                Math.Abs(utcOffset.Minutes).ToString(CultureInfo.InvariantCulture);
         valid = true;
       }
@@ -77,7 +77,7 @@ namespace Zenvedex.nTier.VOps.Client.UI.Controls
           // keeps the same sign as the hours.
           int minutes = (int)((decimal.ToDouble(val) - decimal.ToInt32(val)) * 60);
           utcOffset = new TimeSpan(decimal.ToInt32(val), minutes, 0);
-          Text = utcOffset.Hours.ToString(CultureInfo.InvariantCulture) + timeSeparator +
+          Text = (utcOffset < TimeSpan.Zero ? "-" : "") + Math.Abs(utcOffset.Hours).ToString(CultureInfo.InvariantCulture) + timeSeparator +
                Math.Abs(utcOffset.Minutes).ToString(CultureInfo.InvariantCulture);
           valid = true;
         }
@@ -169,9 +169,9 @@ namespace Zenvedex.nTier.VOps.Client.UI.Controls
               min = 0;
             }
 
-            // Hours must be 0 to 12. A value outside that range is flagged but still stored in the
-            // offset below.
-            if (hr < 0 || hr > 12)
+            // Hours must be 0 to 12 behind UTC and 0 to 14 ahead of it. A value outside that range
+            // is flagged but still stored in the offset below.
+            if (hr < 0 || hr > (sign == "-" ? 12 : 14))
             {
               valid = false;
             }
@@ -200,7 +200,7 @@ namespace Zenvedex.nTier.VOps.Client.UI.Controls
             {
               // The digits after a decimal separator are read as a fraction: "5.5" gives 0.5 × 60
               // = 30 minutes, and "5.25" gives 15 minutes.
-              double min1 = Convert.ToDouble("0." + min.ToString(CultureInfo.InvariantCulture), CultureInfo.InvariantCulture);
+              double min1 = Convert.ToDouble("0." + m.Groups["minutes"].ToString(), CultureInfo.InvariantCulture);
               if (sign == "-")
               {
                 utcOffset = TimeSpan.FromHours(-1 * hr);
