@@ -699,7 +699,8 @@ namespace Zenvedex.Tests
                 Assert.Equal("%bor%", search.Asked.Last());
                 Assert.True(freeText);
 
-                // No match with free text allowed: accepted without a dialog.
+                // No match with free text allowed: accepted without a dialog (Escape closes the suggestions "bor" left open).
+                ellipse.Key(Keys.Escape);
                 ellipse.AutoWildCard = false;
                 ellipse.EnterFreeText = true;
                 search.Answer = new List<DTOBase>();

@@ -298,6 +298,7 @@ namespace Zenvedex.nTier.VOps.Client.UIFramework.Controls.GridCellEditors
                         this.InsertWord((string)_listBox.SelectedItem);
                         this.HideListBox();
                         _formerValue = this.Text;
+                        this.Properties.Text = this.Text;
                     }
                     break;
                   case Keys.Escape:

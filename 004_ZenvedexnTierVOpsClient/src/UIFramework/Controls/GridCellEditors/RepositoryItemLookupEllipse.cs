@@ -92,11 +92,12 @@ namespace Zenvedex.nTier.VOps.Client.UIFramework.Controls.GridCellEditors
         #region Raise Events
         #region Overridden methods
         /// <summary>
-        /// The ellipse button always opens the search dialog without validation and does not raise
-        /// the ButtonClick event.
+        /// The ellipse button raises the ButtonClick event, then opens the search dialog without
+        /// validation.
         /// </summary>
         protected override void RaiseButtonClick(ButtonPressedEventArgs e)
         {
+            RaiseLookupEvent(ellipseButtonClick, Keys.None);
             ShowForm(false);
         }
 
@@ -118,9 +119,9 @@ namespace Zenvedex.nTier.VOps.Client.UIFramework.Controls.GridCellEditors
 
         protected internal void  RaiseKeyDown(KeyEventArgs e)
         {
+            RaiseLookupEvent(keyDown, e.KeyCode);
 
-            // Only Return and Tab trigger a validating search. The KeyDown subscribers are not
-            // invoked here.
+            // Only Return and Tab trigger a validating search.
             if (e.KeyCode == Keys.Return || e.KeyCode == Keys.Tab)
             {
                 ShowForm(true);
@@ -131,14 +132,37 @@ namespace Zenvedex.nTier.VOps.Client.UIFramework.Controls.GridCellEditors
 
         protected internal void RaiseLeave(EventArgs e)
         {
-           
+            RaiseLookupEvent(leaveClick, Keys.None);
+        }
+
+        /// <summary>
+        /// Calls the subscribers of the event under this key with the editor and its text.
+        /// </summary>
+        private void RaiseLookupEvent(object key, Keys keyCode)
+        {
+            LookupEventHandler handler = (LookupEventHandler)this.Events[key];
+            if (handler != null)
+                handler(EllipseLookUp, new LookupEventArgs { CellValue = Text, KeyCode = keyCode });
         }
         #endregion
 
         #region Method to show the lookup form
 
         private DXValidationProvider dXValidationProvider = new DXValidationProvider();
-        ConditionValidationRule containsValidationRule = new ConditionValidationRule();
+        MatchCountRule containsValidationRule = new MatchCountRule();
+
+        /// <summary>
+        /// Checks the match count of the last search, not the editor's text, against the condition.
+        /// </summary>
+        private class MatchCountRule : ConditionValidationRule
+        {
+            public int Count;
+
+            public override bool Validate(Control control, object value)
+            {
+                return base.Validate(control, Count);
+            }
+        }
 
         /// <summary>
         /// Searches with the current text, then either signals the TextEnter handlers, runs
@@ -158,13 +182,13 @@ namespace Zenvedex.nTier.VOps.Client.UIFramework.Controls.GridCellEditors
             // matches shows a validation error.
             if (UserBaseControl is SearchControl)
             {
-                this.containsValidationRule.Value1 = 0;
+                this.containsValidationRule.Count = 0;
                 SearchControl searchControl = (SearchControl)UserBaseControl;
                 dtolist = searchControl.Search(EllipseLookUp, ValidateText(Text));
 
                 if (dtolist != null)
                 {
-                    this.containsValidationRule.Value1 = dtolist.Count;
+                    this.containsValidationRule.Count = dtolist.Count;
                 }
                 
             }
@@ -304,8 +328,6 @@ namespace Zenvedex.nTier.VOps.Client.UIFramework.Controls.GridCellEditors
             {
                 EndUpdate();
             }
-            // These lines run even when the source is not a RepositoryItemLookupEllipse, and then
-            // source is null.
             Events.AddHandler(ellipseButtonClick, source.Events[ellipseButtonClick]);
             Events.AddHandler(keyDown, source.Events[keyDown]);
             Events.AddHandler(textEnterClick, source.Events[textEnterClick]);
