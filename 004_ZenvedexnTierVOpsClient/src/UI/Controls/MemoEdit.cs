@@ -35,7 +35,6 @@ namespace Zenvedex.nTier.VOps.Client.UI.Controls
 			isEmptyAllowed = true;
 			deltaFieldId = 0;
 
-			this.Paint += new PaintEventHandler(ZenvedexEditBox_Paint);
 			valid = false;
 			}
 
@@ -208,15 +207,6 @@ namespace Zenvedex.nTier.VOps.Client.UI.Controls
 			base.OnMouseLeave(e);
 			}
 
-		private void ZenvedexEditBox_Paint(object sender, System.Windows.Forms.PaintEventArgs e)
-			{
-			Rectangle drawArea = this.RectangleToScreen(this.ClientRectangle);
-
-			e.Graphics.DrawLine(Pens.Red, this.Left, this.Top, this.Right, this.Bottom);
-			e.Graphics.DrawRectangle(Pens.Red, drawArea);
-
-			}
-
 		protected override void OnPaint(PaintEventArgs e)
 			{
 			base.OnPaint(e);
@@ -225,11 +215,6 @@ namespace Zenvedex.nTier.VOps.Client.UI.Controls
 		protected override void OnPaintBackground(PaintEventArgs pevent)
 			{
 			base.OnPaintBackground(pevent);
-
-			Rectangle drawArea = new Rectangle(0, 0, this.Width, this.Height);
-
-			pevent.Graphics.DrawLine(Pens.Red, 0, 0, this.Width, this.Height);
-			pevent.Graphics.DrawRectangle(Pens.Red, drawArea);
 			}
 
 		public virtual void RefreshFieldInfo()
