@@ -19,8 +19,9 @@ namespace Zenvedex.UI.Controls
 
         /// <summary>
         /// Tries full date-time, then day-month-year, then day-month. A bare number is a day of the
-        /// current month, and 0 means now. Anything else, or an out-of-range day such as 31 in a
-        /// 30-day month, gives DateTime.MinValue.
+        /// current month (LaycanFrom dates a bare "from" day in LaycanTo's month instead), and 0
+        /// means now. Anything else, or an out-of-range day such as 31 in a 30-day month, gives
+        /// DateTime.MinValue.
         /// </summary>
         private DateTime GetDateTime(string dt)
         {
@@ -78,14 +79,14 @@ namespace Zenvedex.UI.Controls
 
                     DateTime dtout = GetDateTime(splitstring[0].Trim());
 
-                    // When the "from" part left month and year unset, they are taken from
-                    // LaycanTo. For example, "5 - 12 Mar 2024" gives 5 Mar 2024.
-                    if (dtout.Month == DateTime.MinValue.Month && dtout.Year == DateTime.MinValue.Year)
+                    // A bare day number takes its month and year from LaycanTo. For example,
+                    // "5 - 12 Mar 2024" gives 5 Mar 2024.
+                    int day;
+                    if (int.TryParse(splitstring[0].Trim(), out day) && day > 0)
                     {
                         DateTime dtto = this.LaycanTo;
 
-                        dtout = dtout.AddMonths(dtto.Month - 1);
-                        dtout = dtout.AddYears(dtto.Year - 1);
+                        dtout = day <= DateTime.DaysInMonth(dtto.Year, dtto.Month) ? new DateTime(dtto.Year, dtto.Month, day) : DateTime.MinValue;
 
                     }
                     return dtout;
@@ -274,12 +275,9 @@ namespace Zenvedex.UI.Controls
         }
 
 
-        /// <summary>
-        /// Always reports non-empty, so Valid is always true.
-        /// </summary>
         public bool IsEmpty
         {
-            get { return false; }
+            get { return this.Text.Trim().Length == 0; }
         }
 
         public bool EmptyAllowed
@@ -295,7 +293,7 @@ namespace Zenvedex.UI.Controls
 
         public bool Valid
         {
-            get { return EmptyAllowed && !IsEmpty; }
+            get { return InputIsValid(); }
         }
 
         #endregion

@@ -23,7 +23,7 @@ namespace Zenvedex.nTier.VOps.Client.UI.Controls
 
         public bool IsEmpty
         {
-            get { return false; }
+            get { return this.Text.Trim().Length == 0; }
         }
 
         public bool EmptyAllowed
@@ -47,8 +47,7 @@ namespace Zenvedex.nTier.VOps.Client.UI.Controls
         {
             get
             {
-                // IsEmpty and EmptyAllowed are fixed, so this is always true.
-                return EmptyAllowed && !IsEmpty;
+                return InputIsValid();
             }
         }
         public int FieldId
@@ -74,7 +73,8 @@ namespace Zenvedex.nTier.VOps.Client.UI.Controls
         }
         /// <summary>
         /// attempts to figure out what they may have meant by the string supplied
-        /// e.g. 15 turns into the 15th of the current month/year
+        /// e.g. 15 turns into the 15th of the current month/year (LaycanFrom dates a bare "from"
+        /// day in LaycanTo's month instead)
         /// </summary>
         private DateTime GetDateTime(String dt)
         {
@@ -120,14 +120,13 @@ namespace Zenvedex.nTier.VOps.Client.UI.Controls
                     if (strDates.Length != 2)
                         return DateTime.MinValue; // indicates error
                     DateTime from = GetDateTime(strDates[0].Trim());
-                    // When the from part leaves year 1 and month 1, its month and year are taken
-                    // from LaycanTo. For example, "5 - 20 Mar 2024" gives 5 Mar 2024.
-                    if (from.Month == DateTime.MinValue.Month &&
-                        from.Year == DateTime.MinValue.Year)// ok, a valid date was not given
+                    // A bare day number takes its month and year from LaycanTo. For example,
+                    // "5 - 20 Mar 2024" gives 5 Mar 2024.
+                    int day;
+                    if (int.TryParse(strDates[0].Trim(), out day) && day > 0)
                     {
                         DateTime to = LaycanTo;                        
-                        from = from.AddMonths(to.Month - 1);
-                        from = from.AddYears(to.Year - 1);
+                        from = day <= DateTime.DaysInMonth(to.Year, to.Month) ? new DateTime(to.Year, to.Month, day) : DateTime.MinValue;
                     }
                     
                     return from;
