@@ -201,7 +201,7 @@ namespace Zenvedex.Tests
                 MoneyValue money = new MoneyValue(1234.5m, "USD");
                 Assert.Equal("USD 1,234.50", money.ToString());
                 money.Value = -7m;
-                Assert.Equal("7.00", money.GetValueString());
+                Assert.Equal("-7.00", money.GetValueString());
                 money.Value = null;
                 Assert.Equal("USD ", money.ToString());
                 Assert.Equal(new MoneyValue(1.0m, "EUR"), new MoneyValue(1.00m, "EUR"));

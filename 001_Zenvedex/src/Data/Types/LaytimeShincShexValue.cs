@@ -146,8 +146,8 @@ namespace Zenvedex.Data.Types {
         /// </summary>
         /// <returns>Integer value representing this object's hash code.</returns>
         public override int GetHashCode() {
-            // The hash is identity-based even though Equals compares values.
-            return base.GetHashCode();
+            // Upper-cased, as Equals ignores case.
+            return (DayFrom + "|" + DayTo + "|" + TimeFrom + "|" + TimeTo + "|" + Type).ToUpper().GetHashCode();
         }
     }//Class_LaytimeShincShexValue
 }//Namespace_Zenvedex.Data.Types

@@ -47,8 +47,8 @@ namespace Zenvedex.Data.Types {
 					return ""; // We wouldn't need to parse so we'll just return blank string ourselves.
 				}
 
-				// The culture's currency symbol and any sign are trimmed off, so negative amounts
-				// lose their sign. Example: "-$12.00" becomes "12.00".
+				// The culture's currency symbol and any sign are trimmed off, and a negative amount
+				// gets a plain minus back. Example: "-$12.00" becomes "-12.00".
 				Result = Value.Value.ToString("c");
 				if(Result.Length == 0)
 					return "";
@@ -62,7 +62,7 @@ namespace Zenvedex.Data.Types {
 						break;
 
 				cachedValueStringValue = Value;
-				cachedValueString = Result.Substring(numberStart, numberEnd - numberStart + 1);
+				cachedValueString = (Value < 0 ? "-" : "") + Result.Substring(numberStart, numberEnd - numberStart + 1);
 			}
 			return cachedValueString;
 		}
@@ -95,7 +95,7 @@ namespace Zenvedex.Data.Types {
 		/// </summary>
 		/// <returns>An integer value that specifies the hash code for this object.</returns>
 		public override int GetHashCode() {
-			return base.GetHashCode();
+			return Value.GetHashCode() ^ (Currency ?? "").GetHashCode();
 		}
 
 		/// <summary>
@@ -184,7 +184,7 @@ namespace Zenvedex.Data.Types {
 		/// </summary>
 		/// <returns>An integer value that specifies the hash code for this object.</returns>
 		public override int GetHashCode() {
-			return base.GetHashCode();
+			return (MoneyValue == null ? 0 : MoneyValue.GetHashCode()) ^ (Unit ?? "").GetHashCode();
 		}
 		/// <summary>
 		/// Returns a string representation of this object.

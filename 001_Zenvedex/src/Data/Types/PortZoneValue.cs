@@ -56,7 +56,7 @@ namespace Zenvedex.Data.Types
 
         public override int GetHashCode()
         {
-            return base.GetHashCode();
+            return ToString().GetHashCode();
         }
     }//Class_PortZoneValue
 }//Namespace_Zenvedex.Data.Types

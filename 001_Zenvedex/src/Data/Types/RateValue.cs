@@ -65,8 +65,8 @@ namespace Zenvedex.Data.Types {
 				}
 
 				// The "c" format follows the current culture; the digit trimming below removes the
-				// symbol and sign. Example: "($1,234.50)" becomes "1,234.50". A negative value
-				// loses its sign.
+				// symbol and sign, and a negative value gets a plain minus back. Example:
+				// "($1,234.50)" becomes "-1,234.50".
 				Result = Value.Value.ToString("c");
 				if(Result.Length == 0)
 					return "";
@@ -80,7 +80,7 @@ namespace Zenvedex.Data.Types {
 						break;
 
 				cachedValueStringValue = Value;
-				cachedValueString = Result.Substring(numberStart, numberEnd - numberStart + 1);
+				cachedValueString = (Value < 0 ? "-" : "") + Result.Substring(numberStart, numberEnd - numberStart + 1);
 			}
 			return cachedValueString;
 		}
@@ -112,9 +112,7 @@ namespace Zenvedex.Data.Types {
 		/// </summary>
 		/// <returns>An integer value that specifies the hash code for this object.</returns>
 		public override int GetHashCode() {
-			// Equals compares the values while the hash stays identity-based, so equal instances
-			// can hash differently in hash tables.
-			return base.GetHashCode();
+			return Value.GetHashCode() ^ (Unit ?? "").GetHashCode();
 		}
 	}//Class_RateValue
 

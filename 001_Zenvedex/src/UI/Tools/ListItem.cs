@@ -97,7 +97,7 @@ namespace Zenvedex.UI.Tools
 
 			ListItem li = (ListItem) obj;
 
-			if (!this.val.Equals(li.val))
+			if (!object.Equals(this.val, li.val))
 				return false;
 
 			return true;
@@ -106,7 +106,7 @@ namespace Zenvedex.UI.Tools
 
 		public override int GetHashCode()
 		{
-			return base.GetHashCode();
+			return val == null ? 0 : val.GetHashCode();
 		}
 		#endregion
 	}

@@ -24,8 +24,9 @@ namespace Zenvedex.nTier.VOps.Client.Data.Types
         private decimal? cachedValueStringValue = null;
         /// <summary>
         /// Formats with the current culture's currency pattern, then keeps only the span from the
-        /// first digit to the last digit, so symbols, signs and brackets are dropped. For example,
-        /// "$1,234.50" becomes "1,234.50", and "(€5.00)" becomes "5.00".
+        /// first digit to the last digit, so symbols, signs and brackets are dropped, and a negative
+        /// amount gets a plain minus back. For example, "$1,234.50" becomes "1,234.50", and
+        /// "(€5.00)" becomes "-5.00".
         /// </summary>
         public string GetValueString()
         {
@@ -62,7 +63,7 @@ namespace Zenvedex.nTier.VOps.Client.Data.Types
                     }
 
                     cachedValueStringValue = Value;
-                    cachedValueString = s.Substring(firstNum, lastNum - firstNum + 1);
+                    cachedValueString = (Value < 0 ? "-" : "") + s.Substring(firstNum, lastNum - firstNum + 1);
                 }
             }
             return cachedValueString;
@@ -89,13 +90,9 @@ namespace Zenvedex.nTier.VOps.Client.Data.Types
             return true;
         }
 
-        /// <summary>
-        /// Uses reference hashing, so two equal instances can get different hash codes in hashed
-        /// collections.
-        /// </summary>
         public override int GetHashCode()
         {
-            return base.GetHashCode();
+            return Value.GetHashCode() ^ (Currency ?? "").GetHashCode();
         }
     }
 }

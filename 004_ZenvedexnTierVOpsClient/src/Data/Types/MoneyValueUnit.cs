@@ -55,9 +55,7 @@ namespace Zenvedex.nTier.VOps.Client.Data.Types
 
 		public override int GetHashCode()
 			{
-			// Based on reference identity, so two equal instances usually hash differently and
-			// miss each other in hash-based collections.
-			return base.GetHashCode();
+			return (MoneyValue == null ? 0 : MoneyValue.GetHashCode()) ^ (Unit ?? "").GetHashCode();
 			}
 		/// <summary>
 		/// Returns the object as MoneyValue " per " Unit, for example "10 USD per 5 oz".

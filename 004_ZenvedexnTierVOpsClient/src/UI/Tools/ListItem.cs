@@ -61,8 +61,7 @@ namespace Zenvedex.nTier.VOps.Client.UI.Tools
 
             ListItem li = (ListItem)obj;
 
-            // val can be null from a null string in the first constructor, which would throw here.
-            if (!this.val.Equals(li.val))
+            if (!object.Equals(this.val, li.val))
             {
                 return false;
             }
@@ -72,7 +71,7 @@ namespace Zenvedex.nTier.VOps.Client.UI.Tools
 
         public override int GetHashCode()
         {
-            return base.GetHashCode();
+            return val == null ? 0 : val.GetHashCode();
         }
     }
 }
