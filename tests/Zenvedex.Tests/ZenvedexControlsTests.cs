@@ -364,17 +364,14 @@ namespace Zenvedex.Tests
             {
                 ZenvedexBindingSource.DeregistorObjectCreator(creator);
             }
-            // Without a creator the type needs a static generic CreateNew.
-            Assert.Throws<ZenvedexException>(() => source.AddNew());
-
-            // The parent loses the item before the handlers are asked; a cancel keeps it only in the list.
+            // The handlers are asked before the parent loses the item; a cancel keeps it in both.
             source.RemovingItem += (s, e) => e.Cancel = ((Voyage)e.Item).Name == "V1";
             source.Remove(source[0]);
             Assert.Equal(3, source.Count);
-            Assert.Equal(new[] { "V2", "New for 2" }, charter.Voyages.Select(v => v.Name).ToArray());
+            Assert.Equal(new[] { "V1", "V2", "New for 2" }, charter.Voyages.Select(v => v.Name).ToArray());
             source.RemoveAt(1);
             Assert.Equal(new[] { "V1", "New for 2" }, source.Cast<Voyage>().Select(v => v.Name).ToArray());
-            Assert.Equal(new[] { "add New for 2", "remove V1", "remove V2" }, charter.Calls.ToArray());
+            Assert.Equal(new[] { "add New for 2", "remove V2" }, charter.Calls.ToArray());
         }
 
         // ---- 21: tab controls, grid ----

@@ -88,8 +88,8 @@ namespace Zenvedex.UI.Data {
         }
 
         /// <summary>
-        /// Raised after the parent's remove method has already been called, so setting Cancel keeps
-        /// the item in this list but not out of the parent's collection.
+        /// Raised before the parent's remove method is called, so setting Cancel keeps the item in
+        /// this list and in the parent's collection.
         /// </summary>
         public event RemovingItemHandler RemovingItem;
 
@@ -120,13 +120,13 @@ namespace Zenvedex.UI.Data {
         }
 
         protected void OnRemovingItem(RemovingItemEventArgs e) {
-            if (DataParent != null) {
-                // The parent is updated before handlers run and before they can cancel.
-                ObjFunctions.GetFunctions(DataParent, DataSourceType).RemoveValue(DataParent, e.Item);
-            }
-
             if (RemovingItem != null) {
                 RemovingItem(this, e);
+            }
+
+            if (DataParent != null && !e.Cancel) {
+                // The parent is updated only when no handler cancelled.
+                ObjFunctions.GetFunctions(DataParent, DataSourceType).RemoveValue(DataParent, e.Item);
             }
         }
 
@@ -150,8 +150,6 @@ namespace Zenvedex.UI.Data {
                     e.NewObject = result;
                 }
                 else if (CreateNewMethod != null) {
-                    // The CreateNewMethod getter throws when no CreateNew exists, so the Activator
-                    // branch below is never reached.
                     e.NewObject = CreateNewMethod.Invoke(null, null);
                 }
                 else {
@@ -188,10 +186,6 @@ namespace Zenvedex.UI.Data {
                             curT = curT.BaseType;
                         }
                     } while (createNewMethod == null && curT != null);
-
-                    if (createNewMethod == null) {
-                        throw new Runtime.ZenvedexException("Create new Method not found: " + DataSourceType);
-                    }
                 }
                 return createNewMethod;
             }
@@ -209,9 +203,9 @@ namespace Zenvedex.UI.Data {
                 if (calculatedDataSourceType == null && DataSource != null) {
                     System.Type dataSourceType = DataSource.GetType();
                     // Reads UnderlyingSystemType through reflection, so a DataSource that is
-                    // itself a Type gives that type, and any other object gives its own type.
+                    // itself a Type gives that type, and any other object gives its list item type.
                     PropertyInfo UStype = dataSourceType.GetProperty("UnderlyingSystemType");
-                    calculatedDataSourceType = (System.Type)UStype.GetValue(DataSource, null);
+                    calculatedDataSourceType = UStype == null ? ListBindingHelper.GetListItemType(DataSource) : (System.Type)UStype.GetValue(DataSource, null);
                 }
                 return calculatedDataSourceType;
             }

@@ -63,8 +63,7 @@ namespace Zenvedex.UI.Data {
                         return functions.ObjectAccessor.GetValue(base.EditValue, null);
                     }
                     else {
-                        // In the list form this returns the PropertyInfo, not the list value.
-                        return functions.ListProperty;
+                        return functions.ListValue(base.EditValue);
                     }
                 }
                 catch (System.ArgumentNullException e) {

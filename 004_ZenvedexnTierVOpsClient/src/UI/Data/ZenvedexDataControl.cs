@@ -43,7 +43,7 @@ namespace Zenvedex.nTier.VOps.Client.UI.Data
 
 		/// <summary>
 		/// Resolves the object to edit: a single related object through its accessor property, or
-		/// the list property itself for a collection.
+		/// the list itself for a collection.
 		/// </summary>
 		[DesignerSerializationVisibility(DesignerSerializationVisibility.Hidden)]
 		protected object EditValueObject
@@ -59,7 +59,7 @@ namespace Zenvedex.nTier.VOps.Client.UI.Data
 					if (objFuncs.ObjectAccessor != null)
 						return objFuncs.ObjectAccessor.GetValue(base.EditValue,null);
 					else
-						return objFuncs.ListProperty;
+						return objFuncs.ListValue(base.EditValue);
 				}
 				catch (ArgumentNullException ex)
 				{
