@@ -25,8 +25,8 @@ namespace Zenvedex.Logging
         #region ILogReport Members
 
         /// <summary>
-        /// The from, to and typeFlags arguments are not applied; every entry from every file is
-        /// returned.
+        /// Returns the entries of every file from the from date to the to date whose type is in
+        /// typeFlags.
         /// </summary>
         public void RunReport(DateTime from, DateTime to, uint typeFlags)
         {
@@ -100,6 +100,11 @@ namespace Zenvedex.Logging
                                         default:
                                             logType = LogType.Error;
                                             break;
+                                    }
+
+                                    if (datetime < from || datetime > to || (typeFlags & (uint)logType) == 0)
+                                    {
+                                        continue;
                                     }
 
                                     DefaultLogger.DefaultLogItem logItem = new DefaultLogger.DefaultLogItem(datetime, source, message, logType);

@@ -19,8 +19,8 @@ namespace Zenvedex.nTier.VOps.Client.Logging
         }
 
         /// <summary>
-        /// The from, to and typeFlags arguments are not applied, so every entry in every file is
-        /// returned.
+        /// Returns the entries of every file from the from date to the to date whose type is in
+        /// typeFlags.
         /// </summary>
         public void RunReport(DateTime from, DateTime to, uint typeFlags)
         {
@@ -90,6 +90,9 @@ namespace Zenvedex.nTier.VOps.Client.Logging
                                         logType = LogType.Error;
                                         break;
                                 }
+
+                                if (dateTime < from || dateTime > to || (typeFlags & (uint)logType) == 0)
+                                    continue;
 
                                 DefaultLogger.DefaultLogItem item = new DefaultLogger.DefaultLogItem(dateTime, identifier, message, logType);
                                 logItems.Add(item);
