@@ -470,7 +470,6 @@ namespace Zenvedex.UI.Controls
 
         protected override void OnKeyUp( KeyEventArgs e )
         {
-           Console.WriteLine("Key: " + e.KeyCode + " and text: " + Text);
            // Typing "=" and then Tab reloads the full list. When only one real entry exists (one
            // item, or two when the first is the empty entry), it is selected and focus moves to
            // the next control of the grandparent container.
@@ -506,7 +505,7 @@ namespace Zenvedex.UI.Controls
 #pragma warning disable 642
                // Once the third letter, digit or space is typed and nothing is selected, the list
                // is fetched using the typed text plus "=" as a filter. The text and caret are put
-               // back because the reload clears them; the caret moves one past its old position.
+               // back because the reload clears them.
                if ( Text.Length == 3 && !Text.Contains( "=" ) && 
                    ( ( char.IsLetterOrDigit( ( Char ) e.KeyValue  ) || ( char.IsWhiteSpace( ( Char ) e.KeyValue ) ) ) &&
                      ( e.KeyCode != Keys.Back && e.KeyCode != Keys.Tab  && SelectedIndex < 0 ) ) ) 
@@ -518,7 +517,7 @@ namespace Zenvedex.UI.Controls
                    ResetAndPrefill();
                    DroppedDown = true;
                    Text = temp;
-                   SelectionStart = current + 1;
+                   SelectionStart = current;
                }
 
               else if ( Text.Length < 3 && !Text.Contains( "=" ) && e.KeyCode == Keys.Tab && !entering )
@@ -580,11 +579,11 @@ namespace Zenvedex.UI.Controls
         {
             if ( Items.Count != 0 )
             {
-                // Ranges that have narrowed to two adjacent indices end as "not found" without
-                // checking either one.
+                // Ranges that have narrowed to two adjacent indices are compared with both.
                 if ( startindex == endindex - 1 )
                 {
-                    return false;
+                    return String.Compare( text, ( ( String ) Items[startindex] ), true, System.Globalization.CultureInfo.InvariantCulture ) == 0
+                        || String.Compare( text, ( ( String ) Items[endindex] ), true, System.Globalization.CultureInfo.InvariantCulture ) == 0;
                 }
 
                 if ( startindex != endindex && !string.IsNullOrEmpty( text ) )

@@ -586,7 +586,6 @@ namespace Zenvedex.nTier.VOps.Client.UI.Controls
         /// <param name="e"></param>
         protected override void OnKeyUp(KeyEventArgs e)
         {
-            Console.WriteLine("Key: " + e.KeyCode + " and text: " + Text);
             // Tab after an "=" query switches to full prefill and reloads; when exactly one real
             // entry is left it is selected and focus moves to the next control two parents up,
             // otherwise the text is cleared and the list opened for a choice.
@@ -630,7 +629,7 @@ namespace Zenvedex.nTier.VOps.Client.UI.Controls
                     ResetAndPrefill();
                     DroppedDown = true;
                     Text = temp;
-                    SelectionStart = start + 1;
+                    SelectionStart = start;
                 }
                 else if (Text.Length < 3 && !Text.Contains("=") && e.KeyCode == Keys.Tab && !entering)
                 {
@@ -694,7 +693,8 @@ namespace Zenvedex.nTier.VOps.Client.UI.Controls
             {
                 if (startindex == endindex - 1)
                 {
-                    return false;    
+                    return string.Compare(text, (string)Items[startindex], true, CultureInfo.InvariantCulture) == 0
+                        || string.Compare(text, (string)Items[endindex], true, CultureInfo.InvariantCulture) == 0;
                 }
                 if (startindex != endindex && !string.IsNullOrEmpty(text))
                 {
