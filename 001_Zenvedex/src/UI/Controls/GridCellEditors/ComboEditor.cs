@@ -20,7 +20,7 @@ namespace Zenvedex.UI.Controls.GridCellEditors {
     public bool UseCodedEditValue { get; set; }
 
     /// <summary>
-    /// Cache of code-to-text lookups filled by GetDecodeValue; it is never cleared here, so entries
+    /// Cache of the code-to-text lookups GetDecodeValue found; it is never cleared here, so entries
     /// live as long as this editor.
     /// </summary>
     public Dictionary<string, string> CustomCodeDecodeList = new Dictionary<string, string>();
@@ -190,15 +190,15 @@ namespace Zenvedex.UI.Controls.GridCellEditors {
     }
 
     /// <summary>
-    /// A code is looked up once; after that the cached text is used. A null code throws from
-    /// ContainsKey.
+    /// A code is looked up until its text is found; after that the cached text is used. A null
+    /// code throws from ContainsKey.
     /// </summary>
     public string GetDecodeValue(string code) {
       if (CustomCodeDecodeList.ContainsKey(code)) {
         return CustomCodeDecodeList[code];
       }
       string value = control.GetDecodeValue(code);
-      CustomCodeDecodeList.Add(code, value);
+      if (!string.IsNullOrEmpty(value)) CustomCodeDecodeList.Add(code, value);
       return value;
     }
 
