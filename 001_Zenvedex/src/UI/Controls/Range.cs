@@ -136,7 +136,7 @@ namespace Zenvedex.UI.Controls
         {
             get
             {
-                return this.decimalRangeMin + " " + this.decimalRangeMax + " " + this.zenvedexComboboxRangeUnit;
+                return this.decimalRangeMin.Text + " " + this.decimalRangeMax.Text + " " + this.zenvedexComboboxRangeUnit.Text;
             }
         }
         #endregion IDeltaField

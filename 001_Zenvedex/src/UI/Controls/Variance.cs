@@ -165,9 +165,9 @@ namespace Zenvedex.UI.Controls
         {
             get
             {
-                return this.decimalRangeVar.ToString() + " " +
-                    this.zenvedexComboboxVarUnit.ToString() + " " +
-                    this.zenveDexComboBoxVarType.ToString();
+                return this.decimalRangeVar.Text + " " +
+                    this.zenvedexComboboxVarUnit.Text + " " +
+                    this.zenveDexComboBoxVarType.Text;
             }
         }
 
@@ -301,9 +301,10 @@ namespace Zenvedex.UI.Controls
         {
             get
             {
-                // Empty when the amount or the unit text is empty; the terms text is not checked.
+                // Empty when the amount or (except for tonnage, whose unit is hidden) the unit text
+                // is empty; the terms text is not checked.
                 return string.IsNullOrEmpty(this.decimalRangeVar.Text) ||
-                    string.IsNullOrEmpty(this.zenvedexComboboxVarUnit.Text);
+                    (this.VarType != LookupRef.Tonnage && string.IsNullOrEmpty(this.zenvedexComboboxVarUnit.Text));
             }
         }
 

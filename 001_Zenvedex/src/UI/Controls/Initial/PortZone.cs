@@ -600,10 +600,9 @@ namespace Zenvedex.UI.Controls.Initial
             if (value != null)
             {
 
-                // The first group is greedy, so "A (B) (C)" splits into "A (B)" and "C". Each
-                // group needs at least one character, so "Hamburg ()" does not match and both
-                // halves are cleared.
-                string pattern = @"(.+) \((.+)\)";
+                // The first group is greedy, so "A (B) (C)" splits into "A (B)" and "C". The zone
+                // may be empty, so "Hamburg ()" gives Hamburg with no zone.
+                string pattern = @"(.+) \((.*)\)";
                 Regex r = new Regex(pattern);
                 Match m = r.Match((string)value);
 

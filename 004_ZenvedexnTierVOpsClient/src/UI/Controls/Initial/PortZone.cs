@@ -736,7 +736,7 @@ namespace Zenvedex.nTier.VOps.Client.UI.Controls.Initial
             {
                 // The first group is greedy, so "A (B) (C)" gives position "A (B)" and zone "C".
                 // Text that does not match clears both.
-                string lRegExString = @"(.+) \((.+)\)";
+                string lRegExString = @"(.+) \((.*)\)";
                 Regex rx = new Regex(lRegExString);
                 Match match = rx.Match((string)value);
 
