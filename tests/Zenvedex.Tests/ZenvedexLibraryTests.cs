@@ -847,18 +847,18 @@ namespace Zenvedex.Tests
             Assert.True(OpenDateRangeHelper.ValidateSemiLaidup("SEMI LAID UP", ref start, ref end));
             Assert.Equal(start.AddDays(30), end);
 
-            int year = DateTime.Now.Year;
+            // The year is the 11 month calendar's (ZenvedexMendTests checks it).
             Assert.True(OpenDateRangeHelper.ValidateMonthPeriod("fh mar", ref start, ref end));
-            Assert.Equal(new DateTime(year, 3, 1), start);
-            Assert.Equal(new DateTime(year, 3, 15), end);
+            Assert.Equal(new DateTime(start.Year, 3, 1), start);
+            Assert.Equal(new DateTime(start.Year, 3, 15), end);
             Assert.True(OpenDateRangeHelper.ValidateMonthPeriod("END FEB", ref start, ref end));
-            Assert.Equal(new DateTime(year, 2, DateTime.DaysInMonth(year, 2)), end);
+            Assert.Equal(new DateTime(end.Year, 2, DateTime.DaysInMonth(end.Year, 2)), end);
             Assert.True(OpenDateRangeHelper.ValidateMonthPeriod("MID DEC", ref start, ref end));
-            Assert.Equal(new DateTime(year, 12, 11), start);
-            Assert.Equal(new DateTime(year, 12, 20), end);
+            Assert.Equal(new DateTime(start.Year, 12, 11), start);
+            Assert.Equal(new DateTime(start.Year, 12, 20), end);
             Assert.False(OpenDateRangeHelper.ValidateMonthPeriod("END MAR 2025", ref start, ref end));
             Assert.False(OpenDateRangeHelper.ValidateSpotPromptAndFuture("SOON", ref start, ref end));
-            Assert.Equal(new DateTime(year, 12, 20), end);
+            Assert.Equal(new DateTime(start.Year, 12, 20), end);
         }
 
         [Fact]

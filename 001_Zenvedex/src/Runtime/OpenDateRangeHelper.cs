@@ -116,7 +116,7 @@ namespace Zenvedex.Runtime
 
         /// <summary>
         /// Reads a period word and a three-letter month, e.g. "MID MAR" or "fhjan", into a range in
-        /// the current year.
+        /// the year the 11 month calendar gives that month.
         /// </summary>
         public static bool ValidateMonthPeriod(string DateRangeText, ref DateTime startDateIn, ref DateTime endDateIn)
         {
@@ -134,9 +134,8 @@ namespace Zenvedex.Runtime
                     // check to see if the string is only the text that is matched.
                     string monthPeriod = matchText.Groups["monthPeriod"].ToString();
 
-                    // Always the current year: a month that has already passed is not moved
-                    // forward.
-                    int year = DateTime.Now.Year;
+                    // The year of the 11 month calendar, as for a month alone.
+                    int year = ElevenMonthCalendar(DateTimeHelper.MonthStringToNumber(matchText.Groups["month"].ToString()));
 
                     // BEG/BEGIN is the 1st–10th, MID the 11th–20th, END the 21st to month end, FH
                     // the 1st–15th and SH the 16th to month end.
@@ -606,10 +605,9 @@ namespace Zenvedex.Runtime
                     // If the first day is not set, then use the today date
                     if (startDay == 0)
                     {
-                        // Today's day number is used even for another month. If that month is
-                        // shorter, e.g. the 31st applied to April, the constructor below throws
-                        // and the method returns false.
-                        startDay = DateTime.Now.Day;
+                        // Today's day number is used even for another month, capped at that
+                        // month's length, e.g. the 31st gives the 30th of April.
+                        startDay = Math.Min(DateTime.Now.Day, DateTime.DaysInMonth(startYear, startMonthFromMonth));
                     }
 
                     if (endDay == 0)
