@@ -598,7 +598,7 @@ namespace Zenvedex.Tests
                 price.Unit = null;
                 Assert.Equal("", price.Unit);
                 price.MoneyValue = null;
-                Assert.Equal(0m, price.MoneyValue.Value);
+                Assert.Null(price.MoneyValue.Value);
             }
         }
 

@@ -15,6 +15,7 @@ namespace Zenvedex.UI.Controls
     {
         private int deltaFieldID;
         private DeltaField deltaField;
+        private bool emptyAllowed = true;
 
         private Zenvedex.Data.Types.MoneyValueUnit valObject = null;
         private Zenvedex.Data.Types.MoneyValue moneyValue = null; 
@@ -86,9 +87,9 @@ namespace Zenvedex.UI.Controls
                 }
                 else
                 {
-                    // Null is shown as an empty currency and a zero amount.
+                    // Null is shown as an empty currency and no amount.
                     money.Currency = "";
-                    money.Value = 0;
+                    money.Value = null;
                 }
                 lockEvents = false;
             }
@@ -240,10 +241,9 @@ namespace Zenvedex.UI.Controls
 
         public bool EmptyAllowed
         {
-            // FieldId must be set to a positive value first, because deltaField is only created
-            // there. Assigning this property has no effect.
-            get { return !deltaField.Mandatory; }
-            set { }
+            // A DeltaField, created when FieldId is set to a positive value, can make it mandatory.
+            get { return emptyAllowed && (deltaField == null || !deltaField.Mandatory); }
+            set { emptyAllowed = value; }
         }
 
 

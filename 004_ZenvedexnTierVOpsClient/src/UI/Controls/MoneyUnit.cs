@@ -21,6 +21,7 @@ namespace Zenvedex.nTier.VOps.Client.UI.Controls
     {        
         int deltaFieldID = 0;
         DeltaField deltaField = null;
+        bool emptyAllowed = true;
         MoneyValueUnit valObject;
         MoneyValue moneyValue;
 
@@ -96,9 +97,9 @@ namespace Zenvedex.nTier.VOps.Client.UI.Controls
                 }
                 else
                 {
-                    // Null clears the amount to currency "" and value 0.
+                    // Null clears the amount to currency "" and no value.
                     money.Currency = "";
-                    money.Value = 0;
+                    money.Value = null;
                 }
                 lockEvents = false;
             }
@@ -249,13 +250,14 @@ namespace Zenvedex.nTier.VOps.Client.UI.Controls
         {
             get
             {
-                // Needs FieldId set to a positive value first; otherwise deltaField is null. The
-                // setter ignores its value.
-                return !(deltaField.Mandatory);
+                // A DeltaField, created when FieldId is set to a positive value, can make it
+                // mandatory.
+                return emptyAllowed && (deltaField == null || !deltaField.Mandatory);
             }
 
             set
             { 
+                emptyAllowed = value;
             }
         }
         #endregion
