@@ -30,6 +30,7 @@ namespace Zenvedex.Runtime.Tools
         private string validateDescription;
         private ValidationType validationType;
         private ArrayList controlRoute;
+        private Control control;
 
         #endregion
 
@@ -44,8 +45,8 @@ namespace Zenvedex.Runtime.Tools
         /// <returns></returns>
         public static int ValidationIndexOf(ArrayList list, string name)
         {
-            // Names compare case-insensitively and the first match wins. Every item must be a
-            // Validation, or the cast throws.
+            // Names compare case-insensitively and the first match wins (ValidateControl keys its
+            // entries by the control instead). Every item must be a Validation, or the cast throws.
             int i = 0;
 
             while (i < list.Count && String.Compare(((Validation)list[i]).Name, name, true,
@@ -75,11 +76,17 @@ namespace Zenvedex.Runtime.Tools
         {
             if (list != null)
             {
-                // At most one entry per control name is kept. The old entry is removed first, and
-                // an empty message leaves none and returns null. A null list records nothing.
-                int index = ValidationIndexOf(list, ctrl.Name);
+                // At most one entry per control is kept, so same-named controls keep theirs apart.
+                // The old entry is removed first, and an empty message leaves none and returns
+                // null. A null list records nothing.
+                int index = 0;
 
-                if (index > -1)
+                while (index < list.Count && ((Validation)list[index]).control != ctrl)
+                {
+                    index++;
+                }
+
+                if (index < list.Count)
                 {
                     list.RemoveAt(index);
                 }
@@ -88,6 +95,7 @@ namespace Zenvedex.Runtime.Tools
                 if (!String.IsNullOrEmpty(message))
                 {
                     val = new Validation(ctrl.Name, message, type, ctrlarray);
+                    val.control = ctrl;
                     list.Add(val);
                 }
                 return val;
