@@ -55,7 +55,7 @@ namespace Zenvedex.nTier.Framework.Shared.Configuration
 
                     return new XMLConfiguration(userXMLDocument, type, appName);
                 default:
-                    // Only Server and User are supported. Any other value throws here.
+                    // Only Server, XML, User and XMLUSER are supported. Any other value throws here.
                     throw new ConfigurationException(FrameworkSharedConstants.ErrorMessages.Configuration.CreateInvalideConfgurationTypeMessage(type));
             }
         }
@@ -73,14 +73,14 @@ namespace Zenvedex.nTier.Framework.Shared.Configuration
                 case ConfigurationConstants.ConfigType.Server:
                 case ConfigurationConstants.ConfigType.XML:
                     fullpath = GetFullPath(ConfigurationConstants.ConfigType.Server, string.Empty);
-                    // Replaces the cached document. XMLConfiguration objects made earlier still
-                    // hold the old instance and do not see the reload.
-                    serverXMLDocument = GetDocument(type, fullpath);
+                    // Reloads into the cached document, so XMLConfiguration objects made earlier
+                    // see the reload and their changes are saved.
+                    serverXMLDocument = GetDocument(type, fullpath, serverXMLDocument);
                     break;
                 case ConfigurationConstants.ConfigType.User:
                 case ConfigurationConstants.ConfigType.XMLUSER:
                     fullpath = GetFullPath(ConfigurationConstants.ConfigType.User, string.Empty);
-                    userXMLDocument = GetDocument(type, fullpath);
+                    userXMLDocument = GetDocument(type, fullpath, userXMLDocument);
                     break;
             }
         }
@@ -144,7 +144,7 @@ namespace Zenvedex.nTier.Framework.Shared.Configuration
             string fullpath = GetFullPath(ConfigurationConstants.ConfigType.User, fileName);
             // Always reads from disk. GetDocument never returns null, so the check below always
             // passes.
-            XmlDocument userCustomDoc = GetDocument(ConfigurationConstants.ConfigType.User, fullpath);
+            XmlDocument userCustomDoc = GetDocument(ConfigurationConstants.ConfigType.User, fullpath, GetXMLDocFromDictionary(fileName));
             if (userCustomDoc != null)
             {
                 // Replaces the entry only if the name was registered by
@@ -280,12 +280,13 @@ namespace Zenvedex.nTier.Framework.Shared.Configuration
         private static XmlDocument serverXMLDocument;
 
         /// <summary>
-        /// A missing file yields an empty document with no root. A malformed file throws
-        /// ExceptionBase, and the XmlException detail is not passed on.
+        /// Loads into the given document, or a new one. A missing file leaves it as it is (a new
+        /// one has no root). A malformed file throws ExceptionBase, and the XmlException detail
+        /// is not passed on.
         /// </summary>
-        private static XmlDocument GetDocument(ConfigurationConstants.ConfigType configurationType, string fullpath)
+        private static XmlDocument GetDocument(ConfigurationConstants.ConfigType configurationType, string fullpath, XmlDocument doc = null)
         {
-            XmlDocument doc = new XmlDocument();
+            doc = doc ?? new XmlDocument();
             try
             {
                 if (File.Exists(fullpath))

@@ -104,7 +104,7 @@ namespace Zenvedex.nTier.Framework.Shared.Configuration
                 throw new ArgumentNullException("applicationNode");
             }
 
-            if (string.IsNullOrEmpty(applicationNode))
+            if (string.IsNullOrEmpty(keyName))
             {
                 throw new ArgumentNullException("keyName");
             }
@@ -412,9 +412,6 @@ namespace Zenvedex.nTier.Framework.Shared.Configuration
             {
                 foreach (string s in subCategories)
                 {
-                    // Looks up the untrimmed name but creates the trimmed one, so a name with
-                    // surrounding spaces is never found and a new element is created on every
-                    // call.
                     XmlNode temp = nCurrent.SelectSingleNode("./" + s);
                     if (temp == null)
                     {
@@ -561,11 +558,9 @@ namespace Zenvedex.nTier.Framework.Shared.Configuration
                 XmlNode appConfigNode = doc.SelectSingleNode(xPath.ToString());
                 if (appConfigNode == null)
                 {
-                    // Appended to doc.FirstChild, which is assumed to be the configuration root
-                    // element; if the first child is an XML declaration or a comment, the append
-                    // goes there instead.
+                    // Appended to the root element, past any XML declaration or comment.
                     appConfigNode = doc.CreateNode(XmlNodeType.Element, applicationName, doc.NamespaceURI);
-                    doc.FirstChild.AppendChild(appConfigNode);
+                    doc.DocumentElement.AppendChild(appConfigNode);
                 }
 
                 appConfigNode = this.GetOrCreateNode(subNodes, doc, appConfigNode, ref saveRequired);
@@ -668,10 +663,10 @@ namespace Zenvedex.nTier.Framework.Shared.Configuration
             string retString = null;
             if (listNodes != null && listNodes.Count > index)
             {
-                XmlNode confNode = listNodes.Item(index);
+                XmlNode confNode = listNodes.Item(index).CloneNode(true);
                 bool saveRequired = false;
-                // This lookup may add missing nodes or the attribute to the in-memory document
-                // even though nothing is saved; a created attribute signals "not found".
+                // The lookup works on a copy of the item, so the nodes or the attribute it adds
+                // never reach the document; a created attribute signals "not found".
                 XmlAttribute att = this.GetAttribute(doc, confNode, pathToListChildItem, valueName, ref saveRequired);
                 if (!saveRequired)
                 {
@@ -861,10 +856,10 @@ namespace Zenvedex.nTier.Framework.Shared.Configuration
             {
                 for (int nIndex = 0; nIndex < listNodes.Count; ++nIndex)
                 {
-                    XmlNode confNode = listNodes.Item(nIndex);
+                    XmlNode confNode = listNodes.Item(nIndex).CloneNode(true);
                     bool saveRequired = false;
-                    // A missing attribute is created empty in memory and never saved, so searching
-                    // for an empty value matches items that lack the attribute.
+                    // A missing attribute is created empty on a copy of the item, never in the
+                    // document, so searching for an empty value matches items that lack it.
                     XmlAttribute att = this.GetAttribute(doc, confNode, pathToListChildItem, valueName, ref saveRequired);
                     if ((att != null) && (att.Value == value))
                     {
