@@ -332,9 +332,9 @@ namespace Zenvedex.nTier.Framework.Shared
                         foreach (object obj in (IList)pi.GetValue(current, null))
                         {
                             ObjectBase objBase = obj as ObjectBase;
-                            // Stops scanning the list at the first non-ObjectBase item; later
-                            // items in that list are not queued.
-                            if (objBase == null) break;
+                            // Items that are not ObjectBase are skipped; later items are still
+                            // queued.
+                            if (objBase == null) continue;
 
                             breadthFirstSearchQueue.Enqueue(objBase);
                         }

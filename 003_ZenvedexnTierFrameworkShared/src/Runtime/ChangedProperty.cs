@@ -136,11 +136,11 @@ namespace Zenvedex.nTier.Framework.Shared.Runtime
         #region IEnumerable Implementation
 
         /// <summary>
-        /// The non-generic enumerator yields KeyValuePair entries, not ChangedProperty objects.
+        /// The non-generic enumerator yields the ChangedProperty objects, like the generic one.
         /// </summary>
         System.Collections.IEnumerator System.Collections.IEnumerable.GetEnumerator()
         {
-            return changedProperties.GetEnumerator();
+            return changedProperties.Values.GetEnumerator();
         }
 
         #endregion

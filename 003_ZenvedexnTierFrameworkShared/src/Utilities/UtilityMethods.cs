@@ -123,7 +123,7 @@ namespace Zenvedex.nTier.Framework.Shared.Utilities
             //Get the properties for the from object, ignore exception ones
             List<PropertyInfo> propertyList = new List<PropertyInfo>(from.GetType().GetProperties());
             // Keyed by the list instance itself, so two properties returning the same list object
-            // make Add throw on the duplicate key.
+            // are processed once.
             Dictionary<IList, PropertyInfo> listsToProcess = new Dictionary<IList, PropertyInfo>();
 
             //Ignore exception list
@@ -148,7 +148,7 @@ namespace Zenvedex.nTier.Framework.Shared.Utilities
                 {
                     // Lists are deferred until every scalar and child object is copied, so list
                     // items cloned later can find children already tracked.
-                    listsToProcess.Add((IList)propValue, propertyInfo);
+                    listsToProcess[(IList)propValue] = propertyInfo;
                     continue;
                 }
 
@@ -175,9 +175,9 @@ namespace Zenvedex.nTier.Framework.Shared.Utilities
                         CopyMatchingPropertiesAndLists(propValue, cloned, false, exclude);
                     }
 
-                    // Unlike the branch below, this does not check toProp for null or CanWrite, so
-                    // a DTO property missing or read-only on the target throws.
-                    toProp.SetValue(to, cloned, null);
+                    // Like the branch below, only a property present and writable on the target is set.
+                    if (toProp != null && toProp.CanWrite)
+                        toProp.SetValue(to, cloned, null);
                 }
                 else if (toProp != null && toProp.CanWrite)
                 {
@@ -189,14 +189,11 @@ namespace Zenvedex.nTier.Framework.Shared.Utilities
             foreach (IList items in listsToProcess.Keys)
             {
                 //Cloned list if any
-                IList clonedList = items;
-                // Empty and null lists are skipped, so the target keeps whatever list it already
-                // held for that property.
-                if (clonedList != null && clonedList.Count > 0)
+                IList clonedList = (IList)toType.GetProperty(listsToProcess[items].Name)?.GetValue(to, null);
+                // Empty source lists are skipped, and so is a target without that list; the items
+                // are added to whatever list the target already holds for that property.
+                if (clonedList != null && items.Count > 0)
                 {
-                    // clonedList is the source list itself, so non-DTO items are appended to the
-                    // list being enumerated, which throws on collection change for lists that
-                    // enforce it.
                     foreach (object item in items)
                     {
                         // For a DTO item, an "Add" + item type name method is looked up on the
