@@ -89,11 +89,11 @@ namespace Zenvedex.nTier.Framework.Shared.Runtime
 
             if (caches.ContainsKey(theType))
             {
-                return (T)caches[theType].Get(key);
+                return (T)(caches[theType].Get(key) ?? default(T));
             }
 
-            // An unknown type gives null for reference types and the default value, such as 0, for
-            // value types.
+            // An unknown type or key gives null for reference types and the default value, such as
+            // 0, for value types.
             return default(T);
         }
 

@@ -77,12 +77,12 @@ namespace Zenvedex.nTier.Framework.Shared.Utilities
         /// <returns>The filled number</returns>
         public static string FillWithLeadingZeros(this Int32 num, int numChars)
         {
-            // Negative numbers are padded before the sign, e.g. -5 with 4 gives "00-5"; longer
+            // Negative numbers are padded after the sign, e.g. -5 with 4 gives "-005"; longer
             // results are never cut.
             string result = num.ToString();
             while (result.Length < numChars)
             {
-                result = "0" + result;
+                result = result.Insert(num < 0 ? 1 : 0, "0");
             }
 
             return result;
@@ -130,14 +130,12 @@ namespace Zenvedex.nTier.Framework.Shared.Utilities
         /// <returns>The Version object represented by the Int64</returns>
         public static Version IntegerToVersion(this Int64 version)
         {
-            // Arithmetic shift on a signed value; Major above 32767 comes back negative and
-            // Version throws.
-            Int32 Major    = (int) (version >> 48);
-            // Shifting left then right isolates each 16-bit field; a set top bit in the field
-            // sign-extends to a negative and Version throws.
-            Int32 Minor    = (int) (version << 16 >> 48);
-            Int32 Build    = (int) (version << 32 >> 48);
-            Int32 Revision = (int) (version << 48 >> 48);
+            // Each 16-bit field is masked after the shift, so a part above 32767 is not
+            // sign-extended to a negative.
+            Int32 Major    = (int) (version >> 48 & 0xFFFF);
+            Int32 Minor    = (int) (version << 16 >> 48 & 0xFFFF);
+            Int32 Build    = (int) (version << 32 >> 48 & 0xFFFF);
+            Int32 Revision = (int) (version << 48 >> 48 & 0xFFFF);
 
             return new Version(Major, Minor, Build, Revision);
         }

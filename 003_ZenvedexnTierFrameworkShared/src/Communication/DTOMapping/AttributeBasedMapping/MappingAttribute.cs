@@ -96,10 +96,9 @@ namespace Zenvedex.nTier.Framework.Shared.Communication.DTOMapping.AttributeBase
             // DomainToDTO; in every other case the direction is left as it is.
             if (!this.mappingDirectionSet && !string.IsNullOrEmpty(this.DomainField))
             {
-                MethodInfo mi = pi.GetSetMethod();
+                MethodInfo mi = pi.GetSetMethod(true);
 
-                // GetSetMethod without arguments returns only public setters, so mi is never
-                // private here and this branch does not run.
+                // GetSetMethod(true) returns non-public setters too, so a private one is seen.
                 if (mi != null && this.DomainField.Contains(".") && mi.IsPrivate)
                 {
                     this.Direction = FrameworkSharedConstants.Enums.DTOMappingDirection.DomainToDTO;
