@@ -47,9 +47,8 @@ namespace Zenvedex.nTier.Framework.Shared.Messaging
         /// </summary>
         public void SetThreadID()
         {
-            // Reading ThreadID stores the value, so this only sets the ID if it was still unset;
-            // it never overwrites an earlier thread.
-            threadID = ThreadID;
+            // Overwrites any earlier thread with the current one.
+            threadID = Thread.CurrentThread.ManagedThreadId;
         }
 
         /// <summary>

@@ -34,7 +34,7 @@ namespace Zenvedex.nTier.Framework.Shared.Logging.Log4Net
             get
             {
                 // Ends with CRLF so the next session's header starts on its own line.
-                return "SessionEnd: " + this.startDate.ToString("yyyy-MM-dd HH:mm:ss\r\n");
+                return "SessionEnd: " + DateTime.Now.ToString("yyyy-MM-dd HH:mm:ss\r\n");
             }
         }
 
