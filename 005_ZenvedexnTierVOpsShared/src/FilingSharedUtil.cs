@@ -41,8 +41,8 @@ namespace Zenvedex.nTier.VOps.Shared
         /// <returns></returns>
         public static string JoinFolders(string rootFolder, string subFolder)
         {
-            // Paths are joined with a backslash separator. A trailing backslash on the subfolder
-            // is removed only when the root already ends with one.
+            // Paths are joined with one backslash separator, and a trailing backslash on the
+            // subfolder is removed.
             if (rootFolder != null && !rootFolder.Trim().Equals("") && rootFolder[rootFolder.Length - 1] == '\\')
             {
                 if (subFolder != null && !subFolder.Trim().Equals("") && subFolder[subFolder.Length - 1] == '\\')
@@ -60,9 +60,7 @@ namespace Zenvedex.nTier.VOps.Shared
                 {
                     if (subFolder != null && !subFolder.Trim().Equals("") && subFolder[subFolder.Length - 1] == '\\')
                     {
-                        // Here the subfolder keeps its trailing backslash. So the result ends in
-                        // "\" in this branch, but not when the root also ends with one.
-                        return rootFolder + subFolder;
+                        return rootFolder + "\\" + StripTrailingSlashes(subFolder);
                     }
                     else
                     {
