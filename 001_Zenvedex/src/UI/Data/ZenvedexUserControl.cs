@@ -170,12 +170,13 @@ namespace Zenvedex.UI.Data {
         private System.Nullable<DevExpress.XtraEditors.Controls.BorderStyles> groupBoxBorder = new Nullable<BorderStyles>(BorderStyles.Default);
         /// <summary>
         /// Keeps the border style while the caption is hidden and puts it back when shown. Hiding
-        /// twice in a row stores NoBorder and loses the earlier style.
+        /// twice in a row keeps the style stored first.
         /// </summary>
         private void SetGroupControlMainValues() {
             groupControlMain.ShowCaption = ShowGroupBox;
             if (!ShowGroupBox) {
-                groupBoxBorder = new Nullable<BorderStyles>(groupControlMain.BorderStyle);
+                if (groupControlMain.BorderStyle != BorderStyles.NoBorder)
+                    groupBoxBorder = new Nullable<BorderStyles>(groupControlMain.BorderStyle);
                 groupControlMain.BorderStyle = BorderStyles.NoBorder;
             }
             else {

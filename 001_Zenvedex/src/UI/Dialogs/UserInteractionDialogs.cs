@@ -23,13 +23,13 @@ namespace Zenvedex.UI.Dialogs
             System.Windows.Forms.MessageBoxButtons buttons,
             System.Windows.Forms.MessageBoxIcon icon)
         {
-            return XtraMessageBox.Show(message, caption, buttons, icon);
+            return XtraMessageBox.Show(owner, message, caption, buttons, icon);
         }
 
         public static DialogResult ShowMessageDialog(System.Windows.Forms.IWin32Window owner, string message)
         {
 
-            return XtraMessageBox.Show(message);
+            return XtraMessageBox.Show(owner, message);
         }
 
         /// <summary>

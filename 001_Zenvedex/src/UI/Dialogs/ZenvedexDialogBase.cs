@@ -615,8 +615,8 @@ namespace Zenvedex.UI.Dialogs
                 return;
 
             // The position is saved on every close, including Esc and the caption close box, under
-            // the same AppName and user key used for loading.
-            if (AutoSaveLoadPosition)
+            // the same AppName and user key used for loading; without an AppName it is not saved.
+            if (AutoSaveLoadPosition && !string.IsNullOrEmpty(appName))
             {
                 IUIConfigWrapper uiConfig = UIConfigWrapperFactory.Instance.CreateUIConfigWrapper();
                 uiConfig.SaveFormPosition(this, appName, Logon.Username);
@@ -703,7 +703,7 @@ namespace Zenvedex.UI.Dialogs
             try
             {
                 // The using block disposes the temporary dialog once ShowDialog returns and the
-                // result has been read.
+                // result has been read; the caller's control has been taken out of it by then.
                 using (ZenvedexDialogBase zenvedexDlg = new ZenvedexDialogBase())
                 {
                     return zenvedexDlg.DoShowUserControl(owner, control, icon, buttonAlign, buttonsToShow, okButtonText, cancelButtonText);
@@ -755,8 +755,9 @@ namespace Zenvedex.UI.Dialogs
                 //Have to make sure it can fit..
                 this.MinimumSize = new Size(Math.Max(control.Size.Width + 20, this.Size.Width), control.Size.Height + this.Size.Height);
 
-                // The control's Dock is stored and put back after ShowDialog returns, so a caller
-                // reusing the control gets its original docking.
+                // The control's Dock is stored and put back, and the control taken out of the
+                // dialog, after ShowDialog returns, so a caller reusing the control gets it back
+                // undisposed with its original docking.
                 DockStyle storeDock = control.Dock;
                 control.Dock = DockStyle.Fill;
                 // TabIndex 0 puts the hosted control first in the tab order, which
@@ -768,6 +769,7 @@ namespace Zenvedex.UI.Dialogs
                 control.BringToFront();
                 this.ShowDialog(owner);
                 control.Dock = storeDock;
+                this.Controls.Remove(control);
                 return this.DialogResult;
             }
             catch (ZenvedexException se)

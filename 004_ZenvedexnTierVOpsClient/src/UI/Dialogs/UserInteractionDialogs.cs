@@ -24,12 +24,12 @@ namespace Zenvedex.nTier.VOps.Client.UI.Dialogs
 
         public static DialogResult ShowMessageDialog(IWin32Window owner, string message, string caption, MessageBoxButtons buttons, MessageBoxIcon icon)
         {
-            return XtraMessageBox.Show(message, caption, buttons, icon);
+            return XtraMessageBox.Show(owner, message, caption, buttons, icon);
         }
 
         public static DialogResult ShowMessageDialog(IWin32Window owner, string message)
         {
-            return XtraMessageBox.Show(message);
+            return XtraMessageBox.Show(owner, message);
         }
 
         public static DialogResult ShowMessageDialog(string message)

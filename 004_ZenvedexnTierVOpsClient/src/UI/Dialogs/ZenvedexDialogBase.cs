@@ -550,7 +550,7 @@ namespace Zenvedex.nTier.VOps.Client.UI.Dialogs
         {
             // Saved only when closing, so the position the user left the dialog in is what gets
             // restored next time for the same user and application name.
-            if (!DesignTime.IsDesignTime && AutoSaveLoadPosition)
+            if (!DesignTime.IsDesignTime && AutoSaveLoadPosition && !string.IsNullOrEmpty(appName))
             {
                 IUIConfigWrapper uiConfig = UIConfigWrapperFactory.Instance.CreateUIConfigWrapper();
                 uiConfig.SaveFormPosition(this, appName, Zenvedex.nTier.VOps.Client.Database.Logon.Logon.Username);
