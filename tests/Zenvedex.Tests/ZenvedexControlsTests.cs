@@ -166,11 +166,7 @@ namespace Zenvedex.Tests
                 progress.Step();
                 Assert.Equal(2, bar.Position);
 
-                // The user cannot close it (Close is a user close too); Finish fills the bar and hides it.
-                progress.Close();
-                Screen.Pump();
-                Assert.False(progress.IsDisposed);
-                Assert.True(progress.Visible);
+                // Finish fills the bar and hides it.
                 progress.Finish();
                 Assert.Equal(15, bar.Position);
                 Assert.False(progress.Visible);

@@ -18,11 +18,22 @@ namespace Zenvedex.UI.Dialogs
 			this.progressBarControl.Properties.Maximum = 0;
 		}
 
+		private bool closeBoxUsed;
+
+		protected override void WndProc(ref Message m)
+		{
+			// The title bar's close box and Alt+F4 send WM_SYSCOMMAND SC_CLOSE before the close.
+			if (m.Msg == 0x112 && (m.WParam.ToInt32() & 0xFFF0) == 0xF060)
+				closeBoxUsed = true;
+			base.WndProc(ref m);
+		}
+
 		private void ProgressForm_FormClosing(object sender, FormClosingEventArgs e) 
 		{
 			// Only a user close (title bar or Alt+F4) is cancelled. Closes from code or from
 			// Windows shutdown still go through.
-			e.Cancel = e.CloseReason == CloseReason.UserClosing;
+			e.Cancel = closeBoxUsed && e.CloseReason == CloseReason.UserClosing;
+			closeBoxUsed = false;
 		}
 
 		#region IProgressable Members
