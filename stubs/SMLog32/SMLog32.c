@@ -3,10 +3,9 @@
 /*
  * Built as libSMLog32.so; Zenvedex.dll.config maps SMLog32.dll to it under Mono.
  *
- * Strings come in as the 256-byte buffers Logon.UnicodeToDelphiShortString makes: byte 0 a
- * length, then the text, then zeros. The length byte counts characters, not bytes, so under a
- * multi-byte code page (UTF-8 on Mono) the text can run past it: the text is taken up to the
- * first zero byte. Strings go out NUL-terminated into the caller's buffer, cut to its size.
+ * Strings come in as the 256-byte buffers Logon.UnicodeToDelphiShortString makes: byte 0 the
+ * length in bytes, then the text, then zeros; the text is taken by that length, as a Delphi
+ * ShortString is. Strings go out NUL-terminated into the caller's buffer, cut to its size.
  *
  * What has no setter here (department, server and database name, system account, session,
  * security context, the numeric ids) answers empty or 0. The login calls answer success when a
@@ -30,8 +29,7 @@ static void hold(char *field, const unsigned char *shortstring)
 
     if (shortstring != NULL)
     {
-        while (length < FIELD_SIZE - 1 && shortstring[1 + length] != 0)
-            length++;
+        length = shortstring[0];
         memcpy(field, shortstring + 1, length);
     }
     field[length] = 0;

@@ -338,9 +338,9 @@ namespace Zenvedex.Database.Logon
             // DLL_Set* import declares SizeConst = MAX_PARAMETER_LENGTH, so this size must match
             // it.
             byte[] dotNetBytes = new byte[MAX_PARAMETER_LENGTH];
-            // The length byte is the character count of the input, not the ANSI byte count.
-            // Convert.ToByte throws OverflowException for strings longer than 255 characters.
-            dotNetBytes[0] = Convert.ToByte(unicodeString.Length);
+            // The length byte is the ANSI byte count. Convert.ToByte throws OverflowException for
+            // more than 255 bytes.
+            dotNetBytes[0] = Convert.ToByte(ansiBytes.Length);
             Array.Copy(ansiBytes, 0, dotNetBytes, 1, ansiBytes.Length);
 
             return dotNetBytes;
@@ -356,6 +356,7 @@ namespace Zenvedex.Database.Logon
         /// </summary>
         public static bool CopyLogOn(IntPtr existingWindow, IntPtr mainWindow)
         {
+            sqlConnectionString = null;
             if (connected)
             {
                 NativeMethods.DLL_RemoveLoginInfo();
@@ -371,6 +372,7 @@ namespace Zenvedex.Database.Logon
         /// </summary>
         public static bool TryDirectConnect(string _datasource, string _username, string _passoword, bool _useWindowsAuth)
         {
+            sqlConnectionString = null;
             Logon.Username = _username;
             Logon.Password = _passoword;
             Logon.Datasource = _datasource;
@@ -385,6 +387,7 @@ namespace Zenvedex.Database.Logon
         /// </summary>
         public static bool Display(IntPtr handle)
         {
+            sqlConnectionString = null;
             if (connected)
             {
                 NativeMethods.DLL_RemoveLoginInfo();
@@ -523,9 +526,8 @@ namespace Zenvedex.Database.Logon
         // connection wall so that user can immediately query the database in ADO.NET style.
         public static string ConnectionString
         {
-            // Built on first read and then cached for the process. Later logins do not change it
-            // unless setConnectionString replaces it; passing null forces a rebuild on the next
-            // read.
+            // Built on first read and then cached until the next sign-in, which clears it, or until
+            // setConnectionString replaces it; passing null forces a rebuild on the next read.
             get
             {
                 if (sqlConnectionString == null)
