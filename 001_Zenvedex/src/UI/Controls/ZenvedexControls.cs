@@ -464,6 +464,7 @@ namespace Zenvedex.UI.Controls
 
                         // preventListChanges is still raised here, so the ItemDeleted handler does
                         // not remove a second tab for this removal.
+                        int removedIndex = this.bindingSource.IndexOf(((XtraTabPage)x.Page).Tag);
                         this.bindingSource.Remove(((XtraTabPage)x.Page).Tag);
 
                         /* If there are no tabs, perform init. */
@@ -474,10 +475,9 @@ namespace Zenvedex.UI.Controls
                         /* Update all remaining or selected tags. */
                         else if (this.ObjectIndexChange != null)
                         {
-                            // Indexes from the page before the new selection onward are
-                            // re-announced, because the items after the removed one have shifted
-                            // down by one.
-                            for (int i = this.SelectedTabPageIndex == 0 ? 0 : this.SelectedTabPageIndex - 1; i < bindingSource.Count; i++)
+                            // Indexes from the removed page onward are re-announced, because the
+                            // items after the removed one have shifted down by one.
+                            for (int i = removedIndex; i < bindingSource.Count; i++)
                             {
                                 ObjectIndexChange.Invoke(this, new ObjectIndexChangeEventArgs(this.bindingSource[i], i));
                             }
@@ -851,7 +851,6 @@ namespace Zenvedex.UI.Controls
                 Point formLocation = new Point(0, 0);
                 using (Graphics g = Graphics.FromHwnd(this.Handle))
                     if (g.MeasureString(this.Text, this.Font).Width > this.Width)
-                        if (this.Multiline)
                         {
                             Zenvedex.UI.Controls.TextBoxLongForm dialog = new Zenvedex.UI.Controls.TextBoxLongForm(this.Text, this.MaxLength, this.SelectionStart);
                             dialog.Top = this.PointToScreen(formLocation).Y - 11;

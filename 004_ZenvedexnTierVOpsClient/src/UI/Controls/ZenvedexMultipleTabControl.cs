@@ -489,6 +489,7 @@ namespace Zenvedex.nTier.VOps.Client.UI.Controls
                         this.TabPages.Remove(args.Page as XtraTabPage);
                         // The tab is removed before the record, with ListChanged muted, so the
                         // list-change handler does not remove a tab as well.
+                        int removedIndex = this.bindingSource.IndexOf((args.Page as XtraTabPage).Tag);
                         this.bindingSource.Remove((args.Page as XtraTabPage).Tag);
 
                         // Deleting the last record adds a new empty one, so at least one record
@@ -501,7 +502,7 @@ namespace Zenvedex.nTier.VOps.Client.UI.Controls
                         {
                             if (this.ObjectIndexChange != null)
                             {
-                                for (int i = (this.SelectedTabPageIndex == 0 ? 0 : this.SelectedTabPageIndex - 1); i < this.bindingSource.Count; i++)
+                                for (int i = removedIndex; i < this.bindingSource.Count; i++)
                                 {
                                     this.ObjectIndexChange.Invoke(this, new ObjectIndexChangeEventArgs(this.bindingSource[i], i));
                                 }
