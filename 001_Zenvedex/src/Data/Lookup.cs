@@ -431,7 +431,7 @@ namespace Zenvedex.Data
                 }
                 finally
                 {
-                    comm.Connection.Close();
+                    conn.Close();
                 }
             }
             else
@@ -626,7 +626,7 @@ namespace Zenvedex.Data
                 }
                 finally
                 {
-                    comm.Connection.Close();
+                    conn.Close();
                 }
             }
 

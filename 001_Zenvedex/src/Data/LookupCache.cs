@@ -296,10 +296,10 @@ namespace Zenvedex.Data
             if (retVal != null)
             {
                 // The entries list is rebuilt only when it is missing or empty, or when any of the
-                // three parameters differs from the last fill. An equal parameter set with a
+                // three parameters or EmptyAllowed differs from the last fill. An equal set with a
                 // filled list is reused.
                 if (retVal.CodeDecodeList == null || retVal.CodeDecodeList.Count == 0 ||
-                    retVal.Parameter1 != param1 || retVal.Parameter2 != param2 || retVal.Parameter3 != param3)
+                    retVal.Parameter1 != param1 || retVal.Parameter2 != param2 || retVal.Parameter3 != param3 || retVal.EmptyAllowed != emptyAllowed)
                 {
                     retVal.EmptyAllowed = emptyAllowed;
                     retVal.Parameter1 = param1;
@@ -339,7 +339,7 @@ namespace Zenvedex.Data
             if (retVal != null)
             {
                 if (retVal.CodeDecodeList == null || retVal.CodeDecodeList.Count == 0 ||
-                    retVal.Parameter1 != param1 || retVal.Parameter2 != param2 || retVal.Parameter3 != param3)
+                    retVal.Parameter1 != param1 || retVal.Parameter2 != param2 || retVal.Parameter3 != param3 || retVal.EmptyAllowed != emptyAllowed)
                 {
                     retVal.EmptyAllowed = emptyAllowed;
                     retVal.Parameter1 = param1;
@@ -442,7 +442,7 @@ namespace Zenvedex.Data
             if (retVal != null)
             {
                 if (retVal.CodeDecodeList == null || retVal.CodeDecodeList.Count == 0 ||
-                    retVal.Parameter1 != param1 || retVal.Parameter2 != param2 || retVal.Parameter3 != param3)
+                    retVal.Parameter1 != param1 || retVal.Parameter2 != param2 || retVal.Parameter3 != param3 || retVal.EmptyAllowed != emptyAllowed)
                 {
                     retVal.EmptyAllowed = emptyAllowed;
                     retVal.Parameter1 = param1;
@@ -529,7 +529,7 @@ namespace Zenvedex.Data
             if (retVal != null)
             {
                 if (retVal.CodeDecodeList == null || retVal.CodeDecodeList.Count == 0 ||
-                    retVal.Parameter1 != param1 || retVal.Parameter2 != param2 || retVal.Parameter3 != param3)
+                    retVal.Parameter1 != param1 || retVal.Parameter2 != param2 || retVal.Parameter3 != param3 || retVal.EmptyAllowed != emptyAllowed)
                 {
                     retVal.EmptyAllowed = emptyAllowed;
                     retVal.Parameter1 = param1;
@@ -612,7 +612,7 @@ namespace Zenvedex.Data
             if (retVal != null)
             {
                 if (retVal.CodeDecodeList == null || retVal.CodeDecodeList.Count == 0 ||
-                    retVal.Parameter1 != param1 || retVal.Parameter2 != param2 || retVal.Parameter3 != param3)
+                    retVal.Parameter1 != param1 || retVal.Parameter2 != param2 || retVal.Parameter3 != param3 || retVal.EmptyAllowed != emptyAllowed)
                 {
                     retVal.EmptyAllowed = emptyAllowed;
                     retVal.Parameter1 = param1;
@@ -709,7 +709,7 @@ namespace Zenvedex.Data
             if (retVal != null)
             {
                 if (retVal.CodeDecodeList == null || retVal.CodeDecodeList.Count == 0 ||
-                    retVal.Parameter1 != param1 || retVal.Parameter2 != param2 || retVal.Parameter3 != param3)
+                    retVal.Parameter1 != param1 || retVal.Parameter2 != param2 || retVal.Parameter3 != param3 || retVal.EmptyAllowed != emptyAllowed)
                 {
                     retVal.EmptyAllowed = emptyAllowed;
                     retVal.Parameter1 = param1;

@@ -455,7 +455,7 @@ namespace Zenvedex.Config.Obsolete
                                         Logon.Username,0,0,0).ToString(), out result))
                             return result;
                         else
-                            throw new ArgumentException ("setting", "'TC InvoicePeriod Default' " + TextProviderFactory.Provider.GetMessage(TextMessage.ConfigurationTypeError));
+                            throw new ArgumentException ("'TC InvoicePeriod Default' " + TextProviderFactory.Provider.GetMessage(TextMessage.ConfigurationTypeError), "setting");
                     }
                 }
                 public static string VMInvoicePeriodUnitDefault
@@ -479,7 +479,7 @@ namespace Zenvedex.Config.Obsolete
                                         Logon.Username, 0, 0, 0).ToString(), out result))
                             return result;
                         else
-                            throw new ArgumentException("setting", "'TC InvoicePeriod Default' " + TextProviderFactory.Provider.GetMessage(TextMessage.ConfigurationTypeError));
+                            throw new ArgumentException("'TC InvoicePeriod Default' " + TextProviderFactory.Provider.GetMessage(TextMessage.ConfigurationTypeError), "setting");
                     }
                 }
                 public static string VMVOYInvoicePeriodUnitDefault

@@ -13,12 +13,11 @@ namespace Zenvedex.Config.Obsolete
         {
             // An explicitly assigned connection takes precedence over Logon.SqlConnection.
             get { if (sql_conn != null) return sql_conn; return Logon.SqlConnection; }
-            set { sql_conn = value; }
+            set { sql_conn = value; connection = SQL_conn; }
         }
 
         /// <summary>
-        /// Captured once during static initialisation. Assigning SQL_conn afterwards does not
-        /// change the connection these methods use.
+        /// Captured during static initialisation and replaced by each assignment of SQL_conn.
         /// </summary>
         protected static SqlConnection connection = SQL_conn;
 

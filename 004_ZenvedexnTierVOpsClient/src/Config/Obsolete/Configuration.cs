@@ -406,10 +406,8 @@ namespace Zenvedex.nTier.VOps.Client.Config.Obsolete {
                 , 0, 0, 0).ToString(), out invoicePeriod)) {
               return invoicePeriod;
             }
-            // The first ArgumentException argument is the message ("setting") and the second is
-            // the parameter name, so the parts are the other way round from the usual order.
-            throw new ArgumentException("setting"
-              , "'TC InvoicePeriod Default' " + TextProviderFactory.Provider.GetMessage(TextMessage.ConfigurationTypeError));
+            throw new ArgumentException("'TC InvoicePeriod Default' " + TextProviderFactory.Provider.GetMessage(TextMessage.ConfigurationTypeError)
+              , "setting");
           }
         }
 
@@ -437,8 +435,8 @@ namespace Zenvedex.nTier.VOps.Client.Config.Obsolete {
                 , 0, 0, 0).ToString(), out invoicePeriod)) {
               return invoicePeriod;
             }
-            throw new ArgumentException("setting"
-              , "'TC InvoicePeriod Default' " + TextProviderFactory.Provider.GetMessage(TextMessage.ConfigurationTypeError));
+            throw new ArgumentException("'TC InvoicePeriod Default' " + TextProviderFactory.Provider.GetMessage(TextMessage.ConfigurationTypeError)
+              , "setting");
           }
         }
 
