@@ -109,16 +109,15 @@ namespace Zenvedex.Data.Types {
             if(TimeFrom == null && DayFrom != null)
                 s.Append(" 00:00");
 
-            // An empty DayTo or TimeTo suppresses " to", yet it is still appended below because
-            // only null is skipped there.
+            // An empty DayTo or TimeTo is skipped like a null one.
             if(!string.IsNullOrEmpty(DayTo) || !string.IsNullOrEmpty(TimeTo))
                 s.Append(" to");
 
-            if(DayTo != null)
+            if(!string.IsNullOrEmpty(DayTo))
                 s.Append(" " + DayTo);
-            if(TimeTo != null)
+            if(!string.IsNullOrEmpty(TimeTo))
                 s.Append(" " + TimeTo);
-            if(TimeTo == null && DayTo != null)
+            if(string.IsNullOrEmpty(TimeTo) && !string.IsNullOrEmpty(DayTo))
                 s.Append(" 00:00");
 
             return s.ToString();

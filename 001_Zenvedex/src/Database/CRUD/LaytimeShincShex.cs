@@ -15,7 +15,7 @@ namespace Zenvedex.Database.CRUD
 	/// Row of the LaytimeShincShex table. Only inserts are supported: Delete and ReloadAllData
 	/// throw, and Commit does nothing for an object that came from Search.
 	/// </summary>
-	public class LaytimeShincShex : ISqlObject
+	public class LaytimeShincShex : ISqlObject, ISqlRelational
 	{
 		private ChangedPropertyCollection cpc;
 		private string _Type;
@@ -27,8 +27,7 @@ namespace Zenvedex.Database.CRUD
 		private string _Description;
 
 		/// <summary>
-		/// True until a successful Insert, and false for objects built by Search, which use the
-		/// parameterless constructor but never reach Insert.
+		/// True until a successful Insert; Search marks the objects it builds as not new.
 		/// </summary>
 		private bool _newObject;
 
@@ -308,6 +307,7 @@ namespace Zenvedex.Database.CRUD
 					// Fields are assigned directly rather than through the setters, so loaded rows
 					// start with no changed properties and no truncation is applied.
 					LaytimeShincShex a = new LaytimeShincShex();
+					a._newObject = false;
 					if (!(o_Type.Equals(DBNull.Value)))
 						a._Type = (string)o_Type;
 
@@ -524,6 +524,9 @@ namespace Zenvedex.Database.CRUD
 				return _newObject;
 			}
 		}
+
+		public System.Type[] Children { get { return new System.Type[0]; } }
+		public System.Type[] Parents { get { return new System.Type[0]; } }
 		#endregion 
 	}
 }
