@@ -30,13 +30,13 @@ namespace Zenvedex.Database
                 //Get index
                 int first = match.Captures[0].Index;
                 //check that found index isn't last
-                if (first > 0 && first + search.Length < msg.Length)
+                if (first >= 0 && first + search.Length < msg.Length)
                 {
                     // For example, "... [SQL Server]Invalid column" gives "Invalid column".
                     return msg.Substring(first + search.Length);
                 }
-                // This fixed text is returned when the marker is at the very start of the message
-                // or is its last part, leaving nothing to return after it.
+                // This fixed text is returned when the marker is the last part of the message,
+                // leaving nothing to return after it.
                 return "Error occured during Error-String parsing.";
             }
             return msg;

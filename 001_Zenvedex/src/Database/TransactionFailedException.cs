@@ -42,9 +42,8 @@ namespace Zenvedex.Database
                 if (String.IsNullOrEmpty(this.reason))
                 {
 
-                    // Only Insert gets "a"; every other action gets "an", e.g. "an Update on
-                    // Orders".
-                    return "An error occurred while performing " + (dbAction.Equals(SqlObjectHandler.Type.Commit) ? "a " + dbAction : "an " + dbAction) + " on " + this.table;
+                    // Every action gets "a", e.g. "a Delete on Orders".
+                    return "An error occurred while performing a " + dbAction + " on " + this.table;
                 }
                 else
                 {

@@ -25,12 +25,13 @@ namespace Zenvedex.Runtime {
 				builder.Append("\n");
 				builder.Append(ex.TargetSite);
 				builder.Append("\n");
-				// TargetSite is null for an exception that was never thrown, and this line then
-				// throws NullReferenceException.
-				builder.Append(ex.TargetSite.DeclaringType);
-				builder.Append("\n");
-				builder.Append(ex.TargetSite.MemberType);
-				builder.Append("\n");
+				// TargetSite is null for an exception that was never thrown; its parts are skipped.
+				if (ex.TargetSite != null) {
+					builder.Append(ex.TargetSite.DeclaringType);
+					builder.Append("\n");
+					builder.Append(ex.TargetSite.MemberType);
+					builder.Append("\n");
+				}
 				builder.Append(ex.Message);
 				builder.Append("\n");
 				builder.Append(ex.Source);

@@ -28,9 +28,9 @@ namespace Zenvedex.nTier.VOps.Client.Database
             {
                 int index = match.Captures[0].Index;
 
-                // Returns the text after the marker; if the marker starts the message or nothing
-                // follows it, a fixed parsing-error text is returned.
-                if (index > 0 && index + search.Length < msg.Length)
+                // Returns the text after the marker; if nothing follows it, a fixed parsing-error
+                // text is returned.
+                if (index >= 0 && index + search.Length < msg.Length)
                 {
                     return msg.Substring(index + search.Length);
                 }

@@ -39,10 +39,10 @@ namespace Zenvedex.nTier.VOps.Client.Database
     {
       get
       {          
-        // With no reason, the message is built from the action and table, using "a" for Update and
-        // "an" for every other action.
+        // With no reason, the message is built from the action and table, using "a" for every
+        // action.
         if (string.IsNullOrEmpty (reason))            
-          return "An error occurred while performing " + (dbAction == SqlObjectHandler.Type.Commit ? "a " + dbAction.ToString() : "an " + dbAction.ToString()) + " on " + table;                      
+          return "An error occurred while performing a " + dbAction.ToString() + " on " + table;                      
         else
           return reason;        
       }

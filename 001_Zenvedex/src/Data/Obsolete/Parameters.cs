@@ -27,13 +27,11 @@ namespace Zenvedex.Data.Obsolete
 
             // Replace the @user macro with the Current User
             Regex regEx = new Regex(@"'?(@user)(\(\))?'?", RegexOptions.IgnoreCase);
-            // Match finds the first occurrence only, but String.Replace then swaps every copy of
-            // that exact text. Optional quotes and "()" are swallowed, so '@user', @user() and
-            // @user all become one quoted literal. Matching ignores case while the replacement is
-            // case-sensitive, so other spellings such as @USER stay untouched.
+            // Every occurrence is replaced, in any case. Optional quotes and "()" are swallowed, so
+            // '@user', @user() and @user all become one quoted literal.
             Match match = regEx.Match(tmpResult);
             if (match.Success)
-                tmpResult = tmpResult.Replace(match.Captures[0].Value, userName);
+                tmpResult = regEx.Replace(tmpResult, m => userName);
 
             return tmpResult;
         }
@@ -56,7 +54,7 @@ namespace Zenvedex.Data.Obsolete
             Regex regEx = new Regex(@"'?(@user)(\(\))?'?", RegexOptions.IgnoreCase);
             Match match = regEx.Match(tmpResult);
             if (match.Success)
-                tmpResult = tmpResult.Replace(match.Captures[0].Value, userCode);
+                tmpResult = regEx.Replace(tmpResult, m => userCode);
 
 
             return tmpResult;
@@ -75,7 +73,7 @@ namespace Zenvedex.Data.Obsolete
             Regex regEx = new Regex(@"'?(@user)(\(\))?'?", RegexOptions.IgnoreCase);
             Match match = regEx.Match(tmpResult);
             if (match.Success)
-                tmpResult = tmpResult.Replace(match.Captures[0].Value, userName);
+                tmpResult = regEx.Replace(tmpResult, m => userName);
 
             return tmpResult;
         }
@@ -94,7 +92,7 @@ namespace Zenvedex.Data.Obsolete
             Regex regEx = new Regex(sb.ToString(), RegexOptions.IgnoreCase);
             Match match = regEx.Match(tmpResult);
             if (match.Success)
-                tmpResult = tmpResult.Replace(match.Captures[0].Value, value);
+                tmpResult = regEx.Replace(tmpResult, m => value);
 
             return tmpResult;
         }

@@ -40,9 +40,7 @@ namespace Zenvedex.nTier.VOps.Client.Data.Obsolete
 
             if (match.Success)
             {
-                // Only the first match's text is searched for, but string.Replace then replaces
-                // every exact copy of it; other spellings are left as they are.
-                s = s.Replace(match.Captures[0].Value, userName);
+                s = MyRegEx.Replace(s, m => userName);
             }
             return s;
         }
@@ -60,7 +58,7 @@ namespace Zenvedex.nTier.VOps.Client.Data.Obsolete
 
             if (match.Success)
             {
-                s = s.Replace(match.Captures[0].Value, userCode);
+                s = MyRegEx.Replace(s, m => userCode);
             }
             return s;
         }
@@ -75,7 +73,7 @@ namespace Zenvedex.nTier.VOps.Client.Data.Obsolete
 
             if (match.Success)
             {
-                s = s.Replace(match.Captures[0].Value, userName);
+                s = MyRegEx.Replace(s, m => userName);
             }
             return s;
         }
@@ -93,7 +91,7 @@ namespace Zenvedex.nTier.VOps.Client.Data.Obsolete
 
             if (match.Success)
             {
-                s = s.Replace(match.Captures[0].Value, value);
+                s = MyRegEx.Replace(s, m => value);
             }
             return s;
         }
