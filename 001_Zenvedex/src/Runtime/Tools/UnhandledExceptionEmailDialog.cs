@@ -42,8 +42,7 @@ namespace Zenvedex.Runtime.Tools
             // A second save within the same second overwrites the first.
             path = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.Desktop),
                    "LogReport" + DateTime.Now.ToString("ddMMMyyyy HHmmss") + ".xml");
-            // ASCII encoding writes any non-ASCII character as '?'.
-            File.WriteAllBytes(path, Encoding.ASCII.GetBytes(report.SaveToXML().OuterXml));
+            File.WriteAllBytes(path, Encoding.UTF8.GetBytes(report.SaveToXML().OuterXml));
 
             DialogResult = DialogResult.OK;
 		}

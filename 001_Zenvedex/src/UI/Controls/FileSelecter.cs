@@ -41,9 +41,9 @@ namespace Zenvedex.UI.Controls
                 return;
             }
 
-            // Empty parts are kept here, so "C:\a;" counts as two entries. In folder mode that
-            // throws.
-            var files = value.Split(new string[] { FilenameSeperator }, StringSplitOptions.None);
+            // Empty parts are dropped, so "C:\a;" counts as one entry; more than one throws in
+            // folder mode.
+            var files = value.Split(new string[] { FilenameSeperator }, StringSplitOptions.RemoveEmptyEntries);
             if (files.Length > 1 && SelectFolders)
             {
                 throw new InvalidOperationException("You cannot select multiple directories at a time");

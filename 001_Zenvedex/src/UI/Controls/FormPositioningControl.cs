@@ -72,13 +72,11 @@ namespace Zenvedex.UI.Controls {
                 if (thisScreen.WorkingArea.X < formBounds.X) {
                     formBounds.X = thisScreen.WorkingArea.X;
                 } else if (thisScreen.WorkingArea.X + thisScreen.WorkingArea.Width > formBounds.X) {
-                    // X positions are computed from the working area width alone, not offset by
-                    // its left edge.
-                    formBounds.X = thisScreen.WorkingArea.Width - formBounds.Width;
+                    formBounds.X = thisScreen.WorkingArea.X + thisScreen.WorkingArea.Width - formBounds.Width;
                 }
 
                 if (thisScreen.WorkingArea.X + thisScreen.WorkingArea.Width < formBounds.X + formBounds.Width) {
-                    if (thisScreen.WorkingArea.Width > formBounds.Width) {
+                    if (thisScreen.WorkingArea.Width < formBounds.Width) {
                         formBounds.Width = thisScreen.WorkingArea.Width;
                     } else {
                         formBounds.X = thisScreen.WorkingArea.Width - formBounds.Width;
@@ -91,10 +89,10 @@ namespace Zenvedex.UI.Controls {
                     formBounds.Y = thisScreen.WorkingArea.Height - formBounds.Height;
                 }
             
-                // Once the form extends past the bottom edge, it is resized to the working area
-                // height when it would fit; otherwise it is shifted up.
+                // Once the form extends past the bottom edge, it is shrunk to the working area
+                // height when it is taller than that; otherwise it is shifted up.
                 if (thisScreen.WorkingArea.Y + thisScreen.WorkingArea.Height < formBounds.Y + formBounds.Height) {
-                    if (thisScreen.WorkingArea.Height > formBounds.Height) {
+                    if (thisScreen.WorkingArea.Height < formBounds.Height) {
                         formBounds.Height = thisScreen.WorkingArea.Height;
                     } else {
                         formBounds.Y = thisScreen.WorkingArea.Height - formBounds.Height;

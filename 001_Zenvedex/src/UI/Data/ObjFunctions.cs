@@ -10,8 +10,8 @@ namespace Zenvedex.UI.Data {
     /// </summary>
     internal class ObjFunctions {
         /// <summary>
-        /// Keyed by short type names only, so two types with the same Name in different namespaces
-        /// share one entry.
+        /// Keyed by full type names, so two types with the same Name in different namespaces keep
+        /// their own entries.
         /// </summary>
         internal static Dictionary<string, ObjFunctions> TypeFunctions = new Dictionary<string, ObjFunctions>();
 
@@ -144,7 +144,7 @@ namespace Zenvedex.UI.Data {
         }
 
         private static string GetKeyName(System.Type sourceT, System.Type destT) {
-            return string.Format("{0}_{1}", sourceT.Name, destT.Name);
+            return string.Format("{0}_{1}", sourceT.FullName, destT.FullName);
         }
 
         private static string GetObjectName(System.Type destT) {
