@@ -77,8 +77,6 @@ namespace Zenvedex.Tests
         public void DefaultCommitWritesTheRecordsAfterAFailedOneThroughTheOdbcHelper()
         {
             DatabaseFactory factory = DatabaseFactory.Instance;
-            // The factory's first use made 001's Logon cache a connection string with no one signed in; drop it for later sign-ins.
-            typeof(Zenvedex.Database.Logon.Logon).GetField("sqlConnectionString", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
             factory.SqlServerConnectionString = null;
             factory.OdbcDsn = "ReleaseClient";
             factory.OdbcUsername = "release";
