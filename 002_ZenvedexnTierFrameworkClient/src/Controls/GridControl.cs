@@ -334,12 +334,12 @@ namespace Zenvedex.nTier.Framework.Client.Controls
             {
                 if (EnableRowStyleOnDelete)
                 {
-                    // Rows are deleted from the highest handle to the lowest. Deleting a lower
-                    // handle first would shift the rows above it and leave the later handles
-                    // pointing at the wrong rows.
+                    // DeletedRowHandles holds data-source indexes. They are deleted from the highest
+                    // to the lowest, each through the row handle that shows it, so a lower index
+                    // deleted first cannot shift the records of the later ones.
                     foreach (int rowhandle in DeletedRowHandles.OrderByDescending(x => x))
                     {
-                        baseGridView.DeleteRow(rowhandle);
+                        baseGridView.DeleteRow(baseGridView.GetRowHandle(rowhandle));
 
                     }
                 }
@@ -356,22 +356,21 @@ namespace Zenvedex.nTier.Framework.Client.Controls
 
         /// <summary>
         /// Adds a Sum group footer and a column footer to each column whose name, without "col", is
-        /// contained in a requested ColumnName. Because Contains is used, a short column name like
-        /// "Id" also matches "OrderId".
+        /// a requested ColumnName. A null list adds nothing.
         /// </summary>
         public void TotalColumnFormat(IList<TotalColumnFormat> listColumnFormat)
         {
-            if (listColumnFormat != null)
+            if (listColumnFormat == null)
             {
-                baseGridView.OptionsView.ShowFooter = true;
-                baseGridView.GroupFooterShowMode = GroupFooterShowMode.VisibleIfExpanded;
+                return;
             }
-            // A null list turns nothing on but still throws here in the loop.
+            baseGridView.OptionsView.ShowFooter = true;
+            baseGridView.GroupFooterShowMode = GroupFooterShowMode.VisibleIfExpanded;
             foreach (Common.TotalColumnFormat g in listColumnFormat)
             {
                 foreach (GridColumn coloumn in baseGridView.Columns)
                 {
-                    if (g.ColumnName.Contains(coloumn.Name.Replace("col", string.Empty)))
+                    if (g.ColumnName == coloumn.Name.Replace("col", string.Empty))
                     {
                         GridGroupSummaryItem item = new GridGroupSummaryItem();
                         item.FieldName = coloumn.Name.Replace("col", string.Empty);
@@ -398,16 +397,17 @@ namespace Zenvedex.nTier.Framework.Client.Controls
         /// </summary>
         public void AverageColumnFormat(IList<TotalColumnFormat> listColumnFormat)
         {
-            if (listColumnFormat != null)
+            if (listColumnFormat == null)
             {
-                baseGridView.OptionsView.ShowFooter = true;
-                baseGridView.GroupFooterShowMode = GroupFooterShowMode.VisibleIfExpanded;
+                return;
             }
+            baseGridView.OptionsView.ShowFooter = true;
+            baseGridView.GroupFooterShowMode = GroupFooterShowMode.VisibleIfExpanded;
             foreach (Common.TotalColumnFormat g in listColumnFormat)
             {
                 foreach (GridColumn coloumn in baseGridView.Columns)
                 {
-                    if (g.ColumnName.Contains(coloumn.Name.Replace("col", string.Empty)))
+                    if (g.ColumnName == coloumn.Name.Replace("col", string.Empty))
                     {
                         GridGroupSummaryItem item = new GridGroupSummaryItem();
                         item.FieldName = coloumn.Name.Replace("col", string.Empty);
@@ -639,16 +639,13 @@ namespace Zenvedex.nTier.Framework.Client.Controls
                     }
 
                 }
-                if (!DeletedRowHandles.Contains(rowHandle))
+                if (!DeletedRowHandles.Contains(baseGridView.GetDataSourceRowIndex(rowHandle)))
                 {
                     DeletedRowHandles.Add(baseGridView.GetDataSourceRowIndex(rowHandle));
                 }
                 //When we delete the row after updates
-                if (UpdatedRowHandles != null && UpdatedRowHandles.Count > 0 && UpdatedRowHandles.Contains(rowHandle))
+                if (UpdatedRowHandles != null && UpdatedRowHandles.Count > 0 && UpdatedRowHandles.Contains(baseGridView.GetDataSourceRowIndex(rowHandle)))
                 {
-                    // UpdatedRowHandles is removed by data-source index, but the Contains test
-                    // above uses the visible row handle. The entry is only dropped when the handle
-                    // and the index happen to be equal.
                     UpdatedRowHandles.Remove(baseGridView.GetDataSourceRowIndex(rowHandle));
                 }
                 // With deleted-row styling on, the row stays visible and is only painted red with
@@ -1055,7 +1052,7 @@ namespace Zenvedex.nTier.Framework.Client.Controls
                     if (bitItemLink.Caption.Contains("Select &All") || bitItemLink.Caption.Contains("C&lear Selection") ||
                         bitItemLink.Caption.Contains("&Invert Selection"))
                     {
-                        bitItemLink.Visible = AllowSelectMultiple;
+                        bitItemLink.Visible = value && AllowSelectMultiple;
                     }
                 }
             }
@@ -1088,9 +1085,8 @@ namespace Zenvedex.nTier.Framework.Client.Controls
         }
 
         /// <summary>
-        /// Builds comma-separated visible cell text per selected row, with CRLF between rows. The
-        /// loop goes backwards, so rows come out in reverse selection order. An empty selection
-        /// gives "".
+        /// Builds comma-separated visible cell text per selected row, with CRLF between rows, in
+        /// row order. An empty selection gives "".
         /// </summary>
         private string GetSelectedValues(GridView view)
         {
@@ -1099,7 +1095,7 @@ namespace Zenvedex.nTier.Framework.Client.Controls
                 return "";
             }
             string values = "";
-            for (int i = view.SelectedRowsCount - 1; i >= 0; i--)
+            for (int i = 0; i < view.SelectedRowsCount; i++)
             {
                 int row = view.GetSelectedRows()[i];
                 for (int j = 0; j < view.VisibleColumns.Count; j++)
@@ -1110,7 +1106,7 @@ namespace Zenvedex.nTier.Framework.Client.Controls
                         values += ",";
                     }
                 }
-                if (i != 0)
+                if (i != view.SelectedRowsCount - 1)
                 {
                     values += "\r\n";
                 }
@@ -1310,7 +1306,7 @@ namespace Zenvedex.nTier.Framework.Client.Controls
             if (e.Button == MouseButtons.Right)
             {
                 // The selection items are shown only when the right-click lands on a data cell and
-                // multi-select is on. The value passed in is not used.
+                // multi-select is on.
                 if (hit.HitTest == GridHitTest.RowCell && hit.RowHandle != DevExpress.XtraGrid.GridControl.AutoFilterRowHandle)
                 {
                     EnableDisableEditDelete(true);
@@ -1423,11 +1419,8 @@ namespace Zenvedex.nTier.Framework.Client.Controls
                 GridView gridView = sender as GridView;
                 if (IsMultipleRecords && checkEditGridColumn != null)
                 {
-                    // GetSelectedRows is read again on every pass. Deleting a checked row can
-                    // change what it returns while the loop is running.
-                    for (int i = 0; i < checkEditGridColumn.GetSelectedRows().Length; i++)
+                    foreach (int rowHandle in checkEditGridColumn.GetSelectedRows().OrderByDescending(x => x))
                     {
-                        int rowHandle = checkEditGridColumn.GetSelectedRows()[i];
                         DeleteRow(rowHandle);
                     }
                 }
@@ -1511,13 +1504,9 @@ namespace Zenvedex.nTier.Framework.Client.Controls
                         updatedDTOList.Add(updatedDTOBase);
                         DoOnSave();
                     }
-                    if (e.RowHandle >= 0 && !UpdatedRowHandles.Contains(e.RowHandle))
+                    if (e.RowHandle >= 0 && !UpdatedRowHandles.Contains(baseGridView.GetDataSourceRowIndex(e.RowHandle)))
                     {
-                        // The visible row handle is stored here, but RowStyle compares entries
-                        // with data-source indexes. The highlight follows whichever row sits at
-                        // that position, so it only matches the record while the view is unsorted
-                        // and unfiltered.
-                        UpdatedRowHandles.Add(e.RowHandle);
+                        UpdatedRowHandles.Add(baseGridView.GetDataSourceRowIndex(e.RowHandle));
                     }
                 }
             }

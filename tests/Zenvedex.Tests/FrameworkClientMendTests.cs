@@ -1,0 +1,184 @@
+using System;
+using System.Collections.Generic;
+using System.Drawing;
+using System.IO;
+using System.Linq;
+using System.Reflection;
+using System.Windows.Forms;
+using DevExpress.XtraBars;
+using DevExpress.XtraBars.Docking;
+using DevExpress.XtraEditors;
+using DevExpress.XtraGrid.Columns;
+using Xunit;
+using Zenvedex.nTier.Framework.Client.Common;
+using Zenvedex.nTier.Framework.Client.Controls;
+using Zenvedex.nTier.Framework.Client.Dialogs;
+using Zenvedex.nTier.Framework.Client.UI.Common;
+using Zenvedex.nTier.Framework.Shared.Communication;
+using Zenvedex.nTier.VOps.Client.Configuration;
+using Zenvedex.nTier.VOps.Client.UIFramework.Common;
+using ConfigModule = Zenvedex.nTier.VOps.Shared.ConfigSettingEnums.ConfigModule;
+using Setting = Zenvedex.nTier.VOps.Shared.ConfigSettingEnums.SSLUserConfigSetting;
+
+namespace Zenvedex.Tests
+{
+    /// <summary>002 Framework.Client's screens as ShowAsWindow shows them: grid, close and save, search, document viewer.</summary>
+    public class FrameworkClientMendTests
+    {
+        public class PaymentDTO : DTOBase
+        {
+            public string Payee { get; set; }
+            public decimal Amount { get; set; }
+            public decimal PaidAmount { get; set; }
+        }
+
+        private static List<PaymentDTO> Payments()
+        {
+            return new[] { "A5", "B3", "C1", "D7" }.Select(p => new PaymentDTO { Payee = p.Substring(0, 1), Amount = p[1] - '0' }).ToList();
+        }
+
+        /// <summary>Shows the control in a window of a host container, as a program's screen opens it.</summary>
+        private static BaseForm Window(DockContainer host, BaseControl control, string title)
+        {
+            BaseForm window = host.ShowAsWindow(control, new FormOptions { Title = title, TypeOfForm = FormType.Modeless });
+            Screen.Pump();
+            return window;
+        }
+
+        /// <summary>Hands a key or mouse event to the control as the user's input would.</summary>
+        private static void Input(Control control, string handler, EventArgs e)
+        {
+            typeof(Control).GetMethod(handler, BindingFlags.NonPublic | BindingFlags.Instance).Invoke(control, new object[] { e });
+            Screen.Pump();
+        }
+
+        [Fact]
+        public void SortedGridTintsDeletesAndTotalsTheRecordsShown()
+        {
+            DockContainer host = new DockContainer();
+            using (Form main = Screen.Show(host))
+            {
+                GridControl grid = new GridControl();
+                BaseForm window = Window(host, grid, "Payments");
+                List<PaymentDTO> payments = Payments();
+                PaymentDTO[] kept = { payments[0], payments[1], payments[3] };
+                grid.DataSource = payments;
+                grid.SortColumn("Amount", DevExpress.Data.ColumnSortOrder.Ascending);
+                DataGridView cells = Screen.All<DataGridView>(grid).Single();
+                Dictionary<int, Color> tints = new Dictionary<int, Color>();
+                grid.BaseGridView.RowStyle += (sender, e) => tints[e.RowHandle] = e.Appearance.BackColor;
+
+                // Totals go to the named column only; no list asks for none.
+                grid.TotalColumnFormat(null);
+                grid.TotalColumnFormat(new List<TotalColumnFormat> { new TotalColumnFormat("PaidAmount") });
+                Assert.Equal(DevExpress.Data.SummaryItemType.None, grid.BaseGridView.Columns.ColumnByFieldName("Amount").SummaryItem.SummaryType);
+
+                // C shows first; editing it tints that row.
+                cells.CurrentCell = cells[0, 0];
+                cells.BeginEdit(true);
+                cells.EditingControl.Text = "C2";
+                cells.EndEdit();
+                cells.CurrentCell = cells[0, 1];
+                cells.Refresh();
+                Screen.Pump();
+                Assert.Equal(Color.OldLace, tints[0]);
+                Assert.NotEqual(Color.OldLace, tints[2]);
+
+                // Ctrl+Delete on it, then clearing the deletes, removes C.
+                cells.CurrentCell = cells[0, 0];
+                Assert.Single(Screen.Answering(() => Input(cells, "OnKeyDown", new KeyEventArgs(Keys.Control | Keys.Delete)), DialogResult.Yes));
+                grid.ClearDeletedDTOList();
+                Assert.Equal(kept, payments);
+
+                // Rows deleted at once: Ctrl+Delete of every checked row deletes them all.
+                grid.EnableRowStyleOnDelete = false;
+                grid.AllowSelectMultiple = true;
+                grid.DataSource = payments;
+                GridColumn checkMarks = grid.BaseGridView.Columns.ColumnByName("checkEditGridColumn");
+                for (int row = 0; row < 3; row++)
+                {
+                    grid.BaseGridView.SetRowCellValue(row, checkMarks, true);
+                }
+                Assert.Single(Screen.Answering(() => Input(cells, "OnKeyDown", new KeyEventArgs(Keys.Control | Keys.Delete)), DialogResult.Yes));
+                Assert.Empty(payments);
+            }
+        }
+
+        private class VoyageScreen : TransactionControl
+        {
+            public int Saves;
+
+            protected override bool DoOnSaveClick()
+            {
+                Saves++;
+                return true;
+            }
+        }
+
+        private class Part : BaseControl
+        {
+            public bool Valid = true;
+
+            public override bool Validate()
+            {
+                return Valid;
+            }
+        }
+
+        [Fact]
+        public void GridMenuOffersSelectionOnCellsOnlyAndCopiesRowsTopDown()
+        {
+            DockContainer host = new DockContainer();
+            using (Form main = Screen.Show(host))
+            {
+                GridControl grid = new GridControl();
+                BaseForm window = Window(host, grid, "Payments");
+                grid.DataSource = Payments();
+                grid.AllowSelectMultiple = true;
+                DataGridView cells = Screen.All<DataGridView>(grid).Single();
+                BarItemLink[] links = grid.PopupContextMenu.ItemLinks.Cast<BarItemLink>().ToArray();
+                BarItemLink selectAll = links.Single(l => l.Caption == "Select &All");
+
+                Rectangle cell = cells.GetCellDisplayRectangle(0, 1, false);
+                Input(cells, "OnMouseDown", new MouseEventArgs(MouseButtons.Right, 1, cell.X + 5, cell.Y + 5, 0));
+                Assert.True(selectAll.Visible);
+                Input(cells, "OnMouseDown", new MouseEventArgs(MouseButtons.Right, 1, cell.X + 5, cells.Height - 5, 0));
+                Assert.False(selectAll.Visible);
+
+                grid.BaseGridView.OptionsSelection.MultiSelect = true;
+                grid.BaseGridView.SelectAll();
+                links.Single(l => l.Caption == "Copy Row").Item.PerformClick();
+                Assert.Equal("ABCD", string.Concat(Clipboard.GetText().Split('\n').Select(line => line[0])));
+            }
+        }
+
+        public class PortCriteria
+        {
+            public string PortName { get; set; }
+        }
+
+        private class PortSearch : SearchControl
+        {
+            public readonly List<object> Senders = new List<object>();
+
+            public override List<DTOBase> Search(object sender, object criteria)
+            {
+                Senders.Add(sender);
+                return null;
+            }
+        }
+
+        private class DocumentScreen : BaseControl
+        {
+            public readonly DocumentViewer Viewer = new DocumentViewer { Dock = DockStyle.Fill };
+            public readonly TextBox Note = new TextBox { Dock = DockStyle.Top };
+
+            public DocumentScreen()
+            {
+                Controls.Add(Viewer);
+                Controls.Add(Note);
+            }
+        }
+
+    }
+}
