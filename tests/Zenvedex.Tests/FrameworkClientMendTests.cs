@@ -126,6 +126,39 @@ namespace Zenvedex.Tests
         }
 
         [Fact]
+        public void SaveAndCloseCheckTheDockedPartsAndAskAboutTheScreenClosed()
+        {
+            DockContainer host = new DockContainer();
+            using (Form main = Screen.Show(host))
+            {
+                BaseForm ports = Window(host, new BaseUserControl(), "Port list");
+                VoyageScreen voyage = new VoyageScreen();
+                Part cargo = new Part { Title = "Cargo", Valid = false };
+                DockPanel cargoPanel = voyage.AddControl(cargo);
+                BaseForm window = Window(host, voyage, "Voyage 17");
+
+                // Save validates the docked parts first.
+                Screen.BarItem(window, "&Save").PerformClick();
+                Assert.Equal(0, voyage.Saves);
+
+                // Closing the panel of a modified part asks about that part.
+                cargo.IsModified = true;
+                Assert.Contains("Cargo?", Assert.Single(Screen.Answering(cargoPanel.Close, DialogResult.Cancel)));
+                Assert.Equal(DockVisibility.Visible, cargoPanel.Visibility);
+
+                // Yes to saving on Close saves the screen.
+                voyage.IsModified = true;
+                Assert.Contains("Voyage 17?", Assert.Single(Screen.Answering(() => Screen.BarItem(window, "&Close").PerformClick(), DialogResult.Yes)));
+                Assert.True(window.IsDisposed);
+                Assert.Equal(1, voyage.Saves);
+
+                // A window closed later asks nothing about the one closed before.
+                Assert.Empty(Screen.Answering(ports.Close, DialogResult.No));
+                Assert.True(ports.IsDisposed);
+            }
+        }
+
+        [Fact]
         public void GridMenuOffersSelectionOnCellsOnlyAndCopiesRowsTopDown()
         {
             DockContainer host = new DockContainer();

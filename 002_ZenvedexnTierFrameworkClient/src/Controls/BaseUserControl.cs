@@ -315,8 +315,7 @@ namespace Zenvedex.nTier.Framework.Client.Controls
         /// </summary>
         public override bool ValidateChildren()
         {
-            InitChildControlValidation();
-            return base.ValidateChildren();
+            return InitChildControlValidation() & base.ValidateChildren();
         }
         #endregion
 
@@ -726,11 +725,12 @@ namespace Zenvedex.nTier.Framework.Client.Controls
         /// </summary>
 		protected virtual bool DoOnCloseClick()
         {
+            Form form = Form;
             CloseForm();
 
-            if (Form != null && Form is BaseForm)
+            if (form != null && form is BaseForm)
             {
-                if ((Form as BaseForm).ModifiedResult == System.Windows.Forms.DialogResult.Yes)
+                if ((form as BaseForm).ModifiedResult == System.Windows.Forms.DialogResult.Yes)
                 {
                     return DoOnSaveClick();
                 }
@@ -917,20 +917,21 @@ namespace Zenvedex.nTier.Framework.Client.Controls
         /// <summary>
         /// To initalise the validation for child controls.
         /// </summary>
-        private void InitChildControlValidation()
+        private bool InitChildControlValidation()
         {
-            // The base ValidateChildren runs only after every docked BaseControl has been
-            // validated. A null list is skipped, and the result of each child's Validate is not
-            // combined into the return value.
+            // Every docked BaseControl is validated, even after one has failed, before the base
+            // ValidateChildren runs. A null list is skipped; the result is false when any failed.
+            bool valid = true;
             List<BaseControl> baseControls = dockContainer.GetControlsFromDockManager();
 
             if (baseControls != null)
             {
                 foreach (BaseControl control in baseControls)
                 {
-                    control.Validate();
+                    valid &= control.Validate();
                 }
             }
+            return valid;
         }
 
         private void barButtonItemAbout_ItemClick(object sender, ItemClickEventArgs e)
@@ -1031,7 +1032,7 @@ namespace Zenvedex.nTier.Framework.Client.Controls
 
         /// <summary>
         /// The window closes only after a save that succeeds. The close path runs DoOnCloseClick,
-        /// which can save again if the form reports ModifiedResult Yes.
+        /// which saves again only when a docked part is still modified and its prompt gets Yes.
         /// </summary>
         private void barItemSaveClose_ItemClick(object sender, ItemClickEventArgs e)
         {

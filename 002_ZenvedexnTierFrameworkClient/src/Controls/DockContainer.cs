@@ -211,18 +211,20 @@ namespace Zenvedex.nTier.Framework.Client.Controls
         }
 
         /// <summary>
-        /// Cancels the close when the panel holds modified controls and the user declines in the
-        /// unsaved changes prompt; the collected names are cleared only in that case.
+        /// Cancels the close when the panel holds modified controls and the user cancels the
+        /// unsaved changes prompt. The prompt is shown on the window opened by ShowAsWindow, or
+        /// else on the panel's own window; the names are collected afresh for each close.
         /// </summary>
         private void dockPanel_ClosingPanel(object sender, DockPanelCancelEventArgs e)
         {
             DockPanel panelToClose = sender as DockPanel;
             if (panelToClose.Controls != null && panelToClose.Controls.Count > 0)
             {
+                modifiedControlNames = string.Empty;
                 ValidateModifiedControls(panelToClose.Controls);
-                if (currentBaseForm != null && currentBaseForm.ShowIsModifiedMessage(modifiedControlNames))
+                BaseForm form = currentBaseForm ?? panelToClose.FindForm() as BaseForm;
+                if (form != null && form.ShowIsModifiedMessage(modifiedControlNames))
                 {
-                    modifiedControlNames = string.Empty;
                     e.Cancel = true;
                 }
             }
@@ -247,10 +249,10 @@ namespace Zenvedex.nTier.Framework.Client.Controls
                     controls = sender as ControlCollection;
                 }
 
+                modifiedControlNames = string.Empty;
                 ValidateModifiedControls(controls);
                 if (currentBaseForm != null && currentBaseForm.ShowIsModifiedMessage(modifiedControlNames))
                 {
-                    modifiedControlNames = string.Empty;
                     if (e is FormClosingEventArgs)
                     {
                         (e as FormClosingEventArgs).Cancel = true;
@@ -313,7 +315,7 @@ namespace Zenvedex.nTier.Framework.Client.Controls
                     {
                         if ((controls as BaseControl).IsModified)
                         {
-                            this.modifiedControlNames = this.modifiedControlNames + controls.Text + ", ";
+                            this.modifiedControlNames = this.modifiedControlNames + (controls as BaseControl).Title + ", ";
                         }
 
                         (controls as BaseControl).UnSubscribe = true;
