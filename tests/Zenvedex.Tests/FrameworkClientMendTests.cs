@@ -201,6 +201,32 @@ namespace Zenvedex.Tests
             }
         }
 
+        [Fact]
+        public void SearchRunsWithItsSenderAndOnlyWhileItsButtonsAreEnabled()
+        {
+            DockContainer host = new DockContainer();
+            using (Form main = Screen.Show(host))
+            {
+                PortSearch search = new PortSearch();
+                BaseForm window = Window(host, search, "Ports");
+                Exception early = Assert.Throws<Exception>(() => search.DisplaySearchRows = new List<string> { "PortName" });
+                Assert.Equal("Can not set the value DisplaySearchRows before SearchGridControl datasource", early.Message);
+
+                search.VerticalGridDataSource = new PortCriteria { PortName = "Rostock" };
+                SimpleButton button = Screen.Named<SimpleButton>(search, "btnSearch");
+                button.PerformClick();
+                Assert.Same(button, Assert.Single(search.Senders));
+
+                SearchGridControl criteria = search.SearchGridControl;
+                criteria.EnableButtons = false;
+                Input(criteria.VerticalGridControl, "OnKeyDown", new KeyEventArgs(Keys.Return));
+                Assert.Single(search.Senders);
+
+                criteria.ResizeRowHeaders = true;
+                Assert.True(criteria.VerticalGridControl.OptionsBehavior.ResizeRowHeaders);
+            }
+        }
+
         private class DocumentScreen : BaseControl
         {
             public readonly DocumentViewer Viewer = new DocumentViewer { Dock = DockStyle.Fill };

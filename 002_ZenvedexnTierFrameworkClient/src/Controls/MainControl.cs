@@ -300,7 +300,7 @@ namespace Zenvedex.nTier.Framework.Client.Controls
                 if (vGridControl != null)
                 {
                     if (vGridControl.DataSource == null)
-                        throw new Exception("Can not set the value DisplayColumns before GridControl datasource");
+                        throw new Exception("Can not set the value DisplaySearchRows before SearchGridControl datasource");
                     vGridControl.SetDisplayRows(value);
                 }
                 displaySearchRows = value;

@@ -384,9 +384,7 @@ namespace Zenvedex.nTier.Framework.Client.Controls
 
         void vGridControl_SearchEvent(object sender, SearchClickEventArgs e)
         {
-            // Search receives a null sender here; derived classes overriding Search(object,
-            // object) must allow for that before the OnSearchClick subscribers are told.
-            Search(null, e.SearchCriteria);
+            Search(sender, e.SearchCriteria);
             if (this.OnSearchClick != null)
                 OnSearchClick(sender, e);
         }
@@ -409,7 +407,7 @@ namespace Zenvedex.nTier.Framework.Client.Controls
                     // Display rows can only be set after the criteria grid has a data source;
                     // otherwise this throws and the stored list is left unchanged.
                     if (vGridControl.DataSource == null)
-                        throw new Exception("Can not set the value DisplayColumns before GridControl datasource");
+                        throw new Exception("Can not set the value DisplaySearchRows before SearchGridControl datasource");
                     this.vGridControl.SetDisplayRows(value);
                 }
                 // When no criteria grid exists yet, the list is only stored and nothing is applied

@@ -33,7 +33,7 @@ namespace Zenvedex.nTier.Framework.Client.Controls {
 
         public bool ResizeRowHeaders {
             set {
-                this.verticalGridControl.OptionsBehavior.ResizeRowHeaders = false;
+                this.verticalGridControl.OptionsBehavior.ResizeRowHeaders = value;
             }
             get {
                 return this.verticalGridControl.OptionsBehavior.ResizeRowHeaders;
@@ -140,7 +140,7 @@ namespace Zenvedex.nTier.Framework.Client.Controls {
         /// <param name="sender"></param>
         /// <param name="e"></param>
         private void verticalGridControl_KeyDown(object sender, KeyEventArgs e) {
-            if (e.KeyCode == Keys.Return) {
+            if (e.KeyCode == Keys.Return && this.btnSearch.Enabled) {
                 // Enter triggers the same path as the Search button, with this control as sender
                 // and null event args.
                 this.btnSearch_Click(this, null);
