@@ -239,5 +239,31 @@ namespace Zenvedex.Tests
             }
         }
 
+        [Fact]
+        public void OfficeDocumentsOfAnyCaseOpenInTheOfficeHostAndCloseOnLeave()
+        {
+            using (TempFolder folder = new TempFolder())
+            {
+                string report = folder.File("Report.DOC");
+                File.WriteAllText(report, "Voyage report");
+                DockContainer host = new DockContainer();
+                using (Form main = Screen.Show(host))
+                {
+                    DocumentScreen screen = new DocumentScreen();
+                    BaseForm window = Window(host, screen, "Documents");
+                    screen.Viewer.DisplayDocument(report, 7);
+                    Screen.Pump();
+                    AxOfficeCtrl.AxFramerControl office = Screen.All<AxOfficeCtrl.AxFramerControl>(screen).Single();
+                    Assert.Equal(report, office.DocumentName);
+
+                    window.Activate();
+                    office.Focus();
+                    Screen.Pump();
+                    screen.Note.Focus();
+                    Screen.Pump();
+                    Assert.Null(office.DocumentName);
+                }
+            }
+        }
     }
 }

@@ -78,6 +78,7 @@ namespace Zenvedex.nTier.Framework.Client.Controls
             this.axFramerControl2.OcxState = ((System.Windows.Forms.AxHost.State)(resources.GetObject("axFramerControl2.OcxState")));
             this.axFramerControl2.Size = new System.Drawing.Size(572, 303);
             this.axFramerControl2.TabIndex = 0;
+            this.axFramerControl2.Validating += new System.ComponentModel.CancelEventHandler(this.axFramerControl2_Validating);
             // 
             // xtraTabPage1
             // 

@@ -75,8 +75,8 @@ namespace Zenvedex.nTier.Framework.Client.Controls
         /// <returns></returns>
         private ViewerVendor getDisplayVendor(string ext)
         {
-            // Comparisons are case-sensitive, so ".DOC" does not match here and goes to the
-            // read-only viewer. Any other non-empty extension also goes there, and a file with no
+            // DisplayDocument hands the extension in lower case, so ".DOC" matches here too. Any
+            // other non-empty extension goes to the read-only viewer, and a file with no
             // extension maps to None.
             if (ext.Equals(".doc") || ext.Equals(".docx") || ext.Equals(".xls") || ext.Equals(".xlsx")
                 || ext.Equals(".ppt") || ext.Equals(".pptx"))
@@ -225,7 +225,7 @@ namespace Zenvedex.nTier.Framework.Client.Controls
             this.xtraTabPage2.PageVisible = false;
             this.xtraTabPage3.PageVisible = false;
             this.xtraTabPage4.PageVisible = false;
-            string ext = System.IO.Path.GetExtension(filename);
+            string ext = System.IO.Path.GetExtension(filename).ToLowerInvariant();
 
             switch (getDisplayVendor(ext))
             {
