@@ -265,5 +265,46 @@ namespace Zenvedex.Tests
                 }
             }
         }
+
+        private class UserSettings : VOpsUserConfigurationBase
+        {
+            public UserSettings(string session) : base(session, "VOpsTests") { }
+        }
+
+        private class Starter : ApplicationStarterUIBase
+        {
+            public Starter(VOpsUserConfigurationBase configuration) { UserConfiguration = configuration; }
+        }
+
+        [Fact]
+        public void StartUpReadsTheEllipseWildcardSettingByName()
+        {
+            int length = GlobalSettingsBase.MessageLength;
+            List<AutoWildCardType> read = new List<AutoWildCardType>();
+            try
+            {
+                foreach (string name in new[] { "None", "Both", "Contains" })
+                {
+                    string session = "vops-" + Guid.NewGuid().ToString("N");
+                    Zenvedex.nTier.UtilityServices.Client.UserConfigurationServiceProxy.Instance.SetUserConfigurationSetting(session, ConfigModule.AcrossUI, Setting.SSLEllipseAutoWildCard, name);
+                    UserSettings settings;
+                    using (TempFolder folder = new TempFolder())
+                    {
+                        Zenvedex.nTier.Framework.Shared.FrameworkSharedGlobals.Paths.UserConfigFilePath = folder.Path;
+                        settings = new UserSettings(session);
+                    }
+                    new Starter(settings).StartApplication(null, null);
+                    read.Add(GlobalSettings.EllipseAutoWildCard);
+                }
+            }
+            finally
+            {
+                GlobalSettingsBase.MessageLength = length;
+                GlobalSettingsBase.UserConfiguration = null;
+            }
+            // Contains is the same wildcard as Both: "%text%".
+            Assert.NotEqual(read[0], read[1]);
+            Assert.Equal(read[1], read[2]);
+        }
     }
 }

@@ -33,10 +33,15 @@ namespace Zenvedex.nTier.Framework.Client.UI.Common
     }
 
     /// <summary>
-    /// How a lookup ellipse wraps its text in wildcards; read by name from the user's setting.
+    /// How a lookup ellipse wraps its text in wildcards; read by name from the user's setting. None
+    /// leaves the text as typed; Both (also named Contains) makes it "%text%", as the ellipse's
+    /// AutoWildCard does.
     /// </summary>
     public enum AutoWildCardType
     {
+        None,
+        Both,
+        Contains = Both
     }
 
     /// <summary>

@@ -225,8 +225,8 @@ namespace Zenvedex.nTier.VOps.Client.UIFramework.Common
                 //Ellipse Auto Wildcard
                 if (!string.IsNullOrEmpty(EllipseAutoWildCard))
                 {
-                    // This uses the same parsing rule as the toolbar type, so an unrecognised
-                    // AutoWildCardType name throws. Because this is the last step, every earlier
+                    // This uses the same parsing rule as the toolbar type, so a name other than
+                    // None, Both or Contains throws. Because this is the last step, every earlier
                     // setting has already been applied by then.
                     AutoWildCardType type = (AutoWildCardType)Enum.Parse(typeof(AutoWildCardType), EllipseAutoWildCard);
                     GlobalSettings.EllipseAutoWildCard = type;
