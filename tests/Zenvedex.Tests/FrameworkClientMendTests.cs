@@ -306,5 +306,56 @@ namespace Zenvedex.Tests
             Assert.NotEqual(read[0], read[1]);
             Assert.Equal(read[1], read[2]);
         }
+
+        private class PaymentManager : ManageControl
+        {
+            public PaymentManager()
+            {
+                GridControl = new GridControl();
+            }
+
+            public GridControl Grid
+            {
+                get { return GridControl; }
+            }
+
+            public void Fill(object rows)
+            {
+                GridDataSource = rows;
+            }
+        }
+
+        private class PaymentMain : MainControl
+        {
+            public PaymentMain()
+            {
+                GridControl = new GridControl();
+            }
+
+            public void Fill(object criteria, object rows)
+            {
+                GridDataSource = rows;
+                VerticalGridDataSource = criteria;
+            }
+        }
+
+        private class CargoEditor : BaseControl
+        {
+            public readonly LabelControl Label = new LabelControl { Name = "lblCargoName", Text = "Cargo" };
+
+            public CargoEditor()
+            {
+                Controls.Add(Label);
+                MandatoryFieldInfo = new Dictionary<string, List<string>> { { "CargoName", new List<string>() } };
+                LoadMandatoryFields();
+            }
+        }
+
+        [Fact]
+        public void MandatoryLabelsTakeTheColourOfTheConfiguration()
+        {
+            // The tests' app.config sets MandatoryFieldColor to Green.
+            Assert.Equal(Color.Green.ToArgb(), new CargoEditor().Label.ForeColor.ToArgb());
+        }
     }
 }

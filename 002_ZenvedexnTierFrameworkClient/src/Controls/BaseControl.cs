@@ -20,12 +20,14 @@ namespace Zenvedex.nTier.Framework.Client.Controls {
         public BaseControl() {
             InitializeComponent();
             EnableDocking = true;
+            LoadMandatoryFieldColor();
         }
 
 
         public BaseControl(MessageController controller) {
             InitializeComponent();
             EnableDocking = true;
+            LoadMandatoryFieldColor();
             // With no controller, Observer stays null and UnSubscribe has no effect.
             if (controller != null) {
                 messageController = controller;
