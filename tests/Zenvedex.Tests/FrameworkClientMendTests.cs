@@ -339,6 +339,30 @@ namespace Zenvedex.Tests
             }
         }
 
+        [Fact]
+        public void ManageAndMainScreensShowTheirFirstDataWhole()
+        {
+            DockContainer host = new DockContainer();
+            using (Form main = Screen.Show(host))
+            {
+                // The manage screen's first data already has the check-box column.
+                PaymentManager manager = new PaymentManager();
+                Window(host, manager, "Payments");
+                manager.Fill(Payments());
+                Assert.NotNull(manager.Grid.BaseGridView.Columns.ColumnByName("checkEditGridColumn"));
+
+                // The search panel that the criteria reveal leaves the results beside it on screen.
+                PaymentMain search = new PaymentMain();
+                Window(host, search, "Payment search");
+                Exception early = Assert.Throws<Exception>(() => search.DisplaySearchRows = new List<string> { "PortName" });
+                Assert.Equal("Can not set the value DisplaySearchRows before SearchGridControl datasource", early.Message);
+                search.Fill(new PortCriteria { PortName = "Rostock" }, Payments());
+                Screen.Pump();
+                DockPanel results = Screen.All<DockPanel>(search).Single(p => p.Text == "Results");
+                Assert.True(results.Width > 0 && results.Right <= results.Parent.ClientSize.Width, results.Bounds.ToString());
+            }
+        }
+
         private class CargoEditor : BaseControl
         {
             public readonly LabelControl Label = new LabelControl { Name = "lblCargoName", Text = "Cargo" };

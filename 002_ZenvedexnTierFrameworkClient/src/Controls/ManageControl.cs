@@ -54,8 +54,8 @@ namespace Zenvedex.nTier.Framework.Client.Controls
         {
             set
             {
-                this.gridControl.DataSource = value;
                 this.gridControl.AllowSelectMultiple = true;
+                this.gridControl.DataSource = value;
             }
         }
 

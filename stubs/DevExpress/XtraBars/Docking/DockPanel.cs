@@ -25,6 +25,9 @@ namespace DevExpress.XtraBars.Docking
         private Point resizeStart;
         private Size resizeStartSize;
         private Padding frame;
+        // The width callers give while the panel is docked to a side; the width a Top or Bottom
+        // dock stretches it to is not kept, so a panel moved to a side takes its own width back.
+        private int sideWidth = 200;
 
         internal DockPanel TabContainer;
         internal TabControl Tabs;
@@ -329,12 +332,14 @@ namespace DevExpress.XtraBars.Docking
                     break;
                 case DockingStyle.Right:
                     base.Dock = DockStyle.Right;
+                    Width = sideWidth;
                     break;
                 case DockingStyle.Fill:
                     base.Dock = DockStyle.Fill;
                     break;
                 default:
                     base.Dock = DockStyle.Left;
+                    Width = sideWidth;
                     break;
             }
             UpdatePadding();
@@ -375,6 +380,15 @@ namespace DevExpress.XtraBars.Docking
                         return DockStyle.None;
                 }
             }
+        }
+
+        protected override void SetBoundsCore(int x, int y, int width, int height, BoundsSpecified specified)
+        {
+            if ((specified & BoundsSpecified.Width) != 0 && TabContainer == null && (dock == DockingStyle.Left || dock == DockingStyle.Right))
+            {
+                sideWidth = width;
+            }
+            base.SetBoundsCore(x, y, width, height, specified);
         }
 
         /// <summary>Recomputes the room taken by the caption and the resize grip.</summary>
