@@ -22,7 +22,7 @@ using Setting = Zenvedex.nTier.VOps.Shared.ConfigSettingEnums.SSLUserConfigSetti
 
 namespace Zenvedex.Tests
 {
-    /// <summary>002 Framework.Client's screens as ShowAsWindow shows them: grid, close and save, search, document viewer.</summary>
+    /// <summary>002 Framework.Client's screens as ShowAsWindow shows them (grid, close and save, search, documents, manage and main screens), mandatory labels, and 004's start-up settings.</summary>
     public class FrameworkClientMendTests
     {
         public class PaymentDTO : DTOBase
@@ -37,10 +37,11 @@ namespace Zenvedex.Tests
             return new[] { "A5", "B3", "C1", "D7" }.Select(p => new PaymentDTO { Payee = p.Substring(0, 1), Amount = p[1] - '0' }).ToList();
         }
 
-        /// <summary>Shows the control in a window of a host container, as a program's screen opens it.</summary>
+        /// <summary>Shows the control in a window of a host container, as a program's screen opens it; the window goes with the host.</summary>
         private static BaseForm Window(DockContainer host, BaseControl control, string title)
         {
             BaseForm window = host.ShowAsWindow(control, new FormOptions { Title = title, TypeOfForm = FormType.Modeless });
+            host.Disposed += (sender, e) => window.Dispose();
             Screen.Pump();
             return window;
         }
@@ -59,7 +60,7 @@ namespace Zenvedex.Tests
             using (Form main = Screen.Show(host))
             {
                 GridControl grid = new GridControl();
-                BaseForm window = Window(host, grid, "Payments");
+                Window(host, grid, "Payments");
                 List<PaymentDTO> payments = Payments();
                 PaymentDTO[] kept = { payments[0], payments[1], payments[3] };
                 grid.DataSource = payments;
@@ -68,7 +69,7 @@ namespace Zenvedex.Tests
                 Dictionary<int, Color> tints = new Dictionary<int, Color>();
                 grid.BaseGridView.RowStyle += (sender, e) => tints[e.RowHandle] = e.Appearance.BackColor;
 
-                // Totals go to the named column only; no list asks for none.
+                // Totals go to the named column only; a null list asks for none.
                 grid.TotalColumnFormat(null);
                 grid.TotalColumnFormat(new List<TotalColumnFormat> { new TotalColumnFormat("PaidAmount") });
                 Assert.Equal(DevExpress.Data.SummaryItemType.None, grid.BaseGridView.Columns.ColumnByFieldName("Amount").SummaryItem.SummaryType);
@@ -115,13 +116,11 @@ namespace Zenvedex.Tests
             }
         }
 
-        private class Part : BaseControl
+        private class InvalidPart : BaseControl
         {
-            public bool Valid = true;
-
             public override bool Validate()
             {
-                return Valid;
+                return false;
             }
         }
 
@@ -133,7 +132,7 @@ namespace Zenvedex.Tests
             {
                 BaseForm ports = Window(host, new BaseUserControl(), "Port list");
                 VoyageScreen voyage = new VoyageScreen();
-                Part cargo = new Part { Title = "Cargo", Valid = false };
+                InvalidPart cargo = new InvalidPart { Title = "Cargo" };
                 DockPanel cargoPanel = voyage.AddControl(cargo);
                 BaseForm window = Window(host, voyage, "Voyage 17");
 
@@ -165,7 +164,7 @@ namespace Zenvedex.Tests
             using (Form main = Screen.Show(host))
             {
                 GridControl grid = new GridControl();
-                BaseForm window = Window(host, grid, "Payments");
+                Window(host, grid, "Payments");
                 grid.DataSource = Payments();
                 grid.AllowSelectMultiple = true;
                 DataGridView cells = Screen.All<DataGridView>(grid).Single();
@@ -208,7 +207,7 @@ namespace Zenvedex.Tests
             using (Form main = Screen.Show(host))
             {
                 PortSearch search = new PortSearch();
-                BaseForm window = Window(host, search, "Ports");
+                Window(host, search, "Ports");
                 Exception early = Assert.Throws<Exception>(() => search.DisplaySearchRows = new List<string> { "PortName" });
                 Assert.Equal("Can not set the value DisplaySearchRows before SearchGridControl datasource", early.Message);
 
