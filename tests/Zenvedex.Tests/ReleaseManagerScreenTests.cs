@@ -78,5 +78,22 @@ namespace Zenvedex.Tests
                 }
             });
         }
+
+        [Fact]
+        public void ProfileScreenOpensInTheNameBoxAndLettersWithoutAltTriggerNoBarItem()
+        {
+            InAddProfile(dialog =>
+            {
+                Assert.True(Screen.Named<Control>(dialog, "txtProfileName").ContainsFocus, "The name box must have the focus.");
+                Screen.Named<Control>(dialog, "chkUserProxy").Select();
+                Screen.Pump();
+                // "s" typed on the check box, as the message loop hands it on (WM_CHAR): &Save must not run.
+                Control focused = Screen.All<Control>(dialog).Single(c => c.Focused);
+                Message typed = Message.Create(focused.Handle, 0x102, (IntPtr)'s', IntPtr.Zero);
+                focused.PreProcessMessage(ref typed);
+                Screen.Pump();
+                Assert.Equal("", ReleaseManagerTests.Error(dialog, "txtProfileName"));
+            });
+        }
     }
 }

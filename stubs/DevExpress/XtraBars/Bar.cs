@@ -134,7 +134,7 @@ namespace DevExpress.XtraBars
             ToolStrip strip;
             if (kind == BarViewKind.Menu)
             {
-                strip = new MenuStrip();
+                strip = new BarMenuStrip();
             }
             else if (kind == BarViewKind.Status)
             {
@@ -142,7 +142,7 @@ namespace DevExpress.XtraBars
             }
             else
             {
-                strip = new ToolStrip();
+                strip = new BarToolStrip();
             }
             strip.Dock = System.Windows.Forms.DockStyle.None;
             strip.AutoSize = false;
@@ -197,6 +197,24 @@ namespace DevExpress.XtraBars
                 DisposeStrip();
             }
             base.Dispose(disposing);
+        }
+
+        /// <summary>A menu bar whose items answer their mnemonics only with Alt, as DevExpress bars do.</summary>
+        private sealed class BarMenuStrip : MenuStrip
+        {
+            protected override bool ProcessMnemonic(char charCode)
+            {
+                return (ModifierKeys & Keys.Alt) != 0 && base.ProcessMnemonic(charCode);
+            }
+        }
+
+        /// <summary>A tool bar whose items answer their mnemonics only with Alt, as DevExpress bars do.</summary>
+        private sealed class BarToolStrip : ToolStrip
+        {
+            protected override bool ProcessMnemonic(char charCode)
+            {
+                return (ModifierKeys & Keys.Alt) != 0 && base.ProcessMnemonic(charCode);
+            }
         }
     }
 

@@ -99,9 +99,6 @@ namespace Zenvedex.ReleaseManager.Client.Controls
         public ProfileManager()
         {
             InitializeComponent();
-
-            this.txtProfileName.Select();
-            this.txtProfileName.Focus();
         }
         #endregion
 
@@ -159,6 +156,9 @@ namespace Zenvedex.ReleaseManager.Client.Controls
             }
             InitMandatoryFieldInfo();
             base.LoadMandatoryFields();
+
+            this.txtProfileName.Select();
+            this.txtProfileName.Focus();
         }
 
 
