@@ -95,5 +95,31 @@ namespace Zenvedex.Tests
                 Assert.Equal("", ReleaseManagerTests.Error(dialog, "txtProfileName"));
             });
         }
+
+        [Fact]
+        public void EnableFilterShowsAFilterRowThatFiltersTheRows()
+        {
+            Util.Instance.CreateProfile(ReleaseManagerTests.Profile("Alpha"));
+            Util.Instance.CreateProfile(ReleaseManagerTests.Profile("Beta"));
+            using (BaseForm window = ReleaseManagerTests.MainWindow())
+            {
+                PopupMenu menu = Screen.All<ReleaseSystemMain>(window).Single().GridControl.PopupContextMenu;
+                BarItem filter = menu.ItemLinks.Cast<BarItemLink>().Single(link => link.Caption.EndsWith(" Filter")).Item;
+                if (filter.Caption == "&Disable Filter")
+                {
+                    filter.PerformClick();
+                }
+                filter.PerformClick();
+                Screen.Pump();
+                DataGridView filterRow = Screen.Named<DataGridView>(window, "autoFilterRow");
+                Assert.True(filterRow.Visible);
+                filterRow.CurrentCell = filterRow.Rows[0].Cells[0];
+                filterRow.BeginEdit(true);
+                filterRow.EditingControl.Text = "b";
+                Screen.Pump();
+                Assert.Equal(new[] { "Beta" }, Enumerable.Range(0, ReleaseManagerTests.Profiles(window).RowCount).Select(row => ((ReleaseProfileDTO)ReleaseManagerTests.Profiles(window).GetRow(row)).ProfileName));
+                Assert.Equal(1, filterRow.Parent.Controls.OfType<DataGridView>().Single(grid => grid != filterRow).Rows.Count);
+            }
+        }
     }
 }

@@ -28,6 +28,7 @@ namespace DevExpress.XtraGrid
 
         private readonly DataGridView grid;
         private readonly System.Windows.Forms.Label footer;
+        private readonly Views.Grid.AutoFilterRow autoFilterRow;
         private object dataSource;
         private string dataMember = string.Empty;
         private BaseView mainView;
@@ -57,8 +58,10 @@ namespace DevExpress.XtraGrid
             footer.TextAlign = ContentAlignment.MiddleLeft;
             footer.BackColor = SystemColors.Control;
             footer.Visible = false;
+            autoFilterRow = new Views.Grid.AutoFilterRow(grid);
             Controls.Add(grid);
             Controls.Add(footer);
+            Controls.Add(autoFilterRow);
             RepositoryItems = new RepositoryItemCollection();
             ViewCollection = new BaseViewCollection();
             grid.MouseCaptureChanged += (s, e) =>
@@ -155,6 +158,11 @@ namespace DevExpress.XtraGrid
         internal System.Windows.Forms.Label Footer
         {
             get { return footer; }
+        }
+
+        internal Views.Grid.AutoFilterRow AutoFilterRow
+        {
+            get { return autoFilterRow; }
         }
 
         public void BeginInit()

@@ -492,6 +492,12 @@ namespace DevExpress.XtraGrid.Views.Base
         {
         }
 
+        /// <summary>Whether the data object passes the view's filter (GridView: its auto-filter row).</summary>
+        internal virtual bool IsRowShown(object row)
+        {
+            return true;
+        }
+
         /// <summary>Redraws after the rows (data) and/or the columns (layout) changed.</summary>
         internal virtual void UpdateView(bool dataChanged, bool layoutChanged)
         {
@@ -846,7 +852,10 @@ namespace DevExpress.XtraGrid.Views.Base
             int count = list.Count;
             for (int i = 0; i < count; i++)
             {
-                rows.Add(i);
+                if (IsRowShown(list[i]))
+                {
+                    rows.Add(i);
+                }
             }
             List<GridColumnSortInfo> levels = SortInfo.Where(s => s.SortOrder != ColumnSortOrder.None && Columns.Contains(s.Column)).ToList();
             if (levels.Count == 0 || count < 2)

@@ -48,7 +48,12 @@ namespace DevExpress.XtraGrid.Views.Grid
             GroupSummary = new GridGroupSummaryItemCollection();
             EventHandler changed = (s, e) => OnColumnLayoutChanged();
             OptionsBehavior.Changed += changed;
-            OptionsView.Changed += changed;
+            // The rows too: the auto-filter row filters them while it is shown.
+            OptionsView.Changed += (s, e) =>
+            {
+                OnColumnLayoutChanged();
+                RefreshData();
+            };
             OptionsSelection.Changed += changed;
             OptionsCustomization.Changed += changed;
         }
@@ -294,6 +299,20 @@ namespace DevExpress.XtraGrid.Views.Grid
             }
         }
 
+        internal override bool IsRowShown(object row)
+        {
+            return !OptionsView.ShowAutoFilterRow || GridControl == null || GridControl.MainView != this || GridControl.AutoFilterRow.Matches(row);
+        }
+
+        internal void RaiseRowStyle(RowStyleEventArgs e)
+        {
+            RowStyleEventHandler handler = RowStyle;
+            if (handler != null)
+            {
+                handler(this, e);
+            }
+        }
+
         internal override void OnColumnWidthChanged(GridColumn column)
         {
             int index = GridColumnIndexOf(column);
@@ -482,6 +501,7 @@ namespace DevExpress.XtraGrid.Views.Grid
                 ? DataGridViewClipboardCopyMode.EnableAlwaysIncludeHeaderText
                 : DataGridViewClipboardCopyMode.EnableWithoutHeaderText;
             grid.AllowUserToAddRows = editable && OptionsView.NewItemRowPosition != NewItemRowPosition.None && CanAddRows();
+            GridControl.AutoFilterRow.Visible = OptionsView.ShowAutoFilterRow;
         }
 
         private void BuildGridColumns(DataGridView grid)
@@ -513,6 +533,7 @@ namespace DevExpress.XtraGrid.Views.Grid
                         : order == ColumnSortOrder.Descending ? System.Windows.Forms.SortOrder.Descending : System.Windows.Forms.SortOrder.None;
                 }
             }
+            GridControl.AutoFilterRow.Build(this);
         }
 
         private void BuildGridRows(DataGridView grid)
