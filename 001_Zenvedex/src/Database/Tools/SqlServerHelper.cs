@@ -1,7 +1,6 @@
 using System;
 using System.Data;
 using System.Data.Common;
-using System.Data.SqlClient;
 using System.Linq;
 
 namespace Zenvedex.Database.Tools
@@ -15,26 +14,14 @@ namespace Zenvedex.Database.Tools
     {
         private static readonly SqlServerHelper instance = new SqlServerHelper();
 
-        private readonly SqlParameterCache parameterCache;
-
         private SqlServerHelper()
         {
-            parameterCache = new SqlParameterCache(SqlClientFactory.Instance);
         }
 
         /************************************************************/
         public static SqlServerHelper Instance
         {
             get { return instance; }
-        }
-
-        /// <summary>
-        /// Parameter sets by connection string and command text; stored procedure parameters are
-        /// read from SQL Server.
-        /// </summary>
-        internal ISqlParameterCache ParameterCache
-        {
-            get { return parameterCache; }
         }
 
         #region ExecuteNonQuery
