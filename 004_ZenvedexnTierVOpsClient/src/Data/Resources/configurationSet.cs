@@ -10,10 +10,6 @@ namespace Zenvedex.nTier.VOps.Client.Data.Resources {
     public partial class configurationSet {
         public configurationSet() {
             this.DataSetName = "configurationSet";
-            foreach (string name in new string[] { "clientConfig", "clientConfiguration", "configuration", "orgConfig",
-                "orgConfigSetting", "orgConfiguration", "userConfiguration" }) {
-                this.Tables.Add(name);
-            }
             userConfigSettingDataTable settings = new userConfigSettingDataTable();
             userConfigDataTable userConfig = new userConfigDataTable();
             this.Tables.Add(settings);
