@@ -2,7 +2,6 @@ namespace Zenvedex.nTier.Framework.Client.Dialogs
 {
     public enum FormType
     {
-        Modeless,
-        Modal
+        Modeless
     }
 }

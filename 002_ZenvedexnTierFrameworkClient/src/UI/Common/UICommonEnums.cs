@@ -18,7 +18,6 @@ namespace Zenvedex.nTier.Framework.Client.UI.Common
     public enum BarIndexType
     {
         Top,
-        Bottom,
         ToolBar,
         DialogSpecific,
         FirstIndex
