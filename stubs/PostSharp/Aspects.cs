@@ -18,13 +18,6 @@ namespace PostSharp.Aspects
     /// <summary>What an aspect is told of the call it wraps.</summary>
     public class MethodExecutionArgs
     {
-        public MethodExecutionArgs(object instance, MethodBase method, Arguments arguments)
-        {
-            Instance = instance;
-            Method = method;
-            Arguments = arguments;
-        }
-
         public object Instance { get; private set; }
 
         public MethodBase Method { get; private set; }
@@ -33,19 +26,9 @@ namespace PostSharp.Aspects
     }
 
     /// <summary>The arguments of the wrapped call.</summary>
-    public class Arguments
+    public abstract class Arguments
     {
-        private readonly object[] values;
-
-        public Arguments(params object[] values)
-        {
-            this.values = values ?? new object[0];
-        }
-
-        public object this[int index]
-        {
-            get { return values[index]; }
-        }
+        public abstract object this[int index] { get; }
     }
 
     public enum MulticastTargets
@@ -55,7 +38,6 @@ namespace PostSharp.Aspects
 
     public enum MulticastInheritance
     {
-        None = 0,
         Strict = 1
     }
 
