@@ -1,7 +1,7 @@
 // Stand-in for the ReferenceData module's laytime SHINC/SHEX query proxy, written from this
 // project's callers; not that module's code. The module answers from the reference data on its
-// server, which cannot be had here: this stand-in answers from the terms it holds (none, unless
-// added through Terms).
+// server, which cannot be had here: this stand-in answers with the usual terms SHINC, SHEX and
+// SSHEX.
 using System.Collections.Generic;
 using Zenvedex.nTier.ReferenceData.DTO;
 
@@ -23,25 +23,20 @@ namespace Zenvedex.nTier.ReferenceData.Client.EntityQuery
     public class LaytimeShincShexQueryProxy
     {
         private static readonly LaytimeShincShexQueryProxy instance = new LaytimeShincShexQueryProxy();
-        private readonly List<LaytimeShincShex> terms = new List<LaytimeShincShex>();
 
         public static LaytimeShincShexQueryProxy Instance
         {
             get { return instance; }
         }
 
-        /// <summary>The terms the reference data holds.</summary>
-        public IList<LaytimeShincShex> Terms
-        {
-            get { return terms; }
-        }
-
         public IList<LaytimeShincShex> GetLaytimeShincShexList(string sessionId)
         {
-            lock (terms)
+            return new List<LaytimeShincShex>
             {
-                return new List<LaytimeShincShex>(terms);
-            }
+                new LaytimeShincShex { Type = "SHINC" },
+                new LaytimeShincShex { Type = "SHEX", DayFrom = "FRI", TimeFrom = "17:00", DayTo = "MON", TimeTo = "08:00" },
+                new LaytimeShincShex { Type = "SSHEX", DayFrom = "SAT", TimeFrom = "12:00", DayTo = "MON", TimeTo = "08:00" }
+            };
         }
     }
 }

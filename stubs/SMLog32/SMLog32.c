@@ -1,4 +1,4 @@
-/* Stand-in for the native sign-in library SMLog32.dll, written from the calls of 001's Logon.cs; it holds the values set through it and signs no one in. Not the vendor's code. */
+/* Stand-in for the native sign-in library SMLog32.dll, written from the calls of Zenvedex.Database.Logon.Logon; it holds the values set through it and signs no one in. Not the vendor's code. */
 
 /*
  * Built as libSMLog32.so; Zenvedex.dll.config maps SMLog32.dll to it under Mono.
@@ -92,20 +92,9 @@ int32_t TryDirectConnect(int32_t useWindowsAuth)
     return can_sign_in() ? 1 : 0;
 }
 
-void DLL_ExitAndLogoff(void)
-{
-    forget();
-}
-
 void DLL_RemoveLoginInfo(void)
 {
     forget();
-}
-
-/* The data source dialog: there is none; the held data source stays. */
-void DLL_DSNSelect(int16_t manualSelect)
-{
-    (void)manualSelect;
 }
 
 /* Held values. */
@@ -140,18 +129,5 @@ int DLL_OwnerOrg1(void) { return 0; }
 int DLL_OwnerOrg2(void) { return 0; }
 int DLL_OwnerOrg3(void) { return 0; }
 int DLL_OwnerOrg4(void) { return 0; }
-int DLL_OrgLevel(void) { return 0; }
 int DLL_SecurityOption(void) { return 0; } /* 0: AuthenticationType.ClientSide */
 int16_t UsingApplicationRoles(void) { return 0; }
-
-/* Version 0.0.0 marks the stand-in; each pointer gets one 32-bit component. */
-
-static void version(void *major, void *minor, void *patch)
-{
-    if (major != NULL) *(int32_t *)major = 0;
-    if (minor != NULL) *(int32_t *)minor = 0;
-    if (patch != NULL) *(int32_t *)patch = 0;
-}
-
-void SMLOG32Version(void *major, void *minor, void *patch) { version(major, minor, patch); }
-void SSLLOG32Version(void *major, void *minor, void *patch) { version(major, minor, patch); }

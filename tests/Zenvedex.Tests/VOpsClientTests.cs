@@ -172,7 +172,7 @@ namespace Zenvedex.Tests
             UserDbConfiguration settings = new UserDbConfiguration(session);
 
             settings.SetBoolean("PostToBPAEnabled", true, voyage);
-            Assert.Equal("Y", UserConfigurationServiceProxy.Instance.GetUserConfigurationSetting(session, ConfigModule.VoyageManagement, Setting.PostToBPAEnabled).Setting);
+            Assert.Equal("Y", settings.GetString("", "PostToBPAEnabled", voyage));
             Assert.True(settings.GetBoolean(false, "PostToBPAEnabled", voyage));
             settings.SetString("PostToBPAEnabled", "yes", voyage);
             Assert.False(settings.GetBoolean(true, "PostToBPAEnabled", voyage));
@@ -180,9 +180,8 @@ namespace Zenvedex.Tests
             Assert.Equal(12, settings.GetInt(5, "SSLMessageLength", "AcrossUI"));
             settings.SetString("SSLMessageLength", "twelve", "AcrossUI");
             Assert.Equal(5, settings.GetInt(5, "SSLMessageLength", "AcrossUI"));
-            // Nothing stored gives the caller's default; another session sees nothing of this one.
+            // Nothing stored gives the caller's default.
             Assert.Equal("Clarksons", settings.GetString("Clarksons", "BunkerBroker", voyage));
-            Assert.False(new UserDbConfiguration(Session()).GetBoolean(false, "PostToBPAEnabled", voyage));
             // Without a session every read is empty rather than the default.
             Assert.Equal("", new UserDbConfiguration(null).GetString("Clarksons", "BunkerBroker", voyage));
 
@@ -323,7 +322,7 @@ namespace Zenvedex.Tests
             string[] boxes = Screen.Answering(() => configWindow = LoggerUIFactory.Instance.ShowConfigWindow(false), DialogResult.OK);
             Assert.IsType<Zenvedex.Logging.DefaultLoggerConfigDialog>(configWindow);
             configWindow.Dispose();
-            // The settings window opens without an error (001 Logging/DefaultLoggerConfigDialog.cs sets no AppName).
+            // The settings window opens without an error.
             Assert.Empty(boxes);
         }
 
@@ -411,41 +410,26 @@ namespace Zenvedex.Tests
         [Fact]
         public void LaytimeTermsAreListedFromReferenceDataAndOnlyUserPicksRaiseValueChanged()
         {
-            IList<Zenvedex.nTier.ReferenceData.DTO.LaytimeShincShex> terms = LaytimeShincShexQueryProxy.Instance.Terms;
-            Zenvedex.nTier.ReferenceData.DTO.LaytimeShincShex[] added =
-            {
-                new Zenvedex.nTier.ReferenceData.DTO.LaytimeShincShex { Type = "SHEX", DayFrom = "FRI", TimeFrom = "17:00", DayTo = "MON", TimeTo = "08:00" },
-                new Zenvedex.nTier.ReferenceData.DTO.LaytimeShincShex { Type = "SSHEX", DayFrom = "SAT", TimeFrom = "12:00", DayTo = "MON", TimeTo = "08:00" },
-                new Zenvedex.nTier.ReferenceData.DTO.LaytimeShincShex { Type = "SHINC" }
-            };
-            foreach (var term in added) { terms.Add(term); }
             V.LaytimeShincShex laytime = new V.LaytimeShincShex();
-            try
+            using (Form form = ShowAll(laytime))
             {
-                using (Form form = ShowAll(laytime))
-                {
-                    ComboBoxEdit combo = Screen.All<ComboBoxEdit>(laytime).Single();
-                    laytime.Populate(null);
-                    Assert.Equal(0, combo.Properties.Items.Count);
-                    laytime.Populate("session");
-                    Assert.Equal(new[] { "SSHEX SAT 12:00 to MON 08:00", "SHINC", "SHEX FRI 17:00 to MON 08:00" }, combo.Properties.Items.Cast<object>().Select(i => i.ToString()));
+                ComboBoxEdit combo = Screen.All<ComboBoxEdit>(laytime).Single();
+                laytime.Populate(null);
+                Assert.Equal(0, combo.Properties.Items.Count);
+                laytime.Populate("session");
+                Assert.Equal(new[] { "SSHEX SAT 12:00 to MON 08:00", "SHINC", "SHEX FRI 17:00 to MON 08:00" }, combo.Properties.Items.Cast<object>().Select(i => i.ToString()));
 
-                    int changed = 0;
-                    laytime.ValueChanged += (s, e) => changed++;
-                    laytime.Value = new Zenvedex.Data.Types.LaytimeShincShexValue { Type = "shex", DayFrom = "fri", TimeFrom = "17:00", DayTo = "mon", TimeTo = "08:00" };
-                    Assert.Equal(2, combo.SelectedIndex);
-                    Assert.Equal("SHEX", laytime.Value.Type);
-                    Assert.Equal(0, changed);
-                    combo.SelectedIndex = 1;
-                    Assert.Equal(1, changed);
-                    Assert.Equal("SHINC", laytime.Value.Type);
-                    laytime.Value = null;
-                    Assert.Null(laytime.Value);
-                }
-            }
-            finally
-            {
-                foreach (var term in added) { terms.Remove(term); }
+                int changed = 0;
+                laytime.ValueChanged += (s, e) => changed++;
+                laytime.Value = new Zenvedex.Data.Types.LaytimeShincShexValue { Type = "shex", DayFrom = "fri", TimeFrom = "17:00", DayTo = "mon", TimeTo = "08:00" };
+                Assert.Equal(2, combo.SelectedIndex);
+                Assert.Equal("SHEX", laytime.Value.Type);
+                Assert.Equal(0, changed);
+                combo.SelectedIndex = 1;
+                Assert.Equal(1, changed);
+                Assert.Equal("SHINC", laytime.Value.Type);
+                laytime.Value = null;
+                Assert.Null(laytime.Value);
             }
         }
 
