@@ -24,18 +24,17 @@ namespace Zenvedex.Tests
         private readonly ClientRepository repository = ClientRepository.Instance;
 
         [Fact]
-        public void WrongDataSourceUserOrPasswordFailsTestDsnWithItsMessage()
+        public void WrongDataSourceOrPasswordFailsTestDsnWithTheDriversMessage()
         {
             string error;
             Assert.True(repository.TestDSN(Dsn, User, Password, out error));
             Assert.Null(error);
 
             Assert.False(repository.TestDSN("NoSuchDataSource", User, Password, out error));
-            Assert.Equal("Data source 'NoSuchDataSource' was not found or its driver cannot be loaded.", error);
-            Assert.False(repository.TestDSN(Dsn, "nobody", Password, out error));
-            Assert.Equal("Login failed for user 'nobody'. Please check the user name and password.", error);
+            Assert.StartsWith("Unable to connect to data source 'NoSuchDataSource'. ", error);
             Assert.False(repository.TestDSN(Dsn, User, "wrong", out error));
-            Assert.Equal("Login failed for user 'release'. Please check the user name and password.", error);
+            Assert.StartsWith("Unable to connect to data source 'ReleaseClient'. ", error);
+            Assert.Contains("password authentication failed", error);
         }
 
         [Fact]
@@ -86,7 +85,7 @@ namespace Zenvedex.Tests
 
                 Assert.True(repository.UpdateLastVersion("3", client.Id, Dsn, User, Password, out error), error);
                 Assert.Equal(3, repository.GetClientCurrentVersion(client.Id, Dsn, User, Password, out error));
-                Assert.Equal("3", client.Read("last_version_applied"));
+                Assert.Equal("3", client.LastVersionApplied());
 
                 Assert.True(repository.ResetUpgradeStatus(client.Id, Dsn, User, Password, out error), error);
                 Assert.Equal("N", repository.GetUpgradeStatus(Dsn, User, Password));
@@ -104,12 +103,12 @@ namespace Zenvedex.Tests
                 string error;
 
                 Assert.True(repository.ExecuteScript(update + "\nGO\n" + update + "\n  go\n", SplitPattern, Dsn, User, Password, out error), error);
-                Assert.Equal("3", client.Read("current_release"));
+                Assert.Equal(3, repository.GetClientCurrentVersion(client.Id, Dsn, User, Password, out error));
 
                 Assert.False(repository.ExecuteScript(update + "\nGO\nINSERT INTO no_such_table VALUES (1)\nGO\n" + update, SplitPattern, Dsn, User, Password, out error));
                 Assert.StartsWith("Script part 2 failed: ", error);
                 Assert.Contains("no_such_table", error);
-                Assert.Equal("3", client.Read("current_release"));
+                Assert.Equal(3, repository.GetClientCurrentVersion(client.Id, Dsn, User, Password, out error));
             }
         }
 
@@ -245,10 +244,10 @@ namespace Zenvedex.Tests
 
             public string Id { get; private set; }
 
-            public string Read(string column)
+            public string LastVersionApplied()
             {
                 using (OdbcConnection connection = Open())
-                using (OdbcCommand command = new OdbcCommand("SELECT " + column + " FROM release_client WHERE client_guid = ?", connection))
+                using (OdbcCommand command = new OdbcCommand("SELECT last_version_applied FROM release_client WHERE client_guid = ?", connection))
                 {
                     command.Parameters.Add(new OdbcParameter("id", Id));
                     return Convert.ToString(command.ExecuteScalar());

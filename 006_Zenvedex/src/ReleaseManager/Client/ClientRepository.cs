@@ -39,8 +39,8 @@ namespace Zenvedex.ReleaseManager.Client
         #region Connection
 
         /// <summary>
-        /// Opens and closes a connection to the data source. On failure errorMessage tells whether
-        /// the data source is unknown, the login was refused or the server could not be reached.
+        /// Opens and closes a connection to the data source. On failure errorMessage holds the
+        /// driver's first line.
         /// </summary>
         public bool TestDSN(string dsn, string user, string password, out string errorMessage)
         {
@@ -54,43 +54,31 @@ namespace Zenvedex.ReleaseManager.Client
             }
             catch (Exception ex)
             {
-                errorMessage = DescribeConnectionError(ex, dsn, user);
+                errorMessage = DescribeConnectionError(ex, dsn);
                 return false;
             }
         }
 
         /// <summary>
-        /// "DSN=..;Uid=..;Pwd=.." as 004's DatabaseFactory builds it; Uid and Pwd only when given.
+        /// "DSN=..;Uid=..;Pwd=.." as Zenvedex.nTier.VOps.Client.Database.Tools.DatabaseFactory
+        /// builds it; Uid and Pwd only when given.
         /// </summary>
         private static string BuildConnectionString(string dsn, string user, string password)
         {
             StringBuilder connString = new StringBuilder();
-            connString.Append("DSN=" + QuoteValue(dsn));
+            connString.Append("DSN=" + dsn);
 
             if (user != null)
             {
-                connString.Append(";Uid=" + QuoteValue(user));
+                connString.Append(";Uid=" + user);
             }
 
             if (password != null)
             {
-                connString.Append(";Pwd=" + QuoteValue(password));
+                connString.Append(";Pwd=" + password);
             }
 
             return connString.ToString();
-        }
-
-        /// <summary>
-        /// A value holding ';', braces or outer spaces is put in braces (ODBC rule), e.g. "a;b" gives "{a;b}".
-        /// </summary>
-        private static string QuoteValue(string value)
-        {
-            if (value.IndexOfAny(new char[] { ';', '{', '}' }) < 0 && value.Trim() == value)
-            {
-                return value;
-            }
-
-            return "{" + value.Replace("}", "}}") + "}";
         }
 
         private OdbcConnection OpenConnection(string dsn, string user, string password)
@@ -117,33 +105,13 @@ namespace Zenvedex.ReleaseManager.Client
         /// <summary>
         /// Logs the failure and gives the text shown to the user.
         /// </summary>
-        private string DescribeConnectionError(Exception ex, string dsn, string user)
+        private string DescribeConnectionError(Exception ex, string dsn)
         {
             Logger.LogError(this, ex.ToString(), "LogFileAppender", ReleaseManagerConstants.DefaultLogPath);
 
             if (ex is ArgumentException)
             {
                 return ex.Message;
-            }
-
-            OdbcException odbcException = ex as OdbcException;
-            if (odbcException != null && odbcException.Errors.Count > 0)
-            {
-                string state = odbcException.Errors[0].SQLState ?? string.Empty;
-                string text = odbcException.Errors[0].Message ?? string.Empty;
-
-                // IM002: unixODBC knows no such data source.
-                if (state == "IM002" || state == "IM003")
-                {
-                    return string.Format("Data source '{0}' was not found or its driver cannot be loaded.", dsn);
-                }
-
-                // 28xxx: authorization refused; PostgreSQL's driver reports it as 08001 with the server's text.
-                if (state.StartsWith("28") || text.IndexOf("authentication failed", StringComparison.OrdinalIgnoreCase) >= 0
-                    || (text.IndexOf("role", StringComparison.OrdinalIgnoreCase) >= 0 && text.IndexOf("does not exist", StringComparison.OrdinalIgnoreCase) >= 0))
-                {
-                    return string.Format("Login failed for user '{0}'. Please check the user name and password.", user);
-                }
             }
 
             return string.Format("Unable to connect to data source '{0}'. {1}", dsn, FirstErrorText(ex));
@@ -256,7 +224,7 @@ namespace Zenvedex.ReleaseManager.Client
             }
             catch (Exception ex)
             {
-                errorMessage = DescribeConnectionError(ex, dsn, user);
+                errorMessage = DescribeConnectionError(ex, dsn);
                 return 0;
             }
 
@@ -413,7 +381,7 @@ namespace Zenvedex.ReleaseManager.Client
             }
             catch (Exception ex)
             {
-                errorMessage = DescribeConnectionError(ex, dsn, user);
+                errorMessage = DescribeConnectionError(ex, dsn);
                 return false;
             }
 
@@ -473,7 +441,7 @@ namespace Zenvedex.ReleaseManager.Client
             }
             catch (Exception ex)
             {
-                errorMessage = DescribeConnectionError(ex, dsn, user);
+                errorMessage = DescribeConnectionError(ex, dsn);
                 return false;
             }
 
