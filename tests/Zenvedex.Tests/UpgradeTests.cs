@@ -151,7 +151,7 @@ namespace Zenvedex.Tests
             });
             Assert.Equal(3, Release());
             Assert.Equal("N", Sql("SELECT upgrade_in_progress FROM release_client WHERE client_guid = ?", ReleaseServerFixture.UpgradableClient));
-            Assert.NotNull(Sql("SELECT count(*) FROM vessel"));
+            Assert.Equal(1L, Convert.ToInt64(Sql("SELECT count(*) FROM vessel WHERE capacity_teu = 4500")));
         }
 
         [Fact]
@@ -229,7 +229,7 @@ namespace Zenvedex.Tests
                 Options(wizard, "rBtnGenerate", null);
                 Start(wizard);
                 string[] asked = Screen.Answering(wizard.Close, DialogResult.No);
-                Assert.Single(asked);
+                Assert.Contains("The upgrade is in progress. Do you want to stop the upgrade?", Assert.Single(asked));
                 Assert.False(wizard.IsDisposed);
                 Assert.Equal("Completed successfully", Summary(wizard));
             });

@@ -54,7 +54,6 @@ namespace Zenvedex.nTier.ReleaseManager.Client
         private Thread worker;
         private volatile bool stopRequested;
         private volatile bool releaseInProgress;
-        private volatile UpgradePhase phase;
 
         // True while this page has set the client's in-progress flag and not yet reset it.
         private bool clientFlagSet;
@@ -157,17 +156,7 @@ namespace Zenvedex.nTier.ReleaseManager.Client
         {
             get
             {
-                switch (this.phase)
-                {
-                    case UpgradePhase.Generating:
-                        return "The package is still being generated on the release server. Do you want to stop the upgrade?";
-                    case UpgradePhase.Downloading:
-                        return "The package is still being downloaded. Do you want to stop the upgrade?";
-                    case UpgradePhase.Applying:
-                        return "The release scripts are being applied to the client database. If you stop, the upgrade ends after the script that is running now and the remaining scripts are not applied. Do you want to stop the upgrade?";
-                    default:
-                        return "The upgrade is in progress. Do you want to stop the upgrade?";
-                }
+                return "The upgrade is in progress. Do you want to stop the upgrade?";
             }
         }
 
@@ -207,7 +196,6 @@ namespace Zenvedex.nTier.ReleaseManager.Client
             this.upgradeStamp = DateTime.Now.ToString("yyyyMMdd_HHmmss", CultureInfo.InvariantCulture);
             this.upgradeLogPath = null;
             this.stopRequested = false;
-            this.phase = UpgradePhase.None;
 
             this.SetControlsVisibility();
             this.lblProgress.Text = "Starting the upgrade...";
@@ -423,7 +411,6 @@ namespace Zenvedex.nTier.ReleaseManager.Client
             }
             finally
             {
-                this.phase = UpgradePhase.None;
                 if (this.stopRequested)
                 {
                     this.LogInfo("The upgrade was stopped by the user.");
@@ -446,7 +433,6 @@ namespace Zenvedex.nTier.ReleaseManager.Client
             Guid clientId = new Guid(profile.ClientID);
 
             // Generation
-            this.phase = UpgradePhase.Generating;
             this.ShowStepState(this.lblGenerateStatus, StepState.Running, null);
             this.ReportProgress("Requesting the package from the release server...", -1);
             this.LogInfo(string.Format("Requesting a package for client {0} (release {1} to {2}) from {3}.", clientId, details.ClientFromRelease, details.ClientToRelease, profile.ReleaseServer));
@@ -472,7 +458,6 @@ namespace Zenvedex.nTier.ReleaseManager.Client
             this.LogInfo(string.Format("Package {0} is ready: {1}", packageId, generationResult.PackagePath));
 
             // Download
-            this.phase = UpgradePhase.Downloading;
             this.ShowStepState(this.lblDownloadStatus, StepState.Running, null);
             if (string.IsNullOrEmpty(generationResult.PackagePath))
             {
@@ -697,7 +682,6 @@ namespace Zenvedex.nTier.ReleaseManager.Client
         private void ApplyPackage(ReleasePackageDetailsDTO details)
         {
             ReleaseProfileDTO profile = this.SelectedProfile;
-            this.phase = UpgradePhase.Applying;
             this.ShowStepState(this.lblExtractStatus, StepState.Running, null);
             this.ReportProgress("Preparing the client database...", -1);
 
@@ -922,10 +906,6 @@ namespace Zenvedex.nTier.ReleaseManager.Client
             string description = details.ApplySuccess
                 ? string.Format("Release {0} applied ({1} script(s)).", release, scriptsRun)
                 : failure;
-            if (description != null && description.Length > 1000)
-            {
-                description = description.Substring(0, 1000);
-            }
 
             this.ReportProgress("Recording the release on the release server...", -1);
             bool recorded = ReleaseServiceProxy.Instance.UpdateClientCurrentRelease(profile.ReleaseServer, new Guid(profile.ClientID), release, status, description);
@@ -1284,14 +1264,6 @@ namespace Zenvedex.nTier.ReleaseManager.Client
             Failed,
             NotRun,
             Stopped
-        }
-
-        private enum UpgradePhase
-        {
-            None,
-            Generating,
-            Downloading,
-            Applying
         }
 
         /// <summary>
