@@ -5,8 +5,9 @@ using System.Runtime.Serialization;
 namespace Zenvedex
 {
     /// <summary>
-    /// The key/value pairs of a command line (001 and 004): a dictionary that can be serialized
-    /// (a missing key throws KeyNotFoundException, which the callers catch).
+    /// The key/value pairs of a command line (Zenvedex.Config and Zenvedex.nTier.VOps.Client.Config):
+    /// a dictionary that can be serialized (a missing key throws KeyNotFoundException, which the
+    /// callers catch).
     /// </summary>
     [Serializable]
     public class SerializableDictionary<TKey, TValue> : Dictionary<TKey, TValue>

@@ -1,5 +1,5 @@
 // Stand-in for the release server, written from the Release Manager's calls to IReleaseService;
-// not the product's server. This file builds a client's package with 009's PackageManager.
+// not the product's server. This file builds a client's package with Zenvedex.ReleaseManager.Packaging's PackageManager.
 using System;
 using System.Collections.Generic;
 using System.Globalization;
@@ -36,7 +36,7 @@ namespace Zenvedex.ReleaseManager.Service
         }
 
         /// <summary>
-        /// Where the zip of a package is. 009 joins folder and file name with a backslash: with
+        /// Where the zip of a package is. PackageManager joins folder and file name with a backslash: with
         /// MONO_IOMAP=all that is the file in PackagesFolder, without it a file named
         /// "packages\&lt;file&gt;" in the work folder; a package built in the other mode is found too.
         /// </summary>

@@ -5,7 +5,7 @@ namespace Zenvedex.Gui
     /// </summary>
     public static class LookupTypes
     {
-        /// <summary>The currency codes (the id 004's twin of Initial.Money uses).</summary>
+        /// <summary>The currency codes (the id that Zenvedex.nTier.VOps.Client.UI.Controls.Initial.Money uses).</summary>
         public const int Currency = 146;
     }
 }

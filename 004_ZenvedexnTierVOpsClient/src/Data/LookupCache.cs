@@ -12,8 +12,9 @@ using Zenvedex.Database.Logon;
 namespace Zenvedex.nTier.VOps.Client.Data
 {
     /// <summary>
-    /// 001's LookUpCache, for this part's Lookup: 001's makes 001's Lookup, which this part's Lookup
-    /// and ComboBox cannot take. The overloads they call, on 001's lookUpInfoSet and SQL roles.
+    /// Zenvedex.Data.LookUpCache, for this namespace's Lookup: that one makes Zenvedex.Data.Lookup,
+    /// which this namespace's Lookup and ComboBox cannot take. The overloads they call, on
+    /// Zenvedex.Data.Resources.lookUpInfoSet and SQL roles.
     /// </summary>
     public class LookUpCache
     {

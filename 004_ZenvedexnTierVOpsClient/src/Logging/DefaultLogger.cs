@@ -5,7 +5,7 @@ using System.Xml;
 namespace Zenvedex.nTier.VOps.Client.Logging
 {
     /// <summary>
-    /// The logger of this part. Like this part's Logon, it hands everything on to 001's
+    /// The logger of Zenvedex.nTier.VOps.Client. Like its Logon, it hands everything on to
     /// Zenvedex.Logging.DefaultLogger, which writes each entry where its settings say.
     /// </summary>
     public class DefaultLogger : ILogger
@@ -40,7 +40,7 @@ namespace Zenvedex.nTier.VOps.Client.Logging
             logger.Log(source, ex, (Zenvedex.Logging.LogType)type);
         }
 
-        /// <summary>A report of every entry, as 001's logger gives.</summary>
+        /// <summary>A report of every entry, as Zenvedex.Logging.DefaultLogger gives.</summary>
         public ILogReport CreateLogReport()
         {
             DefaultLogReport report = new DefaultLogReport();
@@ -65,7 +65,7 @@ namespace Zenvedex.nTier.VOps.Client.Logging
             EventViewer = Zenvedex.Logging.DefaultLogger.LogOutput.EventViewer,
         }
 
-        /// <summary>An entry of the log: 001's, seen through this part's ILogItem.</summary>
+        /// <summary>An entry of the log: Zenvedex.Logging's, seen through this namespace's ILogItem.</summary>
         public class DefaultLogItem : ILogItem
         {
             private readonly Zenvedex.Logging.DefaultLogger.DefaultLogItem item;

@@ -3,8 +3,8 @@ namespace Zenvedex.nTier.VOps.Client.UI.Data
     using Zenvedex.nTier.VOps.Client.Runtime;
 
     /// <summary>
-    /// A value that a user control needs has not been set. 001's twin takes 001's
-    /// ZenvedexUserControl, so this part holds its own.
+    /// A value that a user control needs has not been set. The twin in Zenvedex.UI.Data takes
+    /// Zenvedex.UI.Data.ZenvedexUserControl, so this namespace holds its own.
     /// </summary>
     public class ValueNotSetException : ZenvedexException
     {
