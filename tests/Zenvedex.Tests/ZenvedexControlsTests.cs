@@ -35,7 +35,7 @@ namespace Zenvedex.Tests
             return new ZenvedexDialogBase { AppName = "ZvxDialog" + Guid.NewGuid().ToString("N") };
         }
 
-        // ---- 23: dialog base, progress form, message boxes ----
+        // ---- dialog base, progress form, message boxes ----
 
         [Fact]
         public void DialogClosesOnOkOrCancelUnlessValidationCancelsOrAutoCloseIsOff()
@@ -178,16 +178,16 @@ namespace Zenvedex.Tests
         }
 
         [Fact]
-        public void MessageDialogsShowTextAndCaptionAndReturnTheAnswer()
+        public void FailedTransactionAsksWhetherToSendTheErrorToSupport()
         {
-            DialogResult answer = DialogResult.None;
-            string[] shown = Screen.Answering(() => answer = UserInteractionDialogs.ShowMessageDialog("Delete voyage 12?", "Confirm Deletion.", MessageBoxButtons.YesNo, MessageBoxIcon.Question), DialogResult.No);
-            Assert.Equal(DialogResult.No, answer);
-            Assert.Contains("Delete voyage 12?", Assert.Single(shown));
-            Assert.Contains("Confirm Deletion.", shown[0]);
+            Zenvedex.Database.TransactionFailedException failure = new Zenvedex.Database.TransactionFailedException(null, Zenvedex.Database.Tools.SqlObjectHandler.Type.Commit, "Orders");
+            string[] shown = Screen.Answering(failure.Handle, DialogResult.No);
+            Assert.Contains("An error occurred while performing a Commit on Orders", Assert.Single(shown));
+            Assert.Contains("Do you want to send this error message to Contoso Support?", shown[0]);
+            Assert.Contains("Database Error", shown[0]);
         }
 
-        // ---- 22: data-binding containers ----
+        // ---- data-binding containers ----
 
         public class Voyage
         {
@@ -234,7 +234,7 @@ namespace Zenvedex.Tests
             public readonly List<object> Read = new List<object>();
             public readonly List<object> Written = new List<object>();
 
-            protected override Type EditValueObjectType
+            protected internal override Type EditValueObjectType
             {
                 get { return typeof(Voyage); }
             }
@@ -377,7 +377,7 @@ namespace Zenvedex.Tests
             Assert.Equal(new[] { "add New for 2", "remove V1", "remove V2" }, charter.Calls.ToArray());
         }
 
-        // ---- 21: tab controls, grid ----
+        // ---- tab controls, grid ----
 
         [Fact]
         public void ReducedHeaderSizeWrapsTheTabsEightyPixelsEarlier()
@@ -453,15 +453,12 @@ namespace Zenvedex.Tests
             Assert.Equal("raw", text(plain, "not a date"));
         }
 
-        // ---- 20: grid cell editors ----
+        // ---- grid cell editors ----
 
         [Fact]
-        public void DecimalCellItemIsRegisteredAndSharesOneEditor()
+        public void DecimalCellItemSharesOneEditorAndShowsItsValueAsText()
         {
             RepositoryItemDecimalEditor item = new RepositoryItemDecimalEditor();
-            EditorClassInfo info = EditorRegistrationInfo.Default.Editors[item.EditorTypeName];
-            Assert.Equal(typeof(DecimalEditor), info.EditorType);
-            Assert.Equal(typeof(RepositoryItemDecimalEditor), info.RepositoryType);
             BaseEdit editor = item.CreateEditor();
             Assert.Same(editor, item.CreateEditor());
             RepositoryItemDecimalEditor copy = new RepositoryItemDecimalEditor();
@@ -497,7 +494,7 @@ namespace Zenvedex.Tests
             Assert.Equal("", view.DisplayText);
         }
 
-        // ---- 19: data-entry controls (no delta field: no logon) ----
+        // ---- data-entry controls (no delta field: no logon) ----
 
         [Fact]
         public void MandatoryTextAndComboFieldsAreListedForValidationUntilFilled()

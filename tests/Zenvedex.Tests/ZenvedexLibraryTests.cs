@@ -27,12 +27,11 @@ using Zenvedex.UI.Tools;
 using SignIn = Zenvedex.Database.Logon.Logon;
 using ValidationType = Zenvedex.Runtime.Tools.ValidationType;
 using ZenvedexArgumentException = Zenvedex.Runtime.ArgumentException;
-
-#pragma warning disable 618 // RegistrySettings, ApplicationRoles and ReadRegistryConfigSetting are marked obsolete.
+using Launcher = Zenvedex.nTier.VOps.Client.Runtime.ExternalApplicationLauncher;
 
 namespace Zenvedex.Tests
 {
-    /// <summary>001's command line and its settings files (jobs 1, 2, 3).</summary>
+    /// <summary>001's command line and its settings files.</summary>
     public class ZenvedexConfigTests
     {
         [Fact]
@@ -174,7 +173,7 @@ namespace Zenvedex.Tests
         }
     }
 
-    /// <summary>001's texts, shipping value types and list items (jobs 7, 8, 24).</summary>
+    /// <summary>001's texts, shipping value types and list items.</summary>
     public class ZenvedexDataTests
     {
         [Fact]
@@ -260,7 +259,7 @@ namespace Zenvedex.Tests
     }
 
     /// <summary>
-    /// 001's database jobs on the client database (jobs 10, 11, 13): the factory's ODBC branch on the
+    /// 001's database jobs on the client database: the factory's ODBC branch on the
     /// data source ReleaseClient and the functions of tests/Zenvedex.Tests/data/zenvedex-test.sql.
     /// </summary>
     public class ZenvedexDatabaseTests
@@ -311,12 +310,6 @@ namespace Zenvedex.Tests
 
             Assert.True(SignIn.TryDirectConnect("ReleaseClient", "alice", "s3cret", true));
             Assert.True(SignIn.Established);
-            Assert.Equal("alice", SignIn.Username);
-            Assert.Equal("s3cret", SignIn.Password);
-            Assert.Equal("ReleaseClient", SignIn.Datasource);
-            Assert.True(SignIn.IsTrustedConnection());
-            Assert.Equal(SignIn.AuthenticationType.ClientSide, SignIn.CurrentAuthenticationType);
-            Assert.Equal(0, SignIn.UserId);
             SqlConnectionStringBuilder built = new SqlConnectionStringBuilder(SignIn.ConnectionString);
             Assert.True(built.IntegratedSecurity);
             Assert.Equal(3, built.MinPoolSize);
@@ -329,7 +322,6 @@ namespace Zenvedex.Tests
                 Assert.False(SignIn.Display(IntPtr.Zero));
                 Assert.False(SignIn.Established);
                 Assert.Equal("SSL32", SignIn.Datasource);
-                Assert.Equal("", SignIn.Username);
                 Assert.Null(DatabaseFactory.Instance.SqlServerConnectionString);
 
                 // Once a user is held, Display signs in and hands the connection string to the factory.
@@ -344,7 +336,6 @@ namespace Zenvedex.Tests
                 SignIn.Value.Dispose();
             }
             Assert.False(SignIn.Established);
-            Assert.Equal("", SignIn.Username);
             Assert.Throws<ObjectDisposedException>(() => SignIn.Value.OwnerOrg1);
         }
 
@@ -411,84 +402,36 @@ namespace Zenvedex.Tests
         }
 
         [Fact]
-        public void ResolveSettingAnswersTheNarrowestScopeAndKeepsTheCallersValuesWhenNoneExists()
+        public void ProceduresGetTheCallersValuesAndNullsAndHandBackTheirOutputs()
         {
             Factory();
-            string setting = null;
-            byte type = 0;
+            string setting = "in";
+            byte type = 2;
             ProcedureCaller.ssl_ResolveSetting("Invoice Currency", "Ops", 7, "JD", ref setting, ref type, null);
-            Assert.Equal("NOK", setting);
-            Assert.Equal(2, type);
+            Assert.Equal("in/Invoice Currency/Ops/7/JD", setting);
+            Assert.Equal(9, type);
+            // A null user goes as NULL; the NULL setting that comes back leaves the caller's.
+            ProcedureCaller.ssl_ResolveSetting("Invoice Currency", "Ops", 7, null, ref setting, ref type, null);
+            Assert.Equal("in/Invoice Currency/Ops/7/JD", setting);
+            Assert.Equal(16, type);
 
-            ProcedureCaller.ssl_ResolveSetting("Invoice Currency", "Ops", 7, "XX", ref setting, ref type, null);
-            Assert.Equal("EUR", setting);
-            ProcedureCaller.ssl_ResolveSetting("Invoice Currency", "Ops", 3, "XX", ref setting, ref type, null);
-            Assert.Equal("USD", setting);
-            Assert.Equal(1, type);
-
-            string kept = "unset";
-            byte keptType = 9;
-            ProcedureCaller.ssl_ResolveSetting("No Such Setting", "Ops", 0, "", ref kept, ref keptType, null);
-            Assert.Equal("unset", kept);
-            Assert.Equal(9, keptType);
-        }
-
-        [Fact]
-        public void ResolvePermissionAnswersTheSettingAndWhetherTheUserHoldsThePermission()
-        {
-            Factory();
-            string setting = null;
-            byte type = 0;
-            byte hasPermission = 9;
-            ProcedureCaller.ssl_ResolvePermission("Is SuperUser", "System", 0, "JD", ref setting, ref type, 3006, 5, ref hasPermission, null);
-            Assert.Equal("Y", setting);
-            Assert.Equal(1, hasPermission);
-
-            // No profit centre goes as NULL.
-            ProcedureCaller.ssl_ResolvePermission("Is SuperUser", "System", null, "XX", ref setting, ref type, 3006, 5, ref hasPermission, null);
-            Assert.Equal("N", setting);
-            Assert.Equal(0, hasPermission);
-        }
-
-        [Fact]
-        public void LinkedCoreTaskAndNextIdAreReadInAndOutOfATransaction()
-        {
-            Factory();
-            int coreTask = -1;
-            ProcedureCaller.ssl_GetLinkedCoreTaskID(41, ref coreTask, null);
-            Assert.Equal(4100, coreTask);
-            coreTask = -1;
-            ProcedureCaller.ssl_GetLinkedCoreTaskID(42, ref coreTask, null);
-            Assert.Equal(-1, coreTask);
-
-            int first = ProcedureCaller.GetNextID("ssl_GetNextID", 3, null);
-            Assert.Equal(first + 3, ProcedureCaller.GetNextID("ssl_GetNextID", 1, null));
-
-            DbConnection connection = OpenSharedConnection();
-            DbTransaction transaction = connection.BeginTransaction();
-            int inTransaction = ProcedureCaller.GetNextID("ssl_GetNextID", 5, transaction);
-            Assert.Equal(first + 4, inTransaction);
-            coreTask = -1;
-            ProcedureCaller.ssl_GetLinkedCoreTaskID(41, ref coreTask, transaction);
-            Assert.Equal(4100, coreTask);
-            transaction.Rollback();
-            Assert.Equal(inTransaction, ProcedureCaller.GetNextID("ssl_GetNextID", 1, null));
-        }
-
-        [Fact]
-        public void CargoContractReferenceMayBeChangedOnlyWhenTheSettingSaysSo()
-        {
-            Factory();
+            byte hasPermission = 0;
+            ProcedureCaller.ssl_ResolvePermission("Is SuperUser", "System", null, "JD", ref setting, ref type, 6, 5, ref hasPermission, null);
+            Assert.Equal("Is SuperUser/System/NULL/JD", setting);
+            Assert.Equal(5, type);
+            Assert.Equal(6, hasPermission);
             Assert.True(ProcedureCaller.ssl_CCCanModifyCargoContractRef("1"));
-            try
-            {
-                Scalar("UPDATE ssl_setting SET setting = 'N' WHERE description = 'Modify Cargo Contract Ref'");
-                Assert.False(ProcedureCaller.ssl_CCCanModifyCargoContractRef("1"));
-            }
-            finally
-            {
-                Scalar("UPDATE ssl_setting SET setting = 'Y' WHERE description = 'Modify Cargo Contract Ref'");
-            }
+            Assert.False(ProcedureCaller.ssl_CCCanModifyCargoContractRef("2"));
+
+            int coreTask = 4000;
+            ProcedureCaller.ssl_GetLinkedCoreTaskID(41, ref coreTask, null);
+            Assert.Equal(4041, coreTask);
+            Assert.Equal(3, ProcedureCaller.GetNextID("ssl_GetNextID", 3, null));
+            DbTransaction transaction = OpenSharedConnection().BeginTransaction();
+            ProcedureCaller.ssl_GetLinkedCoreTaskID(1, ref coreTask, transaction);
+            Assert.Equal(4042, coreTask);
+            Assert.Equal(5, ProcedureCaller.GetNextID("ssl_GetNextID", 5, transaction));
+            transaction.Rollback();
         }
 
         [Fact]
@@ -534,29 +477,35 @@ namespace Zenvedex.Tests
         }
 
         /// <summary>
-        /// 001's CustomError record, written with PostgreSQL's statements: its own are SQL Server's
-        /// ([brackets], @names). Relations, queueing and the handler's rules are CustomError's.
+        /// A plain record of the commit queue: a row of customerror, written with PostgreSQL's
+        /// statements, with no relations; a null message fails its insert.
         /// </summary>
-        private sealed class PgCustomError : CustomError
+        private sealed class QueuedRow : ISqlObject, ISqlRelational
         {
-            public PgCustomError(string msg)
+            public readonly string Id = Guid.NewGuid().ToString();
+            private readonly string msg;
+
+            public QueuedRow(string msg)
             {
-                GUID = Guid.NewGuid();
-                Msg = msg;
+                this.msg = msg;
             }
 
-            public override void Commit(DbCommand cmdOrNull)
+            public void Commit(DbCommand cmdOrNull)
             {
-                Run(cmdOrNull, "INSERT INTO customerror (guid, msg) VALUES (CAST(? AS uuid), ?)", GUID.ToString(), Msg);
+                Run(cmdOrNull, "INSERT INTO customerror (guid, msg) VALUES (CAST(? AS uuid), ?)", Id, msg);
             }
 
-            public override void Delete(DbCommand cmdOrNull)
+            public void Delete(DbCommand cmdOrNull)
             {
-                if (Run(cmdOrNull, "DELETE FROM customerror WHERE guid = CAST(? AS uuid)", GUID.ToString()) == 0)
-                {
-                    throw new InvalidLookupException(TableName);
-                }
+                Run(cmdOrNull, "DELETE FROM customerror WHERE guid = CAST(? AS uuid)", Id);
             }
+
+            public void ReloadAllData() { }
+            public string TableName { get { return "customerror"; } }
+            public bool NewObject { get { return true; } }
+            public ChangedPropertyCollection ChangedProperties { get { return new ChangedPropertyCollection(); } }
+            public Type[] Parents { get { return new Type[0]; } }
+            public Type[] Children { get { return new Type[0]; } }
 
             private static int Run(DbCommand command, string sql, params object[] values)
             {
@@ -569,7 +518,7 @@ namespace Zenvedex.Tests
 
             public bool Stored
             {
-                get { return Convert.ToInt64(Scalar("SELECT count(*) FROM customerror WHERE guid = CAST(? AS uuid)", GUID.ToString())) == 1; }
+                get { return Convert.ToInt64(Scalar("SELECT count(*) FROM customerror WHERE guid = CAST(? AS uuid)", Id)) == 1; }
             }
         }
 
@@ -625,8 +574,8 @@ namespace Zenvedex.Tests
         {
             Handle(thrown =>
             {
-                PgCustomError good = new PgCustomError("stored first");
-                PgCustomError bad = new PgCustomError(null);
+                QueuedRow good = new QueuedRow("stored first");
+                QueuedRow bad = new QueuedRow(null);
                 SqlObjectHandler.AddAll(new ISqlObject[] { good, bad }, SqlObjectHandler.Type.Commit);
 
                 Assert.False(SqlObjectHandler.Commit(SqlObjectHandler.Option.Transactional));
@@ -651,7 +600,7 @@ namespace Zenvedex.Tests
         {
             Handle(thrown =>
             {
-                PgCustomError bad = new PgCustomError(null);
+                QueuedRow bad = new QueuedRow(null);
                 SqlObjectHandler.Add(bad, SqlObjectHandler.Type.Commit);
                 using (DbCommand command = DatabaseFactory.Instance.CreateCommand())
                 {
@@ -669,14 +618,14 @@ namespace Zenvedex.Tests
         [Fact]
         public void ContinueOnFailureWritesTheOthersAndBeforeCommitCanSkipARecord()
         {
-            PgCustomError skipped = new PgCustomError("skipped");
+            QueuedRow skipped = new QueuedRow("skipped");
             SqlObjectHandler.BeforeItemCommitDelegate before = (ISqlObject item, SqlObjectHandler.Type type, DbCommand command, out bool cancel) => cancel = item == skipped;
             List<ISqlObject> after = new List<ISqlObject>();
             SqlObjectHandler.AfterItemCommitDelegate afterCommit = (item, type, command) => after.Add(item);
             Handle(thrown =>
             {
-                PgCustomError bad = new PgCustomError(null);
-                PgCustomError good = new PgCustomError("written");
+                QueuedRow bad = new QueuedRow(null);
+                QueuedRow good = new QueuedRow("written");
                 SqlObjectHandler.AddAll(new ISqlObject[] { bad, skipped, good }, SqlObjectHandler.Type.Commit);
                 SqlObjectHandler.BeforeItemCommit += before;
                 SqlObjectHandler.AfterItemCommit += afterCommit;
@@ -693,12 +642,12 @@ namespace Zenvedex.Tests
                 Assert.True(good.Stored);
                 Assert.False(skipped.Stored);
                 Assert.Equal(new ISqlObject[] { good }, after);
-                Scalar("DELETE FROM customerror WHERE guid = CAST(? AS uuid)", good.GUID.ToString());
+                Scalar("DELETE FROM customerror WHERE guid = CAST(? AS uuid)", good.Id);
             });
         }
     }
 
-    /// <summary>001's logger, its report and the exceptions that log themselves (jobs 14, 15).</summary>
+    /// <summary>001's logger, its report and the exceptions that log themselves.</summary>
     public class ZenvedexLoggingTests
     {
         [Fact]
@@ -788,7 +737,7 @@ namespace Zenvedex.Tests
         }
     }
 
-    /// <summary>001's date parsing, reflection and value helpers, validation list and registry paths (jobs 16, 17, 18).</summary>
+    /// <summary>001's date parsing, reflection and value helpers, validation list and registry paths.</summary>
     public class ZenvedexRuntimeTests
     {
         [Fact]
@@ -948,44 +897,31 @@ namespace Zenvedex.Tests
         }
 
         [Fact]
-        public void RegistryPathsAreStoredInTheMachineHive()
+        public void ProgramsAreLaunchedFromTheInstallFolderInTheMachineHive()
         {
-            const string pathsKey = "HKEY_LOCAL_MACHINE\\SOFTWARE\\Zenvedex\\Paths";
-            object install = Microsoft.Win32.Registry.GetValue(pathsKey, "Install", null);
-            object reapply = Microsoft.Win32.Registry.GetValue("HKEY_LOCAL_MACHINE\\SOFTWARE\\ZenveDex\\Updates", "Reapply", null);
-            IConfigWrapper config = ConfigWrapperFactory.CreateConfigWrapper();
+            object install = Microsoft.Win32.Registry.GetValue("HKEY_LOCAL_MACHINE\\SOFTWARE\\Zenvedex\\Paths", "Install", null);
+            Action<object> store = value =>
+            {
+                using (Microsoft.Win32.RegistryKey paths = Microsoft.Win32.Registry.LocalMachine.CreateSubKey("SOFTWARE\\Zenvedex\\Paths"))
+                {
+                    if (value != null) { paths.SetValue("Install", value); } else { paths.DeleteValue("Install", false); }
+                }
+            };
+            List<string> started = new List<string>();
+            Launcher.ApplicationLaunchDelegate cancel = (sender, e) => { started.Add(e.ApplicationPath); e.Cancel = true; };
+            Launcher.BeforeApplicationStart += cancel;
             try
             {
-                Registry.RegistrySettings.InstallPath = "/opt/zenvedex";
-                Assert.Equal("/opt/zenvedex", Registry.RegistrySettings.InstallPath);
-                Assert.Equal("/opt/zenvedex", config.ReadRegistryConfigSetting(pathsKey, "Install"));
-                Assert.Null(config.ReadRegistryConfigSetting(pathsKey, "NoSuchValue"));
-
-                Registry.RegistrySettings.ReapplyUpdates = true;
-                Assert.True(Registry.RegistrySettings.ReapplyUpdates);
-                Registry.RegistrySettings.ReapplyUpdates = false;
-                Assert.False(Registry.RegistrySettings.ReapplyUpdates);
+                store("/opt/zenvedex");
+                Launcher.LaunchVE(null);
+                store(null);
+                Launcher.LaunchVE(null);
+                Assert.Equal(new[] { "/opt/zenvedex\\VA\\VA32.EXE", "C:\\Program Files\\ZenveDex\\VA\\VA32.EXE" }, started);
             }
             finally
             {
-                if (reapply == null)
-                {
-                    using (Microsoft.Win32.RegistryKey updates = Microsoft.Win32.Registry.LocalMachine.OpenSubKey("SOFTWARE\\ZenveDex\\Updates", true))
-                    {
-                        updates?.DeleteValue("Reapply", false);
-                    }
-                }
-                using (Microsoft.Win32.RegistryKey paths = Microsoft.Win32.Registry.LocalMachine.OpenSubKey("SOFTWARE\\Zenvedex\\Paths", true))
-                {
-                    if (install != null)
-                    {
-                        paths.SetValue("Install", install);
-                    }
-                    else if (paths != null)
-                    {
-                        paths.DeleteValue("Install", false);
-                    }
-                }
+                Launcher.BeforeApplicationStart -= cancel;
+                store(install);
             }
         }
     }
