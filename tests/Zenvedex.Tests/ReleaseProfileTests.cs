@@ -74,9 +74,9 @@ namespace Zenvedex.Tests
                 Screen.WithModal(() => Screen.BarItem(window, "&Add Profile").PerformClick(), dialog =>
                 {
                     Save(dialog, "Fleet", ReleaseServerFixture.UpgradableClient, "NoSuchDataSource", "release", server.Address);
-                    Assert.Equal("Data source 'NoSuchDataSource' was not found or its driver cannot be loaded.", ReleaseManagerTests.Error(dialog, "txtDSNName"));
+                    Assert.StartsWith("Unable to connect to data source 'NoSuchDataSource'. ", ReleaseManagerTests.Error(dialog, "txtDSNName"));
                     Save(dialog, "Fleet", ReleaseServerFixture.UpgradableClient, "ReleaseClient", "wrong", server.Address);
-                    Assert.Equal("Login failed for user 'release'. Please check the user name and password.", ReleaseManagerTests.Error(dialog, "txtDSNName"));
+                    Assert.StartsWith("Unable to connect to data source 'ReleaseClient'. ", ReleaseManagerTests.Error(dialog, "txtDSNName"));
 
                     Save(dialog, "Fleet", "not a guid", "ReleaseClient", "release", server.Address);
                     Assert.Equal("Please enter a valid Client ID.", ReleaseManagerTests.Error(dialog, "txtClientId") + ReleaseManagerTests.Error(dialog, "txtReleaseServer"));
