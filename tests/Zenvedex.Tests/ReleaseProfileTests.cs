@@ -135,6 +135,40 @@ namespace Zenvedex.Tests
         }
 
         [Fact]
+        public void CloseAndYesKeepsTheScreenOpenOnADuplicateNameAndOnASaveThatFails()
+        {
+            Util.Instance.CreateProfile(Profile("Alpha", ReleaseServerFixture.UpgradableClient));
+            Util.Instance.CreateProfile(Profile("Beta", ReleaseServerFixture.UpgradableClient));
+            using (BaseForm window = ReleaseManagerTests.MainWindow())
+            {
+                ReleaseManagerTests.Profiles(window).FocusedRowHandle = 0;
+                Screen.WithModal(() => Screen.BarItem(window, "&Edit Profile").PerformClick(), dialog =>
+                {
+                    Action closeYes = () => Screen.Answering(() => Screen.BarItem(dialog, "&Close").PerformClick(), DialogResult.Yes);
+                    Fill(dialog, "txtProfileName", "Beta");
+                    closeYes();
+                    Assert.Equal("Profile name already exists. Please provide a unique profile name.", ReleaseManagerTests.Error(dialog, "txtProfileName"));
+                    Assert.Equal(new[] { "Alpha", "Beta" }, Util.Instance.GetAllReleaseProfile().Select(p => p.ProfileName));
+
+                    // The profile file cannot be written where a folder stands in its place.
+                    Fill(dialog, "txtProfileName", "Gamma");
+                    File.Delete(Util.ProfilesFilePath);
+                    Directory.CreateDirectory(Util.ProfilesFilePath);
+                    try
+                    {
+                        closeYes();
+                        Assert.True(dialog.Visible, "The screen closed on a save that failed.");
+                    }
+                    finally
+                    {
+                        Directory.Delete(Util.ProfilesFilePath);
+                    }
+                    Screen.Answering(() => Screen.BarItem(dialog, "&Close").PerformClick(), DialogResult.No);
+                });
+            }
+        }
+
+        [Fact]
         public void AutoDetectProxyFillsTheProxyFieldsFromTheSystemProxy()
         {
             string saved = Environment.GetEnvironmentVariable("http_proxy");

@@ -109,7 +109,7 @@ namespace Zenvedex.ReleaseManager.Client.Controls
             // profile.
             if (SelectedProfile != null && !string.IsNullOrEmpty(SelectedProfile.ProfileName))
             {
-                profileNameOldValue = SelectedProfile.ProfileName;
+                profileNameOldValue = profileManager.StoredProfileName = SelectedProfile.ProfileName;
             }
 
             ShowAsTab(profileManager);
@@ -145,13 +145,12 @@ namespace Zenvedex.ReleaseManager.Client.Controls
                 DialogResult dialogResult = UserInteractionDialogs.ShowMessageDialog("Do you want to save the profile information before closing the dialog?", "Save Profile", MessageBoxButtons.YesNoCancel, MessageBoxIcon.Question);
                 if (dialogResult == DialogResult.Yes)
                 {
-                    // Invalid input keeps the dialog open and nothing is saved.
-                    if (!profileManager.IsValidUserInput)
+                    // Invalid input or a failed save keeps the dialog open.
+                    if (!SaveProfile())
                     {
                         return false;
                     }
                     
-                    SaveProfile();
                     result = true;
                     base.DoOnCloseClick();
                    
@@ -255,7 +254,7 @@ namespace Zenvedex.ReleaseManager.Client.Controls
                 // Later saves go through UpdateProfile instead of creating the profile again.
                 IsProfileEditing = profileManager.IsProfileEditing = true; ;
                 // Saved name becomes the lookup name for the next update.
-                profileNameOldValue = profileManager.SelectedProfile.ProfileName;
+                profileNameOldValue = profileManager.StoredProfileName = profileManager.SelectedProfile.ProfileName;
                 UpdateInformationBarText(
                                             string.Format("Profile '{0}' saved successfully.",
                                                           profileManager.SelectedProfile.ProfileName),

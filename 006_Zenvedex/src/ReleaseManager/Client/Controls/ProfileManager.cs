@@ -70,6 +70,11 @@ namespace Zenvedex.ReleaseManager.Client.Controls
         }
 
         /// <summary>
+        /// Gets or sets the name the edited profile is stored under.
+        /// </summary>
+        public string StoredProfileName { get; set; }
+
+        /// <summary>
         /// Gets or sets a value indicating whether this instance is profile editing.
         /// </summary>
         /// <value>
@@ -359,10 +364,10 @@ namespace Zenvedex.ReleaseManager.Client.Controls
                 {
                     if (selectedProfile != null && this.IsProfileEditing)
                     {
-                        // When the name is edited, it is compared case-insensitively, so a change
-                        // in letter case alone is not treated as a rename and skips the duplicate
-                        // check.
-                        if (selectedProfile.ProfileName.ToUpper() != txtProfileName.Text.Trim().ToUpper())
+                        // The typed name is compared case-insensitively with the name the profile
+                        // is stored under, so a change in letter case alone is not treated as a
+                        // rename and skips the duplicate check.
+                        if (StoredProfileName.ToUpper() != txtProfileName.Text.Trim().ToUpper())
                         {
                             this.CheckDuplicateProfileName(ref isValid);
                         }
