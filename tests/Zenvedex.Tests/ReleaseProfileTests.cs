@@ -1,6 +1,10 @@
 using System;
 using System.IO;
 using System.Linq;
+using System.Net;
+using System.Net.Sockets;
+using System.Text;
+using System.Threading;
 using System.Windows.Forms;
 using Xunit;
 using Zenvedex.nTier.VOps.Client.UIFramework.Dialogs;
@@ -165,6 +169,155 @@ namespace Zenvedex.Tests
                     }
                     Screen.Answering(() => Screen.BarItem(dialog, "&Close").PerformClick(), DialogResult.No);
                 });
+            }
+        }
+
+        /// <summary>
+        /// Listens on a four-digit port of this machine and serves each connection on a thread of
+        /// its own; a connection idle for ten seconds ends.
+        /// </summary>
+        private static TcpListener Listen(Action<TcpClient> serve)
+        {
+            TcpListener listener = Enumerable.Range(9100, 800).Select(port =>
+            {
+                try
+                {
+                    TcpListener free = new TcpListener(IPAddress.Loopback, port);
+                    free.Start();
+                    return free;
+                }
+                catch (SocketException)
+                {
+                    return null;
+                }
+            }).First(free => free != null);
+            new Thread(() =>
+            {
+                try
+                {
+                    while (true)
+                    {
+                        TcpClient client = listener.AcceptTcpClient();
+                        new Thread(() =>
+                        {
+                            using (client)
+                            {
+                                client.ReceiveTimeout = 10000;
+                                try
+                                {
+                                    serve(client);
+                                }
+                                catch (Exception)
+                                {
+                                    // Closed or idle.
+                                }
+                            }
+                        }) { IsBackground = true }.Start();
+                    }
+                }
+                catch (SocketException)
+                {
+                    // Stop ends the loop.
+                }
+            }) { IsBackground = true }.Start();
+            return listener;
+        }
+
+        /// <summary>
+        /// Hands one request on to the stand-in, under its own address, and its answer back; both
+        /// say Connection: close, so that no connection is used again.
+        /// </summary>
+        private void Relay(TcpClient client)
+        {
+            using (TcpClient upstream = new TcpClient(IPAddress.Loopback.ToString(), new Uri(server.Address).Port))
+            {
+                upstream.ReceiveTimeout = 10000;
+                NetworkStream down = client.GetStream();
+                NetworkStream up = upstream.GetStream();
+                Write(up, Head(down).Replace("release-server.invalid", "127.0.0.1").Replace("\r\nHost:", "\r\nConnection: close\r\nHost:"));
+                new Thread(() => Copy(down, up)) { IsBackground = true }.Start();
+                string answer = Head(up);
+                for (; answer.StartsWith("HTTP/1.1 100"); answer = Head(up))
+                {
+                    Write(down, answer);
+                }
+                Write(down, answer.Replace("\r\n\r\n", "\r\nConnection: close\r\n\r\n"));
+                Copy(up, down);
+            }
+        }
+
+        private static string Head(Stream stream)
+        {
+            StringBuilder head = new StringBuilder();
+            for (int b = 0; !head.ToString().EndsWith("\r\n\r\n") && (b = stream.ReadByte()) >= 0;)
+            {
+                head.Append((char)b);
+            }
+            return head.ToString();
+        }
+
+        private static void Write(Stream stream, string text)
+        {
+            byte[] bytes = Encoding.ASCII.GetBytes(text);
+            stream.Write(bytes, 0, bytes.Length);
+        }
+
+        private static void Copy(Stream from, Stream to)
+        {
+            try
+            {
+                from.CopyTo(to);
+            }
+            catch (Exception)
+            {
+                // Closed or idle.
+            }
+            to.Close();
+        }
+
+        [Fact]
+        public void ProxyLoginGoesAsTypedToTheProfileCheckAndTheUpgradeCheck()
+        {
+            // A proxy that answers each request itself: 200 to the login puser with the password
+            // "ppass ", 407 to any other.
+            string login = "\r\nProxy-Authorization: Basic " + Convert.ToBase64String(Encoding.ASCII.GetBytes("puser:ppass ")) + "\r\n";
+            TcpListener proxy = Listen(client =>
+            {
+                for (string head = Head(client.GetStream()); head.Length > 0; head = Head(client.GetStream()))
+                {
+                    Write(client.GetStream(), head.Contains(login) ? "HTTP/1.1 200 OK\r\nContent-Length: 0\r\n\r\n"
+                        : "HTTP/1.1 407 Proxy Authentication Required\r\nProxy-Authenticate: Basic realm=\"proxy\"\r\nContent-Length: 0\r\n\r\n");
+                }
+            });
+            // The release server under a name that is not a loopback one (those never go through a
+            // proxy), reached through a proxy that hands the requests on.
+            TcpListener relay = Listen(Relay);
+            string releaseServer = server.Address.Replace("127.0.0.1", "release-server.invalid");
+            IWebProxy systemProxy = WebRequest.DefaultWebProxy;
+            WebRequest.DefaultWebProxy = new WebProxy(string.Format("http://127.0.0.1:{0}/", ((IPEndPoint)relay.LocalEndpoint).Port));
+            try
+            {
+                using (BaseForm window = ReleaseManagerTests.MainWindow())
+                {
+                    Screen.WithModal(() => Screen.BarItem(window, "&Add Profile").PerformClick(), dialog =>
+                    {
+                        ((DevExpress.XtraEditors.CheckEdit)Screen.Named<Control>(dialog, "chkUserProxy")).Checked = true;
+                        ((DevExpress.XtraEditors.CheckEdit)Screen.Named<Control>(dialog, "chkUseProxyAuth")).Checked = true;
+                        Fill(dialog, "txtProxyServer", "127.0.0.1");
+                        Fill(dialog, "txtProxyPort", ((IPEndPoint)proxy.LocalEndpoint).Port.ToString());
+                        Fill(dialog, "txtProxyUser", "puser");
+                        Fill(dialog, "txtProxyPassword", "ppass ");
+                        Assert.Equal("Profile 'Fleet' saved successfully.", Save(dialog, "Fleet", ReleaseServerFixture.UpgradableClient, "ReleaseClient", "release", releaseServer));
+                        dialog.Close();
+                    });
+                    Upgrade(window, upgrade => upgrade.Close());
+                }
+            }
+            finally
+            {
+                WebRequest.DefaultWebProxy = systemProxy;
+                proxy.Stop();
+                relay.Stop();
             }
         }
 

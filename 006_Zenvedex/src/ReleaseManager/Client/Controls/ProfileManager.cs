@@ -568,7 +568,7 @@ namespace Zenvedex.ReleaseManager.Client.Controls
                             // server "proxy01" and port "8080" give "proxy01:8080/".
                             string proxyURL = proxyServer + ":" + port + "/";
 
-                            bool isValidProxy = ClientRepository.Instance.TestURL(proxyURL, this.txtReleaseServer.Text.Trim(), "proxy server", this.txtProxyUser.Text.Trim(), this.txtProxyPassword.Text.Trim(), out errorMessage);
+                            bool isValidProxy = ClientRepository.Instance.TestURL(proxyURL, this.txtReleaseServer.Text.Trim(), "proxy server", this.txtProxyUser.Text.Trim(), this.txtProxyPassword.Text, out errorMessage);
 
                             if (!isValidProxy)
                             {
@@ -583,8 +583,7 @@ namespace Zenvedex.ReleaseManager.Client.Controls
                     }
                 }
 
-                // The credential presence checks run even when the proxy probe was skipped. Note
-                // that the probe above sends a trimmed password.
+                // The credential presence checks run even when the proxy probe was skipped.
                 if (chkUserProxy.Checked && chkUseProxyAuth.Checked)
                 {
                     if (string.IsNullOrEmpty(txtProxyUser.Text.Trim()))

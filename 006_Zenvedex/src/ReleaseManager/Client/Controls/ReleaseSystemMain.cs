@@ -555,7 +555,7 @@ namespace Zenvedex.ReleaseManager.Client.Controls
                 errorMessage = null;
                 // Host and port are joined with a colon, for example "myproxy" and "8080" give
                 // "myproxy:8080".
-                ClientRepository.Instance.TestURL(selectedProfile.ProxyServer + ":" + selectedProfile.ProxyPort, selectedProfile.ReleaseServer, "proxy server", null, null, out errorMessage);
+                ClientRepository.Instance.TestURL(selectedProfile.ProxyServer + ":" + selectedProfile.ProxyPort, selectedProfile.ReleaseServer, "proxy server", selectedProfile.ProxyUserName, selectedProfile.ProxyUserPassword, out errorMessage);
                 if (!string.IsNullOrEmpty(errorMessage))
                 {
                     errorMessages += errorMessage + "\n";
