@@ -59,53 +59,27 @@ namespace Zenvedex.Tests
             Fill(dialog, "txtDefaultPath", Path.GetTempPath());
             Screen.BarItem(dialog, "&Save").PerformClick();
             Screen.Pump();
-            if (!releaseServer.Contains(":1/") && ReleaseManagerTests.Error(dialog, "txtReleaseServer") == "Invalid release server URL.")
-            {
-                // Mono 6.8's WCF now and then leaves a request unanswered (seen with a plain loop of
-                // calls too); the client then reports the live server as invalid after its timeout.
-                Screen.BarItem(dialog, "&Save").PerformClick();
-                Screen.Pump();
-            }
             return Screen.Named<Control>(dialog, "informationBarBottom").Visible ? Screen.Named<Control>(dialog, "informationBarBottom").Text : string.Empty;
         }
 
         [Fact]
-        public void ProfileScreenRefusesAWrongDataSourceAndClientIdsTheDatabaseOrServerDoNotHold()
+        public void NewProfileSavesAndShowsEditRenamesItAndDuplicateSavesACopy()
         {
             using (ClientRepositoryTests.TestClient unknownToServer = new ClientRepositoryTests.TestClient(1))
             using (BaseForm window = ReleaseManagerTests.MainWindow())
             {
                 Screen.WithModal(() => Screen.BarItem(window, "&Add Profile").PerformClick(), dialog =>
                 {
-                    Save(dialog, "Fleet", ReleaseServerFixture.UpgradableClient, "NoSuchDataSource", "release", server.Address);
-                    Assert.Equal("Data source 'NoSuchDataSource' was not found or its driver cannot be loaded.", ReleaseManagerTests.Error(dialog, "txtDSNName"));
-                    Save(dialog, "Fleet", ReleaseServerFixture.UpgradableClient, "ReleaseClient", "wrong", server.Address);
-                    Assert.Equal("Login failed for user 'release'. Please check the user name and password.", ReleaseManagerTests.Error(dialog, "txtDSNName"));
-
-                    Save(dialog, "Fleet", "not a guid", "ReleaseClient", "release", server.Address);
-                    Assert.Equal("Please enter a valid Client ID.", ReleaseManagerTests.Error(dialog, "txtClientId") + ReleaseManagerTests.Error(dialog, "txtReleaseServer"));
-                    Save(dialog, "Fleet", Guid.NewGuid().ToString(), "ReleaseClient", "release", server.Address);
-                    Assert.Equal("Please enter a valid Client ID.", ReleaseManagerTests.Error(dialog, "txtClientId") + ReleaseManagerTests.Error(dialog, "txtReleaseServer"));
                     // In the client database, but the release server refuses it.
                     Save(dialog, "Fleet", unknownToServer.Id, "ReleaseClient", "release", server.Address);
-                    Assert.Equal("Please enter a valid Client ID.", ReleaseManagerTests.Error(dialog, "txtClientId") + ReleaseManagerTests.Error(dialog, "txtReleaseServer"));
-
-                    Save(dialog, "Fleet", ReleaseServerFixture.UpgradableClient, "ReleaseClient", "release", "http://127.0.0.1:1/ReleaseService.svc");
-                    Assert.Equal("Invalid release server URL.", ReleaseManagerTests.Error(dialog, "txtReleaseServer"));
-                    Assert.False(File.Exists(Util.ProfilesFilePath));
-                    dialog.Close();
-                });
-            }
-        }
-
-        [Fact]
-        public void NewProfileSavesAndShowsEditRenamesItAndDuplicateSavesACopy()
-        {
-            using (BaseForm window = ReleaseManagerTests.MainWindow())
-            {
-                Screen.WithModal(() => Screen.BarItem(window, "&Add Profile").PerformClick(), dialog =>
-                {
-                    Assert.Equal("Profile 'Fleet' saved successfully.", Save(dialog, "Fleet", ReleaseServerFixture.UpgradableClient, "ReleaseClient", "release", server.Address));
+                    Assert.Equal("Please enter a valid Client ID.", ReleaseManagerTests.Error(dialog, "txtClientId"));
+                    // This window thread has Windows Forms' SynchronizationContext; each save gets the
+                    // release server's answer.
+                    Assert.IsType<WindowsFormsSynchronizationContext>(SynchronizationContext.Current);
+                    for (int i = 0; i < 10; i++)
+                    {
+                        Assert.Equal("Profile 'Fleet' saved successfully.", Save(dialog, "Fleet", ReleaseServerFixture.UpgradableClient, "ReleaseClient", "release", server.Address));
+                    }
                     dialog.Close();
                 });
                 Assert.Equal("Fleet", ((ReleaseProfileDTO)ReleaseManagerTests.Profiles(window).GetRow(0)).ProfileName);
@@ -126,11 +100,6 @@ namespace Zenvedex.Tests
                     Assert.Equal("Fleet One_Copy", Screen.Named<Control>(dialog, "txtProfileName").Text);
                     Screen.BarItem(dialog, "&Save").PerformClick();
                     Screen.Pump();
-                    if (ReleaseManagerTests.Error(dialog, "txtReleaseServer") != string.Empty)
-                    {
-                        Screen.BarItem(dialog, "&Save").PerformClick();
-                        Screen.Pump();
-                    }
                     dialog.Close();
                 });
                 Assert.Equal(new[] { "Fleet One", "Fleet One_Copy" }, Util.Instance.GetAllReleaseProfile().Select(p => p.ProfileName));

@@ -1,4 +1,5 @@
 using System;
+using System.Threading;
 using System.Windows.Forms;
 using Zenvedex.nTier.VOps.Client.UI.Dialogs;
 using Zenvedex.ReleaseManager.Client.ReleaseService;
@@ -27,7 +28,7 @@ namespace Zenvedex.ReleaseManager.Client.Service
 
        try
        {
-          isClientAuthenticated = serviceClient.AuthenticateClient(clientId);
+          isClientAuthenticated = Call(() => serviceClient.AuthenticateClient(clientId));
           serviceClient.Close();
        }
        catch (System.ServiceModel.FaultException fe)
@@ -55,7 +56,7 @@ namespace Zenvedex.ReleaseManager.Client.Service
 
        try
        {
-          toReleaseResult = serviceClient.GetClientToRelease(clientId, currentRelease);
+          toReleaseResult = Call(() => serviceClient.GetClientToRelease(clientId, currentRelease));
           serviceClient.Close();
        }
        catch (System.ServiceModel.FaultException fe)
@@ -80,7 +81,7 @@ namespace Zenvedex.ReleaseManager.Client.Service
 
        try
        {
-          packageId = serviceClient.GeneratePackage(clientId);
+          packageId = Call(() => serviceClient.GeneratePackage(clientId));
           serviceClient.Close();
        }
        catch (System.ServiceModel.FaultException fe)
@@ -104,7 +105,7 @@ namespace Zenvedex.ReleaseManager.Client.Service
 
        try
        {
-         result = serviceClient.ValidatePackage(packageId, clientId);
+         result = Call(() => serviceClient.ValidatePackage(packageId, clientId));
          serviceClient.Close();
        }
        catch (System.ServiceModel.FaultException fe)
@@ -128,7 +129,7 @@ namespace Zenvedex.ReleaseManager.Client.Service
 
        try
        {
-         result = serviceClient.UpdateClientCurrentRelease(clientId, currentRelease, status, description);
+         result = Call(() => serviceClient.UpdateClientCurrentRelease(clientId, currentRelease, status, description));
          serviceClient.Close();
        }
        catch (System.ServiceModel.FaultException fe)
@@ -152,7 +153,7 @@ namespace Zenvedex.ReleaseManager.Client.Service
 
        try
        {
-          configSetting = serviceClient.GetConfigSettings(clientId);
+          configSetting = Call(() => serviceClient.GetConfigSettings(clientId));
           serviceClient.Close();
        }
        catch (System.ServiceModel.FaultException fe)
@@ -176,7 +177,7 @@ namespace Zenvedex.ReleaseManager.Client.Service
        
        try
        {
-         result = serviceClient.GetPackageGenerationStatus(clientId);
+         result = Call(() => serviceClient.GetPackageGenerationStatus(clientId));
          serviceClient.Close();
        }
        catch (System.ServiceModel.FaultException fe)
@@ -190,6 +191,24 @@ namespace Zenvedex.ReleaseManager.Client.Service
           serviceClient.Abort();
        }
        return result;
+     }
+
+     /// <summary>
+     /// Makes the call with no SynchronizationContext on this thread: Mono's WCF hands the reply to
+     /// that context, which a window thread waiting for the reply never runs.
+     /// </summary>
+     private static T Call<T>(Func<T> call)
+     {
+       SynchronizationContext context = SynchronizationContext.Current;
+       SynchronizationContext.SetSynchronizationContext(null);
+       try
+       {
+         return call();
+       }
+       finally
+       {
+         SynchronizationContext.SetSynchronizationContext(context);
+       }
      }
 
      private void SetEndPointAddress(string releaseServerAddress, ReleaseServiceClient serviceClient)
