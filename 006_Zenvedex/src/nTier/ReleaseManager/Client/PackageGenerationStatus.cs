@@ -1074,6 +1074,10 @@ namespace Zenvedex.nTier.ReleaseManager.Client
                     // Logging must not end the upgrade.
                 }
             }
+
+            // Later messages (such as the release recorded when the wizard moves on) go to the
+            // default log, so the log appender stays there.
+            this.upgradeLogPath = null;
         }
 
         private void LogInfo(string message)
