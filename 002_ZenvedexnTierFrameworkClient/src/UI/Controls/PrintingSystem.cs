@@ -51,7 +51,7 @@ namespace Zenvedex.nTier.Framework.Client.UI.Controls
                 else
                 {
                     string html = ToHtml(table);
-                    File.WriteAllText(dialog.FileName, fileType == FileType.MHT ? ToMht(html) : html, Encoding.UTF8);
+                    File.WriteAllText(dialog.FileName, fileType == FileType.MHT ? ToMht(html) : html, new UTF8Encoding(false));
                 }
             }
         }
