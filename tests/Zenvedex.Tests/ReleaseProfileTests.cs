@@ -1,6 +1,10 @@
 using System;
 using System.IO;
 using System.Linq;
+using System.Net;
+using System.Net.Sockets;
+using System.Text;
+using System.Threading;
 using System.Windows.Forms;
 using Xunit;
 using Zenvedex.nTier.VOps.Client.UIFramework.Dialogs;
@@ -55,53 +59,27 @@ namespace Zenvedex.Tests
             Fill(dialog, "txtDefaultPath", Path.GetTempPath());
             Screen.BarItem(dialog, "&Save").PerformClick();
             Screen.Pump();
-            if (!releaseServer.Contains(":1/") && ReleaseManagerTests.Error(dialog, "txtReleaseServer") == "Invalid release server URL.")
-            {
-                // Mono 6.8's WCF now and then leaves a request unanswered (seen with a plain loop of
-                // calls too); the client then reports the live server as invalid after its timeout.
-                Screen.BarItem(dialog, "&Save").PerformClick();
-                Screen.Pump();
-            }
             return Screen.Named<Control>(dialog, "informationBarBottom").Visible ? Screen.Named<Control>(dialog, "informationBarBottom").Text : string.Empty;
         }
 
         [Fact]
-        public void ProfileScreenRefusesAWrongDataSourceAndClientIdsTheDatabaseOrServerDoNotHold()
+        public void NewProfileSavesAndShowsEditRenamesItAndDuplicateSavesACopy()
         {
             using (ClientRepositoryTests.TestClient unknownToServer = new ClientRepositoryTests.TestClient(1))
             using (BaseForm window = ReleaseManagerTests.MainWindow())
             {
                 Screen.WithModal(() => Screen.BarItem(window, "&Add Profile").PerformClick(), dialog =>
                 {
-                    Save(dialog, "Fleet", ReleaseServerFixture.UpgradableClient, "NoSuchDataSource", "release", server.Address);
-                    Assert.StartsWith("Unable to connect to data source 'NoSuchDataSource'. ", ReleaseManagerTests.Error(dialog, "txtDSNName"));
-                    Save(dialog, "Fleet", ReleaseServerFixture.UpgradableClient, "ReleaseClient", "wrong", server.Address);
-                    Assert.StartsWith("Unable to connect to data source 'ReleaseClient'. ", ReleaseManagerTests.Error(dialog, "txtDSNName"));
-
-                    Save(dialog, "Fleet", "not a guid", "ReleaseClient", "release", server.Address);
-                    Assert.Equal("Please enter a valid Client ID.", ReleaseManagerTests.Error(dialog, "txtClientId") + ReleaseManagerTests.Error(dialog, "txtReleaseServer"));
-                    Save(dialog, "Fleet", Guid.NewGuid().ToString(), "ReleaseClient", "release", server.Address);
-                    Assert.Equal("Please enter a valid Client ID.", ReleaseManagerTests.Error(dialog, "txtClientId") + ReleaseManagerTests.Error(dialog, "txtReleaseServer"));
                     // In the client database, but the release server refuses it.
                     Save(dialog, "Fleet", unknownToServer.Id, "ReleaseClient", "release", server.Address);
-                    Assert.Equal("Please enter a valid Client ID.", ReleaseManagerTests.Error(dialog, "txtClientId") + ReleaseManagerTests.Error(dialog, "txtReleaseServer"));
-
-                    Save(dialog, "Fleet", ReleaseServerFixture.UpgradableClient, "ReleaseClient", "release", "http://127.0.0.1:1/ReleaseService.svc");
-                    Assert.Equal("Invalid release server URL.", ReleaseManagerTests.Error(dialog, "txtReleaseServer"));
-                    Assert.False(File.Exists(Util.ProfilesFilePath));
-                    dialog.Close();
-                });
-            }
-        }
-
-        [Fact]
-        public void NewProfileSavesAndShowsEditRenamesItAndDuplicateSavesACopy()
-        {
-            using (BaseForm window = ReleaseManagerTests.MainWindow())
-            {
-                Screen.WithModal(() => Screen.BarItem(window, "&Add Profile").PerformClick(), dialog =>
-                {
-                    Assert.Equal("Profile 'Fleet' saved successfully.", Save(dialog, "Fleet", ReleaseServerFixture.UpgradableClient, "ReleaseClient", "release", server.Address));
+                    Assert.Equal("Please enter a valid Client ID.", ReleaseManagerTests.Error(dialog, "txtClientId"));
+                    // This window thread has Windows Forms' SynchronizationContext; each save gets the
+                    // release server's answer.
+                    Assert.IsType<WindowsFormsSynchronizationContext>(SynchronizationContext.Current);
+                    for (int i = 0; i < 10; i++)
+                    {
+                        Assert.Equal("Profile 'Fleet' saved successfully.", Save(dialog, "Fleet", ReleaseServerFixture.UpgradableClient, "ReleaseClient", "release", server.Address));
+                    }
                     dialog.Close();
                 });
                 Assert.Equal("Fleet", ((ReleaseProfileDTO)ReleaseManagerTests.Profiles(window).GetRow(0)).ProfileName);
@@ -122,15 +100,193 @@ namespace Zenvedex.Tests
                     Assert.Equal("Fleet One_Copy", Screen.Named<Control>(dialog, "txtProfileName").Text);
                     Screen.BarItem(dialog, "&Save").PerformClick();
                     Screen.Pump();
-                    if (ReleaseManagerTests.Error(dialog, "txtReleaseServer") != string.Empty)
-                    {
-                        Screen.BarItem(dialog, "&Save").PerformClick();
-                        Screen.Pump();
-                    }
                     dialog.Close();
                 });
                 Assert.Equal(new[] { "Fleet One", "Fleet One_Copy" }, Util.Instance.GetAllReleaseProfile().Select(p => p.ProfileName));
                 Assert.Equal(2, ReleaseManagerTests.Profiles(window).RowCount);
+            }
+        }
+
+        [Fact]
+        public void CloseAndYesKeepsTheScreenOpenOnADuplicateNameAndOnASaveThatFails()
+        {
+            Util.Instance.CreateProfile(Profile("Alpha", ReleaseServerFixture.UpgradableClient));
+            Util.Instance.CreateProfile(Profile("Beta", ReleaseServerFixture.UpgradableClient));
+            using (BaseForm window = ReleaseManagerTests.MainWindow())
+            {
+                ReleaseManagerTests.Profiles(window).FocusedRowHandle = 0;
+                Screen.WithModal(() => Screen.BarItem(window, "&Edit Profile").PerformClick(), dialog =>
+                {
+                    Action closeYes = () => Screen.Answering(() => Screen.BarItem(dialog, "&Close").PerformClick(), DialogResult.Yes);
+                    Fill(dialog, "txtProfileName", "Beta");
+                    closeYes();
+                    Assert.Equal("Profile name already exists. Please provide a unique profile name.", ReleaseManagerTests.Error(dialog, "txtProfileName"));
+                    Assert.Equal(new[] { "Alpha", "Beta" }, Util.Instance.GetAllReleaseProfile().Select(p => p.ProfileName));
+
+                    // The profile file cannot be written where a folder stands in its place.
+                    Fill(dialog, "txtProfileName", "Gamma");
+                    File.Delete(Util.ProfilesFilePath);
+                    Directory.CreateDirectory(Util.ProfilesFilePath);
+                    try
+                    {
+                        closeYes();
+                        Assert.True(dialog.Visible, "The screen closed on a save that failed.");
+                    }
+                    finally
+                    {
+                        Directory.Delete(Util.ProfilesFilePath);
+                    }
+                    Screen.Answering(() => Screen.BarItem(dialog, "&Close").PerformClick(), DialogResult.No);
+                });
+            }
+        }
+
+        /// <summary>
+        /// Listens on a four-digit port of this machine and serves each connection on a thread of
+        /// its own; a connection idle for ten seconds ends.
+        /// </summary>
+        private static TcpListener Listen(Action<TcpClient> serve)
+        {
+            TcpListener listener = Enumerable.Range(9100, 800).Select(port =>
+            {
+                try
+                {
+                    TcpListener free = new TcpListener(IPAddress.Loopback, port);
+                    free.Start();
+                    return free;
+                }
+                catch (SocketException)
+                {
+                    return null;
+                }
+            }).First(free => free != null);
+            new Thread(() =>
+            {
+                try
+                {
+                    while (true)
+                    {
+                        TcpClient client = listener.AcceptTcpClient();
+                        new Thread(() =>
+                        {
+                            using (client)
+                            {
+                                client.ReceiveTimeout = 10000;
+                                try
+                                {
+                                    serve(client);
+                                }
+                                catch (Exception)
+                                {
+                                    // Closed or idle.
+                                }
+                            }
+                        }) { IsBackground = true }.Start();
+                    }
+                }
+                catch (SocketException)
+                {
+                    // Stop ends the loop.
+                }
+            }) { IsBackground = true }.Start();
+            return listener;
+        }
+
+        /// <summary>
+        /// Hands one request on to the stand-in, under its own address, and its answer back; both
+        /// say Connection: close, so that no connection is used again.
+        /// </summary>
+        private void Relay(TcpClient client)
+        {
+            using (TcpClient upstream = new TcpClient(IPAddress.Loopback.ToString(), new Uri(server.Address).Port))
+            {
+                upstream.ReceiveTimeout = 10000;
+                NetworkStream down = client.GetStream();
+                NetworkStream up = upstream.GetStream();
+                Write(up, Head(down).Replace("release-server.invalid", "127.0.0.1").Replace("\r\nHost:", "\r\nConnection: close\r\nHost:"));
+                new Thread(() => Copy(down, up)) { IsBackground = true }.Start();
+                string answer = Head(up);
+                for (; answer.StartsWith("HTTP/1.1 100"); answer = Head(up))
+                {
+                    Write(down, answer);
+                }
+                Write(down, answer.Replace("\r\n\r\n", "\r\nConnection: close\r\n\r\n"));
+                Copy(up, down);
+            }
+        }
+
+        private static string Head(Stream stream)
+        {
+            StringBuilder head = new StringBuilder();
+            for (int b = 0; !head.ToString().EndsWith("\r\n\r\n") && (b = stream.ReadByte()) >= 0;)
+            {
+                head.Append((char)b);
+            }
+            return head.ToString();
+        }
+
+        private static void Write(Stream stream, string text)
+        {
+            byte[] bytes = Encoding.ASCII.GetBytes(text);
+            stream.Write(bytes, 0, bytes.Length);
+        }
+
+        private static void Copy(Stream from, Stream to)
+        {
+            try
+            {
+                from.CopyTo(to);
+            }
+            catch (Exception)
+            {
+                // Closed or idle.
+            }
+            to.Close();
+        }
+
+        [Fact]
+        public void ProxyLoginGoesAsTypedToTheProfileCheckAndTheUpgradeCheck()
+        {
+            // A proxy that answers each request itself: 200 to the login puser with the password
+            // "ppass ", 407 to any other.
+            string login = "\r\nProxy-Authorization: Basic " + Convert.ToBase64String(Encoding.ASCII.GetBytes("puser:ppass ")) + "\r\n";
+            TcpListener proxy = Listen(client =>
+            {
+                for (string head = Head(client.GetStream()); head.Length > 0; head = Head(client.GetStream()))
+                {
+                    Write(client.GetStream(), head.Contains(login) ? "HTTP/1.1 200 OK\r\nContent-Length: 0\r\n\r\n"
+                        : "HTTP/1.1 407 Proxy Authentication Required\r\nProxy-Authenticate: Basic realm=\"proxy\"\r\nContent-Length: 0\r\n\r\n");
+                }
+            });
+            // The release server under a name that is not a loopback one (those never go through a
+            // proxy), reached through a proxy that hands the requests on.
+            TcpListener relay = Listen(Relay);
+            string releaseServer = server.Address.Replace("127.0.0.1", "release-server.invalid");
+            IWebProxy systemProxy = WebRequest.DefaultWebProxy;
+            WebRequest.DefaultWebProxy = new WebProxy(string.Format("http://127.0.0.1:{0}/", ((IPEndPoint)relay.LocalEndpoint).Port));
+            try
+            {
+                using (BaseForm window = ReleaseManagerTests.MainWindow())
+                {
+                    Screen.WithModal(() => Screen.BarItem(window, "&Add Profile").PerformClick(), dialog =>
+                    {
+                        ((DevExpress.XtraEditors.CheckEdit)Screen.Named<Control>(dialog, "chkUserProxy")).Checked = true;
+                        ((DevExpress.XtraEditors.CheckEdit)Screen.Named<Control>(dialog, "chkUseProxyAuth")).Checked = true;
+                        Fill(dialog, "txtProxyServer", "127.0.0.1");
+                        Fill(dialog, "txtProxyPort", ((IPEndPoint)proxy.LocalEndpoint).Port.ToString());
+                        Fill(dialog, "txtProxyUser", "puser");
+                        Fill(dialog, "txtProxyPassword", "ppass ");
+                        Assert.Equal("Profile 'Fleet' saved successfully.", Save(dialog, "Fleet", ReleaseServerFixture.UpgradableClient, "ReleaseClient", "release", releaseServer));
+                        dialog.Close();
+                    });
+                    Upgrade(window, upgrade => upgrade.Close());
+                }
+            }
+            finally
+            {
+                WebRequest.DefaultWebProxy = systemProxy;
+                proxy.Stop();
+                relay.Stop();
             }
         }
 

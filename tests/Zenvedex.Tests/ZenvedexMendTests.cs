@@ -93,7 +93,7 @@ namespace Zenvedex.Tests
         private class CargoEditor : ZenvedexDataControl
         {
             public readonly List<object> Read = new List<object>();
-            protected override Type EditValueObjectType { get { return typeof(MendCargo); } }
+            protected internal override Type EditValueObjectType { get { return typeof(MendCargo); } }
             protected override void ReadValues(object obj) { Read.Add(obj); }
             protected override void WriteValues(object obj) { }
             public static void Merge(object parent, BindingSource source) { MergeDataList<MendCargo>(parent, source); }

@@ -162,7 +162,7 @@ namespace Zenvedex.Tests
 
         private class BerthEditor : ZenvedexDataControl
         {
-            protected override Type EditValueObjectType { get { return typeof(Berth); } }
+            protected internal override Type EditValueObjectType { get { return typeof(Berth); } }
             protected override void ReadValues(object obj) { }
             protected override void WriteValues(object obj) { }
         }

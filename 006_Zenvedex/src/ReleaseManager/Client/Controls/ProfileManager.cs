@@ -70,6 +70,11 @@ namespace Zenvedex.ReleaseManager.Client.Controls
         }
 
         /// <summary>
+        /// Gets or sets the name the edited profile is stored under.
+        /// </summary>
+        public string StoredProfileName { get; set; }
+
+        /// <summary>
         /// Gets or sets a value indicating whether this instance is profile editing.
         /// </summary>
         /// <value>
@@ -359,10 +364,10 @@ namespace Zenvedex.ReleaseManager.Client.Controls
                 {
                     if (selectedProfile != null && this.IsProfileEditing)
                     {
-                        // When the name is edited, it is compared case-insensitively, so a change
-                        // in letter case alone is not treated as a rename and skips the duplicate
-                        // check.
-                        if (selectedProfile.ProfileName.ToUpper() != txtProfileName.Text.Trim().ToUpper())
+                        // The typed name is compared case-insensitively with the name the profile
+                        // is stored under, so a change in letter case alone is not treated as a
+                        // rename and skips the duplicate check.
+                        if (StoredProfileName.ToUpper() != txtProfileName.Text.Trim().ToUpper())
                         {
                             this.CheckDuplicateProfileName(ref isValid);
                         }
@@ -563,7 +568,7 @@ namespace Zenvedex.ReleaseManager.Client.Controls
                             // server "proxy01" and port "8080" give "proxy01:8080/".
                             string proxyURL = proxyServer + ":" + port + "/";
 
-                            bool isValidProxy = ClientRepository.Instance.TestURL(proxyURL, this.txtReleaseServer.Text.Trim(), "proxy server", this.txtProxyUser.Text.Trim(), this.txtProxyPassword.Text.Trim(), out errorMessage);
+                            bool isValidProxy = ClientRepository.Instance.TestURL(proxyURL, this.txtReleaseServer.Text.Trim(), "proxy server", this.txtProxyUser.Text.Trim(), this.txtProxyPassword.Text, out errorMessage);
 
                             if (!isValidProxy)
                             {
@@ -578,8 +583,7 @@ namespace Zenvedex.ReleaseManager.Client.Controls
                     }
                 }
 
-                // The credential presence checks run even when the proxy probe was skipped. Note
-                // that the probe above sends a trimmed password.
+                // The credential presence checks run even when the proxy probe was skipped.
                 if (chkUserProxy.Checked && chkUseProxyAuth.Checked)
                 {
                     if (string.IsNullOrEmpty(txtProxyUser.Text.Trim()))
