@@ -62,12 +62,8 @@ namespace Zenvedex.Tests
                     Screen.Named<Control>(dialog, fields[i]).Text = values[i];
                 }
                 Screen.Named<CheckEdit>(dialog, "chkUserProxy").Checked = true;
-                for (int i = 0; i < 2 && ReleaseManagerTests.Error(dialog, "txtProxyPort").Length == 0; i++)
-                {
-                    // Mono's WCF now and then leaves a call from the window thread unanswered (006-screens #1).
-                    Screen.BarItem(dialog, "&Save").PerformClick();
-                    Screen.Pump();
-                }
+                Screen.BarItem(dialog, "&Save").PerformClick();
+                Screen.Pump();
                 Assert.Equal("Proxy port cannot be empty.", ReleaseManagerTests.Error(dialog, "txtProxyPort"));
                 Rectangle screen = dialog.RectangleToScreen(dialog.ClientRectangle);
                 Control[] icons = Screen.All<Control>(dialog).Where(c => c.GetType().Name == "ErrorWindow" && c.Visible).ToArray();
