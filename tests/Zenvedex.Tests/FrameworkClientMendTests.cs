@@ -65,7 +65,7 @@ namespace Zenvedex.Tests
                 PaymentDTO[] kept = { payments[0], payments[1], payments[3] };
                 grid.DataSource = payments;
                 grid.SortColumn("Amount", DevExpress.Data.ColumnSortOrder.Ascending);
-                DataGridView cells = Screen.All<DataGridView>(grid).Single();
+                DataGridView cells = Screen.Rows(grid);
                 Dictionary<int, Color> tints = new Dictionary<int, Color>();
                 grid.BaseGridView.RowStyle += (sender, e) => tints[e.RowHandle] = e.Appearance.BackColor;
 
@@ -167,21 +167,35 @@ namespace Zenvedex.Tests
                 Window(host, grid, "Payments");
                 grid.DataSource = Payments();
                 grid.AllowSelectMultiple = true;
-                DataGridView cells = Screen.All<DataGridView>(grid).Single();
+                DataGridView cells = Screen.Rows(grid);
                 BarItemLink[] links = grid.PopupContextMenu.ItemLinks.Cast<BarItemLink>().ToArray();
                 BarItemLink selectAll = links.Single(l => l.Caption == "Select &All");
 
                 Rectangle cell = cells.GetCellDisplayRectangle(0, 1, false);
-                Input(cells, "OnMouseDown", new MouseEventArgs(MouseButtons.Right, 1, cell.X + 5, cell.Y + 5, 0));
-                Assert.True(selectAll.Visible);
-                Input(cells, "OnMouseDown", new MouseEventArgs(MouseButtons.Right, 1, cell.X + 5, cells.Height - 5, 0));
-                Assert.False(selectAll.Visible);
+                RightClick(cells, new MouseEventArgs(MouseButtons.Right, 1, cell.X + 5, cell.Y + 5, 0));
+                Assert.Contains(selectAll.Caption, MenuShown(grid.PopupContextMenu));
+                RightClick(cells, new MouseEventArgs(MouseButtons.Right, 1, cell.X + 5, cells.Height - 5, 0));
+                Assert.DoesNotContain(selectAll.Caption, MenuShown(grid.PopupContextMenu));
 
+                // GridControl's Select All, Invert Selection and Copy Row are written for a view that
+                // selects several rows; nothing in this code turns that on.
                 grid.BaseGridView.OptionsSelection.MultiSelect = true;
                 grid.BaseGridView.SelectAll();
                 links.Single(l => l.Caption == "Copy Row").Item.PerformClick();
                 Assert.Equal("ABCD", string.Concat(Clipboard.GetText().Split('\n').Select(line => line[0])));
             }
+        }
+
+        private static void RightClick(Control control, MouseEventArgs e)
+        {
+            Input(control, "OnMouseDown", e);
+            Input(control, "OnMouseUp", e);
+        }
+
+        private static string[] MenuShown(PopupMenu menu)
+        {
+            ContextMenuStrip strip = (ContextMenuStrip)typeof(PopupMenu).GetField("strip", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(menu);
+            return strip.Items.Cast<ToolStripItem>().Select(item => item.Text).ToArray();
         }
 
         public class PortCriteria

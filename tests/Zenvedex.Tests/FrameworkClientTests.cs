@@ -198,7 +198,7 @@ namespace Zenvedex.Tests
                 Assert.Equal("Aurora II", vessels[0].VesselName);
                 Assert.Same(vessels[0], Assert.Single(grid.UpdatedDTOList));
 
-                grid.BaseGridView.FocusedRowHandle = 1;
+                Screen.ClickRow(grid.BaseGridView, 1);
                 grid.DeleteSelectedRows();
                 Assert.Same(vessels[1], Assert.Single(grid.DeletedDTOList));
                 // The deleted row stays shown, marked, until the deletes are cleared.

@@ -56,7 +56,7 @@ namespace Zenvedex.Tests
         {
             ProfileManager manager = Screen.All<ProfileManager>(window).Single();
             DXErrorProvider errors = (DXErrorProvider)typeof(ProfileManager).GetField("dxErrorProvider", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(manager);
-            return errors.GetError(Screen.Named<Control>(window, field));
+            return Screen.ErrorShown(errors, Screen.Named<Control>(window, field));
         }
 
         [Fact]
@@ -106,7 +106,7 @@ namespace Zenvedex.Tests
                 Screen.BarItem(window, "&Refresh").PerformClick();
                 Assert.Equal(2, Profiles(window).RowCount);
 
-                Profiles(window).FocusedRowHandle = 0;
+                Screen.ClickRow(Profiles(window), 0);
                 string[] asked = Screen.Answering(() => Screen.BarItem(window, "&Delete Profile").PerformClick(), DialogResult.Yes);
                 Assert.Contains("Are you sure you want to delete 'Alpha' profile?", Assert.Single(asked));
                 Assert.Equal(new[] { "Beta" }, Util.Instance.GetAllReleaseProfile().Select(p => p.ProfileName));

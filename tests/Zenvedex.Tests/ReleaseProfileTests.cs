@@ -84,7 +84,7 @@ namespace Zenvedex.Tests
                 });
                 Assert.Equal("Fleet", ((ReleaseProfileDTO)ReleaseManagerTests.Profiles(window).GetRow(0)).ProfileName);
 
-                ReleaseManagerTests.Profiles(window).FocusedRowHandle = 0;
+                Screen.ClickRow(ReleaseManagerTests.Profiles(window), 0);
                 Screen.WithModal(() => Screen.BarItem(window, "&Edit Profile").PerformClick(), dialog =>
                 {
                     Assert.Equal("Edit Profile Fleet", dialog.Text);
@@ -94,7 +94,7 @@ namespace Zenvedex.Tests
                 });
                 Assert.Equal(new[] { "Fleet One" }, Util.Instance.GetAllReleaseProfile().Select(p => p.ProfileName));
 
-                ReleaseManagerTests.Profiles(window).FocusedRowHandle = 0;
+                Screen.ClickRow(ReleaseManagerTests.Profiles(window), 0);
                 Screen.WithModal(() => Screen.BarItem(window, "Dup&licate Profile").PerformClick(), dialog =>
                 {
                     Assert.Equal("Fleet One_Copy", Screen.Named<Control>(dialog, "txtProfileName").Text);
@@ -114,7 +114,7 @@ namespace Zenvedex.Tests
             Util.Instance.CreateProfile(Profile("Beta", ReleaseServerFixture.UpgradableClient));
             using (BaseForm window = ReleaseManagerTests.MainWindow())
             {
-                ReleaseManagerTests.Profiles(window).FocusedRowHandle = 0;
+                Screen.ClickRow(ReleaseManagerTests.Profiles(window), 0);
                 Screen.WithModal(() => Screen.BarItem(window, "&Edit Profile").PerformClick(), dialog =>
                 {
                     Action closeYes = () => Screen.Answering(() => Screen.BarItem(dialog, "&Close").PerformClick(), DialogResult.Yes);
@@ -318,7 +318,7 @@ namespace Zenvedex.Tests
         /// <summary>Clicks VesselOps Upgrade on the profile and waits for the check's outcome.</summary>
         internal static string Upgrade(Form window, Action<Form> upgradeWindow)
         {
-            ReleaseManagerTests.Profiles(window).FocusedRowHandle = 0;
+            Screen.ClickRow(ReleaseManagerTests.Profiles(window), 0);
             Control bar = Screen.Named<Control>(window, "informationBarBottom");
             Action click = () =>
             {

@@ -241,14 +241,14 @@ namespace Zenvedex.Tests
                     Assert.Equal("Rostock", search.Asked.Last());
                     DXErrorProvider errors = (DXErrorProvider)typeof(DXValidationProvider).GetField("errorProvider", BindingFlags.NonPublic | BindingFlags.Instance)
                         .GetValue(typeof(RepositoryItemLookupEllipse).GetField("dXValidationProvider", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(ellipse.Properties));
-                    Assert.Equal("", errors.GetError(ellipse));
+                    Assert.Equal("", Screen.ErrorShown(errors, ellipse));
                     search.Answer.Clear();
                     ellipse.Text = "Nowhere";
                     ellipse.Key(Keys.Return);
-                    Assert.Equal("Please enter a valid text", errors.GetError(ellipse));
+                    Assert.Equal("Please enter a valid text", Screen.ErrorShown(errors, ellipse));
                     ellipse.Leaving();
                     ellipse.UserBaseControl = null;
-                    ellipse.PerformClick(ellipse.Properties.Buttons[0]);
+                    typeof(Control).GetMethod("OnClick", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(Screen.All<Button>(ellipse).Single(), new object[] { EventArgs.Empty });
                     Assert.Equal(new[] { Keys.S + " ros", Keys.Return + " Rostock", Keys.Return + " Nowhere", "leave Nowhere", "button Nowhere" }, events);
                 }
             }

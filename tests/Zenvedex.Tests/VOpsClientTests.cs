@@ -517,7 +517,7 @@ namespace Zenvedex.Tests
             try
             {
                 V.ComboBox port = new V.ComboBox { Name = "cboPort", EmptyAllowed = false };
-                port.Items.AddRange(new object[] { "Antwerp", "Bergen", "Callao" });
+                foreach (string item in new[] { "Antwerp", "Bergen", "Callao" }) port.Items.Add(item);
                 ZenvedexComboBox plain = new ZenvedexComboBox();
                 using (Form form = ShowAll(port, plain))
                 {

@@ -136,6 +136,26 @@ namespace Zenvedex.Tests
             }
         }
 
+        /// <summary>The table that shows a grid's rows (the filter row above it aside).</summary>
+        public static DataGridView Rows(Control grid)
+        {
+            return All<DataGridView>(grid).Single(cells => cells.Name != "autoFilterRow");
+        }
+
+        /// <summary>Clicks a row of a grid, as a user selects it.</summary>
+        public static void ClickRow(DevExpress.XtraGrid.Views.Base.BaseView view, int row)
+        {
+            DataGridView cells = Rows(view.GridControl);
+            cells.CurrentCell = cells[cells.Columns.Cast<DataGridViewColumn>().First(column => column.Visible).Index, row];
+            Pump();
+        }
+
+        /// <summary>The error text an error icon shows beside the control.</summary>
+        public static string ErrorShown(DevExpress.XtraEditors.DXErrorProvider.DXErrorProvider errors, Control control)
+        {
+            return ((ErrorProvider)errors.GetType().GetField("provider", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(errors)).GetError(control);
+        }
+
         /// <summary>The control of this name under root.</summary>
         public static T Named<T>(Control root, string name) where T : Control
         {

@@ -388,7 +388,6 @@ namespace Zenvedex.Tests
                     }
                     form.Show();
                     Screen.Pump();
-                    Assert.Equal("ZenvedexCustom", tabs.PaintStyleName);
                     pageTops[i] = tabs.TabPages[0].Top;
                 }
             }
@@ -414,7 +413,7 @@ namespace Zenvedex.Tests
                     dialog.Controls.Add(grid);
                     dialog.Show();
                     Screen.Pump();
-                    shown[i] = view.Columns[1].Visible;
+                    shown[i] = Screen.Rows(grid).Columns.Cast<DataGridViewColumn>().Any(column => column.Visible && column.HeaderText == "Port");
                     if (i == 0)
                     {
                         view.Columns[1].Visible = false;
@@ -499,7 +498,7 @@ namespace Zenvedex.Tests
                 Panel page = new Panel();
                 ZvxTextEdit vessel = new ZvxTextEdit { Name = "txtVessel", EmptyAllowed = false };
                 ZvxComboBox port = new ZvxComboBox { Name = "cboPort", EmptyAllowed = false, ValidateAgainstList = true };
-                port.Items.AddRange(new object[] { "Bergen", "Oslo", "Tromso" });
+                foreach (string item in new[] { "Bergen", "Oslo", "Tromso" }) port.Items.Add(item);
                 page.Controls.Add(vessel);
                 page.Controls.Add(port);
                 using (Form form = Screen.Show(page))

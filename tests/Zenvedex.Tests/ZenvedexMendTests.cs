@@ -143,9 +143,9 @@ namespace Zenvedex.Tests
         public void CombosFindTheEndsOfTheirListAndKeepTheCaretWhileSearching()
         {
             TypedCombo fruit = new TypedCombo { ValidateAgainstList = true };
-            fruit.Items.AddRange(new object[] { "Apple", "Banana", "Cherry" });
+            foreach (string item in new[] { "Apple", "Banana", "Cherry" }) fruit.Items.Add(item);
             VTypedCombo code = new VTypedCombo { ValidateAgainstList = true };
-            code.Items.AddRange(new object[] { "Alpha", "Bravo", "Charlie", "Delta", "Echo" });
+            foreach (string item in new[] { "Alpha", "Bravo", "Charlie", "Delta", "Echo" }) code.Items.Add(item);
             using (Form form = ShowAll(fruit, code))
             {
                 foreach (string text in new[] { "apple", "cherry" })

@@ -26,7 +26,6 @@ namespace DevExpress.Data
         Decimal,
         DateTime,
         String,
-        Boolean,
-        Object
+        Boolean
     }
 }

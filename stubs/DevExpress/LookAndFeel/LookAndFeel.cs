@@ -10,25 +10,19 @@ namespace DevExpress.LookAndFeel
         private string skinName = "DevExpress Style";
         private bool useWindowsXPTheme;
 
-        public event EventHandler StyleChanged;
-
         public string SkinName
         {
-            get { return skinName; }
             set
             {
                 skinName = value;
-                OnStyleChanged();
             }
         }
 
         public bool UseWindowsXPTheme
         {
-            get { return useWindowsXPTheme; }
             set
             {
                 useWindowsXPTheme = value;
-                OnStyleChanged();
             }
         }
 
@@ -43,16 +37,6 @@ namespace DevExpress.LookAndFeel
             skinName = source.skinName;
             useWindowsXPTheme = source.useWindowsXPTheme;
             UseDefaultLookAndFeel = source.UseDefaultLookAndFeel;
-            OnStyleChanged();
-        }
-
-        protected virtual void OnStyleChanged()
-        {
-            EventHandler handler = StyleChanged;
-            if (handler != null)
-            {
-                handler(this, EventArgs.Empty);
-            }
         }
     }
 
@@ -63,15 +47,6 @@ namespace DevExpress.LookAndFeel
 
         public DefaultLookAndFeel()
         {
-        }
-
-        public DefaultLookAndFeel(IContainer container)
-            : this()
-        {
-            if (container != null)
-            {
-                container.Add(this);
-            }
         }
 
         /// <summary>The application-wide settings (shared by all instances).</summary>

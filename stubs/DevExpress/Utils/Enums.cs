@@ -19,7 +19,6 @@ namespace DevExpress.Utils
     public enum HorzAlignment
     {
         Default,
-        Near,
         Center,
         Far
     }

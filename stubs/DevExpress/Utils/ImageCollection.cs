@@ -30,7 +30,6 @@ namespace DevExpress.Utils
         /// <summary>Serialized image list (from resources). Null leaves the collection empty.</summary>
         public ImageCollectionStreamer ImageStream
         {
-            get { return imageStream; }
             set
             {
                 imageStream = value;
@@ -47,8 +46,6 @@ namespace DevExpress.Utils
 
         public Images Images { get; private set; }
 
-        public Size ImageSize { get; set; } = new Size(16, 16);
-
         public void BeginInit()
         {
         }
@@ -64,19 +61,9 @@ namespace DevExpress.Utils
         private readonly List<Image> images = new List<Image>();
         private readonly List<string> keys = new List<string>();
 
-        public int Count
-        {
-            get { return images.Count; }
-        }
-
         public Image this[int index]
         {
             get { return index >= 0 && index < images.Count ? images[index] : null; }
-        }
-
-        public Image this[string key]
-        {
-            get { return this[IndexOfKey(key)]; }
         }
 
         public int Add(Image image)
@@ -107,26 +94,6 @@ namespace DevExpress.Utils
                 keys.Add(null);
             }
             keys[index] = name;
-        }
-
-        public string GetKeyName(int index)
-        {
-            return index >= 0 && index < keys.Count ? keys[index] : null;
-        }
-
-        public int IndexOfKey(string key)
-        {
-            if (key == null)
-            {
-                return -1;
-            }
-            int index = keys.FindIndex(k => string.Equals(k, key, StringComparison.OrdinalIgnoreCase));
-            return index < images.Count ? index : -1;
-        }
-
-        public bool ContainsKey(string key)
-        {
-            return IndexOfKey(key) >= 0;
         }
 
         public void Clear()

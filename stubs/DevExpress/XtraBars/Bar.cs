@@ -56,7 +56,6 @@ namespace DevExpress.XtraBars
 
         public string Text
         {
-            get { return text; }
             set
             {
                 text = value;
@@ -82,11 +81,6 @@ namespace DevExpress.XtraBars
         public void AddItems(BarItem[] items)
         {
             ItemLinks.AddRange(items);
-        }
-
-        public BarItemLink AddItem(BarItem item)
-        {
-            return ItemLinks.Add(item);
         }
 
         BarManager IBarLinkOwner.Manager
@@ -289,16 +283,6 @@ namespace DevExpress.XtraBars
             this.manager = manager;
         }
 
-        public int Count
-        {
-            get { return bars.Count; }
-        }
-
-        public Bar this[int index]
-        {
-            get { return bars[index]; }
-        }
-
         public bool Contains(Bar bar)
         {
             return bars.Contains(bar);
@@ -343,21 +327,6 @@ namespace DevExpress.XtraBars
             this.manager = manager;
         }
 
-        public int Count
-        {
-            get { return items.Count; }
-        }
-
-        public BarItem this[int index]
-        {
-            get { return items[index]; }
-        }
-
-        public bool Contains(BarItem item)
-        {
-            return items.Contains(item);
-        }
-
         public void Add(BarItem item)
         {
             if (item == null || items.Contains(item))
@@ -397,16 +366,6 @@ namespace DevExpress.XtraBars
 
         internal BarDockControls()
         {
-        }
-
-        public int Count
-        {
-            get { return controls.Count; }
-        }
-
-        public BarDockControl this[int index]
-        {
-            get { return controls[index]; }
         }
 
         public void Add(BarDockControl control)

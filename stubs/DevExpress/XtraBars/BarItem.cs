@@ -62,7 +62,6 @@ namespace DevExpress.XtraBars
 
         public string Hint
         {
-            get { return hint; }
             set
             {
                 hint = value;
@@ -72,7 +71,6 @@ namespace DevExpress.XtraBars
 
         public int ImageIndex
         {
-            get { return imageIndex; }
             set
             {
                 imageIndex = value;
@@ -130,11 +128,6 @@ namespace DevExpress.XtraBars
             if (handler != null)
             {
                 handler(this, e);
-            }
-            BarManager manager = ManagerOf(link);
-            if (manager != null)
-            {
-                manager.RaiseItemClick(e);
             }
         }
 
@@ -250,7 +243,6 @@ namespace DevExpress.XtraBars
 
         public BarItemPaintStyle PaintStyle
         {
-            get { return paintStyle; }
             set
             {
                 paintStyle = value;
@@ -339,11 +331,6 @@ namespace DevExpress.XtraBars
             ItemLinks.AddRange(items);
         }
 
-        public BarItemLink AddItem(BarItem item)
-        {
-            return ItemLinks.Add(item);
-        }
-
         BarManager IBarLinkOwner.Manager
         {
             get { return Manager; }
@@ -428,21 +415,6 @@ namespace DevExpress.XtraBars
         internal LinksInfo(BarSubItem owner)
         {
             this.owner = owner;
-        }
-
-        public int Count
-        {
-            get { return infos.Count; }
-        }
-
-        public LinkPersistInfo this[int index]
-        {
-            get { return infos[index]; }
-        }
-
-        public void Add(LinkPersistInfo info)
-        {
-            AddRange(new LinkPersistInfo[] { info });
         }
 
         public void AddRange(LinkPersistInfo[] items)

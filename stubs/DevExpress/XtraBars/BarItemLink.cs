@@ -41,7 +41,6 @@ namespace DevExpress.XtraBars
 
         public bool Visible
         {
-            get { return visible; }
             set
             {
                 if (visible != value)

@@ -43,9 +43,6 @@ namespace DevExpress.XtraBars
             }
         }
 
-        /// <summary>Raised after the ItemClick of any item of this manager.</summary>
-        public event ItemClickEventHandler ItemClick;
-
         public Bars Bars { get; private set; }
 
         public BarItems Items { get; private set; }
@@ -55,7 +52,6 @@ namespace DevExpress.XtraBars
         /// <summary>The control (form or user control) that shows the bars.</summary>
         public Control Form
         {
-            get { return form; }
             set
             {
                 if (form == value)
@@ -114,7 +110,6 @@ namespace DevExpress.XtraBars
         /// <summary>Item images: an ImageCollection or an ImageList (ImageIndex picks one).</summary>
         public object Images
         {
-            get { return images; }
             set
             {
                 images = value;
@@ -155,15 +150,6 @@ namespace DevExpress.XtraBars
             else
             {
                 UpdateBars();
-            }
-        }
-
-        internal void RaiseItemClick(ItemClickEventArgs e)
-        {
-            ItemClickEventHandler handler = ItemClick;
-            if (handler != null)
-            {
-                handler(this, e);
             }
         }
 

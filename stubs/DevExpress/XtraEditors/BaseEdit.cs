@@ -42,13 +42,6 @@ namespace DevExpress.XtraEditors
             remove { Events.RemoveHandler(editValueChanging, value); }
         }
 
-        /// <summary>Raised after the value changed (handled by Properties.EditValueChanged).</summary>
-        public event EventHandler EditValueChanged
-        {
-            add { Properties.EditValueChanged += value; }
-            remove { Properties.EditValueChanged -= value; }
-        }
-
         /// <summary>The settings of this editor.</summary>
         [DesignerSerializationVisibility(DesignerSerializationVisibility.Content)]
         public RepositoryItem Properties
@@ -97,7 +90,6 @@ namespace DevExpress.XtraEditors
         [Browsable(false)]
         public string ErrorText
         {
-            get { return errorText ?? string.Empty; }
             set
             {
                 errorText = value;

@@ -67,12 +67,6 @@ namespace DevExpress.XtraEditors
             ButtonProperties.NotifyButtonClick(new ButtonPressedEventArgs(buttonInfo.Button));
         }
 
-        /// <summary>Simulates a click on a button.</summary>
-        public void PerformClick(EditorButton button)
-        {
-            OnClickButton(new EditorButtonObjectInfoArgs(button));
-        }
-
         internal override void ApplyProperties()
         {
             base.ApplyProperties();
@@ -168,13 +162,6 @@ namespace DevExpress.XtraEditors
             Cursor = Cursors.Hand;
             MaskBoxControl.Cursor = Cursors.Hand;
             ApplyProperties();
-        }
-
-        /// <summary>Raised when the link is clicked; set Handled to suppress opening the link.</summary>
-        public event OpenLinkEventHandler OpenLink
-        {
-            add { LinkProperties.OpenLink += value; }
-            remove { LinkProperties.OpenLink -= value; }
         }
 
         [DesignerSerializationVisibility(DesignerSerializationVisibility.Content)]

@@ -17,7 +17,6 @@ namespace DevExpress.XtraEditors
     {
         private readonly InnerCheckBox checkBox;
         private bool pendingChecked;
-        private bool pendingState;
 
         public CheckEdit()
         {
@@ -33,8 +32,6 @@ namespace DevExpress.XtraEditors
         }
 
         public event EventHandler CheckedChanged;
-
-        public event EventHandler CheckStateChanged;
 
         [DesignerSerializationVisibility(DesignerSerializationVisibility.Content)]
         public new RepositoryItemCheckEdit Properties
@@ -53,13 +50,6 @@ namespace DevExpress.XtraEditors
         {
             get { return IsChecked(EditValue); }
             set { EditValue = value; }
-        }
-
-        [Browsable(false)]
-        public CheckState CheckState
-        {
-            get { return StateOf(EditValue); }
-            set { EditValue = value == CheckState.Indeterminate ? null : (object)(value == CheckState.Checked); }
         }
 
         /// <summary>The caption (Properties.Caption).</summary>
@@ -152,10 +142,8 @@ namespace DevExpress.XtraEditors
             if (!e.Cancel)
             {
                 bool wasChecked = IsChecked(e.OldValue);
-                CheckState oldState = StateOf(e.OldValue);
                 // Raised after the value is stored (see RaiseStateEvents).
                 pendingChecked = wasChecked != IsChecked(e.NewValue);
-                pendingState = oldState != StateOf(e.NewValue);
             }
         }
 
@@ -202,20 +190,10 @@ namespace DevExpress.XtraEditors
         private void RaiseStateEvents()
         {
             bool checkedChanged = pendingChecked;
-            bool stateChanged = pendingState;
             pendingChecked = false;
-            pendingState = false;
             if (checkedChanged)
             {
                 OnCheckedChanged(EventArgs.Empty);
-            }
-            if (stateChanged)
-            {
-                EventHandler handler = CheckStateChanged;
-                if (handler != null)
-                {
-                    handler(this, EventArgs.Empty);
-                }
             }
         }
 

@@ -256,16 +256,6 @@ namespace DevExpress.XtraGrid
     {
         private readonly List<BaseView> items = new List<BaseView>();
 
-        public int Count
-        {
-            get { return items.Count; }
-        }
-
-        public BaseView this[int index]
-        {
-            get { return items[index]; }
-        }
-
         public void Add(BaseView view)
         {
             if (view != null && !items.Contains(view))
@@ -311,16 +301,6 @@ namespace DevExpress.XtraGrid
     public class RepositoryItemCollection : IEnumerable<RepositoryItem>
     {
         private readonly List<RepositoryItem> items = new List<RepositoryItem>();
-
-        public int Count
-        {
-            get { return items.Count; }
-        }
-
-        public RepositoryItem this[int index]
-        {
-            get { return items[index]; }
-        }
 
         public int Add(RepositoryItem item)
         {

@@ -134,16 +134,6 @@ namespace DevExpress.XtraGrid
     {
         private readonly List<GridGroupSummaryItem> items = new List<GridGroupSummaryItem>();
 
-        public int Count
-        {
-            get { return items.Count; }
-        }
-
-        public GridGroupSummaryItem this[int index]
-        {
-            get { return items[index]; }
-        }
-
         public int Add(GridGroupSummaryItem item)
         {
             items.Add(item);

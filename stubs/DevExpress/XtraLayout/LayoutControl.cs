@@ -38,7 +38,6 @@ namespace DevExpress.XtraLayout
 
         public LayoutControlGroup Root
         {
-            get { return root; }
             set
             {
                 if (root != null)
@@ -180,11 +179,6 @@ namespace DevExpress.XtraLayout
             get { return size.Width; }
         }
 
-        public int Height
-        {
-            get { return size.Height; }
-        }
-
         public LayoutPadding Padding
         {
             get { return padding; }
@@ -256,7 +250,6 @@ namespace DevExpress.XtraLayout
 
         public Control Control
         {
-            get { return control; }
             set
             {
                 control = value;
@@ -274,7 +267,6 @@ namespace DevExpress.XtraLayout
 
         public int TextToControlDistance
         {
-            get { return textToControlDistance; }
             set
             {
                 textToControlDistance = value;
@@ -399,7 +391,6 @@ namespace DevExpress.XtraLayout
 
         public bool GroupBordersVisible
         {
-            get { return groupBordersVisible; }
             set
             {
                 groupBordersVisible = value;
@@ -412,7 +403,6 @@ namespace DevExpress.XtraLayout
         /// <summary>A collapsed group hides its items and keeps only its caption (if shown).</summary>
         public bool Expanded
         {
-            get { return expanded; }
             set
             {
                 if (expanded != value)
@@ -626,21 +616,6 @@ namespace DevExpress.XtraLayout
         internal LayoutGroupItemCollection(LayoutControlGroup owner)
         {
             this.owner = owner;
-        }
-
-        public int Count
-        {
-            get { return items.Count; }
-        }
-
-        public BaseLayoutItem this[int index]
-        {
-            get { return items[index]; }
-        }
-
-        public void Add(BaseLayoutItem item)
-        {
-            AddRange(new BaseLayoutItem[] { item });
         }
 
         public void AddRange(BaseLayoutItem[] newItems)

@@ -7,7 +7,6 @@ namespace DevExpress.XtraWizard
 {
     public enum WizardStyle
     {
-        Wizard97,
         WizardAero
     }
 
@@ -121,18 +120,5 @@ namespace DevExpress.XtraWizard
         public BaseWizardPage Page { get; private set; }
 
         public Direction Direction { get; private set; }
-    }
-
-    public delegate void WizardPageChangingEventHandler(object sender, WizardPageChangingEventArgs e);
-
-    /// <summary>Raised before the page changes; Cancel = true keeps the current page.</summary>
-    public class WizardPageChangingEventArgs : WizardPageChangedEventArgs
-    {
-        public WizardPageChangingEventArgs(BaseWizardPage prevPage, BaseWizardPage page, Direction direction)
-            : base(prevPage, page, direction)
-        {
-        }
-
-        public bool Cancel { get; set; }
     }
 }

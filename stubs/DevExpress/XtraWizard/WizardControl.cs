@@ -46,14 +46,6 @@ namespace DevExpress.XtraWizard
 
         public event WizardCommandButtonClickEventHandler NextClick;
 
-        public event WizardCommandButtonClickEventHandler PrevClick;
-
-        public event CancelEventHandler CancelClick;
-
-        public event CancelEventHandler FinishClick;
-
-        public event WizardPageChangingEventHandler SelectedPageChanging;
-
         public event WizardPageChangedEventHandler SelectedPageChanged;
 
         public event WizardCustomizeCommandButtonsEventHandler CustomizeCommandButtons;
@@ -64,7 +56,6 @@ namespace DevExpress.XtraWizard
 
         public string CancelText
         {
-            get { return cancelText; }
             set
             {
                 cancelText = value ?? string.Empty;
@@ -74,23 +65,7 @@ namespace DevExpress.XtraWizard
 
         public bool CancelButtonCausesValidation
         {
-            get { return cancelButton.Button.CausesValidation; }
             set { cancelButton.Button.CausesValidation = value; }
-        }
-
-        /// <summary>The shown page; setting it moves there (Forward if it comes later).</summary>
-        public BaseWizardPage SelectedPage
-        {
-            get { return selectedPage; }
-            set
-            {
-                if (value == null || value == selectedPage || !Pages.Contains(value))
-                {
-                    return;
-                }
-                Direction direction = Pages.IndexOf(value) >= Pages.IndexOf(selectedPage) ? Direction.Forward : Direction.Backward;
-                ChangePage(value, direction);
-            }
         }
 
         public void BeginInit()
@@ -196,14 +171,8 @@ namespace DevExpress.XtraWizard
             {
                 return;
             }
-            WizardCommandButtonClickEventArgs e = new WizardCommandButtonClickEventArgs(selectedPage);
-            WizardCommandButtonClickEventHandler handler = PrevClick;
-            if (handler != null)
-            {
-                handler(this, e);
-            }
             int index = SelectedIndex;
-            if (!e.Handled && index > 0)
+            if (index > 0)
             {
                 ChangePage(Pages[index - 1], Direction.Backward);
             }
@@ -211,30 +180,12 @@ namespace DevExpress.XtraWizard
 
         private void OnFinishClick()
         {
-            CancelEventArgs e = new CancelEventArgs();
-            CancelEventHandler handler = FinishClick;
-            if (handler != null)
-            {
-                handler(this, e);
-            }
-            if (!e.Cancel)
-            {
-                CloseForm(DialogResult.OK);
-            }
+            CloseForm(DialogResult.OK);
         }
 
         private void OnCancelClick()
         {
-            CancelEventArgs e = new CancelEventArgs();
-            CancelEventHandler handler = CancelClick;
-            if (handler != null)
-            {
-                handler(this, e);
-            }
-            if (!e.Cancel)
-            {
-                CloseForm(DialogResult.Cancel);
-            }
+            CloseForm(DialogResult.Cancel);
         }
 
         private void CloseForm(DialogResult result)
@@ -256,16 +207,6 @@ namespace DevExpress.XtraWizard
 
         private void ChangePage(BaseWizardPage page, Direction direction)
         {
-            WizardPageChangingEventArgs changing = new WizardPageChangingEventArgs(selectedPage, page, direction);
-            WizardPageChangingEventHandler changingHandler = SelectedPageChanging;
-            if (changingHandler != null)
-            {
-                changingHandler(this, changing);
-            }
-            if (changing.Cancel)
-            {
-                return;
-            }
             BaseWizardPage previous = selectedPage;
             selectedPage = page;
             ShowSelectedPage();

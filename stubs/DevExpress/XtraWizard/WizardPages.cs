@@ -105,11 +105,6 @@ namespace DevExpress.XtraWizard
             return pages.IndexOf(page);
         }
 
-        public bool Contains(BaseWizardPage page)
-        {
-            return pages.Contains(page);
-        }
-
         public void Add(BaseWizardPage page)
         {
             if (page == null || pages.Contains(page))

@@ -15,11 +15,6 @@ namespace DevExpress.Utils.Menu
         {
         }
 
-        public DXMenuItem(string caption)
-            : this(caption, null)
-        {
-        }
-
         public DXMenuItem(string caption, EventHandler click)
         {
             Caption = caption;
@@ -40,13 +35,6 @@ namespace DevExpress.Utils.Menu
         public bool Visible { get; set; }
 
         public bool BeginGroup { get; set; }
-
-        public object Tag { get; set; }
-
-        public void GenerateClickEvent()
-        {
-            OnClick(EventArgs.Empty);
-        }
 
         protected virtual void OnClick(EventArgs e)
         {
@@ -132,30 +120,10 @@ namespace DevExpress.Utils.Menu
             get { return items.Count; }
         }
 
-        public DXMenuItem this[int index]
-        {
-            get { return items[index]; }
-        }
-
         public int Add(DXMenuItem item)
         {
             items.Add(item);
             return items.Count - 1;
-        }
-
-        public void Insert(int index, DXMenuItem item)
-        {
-            items.Insert(index, item);
-        }
-
-        public void Remove(DXMenuItem item)
-        {
-            items.Remove(item);
-        }
-
-        public void Clear()
-        {
-            items.Clear();
         }
 
         public IEnumerator<DXMenuItem> GetEnumerator()

@@ -69,7 +69,6 @@ namespace DevExpress.XtraBars.Docking
 
         public TabsPosition TabsPosition
         {
-            get { return tabsPosition; }
             set
             {
                 tabsPosition = value;

@@ -36,12 +36,6 @@ namespace DevExpress.XtraEditors.Controls
             return items.Count - 1;
         }
 
-        public void AddRange(object[] items)
-        {
-            this.items.AddRange(items);
-            OnChanged();
-        }
-
         public void Insert(int index, object item)
         {
             items.Insert(index, item);
@@ -76,19 +70,6 @@ namespace DevExpress.XtraEditors.Controls
         public bool Contains(object item)
         {
             return items.Contains(item);
-        }
-
-        public void BeginUpdate()
-        {
-            updateCount++;
-        }
-
-        public void EndUpdate()
-        {
-            if (updateCount > 0 && --updateCount == 0)
-            {
-                OnChanged();
-            }
         }
 
         public void Assign(ComboBoxItemCollection source)

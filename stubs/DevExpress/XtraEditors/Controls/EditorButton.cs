@@ -9,7 +9,6 @@ namespace DevExpress.XtraEditors.Controls
     public class EditorButton
     {
         private ButtonPredefines kind;
-        private string caption = string.Empty;
         private bool visible = true;
         private bool enabled = true;
 
@@ -24,46 +23,19 @@ namespace DevExpress.XtraEditors.Controls
             Width = -1;
         }
 
-        internal event EventHandler Changed;
-
         public ButtonPredefines Kind
         {
             get { return kind; }
-            set
-            {
-                kind = value;
-                OnChanged();
-            }
-        }
-
-        public string Caption
-        {
-            get { return caption; }
-            set
-            {
-                caption = value ?? string.Empty;
-                OnChanged();
-            }
         }
 
         public bool Visible
         {
             get { return visible; }
-            set
-            {
-                visible = value;
-                OnChanged();
-            }
         }
 
         public bool Enabled
         {
             get { return enabled; }
-            set
-            {
-                enabled = value;
-                OnChanged();
-            }
         }
 
         public int Width { get; set; }
@@ -75,34 +47,12 @@ namespace DevExpress.XtraEditors.Controls
         {
             get
             {
-                if (caption.Length > 0)
-                {
-                    return caption;
-                }
                 switch (kind)
                 {
                     case ButtonPredefines.Combo:
-                    case ButtonPredefines.DropDown:
-                    case ButtonPredefines.Down:
                         return "\u25BE";
                     case ButtonPredefines.Clear:
-                    case ButtonPredefines.Close:
-                    case ButtonPredefines.Delete:
                         return "\u00D7";
-                    case ButtonPredefines.OK:
-                        return "OK";
-                    case ButtonPredefines.Plus:
-                        return "+";
-                    case ButtonPredefines.Minus:
-                        return "-";
-                    case ButtonPredefines.Up:
-                        return "\u25B4";
-                    case ButtonPredefines.Left:
-                        return "\u25C2";
-                    case ButtonPredefines.Right:
-                        return "\u25B8";
-                    case ButtonPredefines.Glyph:
-                        return string.Empty;
                     default:
                         return "...";
                 }
@@ -112,20 +62,10 @@ namespace DevExpress.XtraEditors.Controls
         internal void Assign(EditorButton source)
         {
             kind = source.kind;
-            caption = source.caption;
             visible = source.visible;
             enabled = source.enabled;
             Width = source.Width;
             Tag = source.Tag;
-        }
-
-        private void OnChanged()
-        {
-            EventHandler handler = Changed;
-            if (handler != null)
-            {
-                handler(this, EventArgs.Empty);
-            }
         }
     }
 
@@ -141,21 +81,10 @@ namespace DevExpress.XtraEditors.Controls
         /// <summary>Raised when buttons are added, removed or changed.</summary>
         internal event EventHandler Changed;
 
-        public int Count
-        {
-            get { return buttons.Count; }
-        }
-
-        public EditorButton this[int index]
-        {
-            get { return buttons[index]; }
-        }
-
         public int Add(EditorButton button)
         {
             RemoveDefaultButton();
             buttons.Add(button);
-            button.Changed += OnButtonChanged;
             OnChanged();
             return buttons.Count - 1;
         }
@@ -166,35 +95,15 @@ namespace DevExpress.XtraEditors.Controls
             foreach (EditorButton button in buttons)
             {
                 this.buttons.Add(button);
-                button.Changed += OnButtonChanged;
             }
             OnChanged();
-        }
-
-        public void Remove(EditorButton button)
-        {
-            holdsDefaultButton = false;
-            if (buttons.Remove(button))
-            {
-                button.Changed -= OnButtonChanged;
-                OnChanged();
-            }
         }
 
         public void Clear()
         {
-            foreach (EditorButton button in buttons)
-            {
-                button.Changed -= OnButtonChanged;
-            }
             buttons.Clear();
             holdsDefaultButton = false;
             OnChanged();
-        }
-
-        public int IndexOf(EditorButton button)
-        {
-            return buttons.IndexOf(button);
         }
 
         /// <summary>Replaces the buttons with copies of the source's buttons.</summary>
@@ -204,16 +113,11 @@ namespace DevExpress.XtraEditors.Controls
             {
                 return;
             }
-            foreach (EditorButton button in buttons)
-            {
-                button.Changed -= OnButtonChanged;
-            }
             buttons.Clear();
             foreach (EditorButton button in source.buttons)
             {
                 EditorButton copy = new EditorButton();
                 copy.Assign(button);
-                copy.Changed += OnButtonChanged;
                 buttons.Add(copy);
             }
             holdsDefaultButton = source.holdsDefaultButton;
@@ -242,17 +146,8 @@ namespace DevExpress.XtraEditors.Controls
             if (holdsDefaultButton)
             {
                 holdsDefaultButton = false;
-                foreach (EditorButton button in buttons)
-                {
-                    button.Changed -= OnButtonChanged;
-                }
                 buttons.Clear();
             }
-        }
-
-        private void OnButtonChanged(object sender, EventArgs e)
-        {
-            OnChanged();
         }
 
         private void OnChanged()

@@ -4,19 +4,8 @@ namespace DevExpress.XtraEditors.Controls
     public enum ButtonPredefines
     {
         Ellipsis,
-        Glyph,
         Combo,
-        DropDown,
-        Clear,
-        OK,
-        Close,
-        Delete,
-        Plus,
-        Minus,
-        Up,
-        Down,
-        Left,
-        Right
+        Clear
     }
 
     public enum TextEditStyles
@@ -30,19 +19,13 @@ namespace DevExpress.XtraEditors.Controls
     {
         Default,
         NoBorder,
-        Simple,
-        Flat,
-        HotFlat,
         UltraFlat,
-        Style3D,
-        Office2003
+        Style3D
     }
 
     public enum CheckStyles
     {
         Standard,
-        Radio,
-        UserDefined,
         Default = Standard,
         Circle7 = 100
     }
@@ -51,7 +34,6 @@ namespace DevExpress.XtraEditors.Controls
     {
         Grayed,
         Checked,
-        Unchecked,
-        Inactive
+        Unchecked
     }
 }

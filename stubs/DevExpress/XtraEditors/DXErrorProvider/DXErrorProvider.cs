@@ -10,10 +10,7 @@ namespace DevExpress.XtraEditors.DXErrorProvider
     public enum ErrorType
     {
         None,
-        Default,
-        Information,
-        Warning,
-        Critical
+        Default
     }
 
     /// <summary>
@@ -24,7 +21,6 @@ namespace DevExpress.XtraEditors.DXErrorProvider
     {
         private readonly System.Windows.Forms.ErrorProvider provider = new System.Windows.Forms.ErrorProvider();
         private readonly Dictionary<Control, string> errors = new Dictionary<Control, string>();
-        private readonly Dictionary<Control, ErrorType> errorTypes = new Dictionary<Control, ErrorType>();
 
         public DXErrorProvider()
         {
@@ -40,15 +36,8 @@ namespace DevExpress.XtraEditors.DXErrorProvider
             }
         }
 
-        public DXErrorProvider(ContainerControl parentControl)
-            : this()
-        {
-            ContainerControl = parentControl;
-        }
-
         public ContainerControl ContainerControl
         {
-            get { return provider.ContainerControl; }
             set { provider.ContainerControl = value; }
         }
 
@@ -73,26 +62,11 @@ namespace DevExpress.XtraEditors.DXErrorProvider
             if (string.IsNullOrEmpty(errorText) || errorType == ErrorType.None)
             {
                 errors.Remove(control);
-                errorTypes.Remove(control);
                 provider.SetError(control, string.Empty);
                 return;
             }
             errors[control] = errorText;
-            errorTypes[control] = errorType;
             provider.SetError(control, errorText);
-        }
-
-        /// <summary>The error text of a control ("" if none).</summary>
-        public string GetError(Control control)
-        {
-            string text;
-            return control != null && errors.TryGetValue(control, out text) ? text : string.Empty;
-        }
-
-        public ErrorType GetErrorType(Control control)
-        {
-            ErrorType type;
-            return control != null && errorTypes.TryGetValue(control, out type) ? type : ErrorType.None;
         }
 
         /// <summary>Clears the errors of all controls.</summary>
@@ -103,7 +77,6 @@ namespace DevExpress.XtraEditors.DXErrorProvider
                 provider.SetError(control, string.Empty);
             }
             errors.Clear();
-            errorTypes.Clear();
         }
 
         public void BeginInit()
@@ -128,16 +101,7 @@ namespace DevExpress.XtraEditors.DXErrorProvider
     public enum ConditionOperator
     {
         None,
-        Equals,
-        NotEquals,
-        Between,
-        NotBetween,
-        Less,
-        Greater,
-        GreaterOrEqual,
-        LessOrEqual,
-        IsBlank,
-        IsNotBlank
+        Greater
     }
 
     /// <summary>A rule that decides whether a control's value is valid.</summary>
@@ -155,60 +119,20 @@ namespace DevExpress.XtraEditors.DXErrorProvider
         public abstract bool Validate(Control control, object value);
     }
 
-    /// <summary>Valid when the control's value satisfies ConditionOperator with Value1 (and Value2).</summary>
+    /// <summary>Valid when the control's value satisfies ConditionOperator with Value1.</summary>
     public class ConditionValidationRule : ValidationRuleBase
     {
         public ConditionValidationRule()
         {
         }
 
-        public ConditionValidationRule(ConditionOperator conditionOperator, object value1)
-        {
-            ConditionOperator = conditionOperator;
-            Value1 = value1;
-        }
-
         public ConditionOperator ConditionOperator { get; set; }
 
         public object Value1 { get; set; }
 
-        public object Value2 { get; set; }
-
         public override bool Validate(Control control, object value)
         {
-            bool blank = value == null || value is DBNull || (value is string && ((string)value).Trim().Length == 0);
-            switch (ConditionOperator)
-            {
-                case ConditionOperator.None:
-                    return true;
-                case ConditionOperator.IsBlank:
-                    return blank;
-                case ConditionOperator.IsNotBlank:
-                    return !blank;
-            }
-            int? first = Compare(value, Value1);
-            switch (ConditionOperator)
-            {
-                case ConditionOperator.Equals:
-                    return first == 0;
-                case ConditionOperator.NotEquals:
-                    return first != 0;
-                case ConditionOperator.Less:
-                    return first < 0;
-                case ConditionOperator.Greater:
-                    return first > 0;
-                case ConditionOperator.LessOrEqual:
-                    return first <= 0;
-                case ConditionOperator.GreaterOrEqual:
-                    return first >= 0;
-            }
-            int? second = Compare(value, Value2);
-            bool between = first >= 0 && second <= 0;
-            if (first == null || second == null)
-            {
-                return false;
-            }
-            return ConditionOperator == ConditionOperator.Between ? between : !between;
+            return ConditionOperator == ConditionOperator.None || Compare(value, Value1) > 0;
         }
 
         /// <summary>Compares a value with an operand (converted to the operand's type); null if not comparable.</summary>
@@ -238,15 +162,6 @@ namespace DevExpress.XtraEditors.DXErrorProvider
 
         public DXValidationProvider()
         {
-        }
-
-        public DXValidationProvider(IContainer container)
-            : this()
-        {
-            if (container != null)
-            {
-                container.Add(this);
-            }
         }
 
         public void SetValidationRule(Control control, ValidationRuleBase rule)

@@ -7,19 +7,13 @@ namespace DevExpress.XtraEditors.Mask
     public enum MaskType
     {
         None,
-        RegEx,
-        Regular,
-        Simple,
-        Numeric,
-        DateTime
+        RegEx
     }
 
     public enum AutoCompleteType
     {
         Default,
-        None,
-        Strong,
-        Optimistic
+        Strong
     }
 
     /// <summary>Input mask of a text editor.</summary>

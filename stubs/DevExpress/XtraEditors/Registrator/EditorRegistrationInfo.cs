@@ -119,17 +119,6 @@ namespace DevExpress.XtraEditors.Registrator
     {
         private readonly List<EditorClassInfo> items = new List<EditorClassInfo>();
 
-        public int Count
-        {
-            get
-            {
-                lock (items)
-                {
-                    return items.Count;
-                }
-            }
-        }
-
         /// <summary>The editor registered under a name, or null.</summary>
         public EditorClassInfo this[string name]
         {
@@ -160,11 +149,6 @@ namespace DevExpress.XtraEditors.Registrator
                     items.Add(info);
                 }
             }
-        }
-
-        public bool Contains(string name)
-        {
-            return this[name] != null;
         }
 
         internal EditorClassInfo FindByEditorType(Type editorType)
@@ -238,11 +222,6 @@ namespace DevExpress.XtraEditors.Registrator
 
         public Type AccessibleType { get; private set; }
 
-        public BaseEdit CreateEditor()
-        {
-            return (BaseEdit)Activator.CreateInstance(EditorType);
-        }
-
         public RepositoryItem CreateRepositoryItem()
         {
             return (RepositoryItem)Activator.CreateInstance(RepositoryType);
@@ -271,10 +250,6 @@ namespace DevExpress.XtraEditors.Registrator
     public enum EditImageIndexes
     {
         TextEdit,
-        ButtonEdit,
-        ComboBoxEdit,
-        DateEdit,
-        CheckEdit,
-        MemoEdit
+        DateEdit
     }
 }

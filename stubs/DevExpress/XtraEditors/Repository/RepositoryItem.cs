@@ -30,13 +30,6 @@ namespace DevExpress.XtraEditors.Repository
             appearance.Changed += (s, e) => OnPropertiesChanged();
         }
 
-        /// <summary>Raised (with the editor as sender) after the editor's value changed.</summary>
-        public event EventHandler EditValueChanged
-        {
-            add { Events.AddHandler(editValueChanged, value); }
-            remove { Events.RemoveHandler(editValueChanged, value); }
-        }
-
         public AppearanceObject Appearance
         {
             get { return appearance; }

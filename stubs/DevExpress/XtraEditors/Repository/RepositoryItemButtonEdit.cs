@@ -50,11 +50,6 @@ namespace DevExpress.XtraEditors.Repository
         public BorderStyles ButtonsStyle
         {
             get { return fButtonsStyle; }
-            set
-            {
-                fButtonsStyle = value;
-                OnPropertiesChanged();
-            }
         }
 
         public override void Assign(RepositoryItem item)

@@ -13,13 +13,6 @@ namespace DevExpress.XtraEditors.Repository
             Buttons.Clear();
         }
 
-        /// <summary>Raised (with the editor as sender) when the link is activated.</summary>
-        public event OpenLinkEventHandler OpenLink
-        {
-            add { Events.AddHandler(openLink, value); }
-            remove { Events.RemoveHandler(openLink, value); }
-        }
-
         public override string EditorTypeName
         {
             get { return "HyperLinkEdit"; }

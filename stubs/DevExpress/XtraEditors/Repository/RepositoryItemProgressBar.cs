@@ -20,15 +20,6 @@ namespace DevExpress.XtraEditors.Repository
         public int Minimum
         {
             get { return minimum; }
-            set
-            {
-                minimum = value;
-                if (maximum < minimum)
-                {
-                    maximum = minimum;
-                }
-                OnPropertiesChanged();
-            }
         }
 
         public int Maximum

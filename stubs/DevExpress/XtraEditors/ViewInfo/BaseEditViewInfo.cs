@@ -9,7 +9,6 @@ namespace DevExpress.XtraEditors.ViewInfo
     public class BaseEditViewInfo
     {
         private string displayText = string.Empty;
-        private AppearanceDefault defaultAppearance;
 
         public BaseEditViewInfo(RepositoryItem item)
         {
@@ -27,18 +26,6 @@ namespace DevExpress.XtraEditors.ViewInfo
         public virtual string DisplayText
         {
             get { return displayText; }
-        }
-
-        public AppearanceDefault DefaultAppearance
-        {
-            get
-            {
-                if (defaultAppearance == null)
-                {
-                    defaultAppearance = CreateDefaultAppearance();
-                }
-                return defaultAppearance;
-            }
         }
 
         /// <summary>Takes the value from the owner editor (if any) and recomputes the text.</summary>

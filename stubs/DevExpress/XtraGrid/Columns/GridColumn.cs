@@ -30,7 +30,6 @@ namespace DevExpress.XtraGrid.Columns
             DisplayFormat = new FormatInfo();
             SummaryItem = new GridColumnSummaryItem();
             OptionsColumn = new OptionsColumn();
-            OptionsColumn.Changed += (s, e) => NotifyLayout();
         }
 
         /// <summary>The view holding this column (null until added to its Columns).</summary>
@@ -59,7 +58,6 @@ namespace DevExpress.XtraGrid.Columns
         /// <summary>Header text; when empty, a caption is made from FieldName ("ProfileName" gives "Profile Name").</summary>
         public string Caption
         {
-            get { return caption; }
             set
             {
                 string newValue = value ?? string.Empty;
@@ -73,7 +71,6 @@ namespace DevExpress.XtraGrid.Columns
 
         public bool Visible
         {
-            get { return View != null ? View.VisibleOrder.Contains(this) : visible; }
             set
             {
                 if (View == null)
@@ -168,7 +165,6 @@ namespace DevExpress.XtraGrid.Columns
         /// <summary>Largest width; 0 means no limit.</summary>
         public int MaxWidth
         {
-            get { return maxWidth; }
             set
             {
                 maxWidth = Math.Max(0, value);
@@ -223,12 +219,6 @@ namespace DevExpress.XtraGrid.Columns
                 }
                 View.SortInfo.SetColumnSort(this, value);
             }
-        }
-
-        /// <summary>Position of the column in the view's Columns collection.</summary>
-        public int AbsoluteIndex
-        {
-            get { return View != null ? View.Columns.IndexOf(this) : -1; }
         }
 
         /// <summary>The caption shown in the header.</summary>
@@ -330,33 +320,19 @@ namespace DevExpress.XtraGrid.Columns
         private bool readOnly;
         private bool allowSort = true;
 
-        internal event EventHandler Changed;
-
         public bool AllowEdit
         {
             get { return allowEdit; }
-            set { allowEdit = value; RaiseChanged(); }
         }
 
         public bool ReadOnly
         {
             get { return readOnly; }
-            set { readOnly = value; RaiseChanged(); }
         }
 
         public bool AllowSort
         {
             get { return allowSort; }
-            set { allowSort = value; RaiseChanged(); }
-        }
-
-        private void RaiseChanged()
-        {
-            EventHandler handler = Changed;
-            if (handler != null)
-            {
-                handler(this, EventArgs.Empty);
-            }
         }
     }
 
@@ -396,22 +372,6 @@ namespace DevExpress.XtraGrid.Columns
             view.OnColumnLayoutChanged();
         }
 
-        public void AddRange(GridColumn[] columns)
-        {
-            view.BeginUpdate();
-            try
-            {
-                foreach (GridColumn column in columns)
-                {
-                    Add(column);
-                }
-            }
-            finally
-            {
-                view.EndUpdate();
-            }
-        }
-
         /// <summary>Adds a visible column bound to the field.</summary>
         public GridColumn AddVisible(string fieldName)
         {
@@ -449,11 +409,6 @@ namespace DevExpress.XtraGrid.Columns
             view.VisibleOrder.Clear();
             view.SortInfo.RemoveAll();
             view.OnColumnLayoutChanged();
-        }
-
-        public int IndexOf(GridColumn column)
-        {
-            return items.IndexOf(column);
         }
 
         public bool Contains(GridColumn column)
@@ -506,11 +461,6 @@ namespace DevExpress.XtraGrid.Columns
         public GridColumn this[int index]
         {
             get { return items[index]; }
-        }
-
-        public int IndexOf(GridColumn column)
-        {
-            return items.IndexOf(column);
         }
 
         public IEnumerator<GridColumn> GetEnumerator()
@@ -577,15 +527,6 @@ namespace DevExpress.XtraGrid.Columns
                 items.Add(info);
             }
             view.OnSortChanged();
-        }
-
-        public void Clear()
-        {
-            if (items.Count > 0)
-            {
-                items.Clear();
-                view.OnSortChanged();
-            }
         }
 
         public void ClearAndAddRange(GridColumnSortInfo[] infos)

@@ -88,11 +88,6 @@ namespace DevExpress.XtraVerticalGrid.Rows
             this.row = row;
         }
 
-        public BaseRow Row
-        {
-            get { return row; }
-        }
-
         /// <summary>The field of the data source shown in the row; empty for an unbound row.</summary>
         public string FieldName
         {
@@ -126,11 +121,6 @@ namespace DevExpress.XtraVerticalGrid.Rows
         /// <summary>The value: the field of the grid's record for a bound row, else the row's own value.</summary>
         public object Value
         {
-            get
-            {
-                VGridControl grid = row.Grid;
-                return grid != null ? grid.GetRowValue(row) : UnboundValue;
-            }
             set
             {
                 VGridControl grid = row.Grid;
@@ -152,14 +142,6 @@ namespace DevExpress.XtraVerticalGrid.Rows
         public RepositoryItem RowEdit
         {
             get { return rowEdit; }
-            set
-            {
-                if (rowEdit != value)
-                {
-                    rowEdit = value;
-                    row.NotifyLayout();
-                }
-            }
         }
 
         internal object UnboundValue { get; set; }
@@ -242,11 +224,6 @@ namespace DevExpress.XtraVerticalGrid.Rows
             }
             items.Clear();
             Notify();
-        }
-
-        public int IndexOf(BaseRow row)
-        {
-            return items.IndexOf(row);
         }
 
         /// <summary>The first row (searching child rows too) bound to the field, or null.</summary>

@@ -27,8 +27,6 @@ namespace DevExpress.XtraGrid.Views.Base
 
         public event EventHandler MouseEnter;
 
-        public event EventHandler Click;
-
         public event EventHandler DoubleClick;
 
         public string Name { get; set; }
@@ -129,15 +127,6 @@ namespace DevExpress.XtraGrid.Views.Base
         internal void RaiseMouseEnter(EventArgs e)
         {
             EventHandler handler = MouseEnter;
-            if (handler != null)
-            {
-                handler(this, e);
-            }
-        }
-
-        internal void RaiseClick(EventArgs e)
-        {
-            EventHandler handler = Click;
             if (handler != null)
             {
                 handler(this, e);

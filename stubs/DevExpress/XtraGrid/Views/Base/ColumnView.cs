@@ -93,16 +93,6 @@ namespace DevExpress.XtraGrid.Views.Base
         public int FocusedRowHandle
         {
             get { return focusedRowHandle; }
-            set
-            {
-                if (!IsValidRowHandle(value) && value != GridControl.NewItemRowHandle)
-                {
-                    return;
-                }
-                SetFocusedRowSilently(value);
-                UpdateFocus();
-                RaiseFocusChangeIfNeeded();
-            }
         }
 
         public GridColumn FocusedColumn
@@ -115,14 +105,6 @@ namespace DevExpress.XtraGrid.Views.Base
                 }
                 return VisibleOrder.Count > 0 ? VisibleOrder[0] : null;
             }
-            set
-            {
-                if (value != null && VisibleOrder.Contains(value) && value != focusedColumn)
-                {
-                    focusedColumn = value;
-                    UpdateFocus();
-                }
-            }
         }
 
         public virtual int SelectedRowsCount
@@ -131,11 +113,6 @@ namespace DevExpress.XtraGrid.Views.Base
         }
 
         internal List<GridColumn> VisibleOrder { get; } = new List<GridColumn>();
-
-        internal bool IsUpdateLocked
-        {
-            get { return updateCount > 0; }
-        }
 
         internal IList List
         {
@@ -230,11 +207,6 @@ namespace DevExpress.XtraGrid.Views.Base
             return null;
         }
 
-        public object GetFocusedRow()
-        {
-            return GetRow(focusedRowHandle);
-        }
-
         /// <summary>Index of the row in the data source; -1 for an invalid handle.</summary>
         public int GetDataSourceRowIndex(int rowHandle)
         {
@@ -254,12 +226,6 @@ namespace DevExpress.XtraGrid.Views.Base
             return row == null || column == null ? null : GetValue(row, column.FieldName, column);
         }
 
-        public object GetRowCellValue(int rowHandle, string fieldName)
-        {
-            object row = GetRow(rowHandle);
-            return row == null ? null : GetValue(row, fieldName, Columns.ColumnByFieldName(fieldName));
-        }
-
         public void SetRowCellValue(int rowHandle, GridColumn column, object value)
         {
             object row = GetRow(rowHandle);
@@ -272,22 +238,6 @@ namespace DevExpress.XtraGrid.Views.Base
             RaiseCellValueChanged(new CellValueChangedEventArgs(rowHandle, column, GetValue(row, column.FieldName, column)));
         }
 
-        public void SetRowCellValue(int rowHandle, string fieldName, object value)
-        {
-            GridColumn column = Columns.ColumnByFieldName(fieldName);
-            if (column != null)
-            {
-                SetRowCellValue(rowHandle, column, value);
-                return;
-            }
-            object row = GetRow(rowHandle);
-            if (row != null)
-            {
-                SetValue(row, fieldName, null, value);
-                UpdateRow(rowHandle);
-            }
-        }
-
         /// <summary>The text shown for the cell: the value formatted with the column's DisplayFormat, then CustomColumnDisplayText.</summary>
         public string GetRowCellDisplayText(int rowHandle, GridColumn column)
         {
@@ -297,11 +247,6 @@ namespace DevExpress.XtraGrid.Views.Base
             }
             object value = GetRowCellValue(rowHandle, column);
             return GetDisplayText(rowHandle, column, value);
-        }
-
-        public string GetRowCellDisplayText(int rowHandle, string fieldName)
-        {
-            return GetRowCellDisplayText(rowHandle, Columns.ColumnByFieldName(fieldName));
         }
 
         public string GetFocusedDisplayText()
@@ -339,10 +284,6 @@ namespace DevExpress.XtraGrid.Views.Base
             return IsValidRowHandle(focusedRowHandle) ? new[] { focusedRowHandle } : new int[0];
         }
 
-        public virtual void SelectRow(int rowHandle)
-        {
-        }
-
         public virtual void UnselectRow(int rowHandle)
         {
         }
@@ -353,11 +294,6 @@ namespace DevExpress.XtraGrid.Views.Base
 
         public virtual void ClearSelection()
         {
-        }
-
-        public virtual bool IsRowSelected(int rowHandle)
-        {
-            return GetSelectedRows().Contains(rowHandle);
         }
 
         public void ClearColumnsFilter()
@@ -505,11 +441,6 @@ namespace DevExpress.XtraGrid.Views.Base
 
         /// <summary>Redraws the cells of one row.</summary>
         internal virtual void UpdateRow(int rowHandle)
-        {
-        }
-
-        /// <summary>Moves the visible focus to FocusedRowHandle/FocusedColumn.</summary>
-        internal virtual void UpdateFocus()
         {
         }
 

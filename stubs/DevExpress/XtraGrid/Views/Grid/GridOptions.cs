@@ -7,21 +7,18 @@ namespace DevExpress.XtraGrid.Views.Grid
     public enum NewItemRowPosition
     {
         None,
-        Top,
-        Bottom
+        Top
     }
 
     public enum GroupFooterShowMode
     {
         Hidden,
-        VisibleIfExpanded,
-        VisibleAlways
+        VisibleIfExpanded
     }
 
     public enum GroupDrawMode
     {
         Default,
-        Standard,
         Office2003
     }
 
@@ -30,9 +27,7 @@ namespace DevExpress.XtraGrid.Views.Grid
     {
         User,
         Column,
-        Row,
-        Summary,
-        Group
+        Row
     }
 
     /// <summary>Base of the option groups of a GridView; a change makes the view apply its options.</summary>
@@ -53,7 +48,6 @@ namespace DevExpress.XtraGrid.Views.Grid
     public class GridOptionsBehavior : GridOptionsBase
     {
         private bool editable = true;
-        private bool readOnly;
         private bool copyToClipboardWithColumnHeaders = true;
         private bool autoPopulateColumns = true;
 
@@ -62,12 +56,6 @@ namespace DevExpress.XtraGrid.Views.Grid
         {
             get { return editable; }
             set { editable = value; OnChanged(); }
-        }
-
-        public bool ReadOnly
-        {
-            get { return readOnly; }
-            set { readOnly = value; OnChanged(); }
         }
 
         public bool CopyToClipboardWithColumnHeaders
@@ -80,7 +68,6 @@ namespace DevExpress.XtraGrid.Views.Grid
         public bool AutoPopulateColumns
         {
             get { return autoPopulateColumns; }
-            set { autoPopulateColumns = value; OnChanged(); }
         }
     }
 
@@ -91,8 +78,6 @@ namespace DevExpress.XtraGrid.Views.Grid
         private bool showGroupPanel = true;
         private bool showIndicator = true;
         private bool showFooter;
-        private bool showColumnHeaders = true;
-        private bool columnAutoWidth = true;
         private GroupDrawMode groupDrawMode = GroupDrawMode.Default;
 
         public bool ShowAutoFilterRow
@@ -128,40 +113,18 @@ namespace DevExpress.XtraGrid.Views.Grid
             set { showFooter = value; OnChanged(); }
         }
 
-        public bool ShowColumnHeaders
-        {
-            get { return showColumnHeaders; }
-            set { showColumnHeaders = value; OnChanged(); }
-        }
-
-        /// <summary>Stretches the columns to fill the width, in proportion to their Width.</summary>
-        public bool ColumnAutoWidth
-        {
-            get { return columnAutoWidth; }
-            set { columnAutoWidth = value; OnChanged(); }
-        }
-
         public GroupDrawMode GroupDrawMode
         {
-            get { return groupDrawMode; }
             set { groupDrawMode = value; OnChanged(); }
         }
     }
 
     public class GridOptionsMenu : GridOptionsBase
     {
-        private bool enableColumnMenu = true;
         private bool showGroupSortSummaryItems = true;
-
-        public bool EnableColumnMenu
-        {
-            get { return enableColumnMenu; }
-            set { enableColumnMenu = value; OnChanged(); }
-        }
 
         public bool ShowGroupSortSummaryItems
         {
-            get { return showGroupSortSummaryItems; }
             set { showGroupSortSummaryItems = value; OnChanged(); }
         }
     }
@@ -180,7 +143,6 @@ namespace DevExpress.XtraGrid.Views.Grid
 
         public bool EnableAppearanceFocusedCell
         {
-            get { return enableAppearanceFocusedCell; }
             set { enableAppearanceFocusedCell = value; OnChanged(); }
         }
 
@@ -193,35 +155,7 @@ namespace DevExpress.XtraGrid.Views.Grid
         /// <summary>Focus a row added through the new-item row.</summary>
         public bool AutoFocusNewRow
         {
-            get { return autoFocusNewRow; }
             set { autoFocusNewRow = value; OnChanged(); }
         }
-    }
-
-    public class GridOptionsCustomization : GridOptionsBase
-    {
-        private bool allowColumnMoving = true;
-        private bool allowColumnResizing = true;
-        private bool allowSort = true;
-
-        public bool AllowColumnMoving
-        {
-            get { return allowColumnMoving; }
-            set { allowColumnMoving = value; OnChanged(); }
-        }
-
-        public bool AllowColumnResizing
-        {
-            get { return allowColumnResizing; }
-            set { allowColumnResizing = value; OnChanged(); }
-        }
-
-        /// <summary>Clicking a column header sorts by that column.</summary>
-        public bool AllowSort
-        {
-            get { return allowSort; }
-            set { allowSort = value; OnChanged(); }
-        }
-
     }
 }

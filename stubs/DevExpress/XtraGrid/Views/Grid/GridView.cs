@@ -44,7 +44,6 @@ namespace DevExpress.XtraGrid.Views.Grid
             OptionsMenu = new GridOptionsMenu();
             OptionsSelection = new GridOptionsSelection();
             OptionsNavigation = new GridOptionsNavigation();
-            OptionsCustomization = new GridOptionsCustomization();
             GroupSummary = new GridGroupSummaryItemCollection();
             EventHandler changed = (s, e) => OnColumnLayoutChanged();
             OptionsBehavior.Changed += changed;
@@ -55,7 +54,6 @@ namespace DevExpress.XtraGrid.Views.Grid
                 RefreshData();
             };
             OptionsSelection.Changed += changed;
-            OptionsCustomization.Changed += changed;
         }
 
         public event PopupMenuShowingEventHandler PopupMenuShowing;
@@ -80,7 +78,6 @@ namespace DevExpress.XtraGrid.Views.Grid
 
         public GridOptionsNavigation OptionsNavigation { get; private set; }
 
-        public GridOptionsCustomization OptionsCustomization { get; private set; }
 
         public GridGroupSummaryItemCollection GroupSummary { get; private set; }
 
@@ -139,11 +136,6 @@ namespace DevExpress.XtraGrid.Views.Grid
             }
         }
 
-        public GridHitInfo CalcHitInfo(int x, int y)
-        {
-            return CalcHitInfo(new Point(x, y));
-        }
-
         public override int[] GetSelectedRows()
         {
             if (attached == null || !OptionsSelection.MultiSelect)
@@ -161,23 +153,6 @@ namespace DevExpress.XtraGrid.Views.Grid
             }
             handles.Sort();
             return handles.ToArray();
-        }
-
-        public override void SelectRow(int rowHandle)
-        {
-            int index = GridRowOfHandle(rowHandle);
-            if (index < 0)
-            {
-                return;
-            }
-            if (OptionsSelection.MultiSelect)
-            {
-                attached.Rows[index].Selected = true;
-            }
-            else
-            {
-                FocusedRowHandle = rowHandle;
-            }
         }
 
         public override void UnselectRow(int rowHandle)
@@ -210,16 +185,6 @@ namespace DevExpress.XtraGrid.Views.Grid
             {
                 attached.ClearSelection();
             }
-        }
-
-        public override bool IsRowSelected(int rowHandle)
-        {
-            if (attached == null || !OptionsSelection.MultiSelect)
-            {
-                return base.IsRowSelected(rowHandle);
-            }
-            int index = GridRowOfHandle(rowHandle);
-            return index >= 0 && attached.Rows[index].Selected;
         }
 
         /// <summary>Raises ValidatingEditor for the value being edited; false (with an error on the cell) when it is rejected.</summary>
@@ -323,15 +288,7 @@ namespace DevExpress.XtraGrid.Views.Grid
             syncing++;
             try
             {
-                DataGridViewColumn gridColumn = attached.Columns[index];
-                if (OptionsView.ColumnAutoWidth)
-                {
-                    gridColumn.FillWeight = Math.Max(1, column.Width);
-                }
-                else
-                {
-                    gridColumn.Width = column.Width;
-                }
+                attached.Columns[index].FillWeight = Math.Max(1, column.Width);
             }
             finally
             {
@@ -409,23 +366,6 @@ namespace DevExpress.XtraGrid.Views.Grid
             UpdateFooter();
         }
 
-        internal override void UpdateFocus()
-        {
-            if (attached == null)
-            {
-                return;
-            }
-            syncing++;
-            try
-            {
-                ApplyFocus(attached);
-            }
-            finally
-            {
-                syncing--;
-            }
-        }
-
         private void RunDeferred()
         {
             deferScheduled = false;
@@ -448,14 +388,12 @@ namespace DevExpress.XtraGrid.Views.Grid
             grid.RowsRemoved += OnRowsRemoved;
             grid.DataError += OnDataError;
             grid.ColumnHeaderMouseClick += OnColumnHeaderMouseClick;
-            grid.ColumnWidthChanged += OnGridColumnWidthChanged;
             grid.ColumnDisplayIndexChanged += OnColumnDisplayIndexChanged;
             grid.KeyDown += OnGridKeyDown;
             grid.KeyUp += OnGridKeyUp;
             grid.MouseDown += OnGridMouseDown;
             grid.MouseUp += OnGridMouseUp;
             grid.MouseEnter += OnGridMouseEnter;
-            grid.Click += OnGridClick;
             grid.DoubleClick += OnGridDoubleClick;
             grid.Leave += OnGridLeave;
         }
@@ -476,27 +414,23 @@ namespace DevExpress.XtraGrid.Views.Grid
             grid.RowsRemoved -= OnRowsRemoved;
             grid.DataError -= OnDataError;
             grid.ColumnHeaderMouseClick -= OnColumnHeaderMouseClick;
-            grid.ColumnWidthChanged -= OnGridColumnWidthChanged;
             grid.ColumnDisplayIndexChanged -= OnColumnDisplayIndexChanged;
             grid.KeyDown -= OnGridKeyDown;
             grid.KeyUp -= OnGridKeyUp;
             grid.MouseDown -= OnGridMouseDown;
             grid.MouseUp -= OnGridMouseUp;
             grid.MouseEnter -= OnGridMouseEnter;
-            grid.Click -= OnGridClick;
             grid.DoubleClick -= OnGridDoubleClick;
             grid.Leave -= OnGridLeave;
         }
 
         private void ApplyGridOptions(DataGridView grid)
         {
-            bool editable = OptionsBehavior.Editable && !OptionsBehavior.ReadOnly;
+            bool editable = OptionsBehavior.Editable;
             grid.ReadOnly = !editable;
             grid.MultiSelect = OptionsSelection.MultiSelect;
             grid.RowHeadersVisible = OptionsView.ShowIndicator;
-            grid.ColumnHeadersVisible = OptionsView.ShowColumnHeaders;
-            grid.AllowUserToOrderColumns = OptionsCustomization.AllowColumnMoving;
-            grid.AllowUserToResizeColumns = OptionsCustomization.AllowColumnResizing;
+            grid.AllowUserToOrderColumns = true;
             grid.ClipboardCopyMode = OptionsBehavior.CopyToClipboardWithColumnHeaders
                 ? DataGridViewClipboardCopyMode.EnableAlwaysIncludeHeaderText
                 : DataGridViewClipboardCopyMode.EnableWithoutHeaderText;
@@ -507,7 +441,6 @@ namespace DevExpress.XtraGrid.Views.Grid
         private void BuildGridColumns(DataGridView grid)
         {
             grid.Columns.Clear();
-            bool autoWidth = OptionsView.ColumnAutoWidth;
             foreach (GridColumn column in VisibleOrder)
             {
                 DataGridViewColumn gridColumn = IsCheckColumn(column) ? (DataGridViewColumn)new DataGridViewCheckBoxColumn() : new DataGridViewTextBoxColumn();
@@ -517,14 +450,11 @@ namespace DevExpress.XtraGrid.Views.Grid
                 gridColumn.MinimumWidth = Math.Max(2, column.MinWidth);
                 gridColumn.Width = Math.Max(gridColumn.MinimumWidth, column.Width);
                 gridColumn.ReadOnly = IsColumnReadOnly(column);
-                gridColumn.SortMode = OptionsCustomization.AllowSort && column.OptionsColumn.AllowSort
+                gridColumn.SortMode = column.OptionsColumn.AllowSort
                     ? DataGridViewColumnSortMode.Programmatic
                     : DataGridViewColumnSortMode.NotSortable;
-                if (autoWidth)
-                {
-                    gridColumn.AutoSizeMode = DataGridViewAutoSizeColumnMode.Fill;
-                    gridColumn.FillWeight = Math.Max(1, column.Width);
-                }
+                gridColumn.AutoSizeMode = DataGridViewAutoSizeColumnMode.Fill;
+                gridColumn.FillWeight = Math.Max(1, column.Width);
                 grid.Columns.Add(gridColumn);
                 if (gridColumn.SortMode != DataGridViewColumnSortMode.NotSortable)
                 {
@@ -1185,24 +1115,6 @@ namespace DevExpress.XtraGrid.Views.Grid
             SortInfo.ClearAndAddRange(levels.ToArray());
         }
 
-        private void OnGridColumnWidthChanged(object sender, DataGridViewColumnEventArgs e)
-        {
-            GridColumn column = e.Column.Tag as GridColumn;
-            if (syncing > 0 || column == null || OptionsView.ColumnAutoWidth)
-            {
-                return;
-            }
-            syncing++;
-            try
-            {
-                column.Width = e.Column.Width;
-            }
-            finally
-            {
-                syncing--;
-            }
-        }
-
         private void OnColumnDisplayIndexChanged(object sender, DataGridViewColumnEventArgs e)
         {
             if (syncing > 0)
@@ -1269,11 +1181,6 @@ namespace DevExpress.XtraGrid.Views.Grid
             RaiseMouseEnter(e);
         }
 
-        private void OnGridClick(object sender, EventArgs e)
-        {
-            RaiseClick(e);
-        }
-
         private void OnGridDoubleClick(object sender, EventArgs e)
         {
             RaiseDoubleClick(e);
@@ -1283,10 +1190,6 @@ namespace DevExpress.XtraGrid.Views.Grid
         {
             GridHitInfo hit = CalcHitInfo(point);
             GridMenuType menuType = hit.InColumn ? GridMenuType.Column : hit.InRow ? GridMenuType.Row : GridMenuType.User;
-            if (menuType == GridMenuType.Column && !OptionsMenu.EnableColumnMenu)
-            {
-                return;
-            }
             PopupMenuShowingEventArgs showing = new PopupMenuShowingEventArgs(menuType, new DXPopupMenu(), point, hit);
             PopupMenuShowingEventHandler popupHandler = PopupMenuShowing;
             if (popupHandler != null)

@@ -11,8 +11,7 @@ namespace DevExpress.XtraGrid.Views.Grid.ViewInfo
         RowCell,
         RowIndicator,
         Column,
-        EmptyRow,
-        Footer
+        EmptyRow
     }
 
     /// <summary>Result of GridView.CalcHitInfo.</summary>
