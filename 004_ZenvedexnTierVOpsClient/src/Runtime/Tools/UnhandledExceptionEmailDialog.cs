@@ -44,8 +44,7 @@ namespace Zenvedex.nTier.VOps.Client.Runtime.Tools
             // saves in the same second overwrite each other.
             string path = System.IO.Path.Combine(System.Environment.GetFolderPath(System.Environment.SpecialFolder.Desktop), 
                                                     "LogReport" + System.DateTime.Now.ToString("ddMMMyyyy HHmmss") + ".xml");            
-            // With ASCII encoding, any non-ASCII character in the XML is written as '?'.
-            File.WriteAllBytes(path, Encoding.ASCII.GetBytes(report.SaveToXML().OuterXml));
+            File.WriteAllBytes(path, Encoding.UTF8.GetBytes(report.SaveToXML().OuterXml));
             DialogResult = DialogResult.OK;
 		}
 

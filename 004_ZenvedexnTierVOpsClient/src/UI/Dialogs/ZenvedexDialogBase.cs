@@ -609,9 +609,8 @@ namespace Zenvedex.nTier.VOps.Client.UI.Dialogs
                 // control on a 425x39 form gives a minimum of 425x239.
                 MinimumSize = new Size(Math.Max(control.Size.Width + 20, Size.Width), control.Size.Height + Size.Height);
 
-                // The caller's Dock is restored after the modal loop, so the control can be reused
-                // elsewhere. It is not removed from Controls, so disposing the dialog disposes the
-                // control too.
+                // The caller's Dock is restored and the control taken out of the dialog after the
+                // modal loop, so the control can be reused elsewhere, undisposed.
                 DockStyle originalDock = control.Dock;
                 control.Dock = DockStyle.Fill;
                 control.TabIndex = 0;
@@ -621,6 +620,7 @@ namespace Zenvedex.nTier.VOps.Client.UI.Dialogs
                 // passed; closing by any other route yields Cancel.
                 ShowDialog(owner);
                 control.Dock = originalDock;
+                Controls.Remove(control);
                 result = DialogResult;
             }
             catch (ZenvedexException ex)
