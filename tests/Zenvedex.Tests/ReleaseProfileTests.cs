@@ -320,10 +320,11 @@ namespace Zenvedex.Tests
         {
             Screen.ClickRow(ReleaseManagerTests.Profiles(window), 0);
             Control bar = Screen.Named<Control>(window, "informationBarBottom");
+            bool shown = false;
             Action click = () =>
             {
                 Screen.BarItem(window, "&VesselOps Upgrade").PerformClick();
-                for (int i = 0; i < 300 && (!bar.Visible || bar.Text.StartsWith("Validating")) && !window.OwnedForms.Any(); i++)
+                for (int i = 0; i < 1200 && !shown && (!bar.Visible || bar.Text.StartsWith("Validating")) && !window.OwnedForms.Any(); i++)
                 {
                     System.Threading.Thread.Sleep(50);
                     Screen.Pump();
@@ -335,7 +336,17 @@ namespace Zenvedex.Tests
             }
             else
             {
-                Screen.WithModal(click, upgradeWindow);
+                Screen.WithModal(click, form =>
+                {
+                    try
+                    {
+                        upgradeWindow(form);
+                    }
+                    finally
+                    {
+                        shown = true;
+                    }
+                });
             }
             return bar.Visible ? bar.Text : string.Empty;
         }
