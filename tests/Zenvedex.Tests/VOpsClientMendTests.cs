@@ -31,20 +31,6 @@ namespace Zenvedex.Tests
     /// <summary>004 VOps.Client after its mends: commit queue, dates, versions, settings, editors, dialogs.</summary>
     public class VOpsClientMendTests
     {
-        private static Form ShowAll(params Control[] controls)
-        {
-            Form form = new Form { Width = 600, Height = 400 };
-            int top = 0;
-            foreach (Control control in controls)
-            {
-                control.Top = top;
-                top += control.Height + 10;
-                form.Controls.Add(control);
-            }
-            form.Show();
-            Screen.Pump();
-            return form;
-        }
 
         /// <summary>004's record, written to the client database's customerror table through the factory's helper.</summary>
         private sealed class PgCustomError : CustomError
@@ -110,7 +96,7 @@ namespace Zenvedex.Tests
             try
             {
                 V.DateTimeEdit when = new V.DateTimeEdit { Name = "when" };
-                using (Form form = ShowAll(when))
+                using (Form form = VOpsClientTests.ShowAll(when))
                 {
                     Screen.All<System.Windows.Forms.TextBox>(when).First().Text = "05012024 14:30";
                     form.ValidateChildren(ValidationConstraints.None);
@@ -209,7 +195,7 @@ namespace Zenvedex.Tests
                 TypedEllipse ellipse = new TypedEllipse { DataValueMember = "Name", Width = 200 };
                 Panel host = new Panel { Width = 400, Height = 300 };
                 host.Controls.Add(ellipse);
-                using (Form form = ShowAll(offset, host))
+                using (Form form = VOpsClientTests.ShowAll(offset, host))
                 {
                     Func<string, bool> enter = text =>
                     {
@@ -262,7 +248,7 @@ namespace Zenvedex.Tests
         public void MemoBoxesAreDrawnWithoutRedLines()
         {
             V.MemoEdit notes = new V.MemoEdit { Width = 200, Height = 80 };
-            using (Form form = ShowAll(notes))
+            using (Form form = VOpsClientTests.ShowAll(notes))
             using (Bitmap picture = new Bitmap(notes.Width, notes.Height))
             {
                 notes.DrawToBitmap(picture, new Rectangle(0, 0, notes.Width, notes.Height));

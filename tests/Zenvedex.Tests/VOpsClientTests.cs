@@ -46,7 +46,7 @@ namespace Zenvedex.Tests
             finally { Thread.CurrentThread.CurrentCulture = saved; }
         }
 
-        private static Form ShowAll(params Control[] controls)
+        internal static Form ShowAll(params Control[] controls)
         {
             Form form = new Form { Width = 600, Height = 400 };
             int top = 0;
