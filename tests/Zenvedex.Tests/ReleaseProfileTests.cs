@@ -323,8 +323,10 @@ namespace Zenvedex.Tests
             bool shown = false;
             Action click = () =>
             {
-                Screen.BarItem(window, "&VesselOps Upgrade").PerformClick();
-                for (int i = 0; i < 1200 && !shown && (!bar.Visible || bar.Text.StartsWith("Validating")) && !window.OwnedForms.Any(); i++)
+                // The upgrade item stays disabled until the profile check has answered.
+                ToolStripItem upgrade = Screen.BarItem(window, "&VesselOps Upgrade");
+                upgrade.PerformClick();
+                for (int i = 0; i < 1200 && !shown && !upgrade.Enabled; i++)
                 {
                     System.Threading.Thread.Sleep(50);
                     Screen.Pump();
