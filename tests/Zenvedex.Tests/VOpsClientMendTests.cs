@@ -127,6 +127,7 @@ namespace Zenvedex.Tests
         {
             string savedSession = VOpsUserConfigurationBase.SessionID;
             bool freeText = GlobalSettings.EllipseEnterFreeText;
+            int length = Zenvedex.nTier.Framework.Client.Common.GlobalSettingsBase.MessageLength;
             try
             {
                 UserSettings settings;
@@ -145,6 +146,7 @@ namespace Zenvedex.Tests
             {
                 VOpsUserConfigurationBase.SessionID = savedSession;
                 GlobalSettings.EllipseEnterFreeText = freeText;
+                Zenvedex.nTier.Framework.Client.Common.GlobalSettingsBase.MessageLength = length;
                 Zenvedex.nTier.Framework.Client.Common.GlobalSettingsBase.UserConfiguration = null;
             }
 
