@@ -15,7 +15,7 @@ namespace Zenvedex.Tests
     {
         public const string UpgradableClient = "3f2504e0-4f89-41d3-9a0c-0305e82c3301";
         public const string LatestClient = "7c9e6679-7425-40de-944b-e07fc1f90ae7";
-        private Process server;
+        private readonly Process server;
 
         public ReleaseServerFixture()
         {
@@ -24,15 +24,6 @@ namespace Zenvedex.Tests
             {
                 root = Path.GetDirectoryName(root.TrimEnd(Path.DirectorySeparatorChar));
             }
-            // A server that could not take its ports (one of them taken meanwhile) exits: start it again on others.
-            for (int attempt = 0; attempt < 3 && (server == null || server.HasExited); attempt++)
-            {
-                Start(root);
-            }
-        }
-
-        private void Start(string root)
-        {
             int port = FreePortPair();
             ProcessStartInfo start = new ProcessStartInfo("mono", string.Format("ReleaseServer.exe {0}", port))
             {
@@ -49,12 +40,10 @@ namespace Zenvedex.Tests
             server.BeginErrorReadLine();
             Address = string.Format("http://127.0.0.1:{0}/ReleaseService.svc", port);
             // The endpoint answers a plain GET once WCF has opened it.
-            for (int i = 0; i < 240 && !server.HasExited && !Answers(Address); i++)
+            for (int i = 0; i < 240 && !Answers(Address); i++)
             {
                 Thread.Sleep(250);
             }
-            // The package port is taken after the service answers.
-            Thread.Sleep(250);
         }
 
         /// <summary>The endpoint address a profile names.</summary>
