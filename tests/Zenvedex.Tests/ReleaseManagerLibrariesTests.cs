@@ -57,7 +57,7 @@ namespace Zenvedex.Tests
             }
         }
 
-        private static string ReadShared(string path)
+        internal static string ReadShared(string path)
         {
             using (FileStream stream = new FileStream(path, FileMode.Open, FileAccess.Read, FileShare.ReadWrite))
             using (StreamReader reader = new StreamReader(stream))

@@ -1,12 +1,16 @@
 using System;
 using System.Data.Odbc;
+using System.Diagnostics;
 using System.IO;
 using System.Linq;
+using System.Reflection;
+using System.Text.RegularExpressions;
 using System.Windows.Forms;
 using Xunit;
 using Zenvedex.nTier.VOps.Client.UIFramework.Dialogs;
 using Zenvedex.ReleaseManager.Client;
 using Zenvedex.ReleaseManager.Client.DTO;
+using Zenvedex.ReleaseManager.Packaging;
 
 namespace Zenvedex.Tests
 {
@@ -233,6 +237,50 @@ namespace Zenvedex.Tests
                 Assert.False(wizard.IsDisposed);
                 Assert.Equal("Completed successfully", Summary(wizard));
             });
+        }
+
+        [Fact]
+        public void ShowLogFileHandsTheUpgradeLogToXdgOpenAndLaterErrorsGoToTheDefaultLog()
+        {
+            using (TempFolder programs = new TempFolder())
+            {
+                // An xdg-open that notes the file it is asked to open.
+                string opened = programs.File("opened");
+                File.WriteAllText(programs.File("xdg-open"), "#!/bin/sh\necho \"$1\" > '" + opened + "'\n");
+                Process.Start("chmod", "+x " + programs.File("xdg-open")).WaitForExit();
+                string path = Environment.GetEnvironmentVariable("PATH");
+                Environment.SetEnvironmentVariable("PATH", programs.Path + ":" + path);
+                try
+                {
+                    InUpgradeWindow(wizard =>
+                    {
+                        Options(wizard, "rBtnGeneratenApply", null);
+                        Start(wizard);
+                        Assert.Equal("Completed successfully", Summary(wizard));
+                        Control link = Screen.Named<Control>(wizard, "hyperLinkShowLogFile");
+                        Assert.Empty(Screen.Answering(() => typeof(Control).GetMethod("OnClick", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(link, new object[] { EventArgs.Empty }), DialogResult.OK));
+                    });
+                    for (int i = 0; i < 100 && !File.Exists(opened); i++)
+                    {
+                        System.Threading.Thread.Sleep(50);
+                    }
+                    string upgradeLog = Directory.GetFiles(extract.Path, "ReleaseManager_Upgrade_*.log").Single();
+                    Assert.Equal(upgradeLog, File.ReadAllText(opened).Trim());
+
+                    // A package that cannot be read: 009 logs the error with no path of its own.
+                    string notAPackage = packages.File("notes.txt");
+                    File.WriteAllText(notAPackage, "not a package");
+                    long upgradeLogLength = new FileInfo(upgradeLog).Length;
+                    int errors = Regex.Matches(ReleaseManagerLibrariesTests.ReadShared(ReleaseManagerConstants.DefaultLogPath), "ERROR PackageManager").Count;
+                    Assert.Null(PackageManager.Instance.GetPackageFileFromToRelease(notAPackage, "key"));
+                    Assert.Equal(upgradeLogLength, new FileInfo(upgradeLog).Length);
+                    Assert.Equal(errors + 1, Regex.Matches(ReleaseManagerLibrariesTests.ReadShared(ReleaseManagerConstants.DefaultLogPath), "ERROR PackageManager").Count);
+                }
+                finally
+                {
+                    Environment.SetEnvironmentVariable("PATH", path);
+                }
+            }
         }
     }
 }

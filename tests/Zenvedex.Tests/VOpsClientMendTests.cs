@@ -163,17 +163,6 @@ namespace Zenvedex.Tests
             public string Name { get; set; }
         }
 
-        private class TypedEllipse : LookupEllipse
-        {
-            public void Key(Keys key)
-            {
-                OnKeyDown(new KeyEventArgs(key));
-                OnKeyUp(new KeyEventArgs(key));
-            }
-
-            public void Leaving() { OnLeave(EventArgs.Empty); }
-        }
-
         private class PortLookup : Zenvedex.nTier.VOps.Client.UIFramework.Controls.SearchControl
         {
             public readonly List<string> Asked = new List<string>();
@@ -194,7 +183,7 @@ namespace Zenvedex.Tests
             try
             {
                 V.UtcOffsetEdit offset = new V.UtcOffsetEdit { Name = "offset" };
-                TypedEllipse ellipse = new TypedEllipse { DataValueMember = "Name", Width = 200 };
+                VOpsClientTests.TypedEllipse ellipse = new VOpsClientTests.TypedEllipse { DataValueMember = "Name", Width = 200 };
                 Panel host = new Panel { Width = 400, Height = 300 };
                 host.Controls.Add(ellipse);
                 using (Form form = VOpsClientTests.ShowAll(offset, host))

@@ -626,13 +626,15 @@ namespace Zenvedex.Tests
             public string Name { get; set; }
         }
 
-        private class TypedEllipse : LookupEllipse
+        internal class TypedEllipse : LookupEllipse
         {
             public void Key(Keys key)
             {
                 OnKeyDown(new KeyEventArgs(key));
                 OnKeyUp(new KeyEventArgs(key));
             }
+
+            public void Leaving() { OnLeave(EventArgs.Empty); }
         }
 
         private class VesselLookup : Zenvedex.nTier.VOps.Client.UIFramework.Controls.SearchControl
@@ -854,7 +856,7 @@ namespace Zenvedex.Tests
             try
             {
                 DefaultLogReport report = new DefaultLogReport();
-                report.LogItems.Add(new DefaultLogger.DefaultLogItem(new DateTime(2024, 3, 5), "VOpsTest", "disk low", LogType.Warning));
+                report.LogItems.Add(new DefaultLogger.DefaultLogItem(new DateTime(2024, 3, 5), "VOpsTest", "Zahlung an Müller", LogType.Warning));
                 using (UnhandledExceptionEmailDialog dialog = new UnhandledExceptionEmailDialog(report))
                 {
                     Screen.WithModal(() => dialog.ShowDialog(), window => Button(window, "simpleButtonOK").PerformClick());
@@ -864,7 +866,7 @@ namespace Zenvedex.Tests
                 string written = Assert.Single(Directory.GetFiles(desktop, "LogReport*.xml").Except(before));
                 XmlDocument xml = new XmlDocument();
                 xml.Load(written);
-                Assert.Equal("disk low", xml.DocumentElement.FirstChild.Attributes["Message"].Value);
+                Assert.Equal("Zahlung an Müller", xml.DocumentElement.FirstChild.Attributes["Message"].Value);
             }
             finally
             {

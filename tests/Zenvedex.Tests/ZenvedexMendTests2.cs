@@ -368,16 +368,6 @@ namespace Zenvedex.Tests
                     Screen.WithModal(() => dialog.ShowDialog(), window => Screen.Named<SimpleButton>(window, "simpleButtonOK").PerformClick());
                 }
                 XmlDocument xml = new XmlDocument();
-                string saved = Assert.Single(Directory.GetFiles(desktop, "LogReport*.xml").Except(before));
-                xml.Load(saved);
-                Assert.Equal("Zahlung an Müller", xml.DocumentElement.FirstChild.Attributes["Message"].Value);
-                File.Delete(saved);
-                V.Logging.DefaultLogReport vreport = new V.Logging.DefaultLogReport();
-                vreport.LogItems.Add(new V.Logging.DefaultLogger.DefaultLogItem(new DateTime(2024, 3, 5), "MendTest", "Zahlung an Müller", V.Logging.LogType.Warning));
-                using (V.Runtime.Tools.UnhandledExceptionEmailDialog dialog = new V.Runtime.Tools.UnhandledExceptionEmailDialog(vreport))
-                {
-                    Screen.WithModal(() => dialog.ShowDialog(), window => Screen.Named<SimpleButton>(window, "simpleButtonOK").PerformClick());
-                }
                 xml.Load(Assert.Single(Directory.GetFiles(desktop, "LogReport*.xml").Except(before)));
                 Assert.Equal("Zahlung an Müller", xml.DocumentElement.FirstChild.Attributes["Message"].Value);
             }
