@@ -95,12 +95,15 @@ namespace Zenvedex.Tests
             Thread.CurrentThread.CurrentCulture = new CultureInfo("en-GB");
             try
             {
-                V.DateTimeEdit when = new V.DateTimeEdit { Name = "when" };
-                using (Form form = VOpsClientTests.ShowAll(when))
+                // 004's editor and its 001 twin, typed the same way.
+                foreach (DevExpress.XtraEditors.DateEdit when in new DevExpress.XtraEditors.DateEdit[] { new V.DateTimeEdit { Name = "when" }, new Zenvedex.UI.Controls.DateTimeEdit { Name = "when001" } })
                 {
-                    Screen.All<System.Windows.Forms.TextBox>(when).First().Text = "05012024 14:30";
-                    form.ValidateChildren(ValidationConstraints.None);
-                    Assert.Equal(new DateTime(2024, 1, 5, 14, 30, 0), when.DateTime);
+                    using (Form form = VOpsClientTests.ShowAll(when))
+                    {
+                        Screen.All<System.Windows.Forms.TextBox>(when).First().Text = "05012024 14:30";
+                        form.ValidateChildren(ValidationConstraints.None);
+                        Assert.Equal(new DateTime(2024, 1, 5, 14, 30, 0), when.DateTime);
+                    }
                 }
             }
             finally

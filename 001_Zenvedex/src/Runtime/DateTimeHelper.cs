@@ -174,6 +174,9 @@ namespace Zenvedex.Runtime
 					sb.Append("?");
 				}
 			}
+			if (includeTime) {
+				sb.Append(@"(\s+(?<" + hourGroup + @">\d{1,2}):?(?<" + minuteGroup + @">\d{2}))?");
+			}
 			return sb.ToString();
 		}
 
