@@ -171,7 +171,7 @@ namespace Zenvedex.Tests
             Assert.Equal("Invalid proxy server URL.", failure);
         }
 
-        private static string BasicAuthorization(string credentials)
+        internal static string BasicAuthorization(string credentials)
         {
             return "Proxy-Authorization: Basic " + Convert.ToBase64String(Encoding.ASCII.GetBytes(credentials));
         }
@@ -197,24 +197,12 @@ namespace Zenvedex.Tests
                 using (client)
                 using (NetworkStream stream = client.GetStream())
                 {
-                    StringBuilder head = new StringBuilder();
-                    while (!head.ToString().EndsWith("\r\n\r\n"))
-                    {
-                        int b = stream.ReadByte();
-                        if (b < 0)
-                        {
-                            break;
-                        }
-
-                        head.Append((char)b);
-                    }
-
-                    received.Enqueue(head.ToString());
-                    string answer = head.ToString().Contains(BasicAuthorization(credentials))
+                    string head = ReleaseProfileTests.Head(stream);
+                    received.Enqueue(head);
+                    string answer = head.Contains(BasicAuthorization(credentials))
                         ? "HTTP/1.1 200 OK\r\n"
                         : "HTTP/1.1 407 Proxy Authentication Required\r\nProxy-Authenticate: Basic realm=\"proxy\"\r\n";
-                    byte[] bytes = Encoding.ASCII.GetBytes(answer + "Content-Length: 0\r\nConnection: close\r\n\r\n");
-                    stream.Write(bytes, 0, bytes.Length);
+                    ReleaseProfileTests.Write(stream, answer + "Content-Length: 0\r\nConnection: close\r\n\r\n");
                 }
             }
         }

@@ -188,7 +188,7 @@ namespace Zenvedex.Tests
                 Assert.Equal(new[] { "VesselName" }, grid.BaseGridView.VisibleColumns.Cast<DevExpress.XtraGrid.Columns.GridColumn>().Select(c => c.FieldName).ToArray());
 
                 // A row edited by the user is tracked as updated once it is left.
-                DataGridView cells = FindGrid(grid);
+                DataGridView cells = Screen.Rows(grid);
                 cells.CurrentCell = cells[0, 0];
                 cells.BeginEdit(true);
                 cells.EditingControl.Text = "Aurora II";
@@ -208,19 +208,6 @@ namespace Zenvedex.Tests
                 Assert.Equal(kept, Enumerable.Range(0, grid.VisibleRowsCount).Select(i => grid.BaseGridView.GetRow(i)).ToArray());
                 Assert.Equal(kept, vessels);
             }
-        }
-
-        private static DataGridView FindGrid(Control parent)
-        {
-            foreach (Control child in parent.Controls)
-            {
-                DataGridView found = child as DataGridView ?? FindGrid(child);
-                if (found != null)
-                {
-                    return found;
-                }
-            }
-            return null;
         }
 
         private class VesselSearch : SearchControl

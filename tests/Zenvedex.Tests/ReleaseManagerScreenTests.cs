@@ -114,7 +114,7 @@ namespace Zenvedex.Tests
                 filterRow.EditingControl.Text = "b";
                 Screen.Pump();
                 Assert.Equal(new[] { "Beta" }, Enumerable.Range(0, ReleaseManagerTests.Profiles(window).RowCount).Select(row => ((ReleaseProfileDTO)ReleaseManagerTests.Profiles(window).GetRow(row)).ProfileName));
-                Assert.Equal(1, filterRow.Parent.Controls.OfType<DataGridView>().Single(grid => grid != filterRow).Rows.Count);
+                Assert.Equal(1, Screen.Rows(filterRow.Parent).Rows.Count);
             }
         }
     }

@@ -215,7 +215,7 @@ namespace Zenvedex.Tests
             }
         }
 
-        private static string Head(Stream stream)
+        internal static string Head(Stream stream)
         {
             StringBuilder head = new StringBuilder();
             for (int b = 0; !head.ToString().EndsWith("\r\n\r\n") && (b = stream.ReadByte()) >= 0;)
@@ -225,7 +225,7 @@ namespace Zenvedex.Tests
             return head.ToString();
         }
 
-        private static void Write(Stream stream, string text)
+        internal static void Write(Stream stream, string text)
         {
             byte[] bytes = Encoding.ASCII.GetBytes(text);
             stream.Write(bytes, 0, bytes.Length);
@@ -249,7 +249,7 @@ namespace Zenvedex.Tests
         {
             // A proxy that answers each request itself: 200 to the login puser with the password
             // "ppass ", 407 to any other.
-            string login = "\r\nProxy-Authorization: Basic " + Convert.ToBase64String(Encoding.ASCII.GetBytes("puser:ppass ")) + "\r\n";
+            string login = "\r\n" + ClientRepositoryTests.BasicAuthorization("puser:ppass ") + "\r\n";
             TcpListener proxy = Listen(client =>
             {
                 for (string head = Head(client.GetStream()); head.Length > 0; head = Head(client.GetStream()))

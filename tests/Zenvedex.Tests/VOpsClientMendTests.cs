@@ -4,10 +4,8 @@ using System.Data;
 using System.Data.Common;
 using System.Data.Odbc;
 using System.Drawing;
-using System.Globalization;
 using System.Linq;
 using System.Reflection;
-using System.Threading;
 using System.Windows.Forms;
 using DevExpress.XtraEditors.DXErrorProvider;
 using Xunit;
@@ -91,25 +89,19 @@ namespace Zenvedex.Tests
         [Fact]
         public void NumericDatesKeepTheirTimeAndVersionsKeepTheirHighFields()
         {
-            CultureInfo saved = Thread.CurrentThread.CurrentCulture;
-            Thread.CurrentThread.CurrentCulture = new CultureInfo("en-GB");
-            try
+            VOpsClientTests.InCulture("en-GB", () =>
             {
                 // 004's editor and its 001 twin, typed the same way.
                 foreach (DevExpress.XtraEditors.DateEdit when in new DevExpress.XtraEditors.DateEdit[] { new V.DateTimeEdit { Name = "when" }, new Zenvedex.UI.Controls.DateTimeEdit { Name = "when001" } })
                 {
                     using (Form form = VOpsClientTests.ShowAll(when))
                     {
-                        Screen.All<System.Windows.Forms.TextBox>(when).First().Text = "05012024 14:30";
+                        VOpsClientTests.Type(when, "05012024 14:30");
                         form.ValidateChildren(ValidationConstraints.None);
                         Assert.Equal(new DateTime(2024, 1, 5, 14, 30, 0), when.DateTime);
                     }
                 }
-            }
-            finally
-            {
-                Thread.CurrentThread.CurrentCulture = saved;
-            }
+            });
 
             Version version = new Version(40000, 50000, 60000, 65535);
             Assert.Equal(version, Utils.VersionIntegerToVersion(Utils.VersionToInteger(version)));
@@ -181,9 +173,7 @@ namespace Zenvedex.Tests
         [Fact]
         public void EditorsTakeFarOffsetsAndTheLookupRaisesItsEventsAndChecksTheAcceptedWord()
         {
-            CultureInfo saved = Thread.CurrentThread.CurrentCulture;
-            Thread.CurrentThread.CurrentCulture = new CultureInfo("en-US");
-            try
+            VOpsClientTests.InCulture("en-US", () =>
             {
                 V.UtcOffsetEdit offset = new V.UtcOffsetEdit { Name = "offset" };
                 VOpsClientTests.TypedEllipse ellipse = new VOpsClientTests.TypedEllipse { DataValueMember = "Name", Width = 200 };
@@ -231,11 +221,7 @@ namespace Zenvedex.Tests
                     typeof(Control).GetMethod("OnClick", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(Screen.All<Button>(ellipse).Single(), new object[] { EventArgs.Empty });
                     Assert.Equal(new[] { Keys.S + " ros", Keys.Return + " Rostock", Keys.Return + " Nowhere", "leave Nowhere", "button Nowhere" }, events);
                 }
-            }
-            finally
-            {
-                Thread.CurrentThread.CurrentCulture = saved;
-            }
+            });
         }
 
         [Fact]

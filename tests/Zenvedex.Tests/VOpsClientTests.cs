@@ -38,7 +38,7 @@ namespace Zenvedex.Tests
     /// <summary>004 VOps.Client: start-up settings, user settings, command line, logging, values, editors and dialogs.</summary>
     public class VOpsClientTests
     {
-        private static void InCulture(string name, Action action)
+        internal static void InCulture(string name, Action action)
         {
             CultureInfo saved = Thread.CurrentThread.CurrentCulture;
             Thread.CurrentThread.CurrentCulture = new CultureInfo(name);
@@ -71,7 +71,7 @@ namespace Zenvedex.Tests
         }
 
         /// <summary>Enters text as the user does, through the editor's inner text box.</summary>
-        private static void Type(Control editor, string text)
+        internal static void Type(Control editor, string text)
         {
             Screen.All<System.Windows.Forms.TextBox>(editor).First().Text = text;
         }
@@ -849,24 +849,35 @@ namespace Zenvedex.Tests
         [Fact]
         public void UnhandledExceptionDialogWritesTheLogReportToTheDesktopOnOk()
         {
+            DefaultLogReport report = new DefaultLogReport();
+            report.LogItems.Add(new DefaultLogger.DefaultLogItem(new DateTime(2024, 3, 5), "VOpsTest", "Zahlung an Müller", LogType.Warning));
+            using (UnhandledExceptionEmailDialog dialog = new UnhandledExceptionEmailDialog(report))
+            {
+                // OK writes the report to the desktop.
+                Assert.Equal("Zahlung an Müller", DesktopLogReportMessage(() =>
+                {
+                    Screen.WithModal(() => dialog.ShowDialog(), window => Button(window, "simpleButtonOK").PerformClick());
+                    Assert.Equal(DialogResult.OK, dialog.DialogResult);
+                }));
+            }
+        }
+
+        /// <summary>
+        /// Runs the action, which must write one LogReport*.xml to the desktop, and returns the
+        /// message of the report's first entry; the reports it wrote are removed.
+        /// </summary>
+        internal static string DesktopLogReportMessage(Action writeReport)
+        {
             string desktop = Environment.GetFolderPath(Environment.SpecialFolder.Desktop);
             bool created = !Directory.Exists(desktop);
             Directory.CreateDirectory(desktop);
             string[] before = Directory.GetFiles(desktop, "LogReport*.xml");
             try
             {
-                DefaultLogReport report = new DefaultLogReport();
-                report.LogItems.Add(new DefaultLogger.DefaultLogItem(new DateTime(2024, 3, 5), "VOpsTest", "Zahlung an Müller", LogType.Warning));
-                using (UnhandledExceptionEmailDialog dialog = new UnhandledExceptionEmailDialog(report))
-                {
-                    Screen.WithModal(() => dialog.ShowDialog(), window => Button(window, "simpleButtonOK").PerformClick());
-                    Assert.Equal(DialogResult.OK, dialog.DialogResult);
-                }
-                // OK writes the report to the desktop.
-                string written = Assert.Single(Directory.GetFiles(desktop, "LogReport*.xml").Except(before));
+                writeReport();
                 XmlDocument xml = new XmlDocument();
-                xml.Load(written);
-                Assert.Equal("Zahlung an Müller", xml.DocumentElement.FirstChild.Attributes["Message"].Value);
+                xml.Load(Assert.Single(Directory.GetFiles(desktop, "LogReport*.xml").Except(before)));
+                return xml.DocumentElement.FirstChild.Attributes["Message"].Value;
             }
             finally
             {

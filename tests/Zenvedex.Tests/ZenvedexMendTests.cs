@@ -25,33 +25,21 @@ namespace Zenvedex.Tests
     /// <summary>Mended faults of 001's first half and their 004 twins, on the virtual screen.</summary>
     public class ZenvedexMendTests
     {
-        private static Form ShowAll(params Control[] controls)
-        {
-            FlowLayoutPanel panel = new FlowLayoutPanel();
-            panel.Controls.AddRange(controls);
-            return Screen.Show(panel);
-        }
-
-        private static void Type(Control editor, string text)
-        {
-            Screen.All<System.Windows.Forms.TextBox>(editor).First().Text = text;
-        }
-
         [Fact]
         public void LaycanDatesABareFromDayInTheToMonthAndIsValidOnlyForDates()
         {
             Laycan laycan = new Laycan();
             V.Laycan twin = new V.Laycan();
-            using (Form form = ShowAll(laycan, twin))
+            using (Form form = VOpsClientTests.ShowAll(laycan, twin))
             {
                 laycan.Text = "5 - 12 Mar 2024";
                 twin.Text = "5 - 20 Mar 2024";
                 Assert.Equal(new DateTime(2024, 3, 5), laycan.LaycanFrom.Date);
                 Assert.Equal(new DateTime(2024, 3, 5), twin.LaycanFrom.Date);
-                Type(laycan, "32 Foo");
-                Type(twin, "32 Foo");
+                VOpsClientTests.Type(laycan, "32 Foo");
+                VOpsClientTests.Type(twin, "32 Foo");
                 Assert.False(laycan.Valid || twin.Valid);
-                Type(laycan, " ");
+                VOpsClientTests.Type(laycan, " ");
                 Assert.True(laycan.IsEmpty);
             }
         }
@@ -114,7 +102,7 @@ namespace Zenvedex.Tests
             ship.Cargo.Add(new MendCargo { Name = "Ore" });
             CargoEditor editor = new CargoEditor();
             VCargoEditor twin = new VCargoEditor();
-            using (Form form = ShowAll(editor, twin))
+            using (Form form = VOpsClientTests.ShowAll(editor, twin))
             {
                 editor.EditValue = ship;
                 twin.EditValue = ship;
@@ -146,7 +134,7 @@ namespace Zenvedex.Tests
             foreach (string item in new[] { "Apple", "Banana", "Cherry" }) fruit.Items.Add(item);
             VTypedCombo code = new VTypedCombo { ValidateAgainstList = true };
             foreach (string item in new[] { "Alpha", "Bravo", "Charlie", "Delta", "Echo" }) code.Items.Add(item);
-            using (Form form = ShowAll(fruit, code))
+            using (Form form = VOpsClientTests.ShowAll(fruit, code))
             {
                 foreach (string text in new[] { "apple", "cherry" })
                 {
@@ -161,10 +149,10 @@ namespace Zenvedex.Tests
                 Console.SetOut(console);
                 try
                 {
-                    Type(fruit, "Bna");
+                    VOpsClientTests.Type(fruit, "Bna");
                     fruit.SelectionStart = 2;
                     fruit.Up(Keys.N);
-                    Type(code, "Ehc");
+                    VOpsClientTests.Type(code, "Ehc");
                     code.SelectionStart = 2;
                     code.Up(Keys.H);
                 }
@@ -230,7 +218,7 @@ namespace Zenvedex.Tests
             Variance variance = new Variance { Var = 5, VarTerms = "MOLOO" };
             PortZone port = new PortZone { Position = "Hamburg", Zone = "" };
             V.Initial.PortZone twin = new V.Initial.PortZone { Position = "Hamburg", Zone = "" };
-            using (Form form = ShowAll(range, variance, port, twin))
+            using (Form form = VOpsClientTests.ShowAll(range, variance, port, twin))
             {
                 variance.VarType = Variance.LookupRef.Tonnage;
                 Assert.Equal("1.000 3.000 MT", range.C1EditorGetValue());
@@ -280,7 +268,7 @@ namespace Zenvedex.Tests
             {
                 Money empty = new Money { EmptyAllowed = false };
                 Money filled = new Money { EmptyAllowed = false, Value = 5 };
-                using (Form form = ShowAll(new System.Windows.Forms.TextBox(), empty, filled))
+                using (Form form = VOpsClientTests.ShowAll(new System.Windows.Forms.TextBox(), empty, filled))
                 {
                     form.ValidateChildren();
                     Assert.Contains(list.Cast<Zenvedex.Runtime.Tools.Validation>(), v => v.Route.Contains(empty));

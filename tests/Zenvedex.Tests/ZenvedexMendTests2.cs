@@ -2,11 +2,9 @@ using System;
 using System.Collections.Generic;
 using System.Data.SqlClient;
 using System.Drawing;
-using System.IO;
 using System.Linq;
 using System.Reflection;
 using System.Windows.Forms;
-using System.Xml;
 using DevExpress.XtraEditors;
 using DevExpress.XtraEditors.Controls;
 using DevExpress.XtraTab;
@@ -355,26 +353,12 @@ namespace Zenvedex.Tests
         [Fact]
         public void TheSavedLogReportKeepsEveryLetter()
         {
-            string desktop = Environment.GetFolderPath(Environment.SpecialFolder.Desktop);
-            bool created = !Directory.Exists(desktop);
-            Directory.CreateDirectory(desktop);
-            string[] before = Directory.GetFiles(desktop, "LogReport*.xml");
-            try
+            DefaultLogReport report = new DefaultLogReport();
+            report.LogItems.Add(new DefaultLogger.DefaultLogItem(new DateTime(2024, 3, 5), "MendTest", "Zahlung an Müller", LogType.Warning));
+            using (UnhandledExceptionEmailDialog dialog = new UnhandledExceptionEmailDialog(report) { AppName = "MendReport" })
             {
-                DefaultLogReport report = new DefaultLogReport();
-                report.LogItems.Add(new DefaultLogger.DefaultLogItem(new DateTime(2024, 3, 5), "MendTest", "Zahlung an Müller", LogType.Warning));
-                using (UnhandledExceptionEmailDialog dialog = new UnhandledExceptionEmailDialog(report) { AppName = "MendReport" })
-                {
-                    Screen.WithModal(() => dialog.ShowDialog(), window => Screen.Named<SimpleButton>(window, "simpleButtonOK").PerformClick());
-                }
-                XmlDocument xml = new XmlDocument();
-                xml.Load(Assert.Single(Directory.GetFiles(desktop, "LogReport*.xml").Except(before)));
-                Assert.Equal("Zahlung an Müller", xml.DocumentElement.FirstChild.Attributes["Message"].Value);
-            }
-            finally
-            {
-                foreach (string file in Directory.GetFiles(desktop, "LogReport*.xml").Except(before)) { File.Delete(file); }
-                if (created) { Directory.Delete(desktop); }
+                Assert.Equal("Zahlung an Müller", VOpsClientTests.DesktopLogReportMessage(
+                    () => Screen.WithModal(() => dialog.ShowDialog(), window => Screen.Named<SimpleButton>(window, "simpleButtonOK").PerformClick())));
             }
         }
 
