@@ -113,7 +113,7 @@ namespace Zenvedex.Data
 
         public object Clone()
         {
-            return this;
+            return this.MemberwiseClone();
         }
 
         public object Clone(bool Deep)
