@@ -110,6 +110,12 @@ namespace Zenvedex.Data.Tools {
 			ref CRYPTPROTECT_PROMPTSTRUCT pPrompt, int dwFlags,
 			ref DATA_BLOB pPlainText);
 
+		[DllImport("crypt32.dll", SetLastError = true, CharSet = System.Runtime.InteropServices.CharSet.Auto)]
+		private static extern bool CryptUnprotectData(ref DATA_BLOB pCipherText, IntPtr ppszDescription,
+			ref DATA_BLOB pEntropy, IntPtr pReserved,
+			ref CRYPTPROTECT_PROMPTSTRUCT pPrompt, int dwFlags,
+			ref DATA_BLOB pPlainText);
+
 		#endregion
 
 		///<summary>
@@ -300,9 +306,8 @@ namespace Zenvedex.Data.Tools {
 					if(!Failed) {
 						int dwFlags = CRYPTPROTECT_LOCAL_MACHINE +
 							CRYPTPROTECT_UI_FORBIDDEN;
-						string iMessage = string.Empty;
-						// The description string is received but not used afterwards.
-						Failed = CryptUnprotectData(ref DataIn, ref iMessage, ref Salt, IntPtr.Zero,
+						// The description string is not requested, as it is not used.
+						Failed = CryptUnprotectData(ref DataIn, IntPtr.Zero, ref Salt, IntPtr.Zero,
 							ref ps, dwFlags, ref DataOut) == false;
 						if(Failed) {
 							iDeValue = string.Empty;
