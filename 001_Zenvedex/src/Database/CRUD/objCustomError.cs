@@ -25,6 +25,7 @@ namespace Zenvedex.Database.CRUD
         private ChangedPropertyCollection cpc;
         private DateTime _CreatedDate;
         private Guid _GUID;
+        private Guid _storedGUID;
         private string _Usr;
         private string _ExtraDebugInfo;
         private string _Msg;
@@ -67,6 +68,7 @@ namespace Zenvedex.Database.CRUD
             // Set through the field and not the property, so the GUID is not recorded as a change
             // and cannot reach the UPDATE SET list.
             this._GUID = in_GUID;
+            _storedGUID = in_GUID;
             string sqlStr = "SELECT [CreatedDate],[Usr],[ExtraDebugInfo],[Msg],[DBRelease],[ProgramName],[ProgramVersion] " +
                             "FROM [CustomError] WHERE [GUID] = @GUID;";
             List<DbParameter> p = new List<DbParameter>();
@@ -152,7 +154,7 @@ namespace Zenvedex.Database.CRUD
             strb.Append("UPDATE [CustomError] SET ");
             // Builds one "[Name] = @Name" pair per change, with a comma after every pair except
             // the last. For example, changes Msg and Usr give "UPDATE [CustomError] SET [Msg] =
-            // @Msg,[Usr] = @Usr WHERE [GUID] = @GUID;".
+            // @Msg,[Usr] = @Usr WHERE [GUID] = @WhereGUID;".
             for(int i = 0; i < changes.Count; i++)
             {
                 ChangedPropertyCollection.ChangedProperty cp = changes[i];
@@ -162,11 +164,11 @@ namespace Zenvedex.Database.CRUD
                     strb.Append("[" + cp.PropertyName + "] = @" + cp.PropertyName + " ");
             }
             strb.Append("WHERE ");
-            strb.Append("[GUID] = @GUID;");
+            strb.Append("[GUID] = @WhereGUID;");
             List<DbParameter> paramCol = new List<DbParameter>();
             // Each parameter is added only when its column is in the SET list, so parameters and
-            // placeholders stay matched. A changed GUID has no block here, so a changed GUID would
-            // leave its placeholder without a value.
+            // placeholders stay matched. A changed GUID has no block here; its placeholder takes
+            // the @GUID value that is always added below.
             if (cpc.HasPropertyChanged("CreatedDate") != null)
             {
                 DbParameter paramCreatedDate = DatabaseFactory.Instance.CreateParameter();
@@ -216,11 +218,15 @@ namespace Zenvedex.Database.CRUD
                 paramProgramVersion.Value = ProgramVersion;
                 paramCol.Add(paramProgramVersion);
             }
-            // Always added, because the WHERE clause needs it. It holds the current GUID value.
+            // Always added. It holds the current GUID value; the WHERE clause uses the stored GUID.
             DbParameter paramGUID = DatabaseFactory.Instance.CreateParameter();
             paramGUID.ParameterName = "@GUID";
             paramGUID.Value = GUID;
             paramCol.Add(paramGUID);
+            DbParameter paramWhereGUID = DatabaseFactory.Instance.CreateParameter();
+            paramWhereGUID.ParameterName = "@WhereGUID";
+            paramWhereGUID.Value = _storedGUID;
+            paramCol.Add(paramWhereGUID);
 
             DbConnection conn;
             if (cmdOrNull == null)
@@ -240,7 +246,7 @@ namespace Zenvedex.Database.CRUD
             if (i2 == 0) 
             { throw new InvalidLookupException("CustomError"); }
             else
-            { cpc.Clear(); }
+            { cpc.Clear(); _storedGUID = GUID; }
         }
         //----------------------------------------------------------------------------------
         //See Commit(DbCommand cmdOrNull)
@@ -342,6 +348,7 @@ namespace Zenvedex.Database.CRUD
             // The changes are cleared and the object is marked as stored, so the next Commit
             // issues an UPDATE.
             cpc.Clear();
+            _storedGUID = GUID;
             _newObject = false;
         }
         //----------------------------------------------------------------------------------
