@@ -141,12 +141,9 @@ namespace Zenvedex.Database.Tools
 
                 try
                 {
-                    using (SqlConnection con = new SqlConnection(ConnectionString))
-                    {
-                        SqlCommand cmd = new SqlCommand(sql, con);
-                        con.Open();
-                        cmd.ExecuteNonQuery();
-                    }
+                    SqlCommand cmd = new SqlCommand(sql, ReceivedConnection);
+                    cmd.ExecuteNonQuery();
+                    CurrentRoleName = "ZenvedexUser";
                 }
                 catch (SqlException)
                 {
@@ -181,6 +178,13 @@ namespace Zenvedex.Database.Tools
                 try
                 {
                     myCmd.Connection = con;
+                    if (CurrentSecurityMode == SecurityMode.ExecuteAs)
+                    {
+                        // EXECUTE AS ran on this connection, so REVERT undoes it there.
+                        myCmd.CommandText = "REVERT";
+                        myCmd.ExecuteNonQuery();
+                        return true;
+                    }
                     myCmd.Parameters.Clear();
                     myCmd.CommandText = "sp_unsetapprole";
                     myCmd.CommandType = System.Data.CommandType.StoredProcedure;
