@@ -204,8 +204,8 @@ namespace Zenvedex.Database.Tools
 
             DbParameter parAfterPort = DatabaseFactory.Instance.CreateParameter();
             parAfterPort.ParameterName = "AfterPort";
-            // A null AfterPort is assigned as a plain null, not DBNull.
-            parAfterPort.Value = AfterPort;
+            // A null AfterPort is sent as DBNull.
+            parAfterPort.Value = (object)AfterPort ?? DBNull.Value;
 
             DbParameter parExtraDays = DatabaseFactory.Instance.CreateParameter();
             parExtraDays.ParameterName = "ExtraDays";
@@ -355,7 +355,7 @@ namespace Zenvedex.Database.Tools
 
         /// <summary>
         /// Same lookup as ssl_ResolveSetting, keyed by profit centre, with a permission check
-        /// returned in oHasPerm. A null iProfitCentre is assigned as a plain null.
+        /// returned in oHasPerm. A null iProfitCentre is sent as DBNull.
         /// </summary>
         public static void ssl_ResolvePermission(string iDesc, string iModule, int? iProfitCentre, string iUsrCode, ref string oSetting, ref Byte oSettingType, int iPermID, int iPermAttribute, ref Byte oHasPerm, DbTransaction transactionOrNull)
         {
@@ -375,7 +375,7 @@ namespace Zenvedex.Database.Tools
 
             DbParameter parPARAM_3 = factory.CreateParameter();
             parPARAM_3.ParameterName = "@iProfitCentre";
-            parPARAM_3.Value = iProfitCentre;
+            parPARAM_3.Value = (object)iProfitCentre ?? DBNull.Value;
 
             DbParameter parPARAM_4 = factory.CreateParameter();
             parPARAM_4.ParameterName = "@iUsrCode";
