@@ -115,10 +115,10 @@ namespace Zenvedex.Database.Tools
 		{
 			if (obj.handled)
 				return;
+			obj.handled = true;
 
 			// The handled flag on each object stops the recursion from writing it twice. A cycle
-			// in Children only ends because an object is marked handled after its own write, not
-			// before, so a cycle can recurse until the stack overflows.
+			// in Children ends because an object is marked handled before it recurses.
 			for (int i = 0; i < objectsToCommit.Count; i++)
 			{
 				CommitObject cobj = objectsToCommit[i];
@@ -190,6 +190,7 @@ namespace Zenvedex.Database.Tools
 		}
 		private static void DeleteSqlObject(CommitObject obj, DbCommand cmdWithTransactoin, List<CommitObject> objDeleted, IProgressable progressable)
 		{
+			obj.handled = true;
 			foreach (CommitObject cobj in objectsToCommit)
 			{
 				if (!cobj.handled && cobj.commitType == Type.Delete)
