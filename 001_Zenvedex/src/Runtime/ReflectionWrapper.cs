@@ -112,12 +112,16 @@ namespace Zenvedex.Runtime
             }
             else
             {
-                // Types come from the arguments' runtime types, so a null argument throws on
-                // GetType. Calling with no arguments passes an empty array, not null, which finds
-                // the parameterless overload.
+                // Types come from the arguments' runtime types; a null argument has no runtime
+                // type, so the call is bound by the default binder instead. Calling with no
+                // arguments passes an empty array, not null, which finds the parameterless overload.
                 parameterTypes = new Type[parameters.Length];
                 for (int i = 0; i < parameters.Length; i++)
                 {
+                    if (parameters[i] == null)
+                    {
+                        return o.GetType().InvokeMember(methodName, BindingFlags.InvokeMethod | BindingFlags.Public | BindingFlags.Instance | BindingFlags.Static, null, o, parameters);
+                    }
                     parameterTypes[i] = parameters[i].GetType();
                 }
                 return InvokeMethod(o.GetType(), o, methodName, parameterTypes, parameters);
