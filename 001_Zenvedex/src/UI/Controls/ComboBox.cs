@@ -483,13 +483,13 @@ namespace Zenvedex.UI.Controls
                if ( Items.Count == 1 && EmptyAllowed == false )
                {
                    SelectedIndex = 0 ;
-                   Parent.Parent.SelectNextControl( this, true, true, true, true );
+                   ( Parent.Parent ?? Parent ).SelectNextControl( this, true, true, true, true );
                }
                else
                if ( Items.Count == 2 && EmptyAllowed == true )
                {
                    SelectedIndex = 1;
-                   Parent.Parent.SelectNextControl( this, true, true, true, true );
+                   ( Parent.Parent ?? Parent ).SelectNextControl( this, true, true, true, true );
                }
                else
                {
@@ -535,7 +535,7 @@ namespace Zenvedex.UI.Controls
                            SelectedIndex = 1;
                        }
                    // Focus moves on whether or not an item was selected.
-                   Parent.Parent.SelectNextControl( this, true, true, true, true );
+                   ( Parent.Parent ?? Parent ).SelectNextControl( this, true, true, true, true );
                }
                else
                {
@@ -656,10 +656,18 @@ namespace Zenvedex.UI.Controls
         {
             get
             {
-                // Assumes item i matches entry i of the lookup's list, which holds only when one
-                // item was added per code and the items were not re-sorted.
+                // Multiple entries are sorted, so their text is looked up among each code's
+                // values; otherwise item i matches entry i of the lookup's list.
                 if ( populated )
                 {
+                    if ( AllowMultipleCodeEntries )
+                    {
+                        for ( Int32 i = 0; i < lookup.CodeDecodeList.Count; i++ )
+                        {
+                            if ( Array.IndexOf( lookup.CodeDecodeList.GetValues( i ), Text ) != -1 )
+                                return lookup.CodeDecodeList.GetKey( i );
+                        }
+                    }
                     try
                     {
                         // IndexOf returns -1 for text not in the list; that raises
@@ -731,7 +739,8 @@ namespace Zenvedex.UI.Controls
                     {
                         // A code that is not in the list gives a null value array, so the
                         // NullReferenceException leads to adding that code.
-                        String decodeValue = lookup.CodeDecodeList.GetValues(value) [0] ;
+                        String[] decodeValues = lookup.CodeDecodeList.GetValues(value);
+                        String decodeValue = decodeValues[!AllowMultipleCodeEntries && decodeValues.Length > 1 ? 1 : 0];
                         SelectedIndex = Items.IndexOf( decodeValue );
                     }
                     catch ( NullReferenceException ) {
