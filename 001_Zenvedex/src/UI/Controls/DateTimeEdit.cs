@@ -90,7 +90,7 @@ namespace Zenvedex.UI.Controls
         {
             get
             {
-                return Properties.NullDate == EditValue;
+                return EditValue == null || object.Equals(Properties.NullDate, EditValue);
             }
         }
 
@@ -132,7 +132,7 @@ namespace Zenvedex.UI.Controls
         #region IC1EmbeddedEditor Members
         public string C1EditorFormat(object value, string mask)
         {
-            return DateTime.ToString();
+            return value is DateTime ? ((DateTime)value).ToString() : Convert.ToString(value);
         }
 
         public UITypeEditorEditStyle C1EditorGetStyle()
@@ -151,6 +151,10 @@ namespace Zenvedex.UI.Controls
             if (value == null)
             {
                 valid = false;
+            }
+            else if (value is DateTime)
+            {
+                DateTimeValue = (DateTime)value;
             }
 
             if (valid)
