@@ -549,6 +549,9 @@ namespace Zenvedex.Tests
                 amount.EmptyAllowed = false;
                 amount.Value = null;
                 Assert.Equal(0m, amount.Value);
+                // Text that is no number keeps the focus in a field that may not be empty.
+                typing.Text = "abc";
+                Assert.False(form.ValidateChildren());
                 amount.Format = "g";
                 amount.DecimalPlaces = 0;
                 // A whole-number field drops a typed character that is not part of a number.

@@ -174,7 +174,8 @@ namespace Zenvedex.UI.Controls {
                 this.updatevalue=false;
                 base.OnValidating(e);
             } else if(this.valid==false && this.EmptyAllowed==false) {
-                e.Cancel=false;
+                e.Cancel=true;
+                base.OnValidating(e);
             }
         }
 
