@@ -34,7 +34,7 @@ namespace Zenvedex.UI.Controls.GridCellEditors
         }
 
         /// <summary>
-        /// Lazily creates one PortZoneEditor and returns it from every CreateEditor call.
+        /// Lazily creates one PortZoneEditor that holds the item's settings.
         /// </summary>
         [DesignerSerializationVisibility(DesignerSerializationVisibility.Hidden)]
         [Browsable(false)]
@@ -56,7 +56,9 @@ namespace Zenvedex.UI.Controls.GridCellEditors
 
         public override DevExpress.XtraEditors.BaseEdit CreateEditor()
         {
-            return Editor;
+            PortZoneEditor created = new PortZoneEditor();
+            created.FieldID = Editor.FieldID;
+            return created;
         }
 
         /// <summary>
