@@ -48,9 +48,11 @@ namespace Zenvedex.UI.Controls
         {
             foreach (BaseView view in this.Views)
             {
+                view.KeyDown -= new KeyEventHandler(this.GridControl_KeyDown);
                 view.KeyDown += new KeyEventHandler(this.GridControl_KeyDown);
                 if (view is GridView)
                 {
+                    (view as GridView).CustomColumnDisplayText -= new CustomColumnDisplayTextEventHandler(this.GridControl_CustomColumnDisplayText);
                     (view as GridView).CustomColumnDisplayText += new CustomColumnDisplayTextEventHandler(this.GridControl_CustomColumnDisplayText);
                 }
             }
