@@ -280,8 +280,15 @@ namespace Zenvedex.UI.Controls.Initial
         //Sets the initial value of the editor
         public void C1EditorInitialize(object value, System.Collections.IDictionary editorAttributes)
         {
-            this.Text = value.ToString();
+            string text = value == null ? string.Empty : value.ToString();
+            this.Text = text;
             ResetAndPrefill();
+            int split = text.IndexOf(' ');
+            string amountText = (split < 0 ? text : text.Substring(0, split)).Trim();
+            string unitText = split < 0 ? string.Empty : text.Substring(split + 1).Trim();
+            decimal parsed;
+            this.Value = decimal.TryParse(amountText, System.Globalization.NumberStyles.Any, System.Globalization.CultureInfo.CurrentCulture, out parsed) ? (decimal?)parsed : null;
+            this.RateUnit = unitText;
         }
 
         /// <summary>
