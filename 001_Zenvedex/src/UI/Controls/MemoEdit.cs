@@ -151,7 +151,7 @@ namespace Zenvedex.UI.Controls
 
         public virtual void C1EditorInitialize(object value, IDictionary editorAttributes)
         {
-            Text = value.ToString();
+            Text = value == null ? string.Empty : value.ToString();
         }
 
         public virtual bool C1EditorKeyDownFinishEdit(KeyEventArgs e)
@@ -220,8 +220,10 @@ namespace Zenvedex.UI.Controls
 
         private void ZenvedexEditBox_Paint(object sender, System.Windows.Forms.PaintEventArgs e)
         {
-            Rectangle rect = this.RectangleToScreen(this.ClientRectangle);
-            e.Graphics.DrawLine(Pens.Red, this.Left, this.Top, this.Right, this.Bottom);
+            if (!DebugControl.DebugFieldsSwitch.Enabled)
+                return;
+            Rectangle rect = this.ClientRectangle;
+            e.Graphics.DrawLine(Pens.Red, rect.Left, rect.Top, rect.Right, rect.Bottom);
             e.Graphics.DrawRectangle(Pens.Red, rect);
         }
 
@@ -233,6 +235,8 @@ namespace Zenvedex.UI.Controls
         protected override void OnPaintBackground(System.Windows.Forms.PaintEventArgs pevent)
         {
             base.OnPaintBackground(pevent);
+            if (!DebugControl.DebugFieldsSwitch.Enabled)
+                return;
             Rectangle rect = new Rectangle(0, 0, this.Width, this.Height);
             pevent.Graphics.DrawLine(Pens.Red, 0, 0, this.Width, this.Height);
             pevent.Graphics.DrawRectangle(Pens.Red, rect);
