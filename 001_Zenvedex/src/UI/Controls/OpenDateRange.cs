@@ -212,6 +212,7 @@ namespace Zenvedex.UI.Controls
             if (IsEmpty && EmptyAllowed)
             {
                 startDate = endDate = DateTime.MinValue;
+                valid = true;
             }
             else if (IsEmpty && !EmptyAllowed)
             {
