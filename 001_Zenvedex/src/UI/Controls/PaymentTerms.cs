@@ -48,7 +48,7 @@ namespace Zenvedex.UI.Controls
         private void PaymentTerms_Load(object sender, EventArgs e)
         {
             // Without PreFill, the options load on first Enter or on Set.
-            if (preFill) Populate();
+            if (preFill && comboBox1.Items.Count == 0) Populate();
         }
 
         public void Set(short days, string option)
