@@ -182,7 +182,7 @@ namespace Zenvedex.nTier.Framework.Client.Controls {
             IsModified = true;
             // When no mandatory info is loaded, MandatoryValues may still be null, so this guard
             // must stay ahead of the Contains calls.
-            if (MandatoryFieldInfo != null && MandatoryFieldInfo.Count > 0) {
+            if (MandatoryFieldInfo != null && MandatoryFieldInfo.Count > 0 && MandatoryValues != null) {
                 
                 if (sender is TextEdit) {
                     var txtFieldValue = sender as TextEdit;
