@@ -39,7 +39,7 @@ namespace Zenvedex.nTier.Framework.Client.Controls
         /// Assigning a search data source also reveals the search panel, which the load handler
         /// leaves hidden until then.
         /// </summary>
-        protected virtual object VerticalGridDataSource { get { return vGridControl.DataSource; } set { vGridControl.DataSource = value; if (vGridDockPanel != null) vGridDockPanel.Visibility = DockVisibility.Visible; } }
+        protected virtual object VerticalGridDataSource { get { return vGridControl.DataSource; } set { if (vGridControl == null) vGridControl = new SearchGridControl(); vGridControl.DataSource = value; if (vGridDockPanel != null) vGridDockPanel.Visibility = DockVisibility.Visible; } }
 
         #endregion
         #region Public properties
@@ -170,7 +170,7 @@ namespace Zenvedex.nTier.Framework.Client.Controls
 
             vGridDockPanel = ShowAsPanel(vGridControl, options);
 
-            vGridDockPanel.Visibility = DevExpress.XtraBars.Docking.DockVisibility.Hidden;
+            vGridDockPanel.Visibility = vGridControl.DataSource != null ? DevExpress.XtraBars.Docking.DockVisibility.Visible : DevExpress.XtraBars.Docking.DockVisibility.Hidden;
 
             // With no grid assigned, only the search panel is docked, and DisplayColumns just
             // stores its value.
