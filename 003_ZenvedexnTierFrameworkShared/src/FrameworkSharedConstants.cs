@@ -16,7 +16,7 @@ namespace Zenvedex.nTier.Framework.Shared
     public class FrameworkSharedConstants
     {
         //Common DateTime for working with the SQL DateTime type
-        public static DateTime SQLMinDateTime = DateTime.Parse("1 Jan 1900");
+        public static DateTime SQLMinDateTime = new DateTime(1900, 1, 1);
 
         /// <summary>
         /// Local enum class scoping
