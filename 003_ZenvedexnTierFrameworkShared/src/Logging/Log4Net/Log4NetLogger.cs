@@ -39,8 +39,8 @@ namespace Zenvedex.nTier.Framework.Shared.Logging.Log4Net
         /// <param name="item">The log item.</param>
         private void Log(ILogItem item)
         {
-            // The lock covers only the check and add; the lookup below runs outside it, which is
-            // fine as long as entries are never removed while logging.
+            // The lock covers the check, the add and the lookup of the source's logger.
+            log4net.Repository.Hierarchy.Logger sourceLogger;
             lock (loggers)
             {
                 if (!loggers.ContainsKey(item.Source))
@@ -76,6 +76,7 @@ namespace Zenvedex.nTier.Framework.Shared.Logging.Log4Net
                     }
                     loggers.Add(item.Source, logger);
                 }
+                sourceLogger = loggers[item.Source];
             }
 
             // TypeName is never set by the Log methods here, so the location info carries a null
@@ -91,7 +92,7 @@ namespace Zenvedex.nTier.Framework.Shared.Logging.Log4Net
             });
 
             {
-                log4net.Repository.Hierarchy.Logger logger = loggers[item.Source];
+                log4net.Repository.Hierarchy.Logger logger = sourceLogger;
                 // Appenders are called directly, so log4net's level thresholds and hierarchy do
                 // not filter these events.
                 foreach (IAppender appender in logger.Appenders)
@@ -266,7 +267,10 @@ namespace Zenvedex.nTier.Framework.Shared.Logging.Log4Net
             // Shuts down the global log4net repository, which affects every logger in the process,
             // not only this instance.
             log4net.LogManager.Shutdown();
-            loggers.Clear();
+            lock (loggers)
+            {
+                loggers.Clear();
+            }
             IsActive = false; // used in the logger instance.
             // Clears the static Logger instance, so the next log call builds a new logger from the
             // configuration files.
