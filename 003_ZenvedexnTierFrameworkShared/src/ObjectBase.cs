@@ -329,7 +329,7 @@ namespace Zenvedex.nTier.Framework.Shared
                     // Handle IList type property (e.g. ArrayList)
                     if (pi.PropertyType.GetInterfaces().Contains(typeof(IList)))
                     {
-                        foreach (object obj in (IList)pi.GetValue(current, null))
+                        foreach (object obj in (IList)pi.GetValue(current, null) ?? new object[0])
                         {
                             ObjectBase objBase = obj as ObjectBase;
                             // Items that are not ObjectBase are skipped; later items are still
