@@ -35,7 +35,7 @@ namespace Zenvedex.nTier.Framework.Shared.Runtime
 
                 // Only saved, non-deleted objects switch between Dirty and Clean, and this follows
                 // whether any change remains recorded.
-                if (!domObj.IsNew() && domObj.UpdateState != FrameworkSharedConstants.Enums.ObjectBaseUpdateState.Deleted)
+                if (changedProperties != null && !domObj.IsNew() && domObj.UpdateState != FrameworkSharedConstants.Enums.ObjectBaseUpdateState.Deleted)
                 {
                     if (changedProperties.Count > 0)
                         domObj.UpdateState = FrameworkSharedConstants.Enums.ObjectBaseUpdateState.Dirty;
