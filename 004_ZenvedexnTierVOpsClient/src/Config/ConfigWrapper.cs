@@ -88,10 +88,10 @@ namespace Zenvedex.nTier.VOps.Client.Config
 
       // The user name is used both as a path step here and as the element name below, so each user
       // gets their own element directly under users.
-      XmlNode nCurrent = oDoc.SelectSingleNode("//settings/users/" + username);
+      XmlNode nCurrent = oDoc.SelectSingleNode("//settings/users/" + XmlConvert.EncodeLocalName(username.Trim()));
       if (nCurrent == null)
       {
-        nCurrent = oDoc.CreateNode(XmlNodeType.Element, username.Trim(), oDoc.NamespaceURI);
+        nCurrent = oDoc.CreateNode(XmlNodeType.Element, XmlConvert.EncodeLocalName(username.Trim()), oDoc.NamespaceURI);
 
         XmlNode nUsers = oDoc.SelectSingleNode("//settings/users");
         if (nUsers == null)
@@ -136,7 +136,7 @@ namespace Zenvedex.nTier.VOps.Client.Config
       XmlDocument oDoc = GetUserDocument(sAppName);
 
       StringBuilder sb = new StringBuilder();
-      sb.Append("//settings/users/" + username);
+      sb.Append("//settings/users/" + XmlConvert.EncodeLocalName(username.Trim()));
       if (subCategories != null)
       {
         foreach (string s in subCategories)
