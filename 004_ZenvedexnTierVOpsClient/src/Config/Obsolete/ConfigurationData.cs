@@ -16,10 +16,10 @@ namespace Zenvedex.nTier.VOps.Client.Config.Obsolete
         #region Fields (1)
 
         /// <summary>
-        /// This is read once, when the class is first initialised, so assigning SQL_conn afterwards
-        /// does not change the connection the methods below use.
+        /// This reads SQL_conn on every use, so assigning SQL_conn afterwards
+        /// changes the connection the methods below use.
         /// </summary>
-        protected static SqlConnection connection = SQL_conn;
+        protected static SqlConnection connection { get { return SQL_conn; } set { SQL_conn = value; } }
 
         #endregion Fields
 
@@ -153,8 +153,7 @@ namespace Zenvedex.nTier.VOps.Client.Config.Obsolete
 
         public static bool GetStoredProcResultBool(string execstr, params SqlParameter[] pars)
         {
-            // Uses the static connection captured when ConfigurationData was first initialised,
-            // not the current value of SQL_conn.
+            // Uses the current value of SQL_conn.
             SqlCommand cmd = new SqlCommand(execstr, ConfigurationData.connection);
             SqlConnection connection = cmd.Connection;
             int result;
@@ -283,9 +282,9 @@ namespace Zenvedex.nTier.VOps.Client.Config.Obsolete
             {
                 if (ConfigData == null)
                 {
-                    // If this is read before any instance is constructed, an empty untyped DataSet
-                    // is created, and the constructor will then keep it instead of the typed set.
-                    ConfigData = new DataSet();
+                    // If this is read before any instance is constructed, the typed set is created
+                    // here, and the constructor will then keep it.
+                    ConfigData = new Zenvedex.nTier.VOps.Client.Data.Resources.configurationSet();
                     ConfigData.Locale = System.Globalization.CultureInfo.InvariantCulture;
                 }
                 return ConfigData;
