@@ -69,13 +69,17 @@ namespace Zenvedex.nTier.VOps.Client.Config
             }
             else
             {
+                // A minimized form reports placeholder bounds, so its normal bounds are stored instead.
+                Rectangle bounds = form.WindowState == FormWindowState.Minimized
+                    ? form.RestoreBounds
+                    : new Rectangle(form.Location, form.Size);
                 config.SetUserSetting(sAppName, username,
                     "FormPositions",
                     string.Format("{0};{1};{2};{3}",
-                        form.Location.X,
-                        form.Location.Y,
-                        form.Size.Width,
-                        form.Size.Height));
+                        bounds.X,
+                        bounds.Y,
+                        bounds.Width,
+                        bounds.Height));
             }
 
         }
