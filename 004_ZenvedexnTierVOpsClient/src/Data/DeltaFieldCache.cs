@@ -103,7 +103,14 @@ namespace Zenvedex.nTier.VOps.Client.Data
         /// </summary>
         ~DeltaFieldCache()
         {
-            SaveCache();
+            try
+            {
+                SaveCache();
+            }
+            catch (Exception)
+            {
+                // nothing can be reported from the finalizer thread; the rows stay unsaved.
+            }
         }
 
         /// <summary>
