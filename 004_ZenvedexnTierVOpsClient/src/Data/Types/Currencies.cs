@@ -36,10 +36,15 @@ namespace Zenvedex.nTier.VOps.Client.Data.Types
 				// Create command and open DB connection
 				SqlCommand cmd = new SqlCommand("SELECT Code, DecPlaces FROM Currency WHERE InUse = 1", SQL_conn);
 				SqlConnection SQL_cur = cmd.Connection;
-				SqlDataReader lvReader;
+				SqlDataReader lvReader = null;
+				bool openedHere = false;
 				try
 					{
-					SQL_cur.Open();
+					if (SQL_cur.State != ConnectionState.Open)
+						{
+						SQL_cur.Open();
+						openedHere = true;
+						}
 					// The security context is set on the opened connection before any query runs
 					// on it.
 					SecurityContextManager.SetSecurityContext(SQL_cur, Logon.SecurityContext);
@@ -73,9 +78,12 @@ namespace Zenvedex.nTier.VOps.Client.Data.Types
 					}
 				finally
 					{
-					// Closed even when reading fails; instanced then stays false, so the next call
-					// retries.
-					cmd.Connection.Close();
+					// Closed even when reading fails, if opened here; instanced then stays false, so
+					// the next call retries.
+					if (lvReader != null)
+						lvReader.Close();
+					if (openedHere)
+						cmd.Connection.Close();
 					}
 				}
 			instanced = true;
