@@ -99,6 +99,10 @@ namespace Zenvedex.Tests
                         VOpsClientTests.Type(when, "05012024 14:30");
                         form.ValidateChildren(ValidationConstraints.None);
                         Assert.Equal(new DateTime(2024, 1, 5, 14, 30, 0), when.DateTime);
+                        // A one-digit day and month.
+                        VOpsClientTests.Type(when, "7/3/2024");
+                        form.ValidateChildren(ValidationConstraints.None);
+                        Assert.Equal(new DateTime(2024, 3, 7), when.DateTime);
                     }
                 }
             });

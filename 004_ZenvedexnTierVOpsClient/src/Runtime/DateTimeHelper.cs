@@ -250,7 +250,7 @@ namespace Zenvedex.nTier.VOps.Client.Runtime {
 				if(
 					formatComponents[index] == dayGroup || formatComponents[index] == monthGroup
 					) {
-					builder.Append(@"\d{2})");
+					builder.Append(@"\d{1,2})");
 				}
 				else {
 					builder.Append(@"\d{2,4})");
@@ -499,7 +499,7 @@ namespace Zenvedex.nTier.VOps.Client.Runtime {
 
 			Regex rx;
 			if(acceptsTime) {
-				rx = new Regex(@"(?<day>\d{1,2})(\s*)(?<month>jan|feb|mar|apr|may|jun|jul|aug|sep|oct|nov|dec)(\s*)(?<year>(\d{4})|(\d{2}))(\s+)(?<time>(\d{1,2}:\d{2}|\d{1,4}))?", 
+				rx = new Regex(@"(?<day>\d{1,2})(\s*)(?<month>jan|feb|mar|apr|may|jun|jul|aug|sep|oct|nov|dec)(\s*)(?<year>(\d{4})|(\d{2}))((\s+)(?<time>(\d{1,2}:\d{2}|\d{1,4})))?", 
 					RegexOptions.IgnoreCase);
 			}
 			else {
