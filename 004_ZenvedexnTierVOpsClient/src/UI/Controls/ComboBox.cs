@@ -599,12 +599,12 @@ namespace Zenvedex.nTier.VOps.Client.UI.Controls
                 if (Items.Count == 1 && EmptyAllowed == false)
                 { 
                     SelectedIndex = 0;
-                    Parent.Parent.SelectNextControl(this, true, true, true, true);
+                    (Parent.Parent ?? Parent).SelectNextControl(this, true, true, true, true);
                 }
                 else if (Items.Count == 2 && EmptyAllowed)
                 {
                     SelectedIndex = 1;
-                    Parent.Parent.SelectNextControl(this, true, true, true, true);
+                    (Parent.Parent ?? Parent).SelectNextControl(this, true, true, true, true);
                 }
                 else
                 {
@@ -644,7 +644,7 @@ namespace Zenvedex.nTier.VOps.Client.UI.Controls
                     {
                         SelectedIndex = 1;
                     }
-                    Parent.Parent.SelectNextControl(this, true, true, true, true);
+                    (Parent.Parent ?? Parent).SelectNextControl(this, true, true, true, true);
                 }
                 else
                 {
@@ -788,6 +788,14 @@ namespace Zenvedex.nTier.VOps.Client.UI.Controls
                 if (populated)
                 {
                     int temp, startindex;
+                    if (AllowMultipleCodeEntries)
+                    {
+                        for (int i = 0; i < lookup.CodeDecodeList.Count; i++)
+                        {
+                            if (Array.IndexOf(lookup.CodeDecodeList.GetValues(i), Text) != -1)
+                                return lookup.CodeDecodeList.GetKey(i).ToString();
+                        }
+                    }
                     try
                     {
                         return lookup.CodeDecodeList.GetKey(Items.IndexOf(Text)).ToString();
@@ -829,9 +837,10 @@ namespace Zenvedex.nTier.VOps.Client.UI.Controls
                 {
                     try
                     {
-                        // An unknown code makes GetValues return null, and indexing it throws
+                        // An unknown code makes GetValues return null, and using it throws
                         // NullReferenceException, which is caught below to try adding the code.
-                        string decodeValue = lookup.CodeDecodeList.GetValues(value)[0];
+                        string[] decodeValues = lookup.CodeDecodeList.GetValues(value);
+                        string decodeValue = (!AllowMultipleCodeEntries && decodeValues.Length > 1) ? decodeValues[1] : decodeValues[0];
                         SelectedIndex = Items.IndexOf(decodeValue);
                     }
                     catch (NullReferenceException)
