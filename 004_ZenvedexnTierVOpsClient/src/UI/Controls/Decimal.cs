@@ -188,7 +188,8 @@ namespace Zenvedex.nTier.VOps.Client.UI.Controls {
         this.updatevalue = false;
         base.OnValidating(e);
       } else if (!valid && !this.EmptyAllowed) {
-        e.Cancel = false;
+        e.Cancel = true;
+        base.OnValidating(e);
       }
     }
 
