@@ -401,8 +401,8 @@ namespace Zenvedex.nTier.VOps.Client.UI.Controls.Initial
 
         public void C1EditorInitialize(object value, System.Collections.IDictionary editorAttributes)
         {
-            // The value must not be null, because ToString is called on it.
-            Text = value.ToString();
+            // A null value is passed on as null, which clears both parts.
+            Text = value == null ? null : value.ToString();
         }
 
         public bool C1EditorKeyDownFinishEdit(KeyEventArgs e)
