@@ -137,7 +137,7 @@ namespace Zenvedex.nTier.VOps.Client.UI.Controls
 
         public virtual void C1EditorInitialize(object value, System.Collections.IDictionary editorAttributes)
         {
-            this.Text = value.ToString();
+            this.Text = value == null ? string.Empty : value.ToString();
         }
 
         public virtual bool C1EditorKeyDownFinishEdit(KeyEventArgs e)
@@ -384,7 +384,7 @@ namespace Zenvedex.nTier.VOps.Client.UI.Controls
         public int HelpContext { get { return 0; } }
 
         [Browsable(false)]
-        public bool IsEmpty { get { return Properties.NullDate == EditValue; } }
+        public bool IsEmpty { get { return EditValue == null || object.Equals(Properties.NullDate, EditValue); } }
 
         [Category("Behavior")][DefaultValue(true)]
         [Description("Can the control be empty?")]
@@ -412,7 +412,7 @@ namespace Zenvedex.nTier.VOps.Client.UI.Controls
 
         public string C1EditorFormat(object value, string mask)
         {
-            return this.DateTime.ToString();
+            return value == null ? string.Empty : value.ToString();
         }
 
         public UITypeEditorEditStyle C1EditorGetStyle()
@@ -432,6 +432,8 @@ namespace Zenvedex.nTier.VOps.Client.UI.Controls
         {
             if (value == null)
                 valid = false;
+            else if (value is DateTime)
+                DateTimeValue = (DateTime)value;
             if (valid)
                 UpdateDisplayText(); 
             else
