@@ -129,7 +129,10 @@ namespace Zenvedex.nTier.VOps.Client.UI.Controls.Tools
           dataReader.Close();
           cmd.CommandText = "execute ssl_TankGetAutoZone @patternone";
           cmd.Parameters.AddWithValue("@patternone", searchPattern.Trim());
-          dataReader = cmd.ExecuteReader(CommandBehavior.SingleResult);
+          using (new ApplicationRoles(cmd.Connection))
+          {
+            dataReader = cmd.ExecuteReader(CommandBehavior.SingleResult);
+          }
 
           if (dataReader.HasRows)
           {
