@@ -212,7 +212,7 @@ namespace Zenvedex.nTier.VOps.Client.UIFramework.Controls.GridCellEditors
             {
                 dataSource_LookupEdit = value;
 
-                if (!string.IsNullOrEmpty(_dataValueMember))
+                if (!string.IsNullOrEmpty(_dataValueMember) && value != null && this.BindingContext != null)
                 {
                     List<string> suggestedValues = new List<string>();
                     
