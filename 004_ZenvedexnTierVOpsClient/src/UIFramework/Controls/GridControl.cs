@@ -111,11 +111,11 @@ namespace Zenvedex.nTier.VOps.Client.UIFramework.Controls
                 {
                     if (item is DevExpress.XtraGrid.Views.Grid.GridView)
                     {
-                        // Every GridView resolves to the same path from LayoutName, so with
-                        // several views the last one saved overwrites the file.
+                        // The main view keeps the path from LayoutName; other views get their own
+                        // path derived from the view name.
                         string GridLayoutPath =
                             Zenvedex.nTier.Framework.Client.Common.GlobalSettingsBase.UserConfiguration.GetUserFullPath
-                            (LayoutName);
+                            (GetViewLayoutName(item));
 
                         try
                         {
@@ -133,7 +133,7 @@ namespace Zenvedex.nTier.VOps.Client.UIFramework.Controls
                                     List<UserControlSetting> UIConfigs = new List<UserControlSetting>();
                                     UIConfigs.Add(new UserControlSetting()
                                     {
-                                        Name = base.LayoutName
+                                        Name = GetViewLayoutName(item)
                                         ,
                                         Attributes = new List<AttributeSetting>() { new AttributeSetting() { AttributeName = "Path", AttributeValue = GridLayoutPath } }
                                     });
@@ -171,7 +171,7 @@ namespace Zenvedex.nTier.VOps.Client.UIFramework.Controls
                     if (item is DevExpress.XtraGrid.Views.Grid.GridView)
                     {
                         string GridLayoutPath =Zenvedex.nTier.Framework.Client.Common.GlobalSettingsBase.UserConfiguration.GetUserFullPath
-                            (LayoutName);
+                            (GetViewLayoutName(item));
 
                         try
                         {
@@ -216,6 +216,15 @@ namespace Zenvedex.nTier.VOps.Client.UIFramework.Controls
 
                 }
             }
+        }
+
+        private string GetViewLayoutName(DevExpress.XtraGrid.Views.Base.BaseView view)
+        {
+            if (view == BaseGridControl.MainView)
+            {
+                return LayoutName;
+            }
+            return LayoutName + "_" + view.Name;
         }
 
         private void GridControl_PopupMenuShowing(object sender, DevExpress.XtraGrid.Views.Grid.PopupMenuShowingEventArgs e)
