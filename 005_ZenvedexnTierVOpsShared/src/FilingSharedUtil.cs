@@ -95,10 +95,10 @@ namespace Zenvedex.nTier.VOps.Shared
             //thats why this part of code opens a copy of the file and opens that
             //copy in place of the original file.
             String newFile = "";
-            // The file is copied to a fixed name in the base local folder, because a file held
-            // open by another process can still be copied and then read. The name is fixed, so two
-            // calls at the same time would overwrite each other's copy.
-            newFile = System.IO.Path.Combine(ZenvedexFilingConstants.Instance.BaseLocalFolder, "a.doc");
+            // The file is copied to a unique name in the base local folder, because a file held
+            // open by another process can still be copied and then read. Each call uses its own
+            // copy, so calls at the same time do not overwrite each other's copy.
+            newFile = System.IO.Path.Combine(ZenvedexFilingConstants.Instance.BaseLocalFolder, Guid.NewGuid().ToString("N") + ".doc");
             System.IO.File.Copy(fileName, newFile, true);
             fileName = newFile;
 
