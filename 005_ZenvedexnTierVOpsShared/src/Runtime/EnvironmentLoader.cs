@@ -205,8 +205,8 @@ namespace Zenvedex.nTier.VOps.Shared.Runtime
 
 
             //-- Preload server dlls
-            sharedDlls = Directory.GetFiles(GetServerDirectoryPath(), "*.dll", SearchOption.AllDirectories);
-            sharedExes = Directory.GetFiles(GetServerDirectoryPath(), "*.exe", SearchOption.AllDirectories);
+            sharedDlls = Directory.Exists(GetServerDirectoryPath()) ? Directory.GetFiles(GetServerDirectoryPath(), "*.dll", SearchOption.AllDirectories) : new string[0];
+            sharedExes = Directory.Exists(GetServerDirectoryPath()) ? Directory.GetFiles(GetServerDirectoryPath(), "*.exe", SearchOption.AllDirectories) : new string[0];
 
             foreach (string dllFile in sharedDlls)
             {
@@ -279,7 +279,7 @@ namespace Zenvedex.nTier.VOps.Shared.Runtime
             if (lookupResult.Count() == 0)
             {
                 Log("WARNING: Assembly has not been pre-loaded, trying to locatate:" + assemblyFileName);
-                Assembly foundAssembly = LoadAssembly(assemblyFileName);
+                Assembly foundAssembly = LoadAssembly(assemblyFileName + ".DLL");
                 if (foundAssembly != null)
                 {
                     assemblies.Add(foundAssembly);
