@@ -60,6 +60,10 @@ namespace Zenvedex.ReleaseManager.Client.Controls
         /// </summary>
         private bool validateProfileInProgress = false;
         private ReleaseProfileDTO selectedProfile;
+        /// <summary>
+        /// The profile chosen at the Upgrade click; other commands do not change it.
+        /// </summary>
+        private ReleaseProfileDTO validatingProfile;
         
         #endregion
 
@@ -220,15 +224,15 @@ namespace Zenvedex.ReleaseManager.Client.Controls
             barItemDuplicateProfile.Enabled = enable;
             barItemEditProfile.Enabled = enable;
             barItemDeleteProfile.Enabled = enable;
-            barItemVesselOpsUpgrade.Enabled = enable;
+            barItemVesselOpsUpgrade.Enabled = enable && !validateProfileInProgress;
             
             // The local selectedProfile is the focused row; this.selectedProfile is the profile
             // chosen by the last command.
             ReleaseProfileDTO selectedProfile = GridControl.BaseGridView.GetRow(GridControl.BaseGridView.FocusedRowHandle) as ReleaseProfileDTO;
-            // Edit, Delete and Upgrade stay disabled only while the focused row is the profile
-            // being validated, matched by ProfileName; focusing any other row enables them again
-            // and clears the wait message.
-            if (validateProfileInProgress && this.selectedProfile != null && selectedProfile != null && this.selectedProfile.ProfileName == selectedProfile.ProfileName)
+            // Edit and Delete stay disabled only while the focused row is the profile being
+            // validated, matched by ProfileName; focusing any other row enables them again and
+            // clears the wait message. Upgrade stays disabled until the validation ends.
+            if (validateProfileInProgress && this.validatingProfile != null && selectedProfile != null && this.validatingProfile.ProfileName == selectedProfile.ProfileName)
             {
                 barItemEditProfile.Enabled = false;
                 barItemDeleteProfile.Enabled = false;
@@ -450,6 +454,7 @@ namespace Zenvedex.ReleaseManager.Client.Controls
                     base.HideMessage(Zenvedex.nTier.Framework.Client.UI.Common.BarIndexType.ToolBar);
                     
                     selectedProfile = GridControl.BaseGridView.GetRow(GridControl.BaseGridView.FocusedRowHandle) as ReleaseProfileDTO;
+                    validatingProfile = selectedProfile;
                     barItemEditProfile.Enabled = false;
                     barItemDeleteProfile.Enabled = false;
                     barItemVesselOpsUpgrade.Enabled = false;
@@ -461,7 +466,7 @@ namespace Zenvedex.ReleaseManager.Client.Controls
                         // and database checks do not block the UI;
                         // ValidateSelectedProfileDetailsAsynResult runs on that worker thread when
                         // the checks finish.
-                        ValidateProfileHandler.BeginInvoke(selectedProfile, new AsyncCallback(ValidateSelectedProfileDetailsAsynResult), null);
+                        ValidateProfileHandler.BeginInvoke(validatingProfile, new AsyncCallback(ValidateSelectedProfileDetailsAsynResult), null);
                     }
                 }
             }
@@ -636,7 +641,16 @@ namespace Zenvedex.ReleaseManager.Client.Controls
         {
             // EndInvoke must be called on the same delegate that started the call; it returns the
             // validation text, and it rethrows any exception raised during validation.
-            string errorMessage = ValidateProfileHandler.EndInvoke(result);
+            string errorMessage;
+            try
+            {
+                errorMessage = ValidateProfileHandler.EndInvoke(result);
+            }
+            catch (Exception ex)
+            {
+                Logger.LogError(this, ex.ToString(), "LogFileAppender", ReleaseManagerConstants.DefaultLogPath);
+                errorMessage = "An error occured while validating the profile details.";
+            }
             ShowUpgradeWindow(errorMessage);
         }
 
@@ -667,7 +681,7 @@ namespace Zenvedex.ReleaseManager.Client.Controls
                 base.HideMessage(Zenvedex.nTier.Framework.Client.UI.Common.BarIndexType.ToolBar);
                 // Opens the window for the profile chosen at the Upgrade click, using the release
                 // numbers set by the validation.
-                ShowUpgradeWindow(selectedProfile);
+                ShowUpgradeWindow(validatingProfile);
             }
         }
 
