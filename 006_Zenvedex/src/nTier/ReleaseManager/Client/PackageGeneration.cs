@@ -155,7 +155,10 @@ namespace Zenvedex.nTier.ReleaseManager.Client
                     this.upgradeType = ReleaseEnums.UpgradeType.Generate;
                     // In the generate modes the package path box holds the download folder, taken
                     // from the profile.
-                    this.btnEditPackagePath.Text = this.selectedProfile.PackagePath;
+                    if (this.selectedProfile != null)
+                    {
+                        this.btnEditPackagePath.Text = this.selectedProfile.PackagePath;
+                    }
                 }
                 else
                 {
@@ -178,7 +181,10 @@ namespace Zenvedex.nTier.ReleaseManager.Client
                     this.btnEditPackagePath.Text = string.Empty;
                     this.lblPath.Text = "Package download Path:";
                     this.upgradeType = ReleaseEnums.UpgradeType.GenerateAndApply;
-                    this.btnEditPackagePath.Text = this.selectedProfile.PackagePath;
+                    if (this.selectedProfile != null)
+                    {
+                        this.btnEditPackagePath.Text = this.selectedProfile.PackagePath;
+                    }
                 }
             }
         }
