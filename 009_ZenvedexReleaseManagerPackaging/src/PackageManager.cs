@@ -171,6 +171,10 @@ namespace Zenvedex.ReleaseManager.Packaging
                     while ((theEntry = zipInStream.GetNextEntry()) != null)
                     {
                         String fileName = Path.GetFileName(theEntry.Name);
+                        if (fileName.Length == 0)
+                        {
+                            continue;
+                        }
                         var filePath = String.Format("{0}\\{1}", Path.GetDirectoryName(packagefilePath), fileName);
 
                         using (FileStream streamWriter = File.Create(filePath))

@@ -75,11 +75,22 @@ namespace Zenvedex.Tests
                 Directory.CreateDirectory(scripts);
                 string script = Path.Combine(scripts, "001_create.sql");
                 File.WriteAllText(script, "CREATE TABLE t (id int);");
+                // A nested zip made with a folder entry, as archive tools write them.
+                string nested = Path.Combine(scripts, "more.zip");
+                using (FileStream file = File.Create(nested))
+                using (ICSharpCode.SharpZipLib.Zip.ZipOutputStream zip = new ICSharpCode.SharpZipLib.Zip.ZipOutputStream(file))
+                {
+                    zip.PutNextEntry(new ICSharpCode.SharpZipLib.Zip.ZipEntry("sub/"));
+                    zip.PutNextEntry(new ICSharpCode.SharpZipLib.Zip.ZipEntry("sub/002_more.sql"));
+                    byte[] data = Encoding.UTF8.GetBytes("SELECT 1;");
+                    zip.Write(data, 0, data.Length);
+                    zip.Finish();
+                }
                 Guid id = Guid.NewGuid();
                 byte[] info = Encoding.UTF8.GetBytes("<Packages><Package><PackageID>" + id + "</PackageID><FromToRelease>7.1-7.3</FromToRelease></Package></Packages>");
                 string output = Path.Combine(folder.Path, "out");
 
-                Assert.True(PackageManager.Instance.CompressPackageFiles(output, id, "p.zip", new List<string> { folder.Path + "\\Scripts\\001_create.sql" }, info, PackageKey));
+                Assert.True(PackageManager.Instance.CompressPackageFiles(output, id, "p.zip", new List<string> { folder.Path + "\\Scripts\\001_create.sql", folder.Path + "\\Scripts\\more.zip" }, info, PackageKey));
                 string package = Path.Combine(output, "p.zip");
                 Assert.True(File.Exists(package));
 
@@ -92,6 +103,7 @@ namespace Zenvedex.Tests
                 string extract = Path.Combine(folder.Path, "extract");
                 Assert.True(PackageManager.Instance.DeCompressFiles(package, extract, PackageKey));
                 Assert.Equal("CREATE TABLE t (id int);", File.ReadAllText(Path.Combine(extract, "Scripts", "001_create.sql")));
+                Assert.Equal("SELECT 1;", File.ReadAllText(Path.Combine(extract, "Scripts", "002_more.sql")));
                 Assert.True(File.Exists(Path.Combine(extract, "PackageInfo.xml")));
             }
         }
