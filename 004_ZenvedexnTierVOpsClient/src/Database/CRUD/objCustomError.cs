@@ -21,6 +21,7 @@ namespace Zenvedex.nTier.VOps.Client.Database.CRUD
 		private ChangedPropertyCollection cpc;
 		private DateTime		_CreatedDate;
 		private Guid		_GUID;
+		private Guid		_storedGUID;
 		private string		_Usr;
 		private string		_ExtraDebugInfo;
 		private string		_Msg;
@@ -63,6 +64,7 @@ namespace Zenvedex.nTier.VOps.Client.Database.CRUD
 			// Assigned to the field, not the property, so the key is not recorded as a change and
 			// a later Commit does not put GUID in the SET list.
 			this._GUID = in_GUID ;
+			_storedGUID = in_GUID;
 
 			string strQuery = "SELECT [CreatedDate],[Usr],[ExtraDebugInfo],[Msg],[DBRelease],[ProgramName],[ProgramVersion] FROM [CustomError] WHERE [GUID] = @GUID;";
 			List<DbParameter> parameters = new List<DbParameter>();
@@ -168,7 +170,7 @@ namespace Zenvedex.nTier.VOps.Client.Database.CRUD
 			}
 
 			sb.Append("WHERE ");
-			sb.Append("[GUID] = @GUID;");
+			sb.Append("[GUID] = @WhereGUID;");
 
 			List<DbParameter> parameters = new List<DbParameter>();
 			
@@ -233,6 +235,10 @@ namespace Zenvedex.nTier.VOps.Client.Database.CRUD
 			pkGUID.ParameterName = "@GUID";
 			pkGUID.Value = GUID;
 			parameters.Add( pkGUID );
+			DbParameter whereGUID = DatabaseFactory.Instance.CreateParameter();
+			whereGUID.ParameterName = "@WhereGUID";
+			whereGUID.Value = _storedGUID;
+			parameters.Add( whereGUID );
 
 			DbConnection cn;
 
@@ -255,6 +261,7 @@ namespace Zenvedex.nTier.VOps.Client.Database.CRUD
 				throw new InvalidLookupException("CustomError");
 			// Reset state
 			cpc.Clear();
+			_storedGUID = GUID;
 		}
 
 		// Insert new object
@@ -375,6 +382,7 @@ namespace Zenvedex.nTier.VOps.Client.Database.CRUD
 
 			// Reset state
 			cpc.Clear();
+			_storedGUID = GUID;
 
 			// Set only after the insert returns, so a failed insert leaves the object new with its
 			// changes still pending.
