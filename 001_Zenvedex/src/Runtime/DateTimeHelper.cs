@@ -162,8 +162,8 @@ namespace Zenvedex.Runtime
 				sb.Append(splits[i]);
 				sb.Append(@">");
 
-				// Day and month require exactly two digits, while the year takes two to four.
-				if (splits[i] == dayGroup || splits[i] == monthGroup) sb.Append(@"\d{2})");
+				// Day and month take one or two digits, while the year takes two to four.
+				if (splits[i] == dayGroup || splits[i] == monthGroup) sb.Append(@"\d{1,2})");
 				else sb.Append(@"\d{2,4})");
 
 				// The separator is optional, so compact input like "050324" also matches.
@@ -376,9 +376,8 @@ namespace Zenvedex.Runtime
 		public static bool ValidateDayMonthYearTimeString(string text, ref string textObject, ref DateTime dateTimeObject, bool acceptsTime, CultureInfo myCulture) {
 			Regex baseRegex;
 			if (acceptsTime) {
-				// The time part requires at least one whitespace after the year, but the time
-				// itself is optional.
-				baseRegex = new Regex(@"(?<day>\d{1,2})(\s*)(?<month>JAN|FEB|MAR|APR|MAY|JUN|JUL|AUG|SEP|OCT|NOV|DEC)(\s*)(?<year>(\d{4})|(\d{2}))(\s+)(?<time>(\d{1,2}:\d{2}|\d{1,4}))?", RegexOptions.IgnoreCase);
+				// The time part, whitespace and time together, is optional.
+				baseRegex = new Regex(@"(?<day>\d{1,2})(\s*)(?<month>JAN|FEB|MAR|APR|MAY|JUN|JUL|AUG|SEP|OCT|NOV|DEC)(\s*)(?<year>(\d{4})|(\d{2}))((\s+)(?<time>(\d{1,2}:\d{2}|\d{1,4})))?", RegexOptions.IgnoreCase);
 			} else {
 				baseRegex = new Regex(@"(?<day>\d{1,2})(\s*)(?<month>JAN|FEB|MAR|APR|MAY|JUN|JUL|AUG|SEP|OCT|NOV|DEC)(\s*)(?<year>(\d{4})|(\d{2}))", RegexOptions.IgnoreCase);
 			}
