@@ -13,13 +13,13 @@ namespace Zenvedex.Config.Obsolete
         {
             // An explicitly assigned connection takes precedence over Logon.SqlConnection.
             get { if (sql_conn != null) return sql_conn; return Logon.SqlConnection; }
-            set { sql_conn = value; connection = SQL_conn; }
+            set { sql_conn = value; }
         }
 
         /// <summary>
-        /// Captured during static initialisation and replaced by each assignment of SQL_conn.
+        /// Reads SQL_conn on every use, so the logon connection is found once it exists.
         /// </summary>
-        protected static SqlConnection connection = SQL_conn;
+        protected static SqlConnection connection { get { return SQL_conn; } set { SQL_conn = value; } }
 
         public ConfigurationData()
         {

@@ -20,8 +20,8 @@ namespace Zenvedex.Config.Obsolete
         {
             if (ConfigData == null)
             {
-                // The constructor creates a configurationSet, but GetConfigData creates a plain
-                // DataSet if it is accessed first. Which type exists depends on call order.
+                // The constructor and GetConfigData both create a configurationSet, whichever runs
+                // first.
                 ConfigData = new configurationSet();
                 ConfigData.Locale = CultureInfo.InvariantCulture;
             }
@@ -33,7 +33,7 @@ namespace Zenvedex.Config.Obsolete
             {
                 if (ConfigData == null)
                 {
-                    ConfigData = new DataSet();
+                    ConfigData = new configurationSet();
                     ConfigData.Locale = CultureInfo.InvariantCulture;
                 }
                 return ConfigData;
