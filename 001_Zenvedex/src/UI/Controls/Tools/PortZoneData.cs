@@ -103,7 +103,9 @@ namespace Zenvedex.UI.Controls.Tools {
                     reader.Close();
                     command.CommandText = "execute ssl_TankGetAutoZone @patternone";
                     command.Parameters.AddWithValue("@patternone", searchPattern.Trim());
-                    reader = command.ExecuteReader(CommandBehavior.SingleResult);
+                    using (new ApplicationRoles(command.Connection)) {
+                        reader = command.ExecuteReader(CommandBehavior.SingleResult);
+                    }
 
                     if (reader.HasRows) {
                         while (reader.Read()) {
