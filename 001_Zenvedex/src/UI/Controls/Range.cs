@@ -168,7 +168,7 @@ namespace Zenvedex.UI.Controls
         /// </summary>
         public void C1EditorInitialize(object value, System.Collections.IDictionary editorAttributes)
         {
-            this.Text = value.ToString();
+            this.Text = Convert.ToString(value);
             this.ResetAndPrefill();
         }
 

@@ -775,7 +775,7 @@ namespace Zenvedex.UI.Controls
 
         public virtual void C1EditorInitialize(object value, System.Collections.IDictionary editorAttributes)
         {
-            this.Text = value.ToString();
+            this.Text = Convert.ToString(value);
         }
 
         /// <summary>

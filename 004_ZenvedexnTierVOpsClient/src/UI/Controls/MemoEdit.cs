@@ -136,7 +136,7 @@ namespace Zenvedex.nTier.VOps.Client.UI.Controls
 
 		public virtual void C1EditorInitialize(object value, System.Collections.IDictionary editorAttributes)
 			{
-			Text = value.ToString();
+			Text = Convert.ToString(value);
 			}
 
 		public virtual bool C1EditorKeyDownFinishEdit(KeyEventArgs e)

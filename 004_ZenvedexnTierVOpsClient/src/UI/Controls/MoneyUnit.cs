@@ -346,7 +346,7 @@ namespace Zenvedex.nTier.VOps.Client.UI.Controls
         public void C1EditorInitialize(object value, IDictionary editorAttributes)
         {
             // Text is set before ResetAndPrefill runs.
-            this.Text = value.ToString();            
+            this.Text = Convert.ToString(value);            
             ResetAndPrefill();
         }
 

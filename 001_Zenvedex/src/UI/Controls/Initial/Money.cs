@@ -403,13 +403,13 @@ namespace Zenvedex.UI.Controls.Initial
 		}
 
 		/// <summary>
-		/// The value must not be null, and should be in the form the Text getter writes.
+		/// The value should be in the form the Text getter writes; null clears both parts.
 		/// </summary>
 		public void C1EditorInitialize(object value, System.Collections.IDictionary editorAttributes)
 		{
 			
 			// set the value displayed by the editor control
-			this.Text = value.ToString();
+			this.Text = Convert.ToString(value);
 
 		}
 
