@@ -122,7 +122,7 @@ namespace Zenvedex.nTier.VOps.Client.Data
 
         public object Clone()
         {
-            return this;
+            return this.MemberwiseClone();
         }
 
         public object Clone(bool Deep)
