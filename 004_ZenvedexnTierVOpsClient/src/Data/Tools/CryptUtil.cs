@@ -45,7 +45,7 @@ namespace Zenvedex.nTier.VOps.Client.Data.Tools
         [DllImport("crypt32.dll", SetLastError = true, CharSet = System.Runtime.InteropServices.CharSet.Auto)]
         private static extern bool CryptUnprotectData(
                                                      ref DATA_BLOB pCipherText,
-                                                     ref String pszDescription,
+                                                     IntPtr ppszDescription,
                                                      ref DATA_BLOB pEntropy,
                                                      IntPtr pReserved,
                                                      ref CRYPTPROTECT_PROMPTSTRUCT pPrompt,
@@ -229,10 +229,9 @@ namespace Zenvedex.nTier.VOps.Client.Data.Tools
                     if (!err)
                     {
                         Int32 dwFlags = CRYPTPROTECT_UI_FORBIDDEN | CRYPTPROTECT_LOCAL_MACHINE;
-                        string szDescript = string.Empty;
 
                         err = !CryptUnprotectData(ref dbIn,
-                                                  ref szDescript,
+                                                  IntPtr.Zero,
                                                   ref dbRandom,
                                                   IntPtr.Zero,
                                                   ref ps,
