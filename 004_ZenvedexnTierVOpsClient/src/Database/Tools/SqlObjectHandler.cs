@@ -130,6 +130,7 @@ namespace Zenvedex.nTier.VOps.Client.Database.Tools
             {
                 return;
             }
+            obj.handled = true;
 
             // Any queued save whose Children include this object's type is a parent, so it is
             // written first, recursively.
@@ -213,6 +214,7 @@ namespace Zenvedex.nTier.VOps.Client.Database.Tools
 
         private static void DeleteSqlObject(CommitObject obj, DbCommand cmdWithTransactoin, List<CommitObject> objDeleted, IProgressable progressable)
         {
+            obj.handled = true;
             // Any queued delete whose Parents include this object's type is a child, so it is
             // removed first.
             foreach (CommitObject currentObject in objectsToCommit)
