@@ -53,17 +53,19 @@ namespace Zenvedex.Data.Types {
 
 				//Get the connection object used by the command.
 				SqlConnection conn = cmd.Connection;
+				SqlDataReader rdr = null;
+				bool openedHere = conn.State != ConnectionState.Open;
 
 				try {
 					//Open the connection to the database.
-					conn.Open();
+					if(openedHere) conn.Open();
 
 					// The security context must be applied after Open and before the query runs.
 					SecurityContextManager.SetSecurityContext(conn, Logon.SecurityContext);
 
 					using(new ApplicationRoles(conn)) {
 						//Execute and store the results of our query into our reader data source.
-						SqlDataReader rdr = cmd.ExecuteReader();
+						rdr = cmd.ExecuteReader();
 						// Add throws on a duplicate Code, and the flag below is still set, so
 						// later calls keep the partial table and do not retry.
 						currencytable.Clear();
@@ -92,9 +94,10 @@ namespace Zenvedex.Data.Types {
 						}//If_End:HasRows
 					}
 				} finally {
-					// The connection is closed even if the query fails, but instanced is then left
-					// false, so the next call retries.
-					cmd.Connection.Close();
+					// The connection is closed even if the query fails, if opened here, but instanced
+					// is then left false, so the next call retries.
+					if(rdr != null) rdr.Close();
+					if(openedHere) cmd.Connection.Close();
 				}
 			}//If_End:instanced
 			// This line is reached only on success, since an exception skips it.
