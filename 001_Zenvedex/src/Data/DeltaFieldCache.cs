@@ -275,7 +275,14 @@ namespace Zenvedex.Data
         /// </summary>
         ~DeltaFieldCache()
         {
-            SaveCache();
+            try
+            {
+                SaveCache();
+            }
+            catch (Exception)
+            {
+                // nothing can be reported from the finalizer thread; the rows stay unsaved.
+            }
         }
 
         /// <summary>
