@@ -61,7 +61,9 @@ namespace Zenvedex.Config
 			{
 				// Numbers are formatted with the current culture; for ordinary integers this gives
 				// plain digits that LoadFormPosition can parse back.
-				string sPosition = String.Format ("{0};{1};{2};{3}", form.Location.X, form.Location.Y, form.Size.Width, form.Size.Height);
+				// A minimized form reports placeholder bounds, so its normal bounds are stored instead.
+				Rectangle bounds = form.WindowState == FormWindowState.Minimized ? form.RestoreBounds : form.Bounds;
+				string sPosition = String.Format ("{0};{1};{2};{3}", bounds.X, bounds.Y, bounds.Width, bounds.Height);
 
 				config.SetUserSetting(sAppName, username, @"FormPositions", sPosition);
 			}
