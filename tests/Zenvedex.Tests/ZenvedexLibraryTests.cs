@@ -796,7 +796,7 @@ namespace Zenvedex.Tests
             Assert.True(OpenDateRangeHelper.ValidateSemiLaidup("SEMI LAID UP", ref start, ref end));
             Assert.Equal(start.AddDays(30), end);
 
-            // The year is the 11 month calendar's (ZenvedexMendTests checks it).
+            // The year is the 11 month calendar's (ZenvedexEditorTests checks it).
             Assert.True(OpenDateRangeHelper.ValidateMonthPeriod("fh mar", ref start, ref end));
             Assert.Equal(new DateTime(start.Year, 3, 1), start);
             Assert.Equal(new DateTime(start.Year, 3, 15), end);

@@ -17,8 +17,8 @@ using Zenvedex.nTier.VOps.Shared;
 
 namespace Zenvedex.Tests
 {
-    /// <summary>Mends in 003 Framework.Shared and 005 VOps.Shared.</summary>
-    public class FrameworkSharedMendTests
+    /// <summary>003 Framework.Shared and 005 VOps.Shared: user configuration, object cloning, helpers, log footer and folders.</summary>
+    public class SharedHelperTests
     {
         private class ReleaseUserConfiguration : UserConfigurationBase
         {
@@ -49,11 +49,11 @@ namespace Zenvedex.Tests
                 user.RefreshConfiguration();
                 config.SetString("Theme", "Green");
                 Assert.Contains("Theme=\"Green\"", File.ReadAllText(file));
-                IConfiguration form = user.CreateUserCustomConfiguration("MendVoyage");
-                user.RefreshUserCustomConfiguration("MendVoyage");
+                IConfiguration form = user.CreateUserCustomConfiguration("TestVoyage");
+                user.RefreshUserCustomConfiguration("TestVoyage");
                 form.SetString("FormPosition", "max");
-                user.UnloadUserCustomConfiguration("MendVoyage");
-                Assert.Contains("FormPosition=\"max\"", File.ReadAllText(folder.File("MendVoyage.xml")));
+                user.UnloadUserCustomConfiguration("TestVoyage");
+                Assert.Contains("FormPosition=\"max\"", File.ReadAllText(folder.File("TestVoyage.xml")));
             }
         }
 

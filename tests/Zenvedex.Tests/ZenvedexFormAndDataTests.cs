@@ -28,8 +28,8 @@ using V = Zenvedex.nTier.VOps.Client;
 
 namespace Zenvedex.Tests
 {
-    /// <summary>Mends of 001 (second half) and their 004 twins, on the virtual screen.</summary>
-    public class ZenvedexLibraryMendTests
+    /// <summary>001's dialogs, forms and data, and their 004 twins, on the virtual screen.</summary>
+    public class ZenvedexFormAndDataTests
     {
         /// <summary>Runs the action and returns the owner of the message box it opens, answered OK.</summary>
         private static Form OwnerOfBox(Action show)
@@ -57,8 +57,8 @@ namespace Zenvedex.Tests
         [Fact]
         public void DialogsOwnTheirMessageBoxesAndCloseWithoutAnApplicationName()
         {
-            ZenvedexDialogBase dialog = new ZenvedexDialogBase { AppName = "MendDialog" + Guid.NewGuid().ToString("N") };
-            V.UI.Dialogs.ZenvedexDialogBase vops = new V.UI.Dialogs.ZenvedexDialogBase { AppName = "MendDialog" + Guid.NewGuid().ToString("N") };
+            ZenvedexDialogBase dialog = new ZenvedexDialogBase { AppName = "TestDialog" + Guid.NewGuid().ToString("N") };
+            V.UI.Dialogs.ZenvedexDialogBase vops = new V.UI.Dialogs.ZenvedexDialogBase { AppName = "TestDialog" + Guid.NewGuid().ToString("N") };
             dialog.Show();
             vops.Show();
             Screen.Pump();
@@ -81,7 +81,7 @@ namespace Zenvedex.Tests
         [Fact]
         public void AUserControlShownInADialogTwiceSurvivesAndKeepsItsBorder()
         {
-            ZenvedexUserControl panel = new ZenvedexUserControl { Name = "MendPanel" + Guid.NewGuid().ToString("N"), Heading = "Cargo", Size = new Size(300, 120) };
+            ZenvedexUserControl panel = new ZenvedexUserControl { Name = "TestPanel" + Guid.NewGuid().ToString("N"), Heading = "Cargo", Size = new Size(300, 120) };
             for (int i = 0; i < 2; i++)
             {
                 Screen.WithModal(() => ZenvedexDialogBase.ShowUserControl(null, panel), form => Screen.Named<SimpleButton>(form, "simpleButtonOK").PerformClick());
@@ -354,8 +354,8 @@ namespace Zenvedex.Tests
         public void TheSavedLogReportKeepsEveryLetter()
         {
             DefaultLogReport report = new DefaultLogReport();
-            report.LogItems.Add(new DefaultLogger.DefaultLogItem(new DateTime(2024, 3, 5), "MendTest", "Zahlung an Müller", LogType.Warning));
-            using (UnhandledExceptionEmailDialog dialog = new UnhandledExceptionEmailDialog(report) { AppName = "MendReport" })
+            report.LogItems.Add(new DefaultLogger.DefaultLogItem(new DateTime(2024, 3, 5), "TestSource", "Zahlung an Müller", LogType.Warning));
+            using (UnhandledExceptionEmailDialog dialog = new UnhandledExceptionEmailDialog(report) { AppName = "TestReport" })
             {
                 Assert.Equal("Zahlung an Müller", VOpsClientTests.DesktopLogReportMessage(
                     () => Screen.WithModal(() => dialog.ShowDialog(), window => Screen.Named<SimpleButton>(window, "simpleButtonOK").PerformClick())));

@@ -23,7 +23,7 @@ using Setting = Zenvedex.nTier.VOps.Shared.ConfigSettingEnums.SSLUserConfigSetti
 namespace Zenvedex.Tests
 {
     /// <summary>002 Framework.Client's screens as ShowAsWindow shows them (grid, close and save, search, documents, manage and main screens), mandatory labels, and 004's start-up settings.</summary>
-    public class FrameworkClientMendTests
+    public class FrameworkClientScreenTests
     {
         public class PaymentDTO : DTOBase
         {

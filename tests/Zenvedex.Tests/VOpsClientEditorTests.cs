@@ -26,8 +26,8 @@ using V = Zenvedex.nTier.VOps.Client.UI.Controls;
 
 namespace Zenvedex.Tests
 {
-    /// <summary>004 VOps.Client after its mends: commit queue, dates, versions, settings, editors, dialogs.</summary>
-    public class VOpsClientMendTests
+    /// <summary>004 VOps.Client: commit queue, dates, versions, settings, editors, dialogs.</summary>
+    public class VOpsClientEditorTests
     {
 
         /// <summary>004's record, written to the client database's customerror table through the factory's helper.</summary>
@@ -118,7 +118,7 @@ namespace Zenvedex.Tests
 
         private class UserSettings : VOpsUserConfigurationBase
         {
-            public UserSettings() : base(null, "VOpsMendTests") { }
+            public UserSettings() : base(null, "VOpsEditorTests") { }
         }
 
         [Fact]

@@ -22,8 +22,8 @@ using ZvxComboBox = Zenvedex.UI.Controls.ComboBox;
 
 namespace Zenvedex.Tests
 {
-    /// <summary>Mended faults of 001's first half and their 004 twins, on the virtual screen.</summary>
-    public class ZenvedexMendTests
+    /// <summary>001's controls, editors and data, and their 004 twins, on the virtual screen.</summary>
+    public class ZenvedexEditorTests
     {
         [Fact]
         public void LaycanDatesABareFromDayInTheToMonthAndIsValidOnlyForDates()
@@ -65,32 +65,32 @@ namespace Zenvedex.Tests
             Assert.All(equal, value => Assert.Contains(value, set));
         }
 
-        public class MendCargo
+        public class TestCargo
         {
             public string Name { get; set; }
         }
 
-        public class MendShip
+        public class TestShip
         {
-            public readonly List<MendCargo> Cargo = new List<MendCargo>();
-            public List<MendCargo> MendShipID_MendCargo_list { get { return Cargo; } }
-            public void MendShipID_MendCargo_list_add(MendCargo cargo) { Cargo.Add(cargo); }
-            public void MendShipID_MendCargo_list_remove(MendCargo cargo) { Cargo.Remove(cargo); }
+            public readonly List<TestCargo> Cargo = new List<TestCargo>();
+            public List<TestCargo> TestShipID_TestCargo_list { get { return Cargo; } }
+            public void TestShipID_TestCargo_list_add(TestCargo cargo) { Cargo.Add(cargo); }
+            public void TestShipID_TestCargo_list_remove(TestCargo cargo) { Cargo.Remove(cargo); }
         }
 
         private class CargoEditor : ZenvedexDataControl
         {
             public readonly List<object> Read = new List<object>();
-            protected internal override Type EditValueObjectType { get { return typeof(MendCargo); } }
+            protected internal override Type EditValueObjectType { get { return typeof(TestCargo); } }
             protected override void ReadValues(object obj) { Read.Add(obj); }
             protected override void WriteValues(object obj) { }
-            public static void Merge(object parent, BindingSource source) { MergeDataList<MendCargo>(parent, source); }
+            public static void Merge(object parent, BindingSource source) { MergeDataList<TestCargo>(parent, source); }
         }
 
         private class VCargoEditor : VData.ZenvedexDataControl
         {
             public readonly List<object> Read = new List<object>();
-            protected override Type EditValueObjectType { get { return typeof(MendCargo); } }
+            protected override Type EditValueObjectType { get { return typeof(TestCargo); } }
             protected override void ReadValues(object obj) { Read.Add(obj); }
             protected override void WriteValues(object obj) { }
         }
@@ -98,8 +98,8 @@ namespace Zenvedex.Tests
         [Fact]
         public void DataControlsGetTheListAndTheBindingSourceCreatesItems()
         {
-            MendShip ship = new MendShip();
-            ship.Cargo.Add(new MendCargo { Name = "Ore" });
+            TestShip ship = new TestShip();
+            ship.Cargo.Add(new TestCargo { Name = "Ore" });
             CargoEditor editor = new CargoEditor();
             VCargoEditor twin = new VCargoEditor();
             using (Form form = VOpsClientTests.ShowAll(editor, twin))
@@ -110,11 +110,11 @@ namespace Zenvedex.Tests
                 Assert.Same(ship.Cargo, Assert.Single(twin.Read));
             }
 
-            ZenvedexBindingSource source = new ZenvedexBindingSource { DataSource = typeof(MendCargo) };
+            ZenvedexBindingSource source = new ZenvedexBindingSource { DataSource = typeof(TestCargo) };
             CargoEditor.Merge(ship, source);
-            Assert.IsType<MendCargo>(source.AddNew());
+            Assert.IsType<TestCargo>(source.AddNew());
             Assert.Equal(2, ship.Cargo.Count);
-            Assert.IsType<MendCargo>(new ZenvedexBindingSource { DataSource = new List<MendCargo>() }.AddNew());
+            Assert.IsType<TestCargo>(new ZenvedexBindingSource { DataSource = new List<TestCargo>() }.AddNew());
         }
 
         private class TypedCombo : ZvxComboBox
@@ -177,9 +177,9 @@ namespace Zenvedex.Tests
                 config.SetSystemSetting("Logger", "LogOutputFlags", "4");
                 try
                 {
-                    File.WriteAllText(folder.File("Mend.log.xml"), "<Mend><e DateTime=\"2024-01-10T10:00:00\" LogType=\"Debug\" Message=\"jan\"/>"
+                    File.WriteAllText(folder.File("Test.log.xml"), "<Test><e DateTime=\"2024-01-10T10:00:00\" LogType=\"Debug\" Message=\"jan\"/>"
                         + "<e DateTime=\"2024-03-10T10:00:00\" LogType=\"Error\" Message=\"mar\"/><e DateTime=\"2024-03-12T10:00:00\" LogType=\"Warning\" Message=\"mar warning\"/>"
-                        + "<e DateTime=\"2024-06-10T10:00:00\" LogType=\"Error\" Message=\"jun\"/></Mend>");
+                        + "<e DateTime=\"2024-06-10T10:00:00\" LogType=\"Error\" Message=\"jun\"/></Test>");
                     Zenvedex.Logging.DefaultLogReport report = new Zenvedex.Logging.DefaultLogReport();
                     report.RunReport(new DateTime(2024, 3, 1), new DateTime(2024, 3, 31), (uint)Zenvedex.Logging.LogType.Error);
                     Assert.Equal(new[] { "mar" }, report.LogItems.Select(i => i.Message));
