@@ -35,11 +35,11 @@ namespace Zenvedex.ReleaseManager.Cryptography
             try
             {
                 byte[] encrypted;
-                using (AesManaged tdes = new AesManaged())
+                using (AesManaged aes = new AesManaged())
                 {
-                    tdes.Key = Key;
-                    tdes.IV = IV;
-                    ICryptoTransform encryptor = tdes.CreateEncryptor(tdes.Key, tdes.IV);
+                    aes.Key = Key;
+                    aes.IV = IV;
+                    ICryptoTransform encryptor = aes.CreateEncryptor(aes.Key, aes.IV);
                     using (MemoryStream msEncrypt = new MemoryStream())
                     {
                         using (CryptoStream csEncrypt = new CryptoStream(msEncrypt, encryptor, CryptoStreamMode.Write))
@@ -77,11 +77,11 @@ namespace Zenvedex.ReleaseManager.Cryptography
             {
                 string value = null;
                 byte[] bytesOfValue = System.Convert.FromBase64String(cipherText);
-                using (AesManaged tdes = new AesManaged())
+                using (AesManaged aes = new AesManaged())
                 {
-                    tdes.Key = Key;
-                    tdes.IV = IV;
-                    ICryptoTransform decryptor = tdes.CreateDecryptor(tdes.Key, tdes.IV);
+                    aes.Key = Key;
+                    aes.IV = IV;
+                    ICryptoTransform decryptor = aes.CreateDecryptor(aes.Key, aes.IV);
                     using (MemoryStream msDecrypt = new MemoryStream(bytesOfValue))
                     {
                         using (CryptoStream csDecrypt = new CryptoStream(msDecrypt, decryptor, CryptoStreamMode.Read))

@@ -31,8 +31,8 @@ namespace Zenvedex.ReleaseManager.Packaging
                 }
                 // The output path is joined with a backslash, so packageName must be a bare file
                 // name.
-                using (FileStream fso = File.Create(String.Format("{0}\\{1}", packageOutputPath, packageName)))
-                using (ZipOutputStream zipOutStream = new ZipOutputStream(fso))
+                using (FileStream zipFileStream = File.Create(String.Format("{0}\\{1}", packageOutputPath, packageName)))
+                using (ZipOutputStream zipOutStream = new ZipOutputStream(zipFileStream))
                 {
                     zipOutStream.SetLevel(9);
                     var buffer = new byte[4096];
@@ -83,8 +83,8 @@ namespace Zenvedex.ReleaseManager.Packaging
             try
             {
                 ZipEntry theEntry;
-                using (FileStream fso = File.OpenRead(packagePath))
-                using (ZipInputStream zipInStream = new ZipInputStream(fso))
+                using (FileStream zipFileStream = File.OpenRead(packagePath))
+                using (ZipInputStream zipInStream = new ZipInputStream(zipFileStream))
                 {
                     zipInStream.Password = packageExtractPassword;
                     while ((theEntry = zipInStream.GetNextEntry()) != null)
@@ -164,8 +164,8 @@ namespace Zenvedex.ReleaseManager.Packaging
         {
             try
             {
-                using (FileStream fso = File.OpenRead(packagefilePath))
-                using (ZipInputStream zipInStream = new ZipInputStream(fso))
+                using (FileStream zipFileStream = File.OpenRead(packagefilePath))
+                using (ZipInputStream zipInStream = new ZipInputStream(zipFileStream))
                 {
                     ZipEntry theEntry;
                     while ((theEntry = zipInStream.GetNextEntry()) != null)
@@ -232,8 +232,8 @@ namespace Zenvedex.ReleaseManager.Packaging
                 if (File.Exists(filePath))
                 {
                     ZipEntry theEntry;
-                    using (FileStream fso = File.OpenRead(filePath))
-                    using (ZipInputStream zipInStream = new ZipInputStream(fso))
+                    using (FileStream zipFileStream = File.OpenRead(filePath))
+                    using (ZipInputStream zipInStream = new ZipInputStream(zipFileStream))
                     {
                         zipInStream.Password = packageExtractPassword;
                         using (FileStream fileStream = new FileStream(filePath, FileMode.Open,

@@ -622,9 +622,9 @@ namespace Zenvedex.Logging
                     XmlNode stNode = doc.CreateNode(XmlNodeType.Element, "StackTrace", doc.NamespaceURI);
                     // The cast means every entry in StackTrace must be a DefaultStackTraceItem.
                     // Any other IStackTraceItem makes this throw.
-                    foreach (DefaultStackTraceItem curSti in this.StackTrace)
+                    foreach (DefaultStackTraceItem stackTraceItem in this.StackTrace)
                     {
-                        stNode.AppendChild(curSti.SaveToXML(doc));
+                        stNode.AppendChild(stackTraceItem.SaveToXML(doc));
                     }
                     node.AppendChild(stNode);
                 }

@@ -44,7 +44,7 @@ namespace Zenvedex.nTier.VOps.Client.Config {
     /// <param name="keyValuePairs">The key value pairs.</param>
     public static CommandLineInstance CreateInstance(params object[] keyValuePairs) {
       // This instance ignores the real command line and holds only the given pairs.
-      CommandLineInstance clm = new CommandLineInstance(true);
+      CommandLineInstance instance = new CommandLineInstance(true);
       for (int i = 0; i < keyValuePairs.Length; i += 2) {
         // Keys go to upper case. A key that is already present makes Add throw.
         string key = (keyValuePairs[i]).ToString().Trim().ToUpper();
@@ -54,9 +54,9 @@ namespace Zenvedex.nTier.VOps.Client.Config {
         if ((i + 1) != keyValuePairs.Length && keyValuePairs[i + 1] != null) {
           value = keyValuePairs[i + 1].ToString().Trim().ToUpper();
         }
-        clm.CommandInput.Add(key, value);
+        instance.CommandInput.Add(key, value);
       }
-      return clm;
+      return instance;
     }
     #endregion
 

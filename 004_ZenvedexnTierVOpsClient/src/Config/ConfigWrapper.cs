@@ -354,18 +354,18 @@ namespace Zenvedex.nTier.VOps.Client.Config
     {
       if (subCategories != null)
       {
-        XmlNode nUgh;
+        XmlNode childNode;
         foreach (string s in subCategories)
         {
           // Each subcategory goes one level deeper. Missing levels are created and existing ones
           // reused, so {"window", "main"} ends up at <current>/window/main.
-          nUgh = nCurrent.SelectSingleNode("./" + s);
-          if (nUgh == null)
+          childNode = nCurrent.SelectSingleNode("./" + s);
+          if (childNode == null)
           {
-            nUgh = doc.CreateNode(XmlNodeType.Element, s.Trim(), doc.NamespaceURI);
-            nCurrent.AppendChild(nUgh);
+            childNode = doc.CreateNode(XmlNodeType.Element, s.Trim(), doc.NamespaceURI);
+            nCurrent.AppendChild(childNode);
           }
-          nCurrent = nUgh;
+          nCurrent = childNode;
         }
       }
 

@@ -339,17 +339,17 @@ namespace Zenvedex.nTier.VOps.Client.Data
 						if (this.orderByCols != null)
 						{
 							// add any addititional orderby columns (that are not already added)
-							foreach (string oby in orderByCols)
+							foreach (string orderByColumn in orderByCols)
 							{
-								if ((!String.IsNullOrEmpty(oby)) &&
-									(String.Compare(oby, codeColumnName, true, System.Globalization.CultureInfo.InvariantCulture) != 0) &&
-									(String.Compare(oby, decodeColumnName, true, System.Globalization.CultureInfo.InvariantCulture) != 0))
+								if ((!String.IsNullOrEmpty(orderByColumn)) &&
+									(String.Compare(orderByColumn, codeColumnName, true, System.Globalization.CultureInfo.InvariantCulture) != 0) &&
+									(String.Compare(orderByColumn, decodeColumnName, true, System.Globalization.CultureInfo.InvariantCulture) != 0))
 								{
 									sqlQuery.Append(", ");
 									sqlQuery.Append("[");
 									sqlQuery.Append(tableName);
 									sqlQuery.Append("].[");
-									sqlQuery.Append(oby);
+									sqlQuery.Append(orderByColumn);
 									sqlQuery.Append("]");
 								}
 							}
@@ -546,17 +546,17 @@ namespace Zenvedex.nTier.VOps.Client.Data
 						if (this.orderByCols != null)
 						{
 							// add any addititional orderby columns (that are not already added)
-							foreach (string oby in orderByCols)
+							foreach (string orderByColumn in orderByCols)
 							{
-								if ((!String.IsNullOrEmpty(oby)) &&
-									(String.Compare(oby, codeColumnName, true, System.Globalization.CultureInfo.InvariantCulture) != 0) &&
-									(String.Compare(oby, decodeColumnName, true, System.Globalization.CultureInfo.InvariantCulture) != 0))
+								if ((!String.IsNullOrEmpty(orderByColumn)) &&
+									(String.Compare(orderByColumn, codeColumnName, true, System.Globalization.CultureInfo.InvariantCulture) != 0) &&
+									(String.Compare(orderByColumn, decodeColumnName, true, System.Globalization.CultureInfo.InvariantCulture) != 0))
 								{
 									sqlQuery.Append(", ");
 									sqlQuery.Append("[");
 									sqlQuery.Append(tableName);
 									sqlQuery.Append("].[");
-									sqlQuery.Append(oby);
+									sqlQuery.Append(orderByColumn);
 									sqlQuery.Append("]");
 								}
 							}

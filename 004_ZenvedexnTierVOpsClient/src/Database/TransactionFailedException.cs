@@ -66,9 +66,9 @@ namespace Zenvedex.nTier.VOps.Client.Database
       {
         // The email dialog receives the current log report and is only shown when the user answers
         // Yes.
-        UnhandledExceptionEmailDialog hed = new UnhandledExceptionEmailDialog(logger.CreateLogReport ());
-        hed.AppName = "TransactionFailedException";
-        hed.ShowDialog();
+        UnhandledExceptionEmailDialog dialog = new UnhandledExceptionEmailDialog(logger.CreateLogReport ());
+        dialog.AppName = "TransactionFailedException";
+        dialog.ShowDialog();
       }
     }
   }

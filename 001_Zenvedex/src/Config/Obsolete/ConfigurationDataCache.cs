@@ -43,15 +43,15 @@ namespace Zenvedex.Config.Obsolete
 
         public static bool GetStoredProcResultBool(string execstr, params SqlParameter[] pars)
         {
-            int toret;
+            int result;
             // Uses the shared static connection, so the same one-open-at-a-time rule applies.
             SqlCommand query = new SqlCommand(execstr, connection);
-            SqlConnection thecon = query.Connection;
+            SqlConnection queryConnection = query.Connection;
             try
             {
-                thecon.Open();
-                SecurityContextManager.SetSecurityContext(thecon, Logon.SecurityContext);
-                using (new ApplicationRoles(thecon))
+                queryConnection.Open();
+                SecurityContextManager.SetSecurityContext(queryConnection, Logon.SecurityContext);
+                using (new ApplicationRoles(queryConnection))
                 {
                     // Parameters are added after the open, while still inside the role scope. A
                     // SqlParameter already owned by another command throws.
@@ -61,7 +61,7 @@ namespace Zenvedex.Config.Obsolete
                     }
                     // The cast requires the first column to be an int. A NULL or empty result, or
                     // another type, throws.
-                    toret = (int)query.ExecuteScalar();
+                    result = (int)query.ExecuteScalar();
                 }
             }
             finally
@@ -69,12 +69,12 @@ namespace Zenvedex.Config.Obsolete
                 query.Connection.Close();
             }
             // Only a result of exactly 1 counts as true.
-            return (toret == 1);
+            return (result == 1);
         }
 
         public static Object GetResultObjectWithReturnParamter(SqlCommand commandIn, string returnParameter)
         {
-            object toret;
+            object result;
             // Opens whatever connection the caller's command carries, not necessarily the shared
             // one.
             SqlConnection dbcon = commandIn.Connection;
@@ -87,7 +87,7 @@ namespace Zenvedex.Config.Obsolete
                     commandIn.ExecuteNonQuery();
                     // Returns the raw value, so a database NULL comes back as DBNull.Value, not
                     // null.
-                    toret = commandIn.Parameters[returnParameter].Value;
+                    result = commandIn.Parameters[returnParameter].Value;
                 }
             }
             finally
@@ -95,7 +95,7 @@ namespace Zenvedex.Config.Obsolete
                 commandIn.Connection.Close();
             }
 
-            return toret;
+            return result;
         }
 
 
@@ -119,9 +119,9 @@ namespace Zenvedex.Config.Obsolete
                     // null, and a NULL cell gives DBNull.Value.
                     if (reader.Read())
                     {
-                        object toret = reader.GetValue(0);
+                        object result = reader.GetValue(0);
                         reader.Close();
-                        return toret;
+                        return result;
                     }
                     reader.Close();
 

@@ -35,13 +35,13 @@ namespace Zenvedex.Data.Types
             {
                 return false;
             }
-            PortZoneValue ormTemp = (PortZoneValue)obj;
+            PortZoneValue other = (PortZoneValue)obj;
             // Plain string equality, so this is case-sensitive, unlike LaytimeShincShexValue.
-            if((this.position != ormTemp.position))
+            if((this.position != other.position))
             {
                 return (false);
             }
-            if((this.zone != ormTemp.zone))
+            if((this.zone != other.zone))
             {
                 return (false);
             }

@@ -233,17 +233,17 @@ namespace Zenvedex.Database.CRUD
             { conn = DatabaseFactory.Instance.GetSharedConnection();  }
             else
             { conn = cmdOrNull.Connection; }
-            int i2 = 0;
+            int rowsAffected = 0;
             // A transaction on the given command takes precedence, so the statement joins it.
             // Otherwise the command's connection is used, or the shared connection when no command
             // is given.
             if (cmdOrNull != null && cmdOrNull.Transaction != null)
-            { i2 = DatabaseFactory.Instance.CreateSqlHelper().ExecuteNonQuery(cmdOrNull.Transaction, CommandType.Text, strb.ToString(), paramCol.ToArray()); }
+            { rowsAffected = DatabaseFactory.Instance.CreateSqlHelper().ExecuteNonQuery(cmdOrNull.Transaction, CommandType.Text, strb.ToString(), paramCol.ToArray()); }
             else
-            { i2 = DatabaseFactory.Instance.CreateSqlHelper().ExecuteNonQuery(conn, CommandType.Text, strb.ToString(), paramCol.ToArray()); }
+            { rowsAffected = DatabaseFactory.Instance.CreateSqlHelper().ExecuteNonQuery(conn, CommandType.Text, strb.ToString(), paramCol.ToArray()); }
             // Zero affected rows means no row had this GUID; the pending changes are kept so the
             // caller can retry.
-            if (i2 == 0) 
+            if (rowsAffected == 0) 
             { throw new InvalidLookupException("CustomError"); }
             else
             { cpc.Clear(); _storedGUID = GUID; }

@@ -204,8 +204,8 @@ namespace Zenvedex.UI.Data {
                     System.Type dataSourceType = DataSource.GetType();
                     // Reads UnderlyingSystemType through reflection, so a DataSource that is
                     // itself a Type gives that type, and any other object gives its list item type.
-                    PropertyInfo UStype = dataSourceType.GetProperty("UnderlyingSystemType");
-                    calculatedDataSourceType = UStype == null ? ListBindingHelper.GetListItemType(DataSource) : (System.Type)UStype.GetValue(DataSource, null);
+                    PropertyInfo underlyingTypeProperty = dataSourceType.GetProperty("UnderlyingSystemType");
+                    calculatedDataSourceType = underlyingTypeProperty == null ? ListBindingHelper.GetListItemType(DataSource) : (System.Type)underlyingTypeProperty.GetValue(DataSource, null);
                 }
                 return calculatedDataSourceType;
             }
