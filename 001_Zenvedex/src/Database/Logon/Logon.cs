@@ -476,7 +476,7 @@ namespace Zenvedex.Database.Logon
         {
             get
             {
-                StringBuilder tempString = new StringBuilder(256);
+                StringBuilder tempString = new StringBuilder(MAX_PARAMETER_LENGTH);
                 NativeMethods.DLL_GetUserName(tempString, tempString.Capacity);
                 return tempString.ToString();
             }
@@ -490,7 +490,7 @@ namespace Zenvedex.Database.Logon
         {
             get
             {
-                StringBuilder tempString = new StringBuilder(256);
+                StringBuilder tempString = new StringBuilder(MAX_PARAMETER_LENGTH);
                 NativeMethods.DLL_GetPassword(tempString, tempString.Capacity);
                 return (tempString.ToString());
             }
@@ -504,9 +504,7 @@ namespace Zenvedex.Database.Logon
         {
             get
             {
-                StringBuilder tempString = new StringBuilder(256);
-                // The buffer size passed is the constant, which equals the 256-character capacity
-                // above. Keep the two equal if either changes.
+                StringBuilder tempString = new StringBuilder(MAX_PARAMETER_LENGTH);
                 NativeMethods.DLL_GetDepartment(tempString, MAX_PARAMETER_LENGTH);
                 return tempString.ToString();
             }
@@ -582,7 +580,7 @@ namespace Zenvedex.Database.Logon
         {
             get
             {
-                StringBuilder tempString = new StringBuilder(256);
+                StringBuilder tempString = new StringBuilder(MAX_PARAMETER_LENGTH);
                 NativeMethods.DLL_SessionID(tempString, tempString.Capacity);
                 return tempString.ToString();
             }
@@ -592,7 +590,7 @@ namespace Zenvedex.Database.Logon
         {
             get
             {
-                StringBuilder tempString = new StringBuilder(256);
+                StringBuilder tempString = new StringBuilder(MAX_PARAMETER_LENGTH);
                 NativeMethods.DLL_GetSystemUsername(tempString, tempString.Capacity);
                 return tempString.ToString();
             }
@@ -602,7 +600,7 @@ namespace Zenvedex.Database.Logon
         {
             get
             {
-                StringBuilder tempString = new StringBuilder(256);
+                StringBuilder tempString = new StringBuilder(MAX_PARAMETER_LENGTH);
                 NativeMethods.DLL_GetSystemPassword(tempString, tempString.Capacity);
                 return tempString.ToString();
             }
@@ -625,7 +623,7 @@ namespace Zenvedex.Database.Logon
         {
             get
             {
-                StringBuilder tempString = new StringBuilder(256);
+                StringBuilder tempString = new StringBuilder(MAX_PARAMETER_LENGTH);
                 NativeMethods.DLL_GetServerName(tempString, MAX_PARAMETER_LENGTH);
                 return (tempString.ToString());
             }
@@ -635,7 +633,7 @@ namespace Zenvedex.Database.Logon
         {
             get
             {
-                StringBuilder tempString = new StringBuilder(256);
+                StringBuilder tempString = new StringBuilder(MAX_PARAMETER_LENGTH);
                 NativeMethods.DLL_GetDatabaseName(tempString, MAX_PARAMETER_LENGTH);
                 return (tempString.ToString());
             }
@@ -758,7 +756,7 @@ namespace Zenvedex.Database.Logon
         {
             get
             {
-                StringBuilder tempString = new StringBuilder(256);
+                StringBuilder tempString = new StringBuilder(MAX_PARAMETER_LENGTH);
                 NativeMethods.DLL_GetContextInfo(tempString, tempString.Capacity);
                 return tempString.ToString();
             }

@@ -12,6 +12,7 @@ using Zenvedex.nTier.VOps.Client.Data;
 using Zenvedex.nTier.VOps.Client.Data.Types;
 using Zenvedex.nTier.VOps.Client.Database.Logon;
 using Defaults = Zenvedex.nTier.VOps.Client.Config.Obsolete.Configuration.Global.Defaults;
+using LookupTypes = Zenvedex.Gui.LookupTypes;
 
 namespace Zenvedex.nTier.VOps.Client.UI.Controls.Initial
 {
@@ -40,7 +41,7 @@ namespace Zenvedex.nTier.VOps.Client.UI.Controls.Initial
             decimalMoney.Format = "c";
             
             comboboxCurrency.ValidateAgainstList = true;
-            comboboxCurrency.LookupRef = 146;
+            comboboxCurrency.LookupRef = LookupTypes.Currency;
             enteringUntilKeyPressed = false;
             decimalMoney.updatevalue = false;
 
@@ -179,9 +180,9 @@ namespace Zenvedex.nTier.VOps.Client.UI.Controls.Initial
                 if (!String.IsNullOrEmpty(curr) && 
                     Logon.Established)
                 {
-                    comboboxCurrency.LookupRef = 146;
+                    comboboxCurrency.LookupRef = LookupTypes.Currency;
                     comboboxCurrency.Prefill = false;
-                    comboboxCurrency.InitLookupRef(146);
+                    comboboxCurrency.InitLookupRef(LookupTypes.Currency);
                     comboboxCurrency.CodeValue = curr;
                     // Decimal places follow the currency unless
                     // SetDecimalPlacesToOverrideSystemCurrencyDecimalDigits has fixed them.
@@ -226,7 +227,7 @@ namespace Zenvedex.nTier.VOps.Client.UI.Controls.Initial
 
         public void ResetAndPrefill()
         {
-            comboboxCurrency.LookupRef = 146;
+            comboboxCurrency.LookupRef = LookupTypes.Currency;
             comboboxCurrency.ResetAndPrefill();
             if (!string.IsNullOrEmpty(curr))
             {
