@@ -108,7 +108,7 @@ namespace Zenvedex.ReleaseManager.Logging
             // Only appenders that are both named appenderName and RollingFileAppender are touched;
             // an unknown name or a plain FileAppender changes nothing, and the message is written
             // to whatever path is already set.
-            var hierarchy = (ILoggerRepository)LogManager.GetRepository();
+            var hierarchy = LogManager.GetRepository();
             foreach (var appender in hierarchy.GetAppenders())
             {
                 // CompareTo is an ordinal-insensitive culture comparison, while the later check
@@ -133,7 +133,7 @@ namespace Zenvedex.ReleaseManager.Logging
         {
             // Empty string is returned when no RollingFileAppender has this name.
             string LogFilePath = string.Empty;
-            var hierarchy = (ILoggerRepository)LogManager.GetRepository();
+            var hierarchy = LogManager.GetRepository();
 
             foreach (IAppender appender in hierarchy.GetAppenders())
             {

@@ -309,7 +309,7 @@ namespace Zenvedex.Data
                     // The fill is told whether prefill was requested.
                     retVal.PopulateCodeDecodeList(prefill);
                 }
-                return (Lookup)retVal;
+                return retVal;
             }
             else
             {
@@ -348,7 +348,7 @@ namespace Zenvedex.Data
                     retVal.ControlName = controlname;
                     retVal.PopulateCodeDecodeList(like);
                 }
-                return (Lookup)retVal;
+                return retVal;
             }
             else
             {
@@ -451,7 +451,7 @@ namespace Zenvedex.Data
                     retVal.ControlName = controlname;
                     retVal.PopulateCodeDecodeList(prefill);
                 }
-                return (Lookup)retVal;
+                return retVal;
             }
             else
             {
@@ -538,7 +538,7 @@ namespace Zenvedex.Data
                     retVal.ControlName = controlname;
                     retVal.PopulateCodeDecodeList(true);
                 }
-                return (Lookup)retVal;
+                return retVal;
             }
             else
             {
@@ -621,7 +621,7 @@ namespace Zenvedex.Data
                     retVal.ControlName = controlname;
                     retVal.PopulateCodeDecodeList(like);
                 }
-                return (Lookup)retVal;
+                return retVal;
             }
             else
             {
@@ -718,7 +718,7 @@ namespace Zenvedex.Data
                     retVal.ControlName = controlname;
                     retVal.PopulateCodeDecodeList(like);
                 }
-                return (Lookup)retVal;
+                return retVal;
             }
             else
             {

@@ -583,7 +583,7 @@ namespace Zenvedex.nTier.Framework.Client.Controls
             {
                 // The panel is first created docked to the top, then moved according to the
                 // options.
-                DockPanel dockPanel = this.ShowAsPanel(control as BaseControl);
+                DockPanel dockPanel = this.ShowAsPanel(control);
 
                 if (panelOptions.TargetPanel != null)
                 {

@@ -97,7 +97,7 @@ namespace Zenvedex.nTier.VOps.Client.Data
 
         public Lookup(int lookupRef, bool lemptyAllowed, string lparameter1, string lparameter2, string lparameter3, string lcontrolName)
         {
-            Lookup l = (Lookup)LookUpCache.GetLookUpInfo(lookupRef, lemptyAllowed,lparameter1,lparameter2,lparameter3,lcontrolName);
+            Lookup l = LookUpCache.GetLookUpInfo(lookupRef, lemptyAllowed,lparameter1,lparameter2,lparameter3,lcontrolName);
 
             tableName = l.tableName;
             codeColumnName = l.codeColumnName;
@@ -161,7 +161,7 @@ namespace Zenvedex.nTier.VOps.Client.Data
             catch (System.Exception ex)
             {
                 MessageBox.Show("Error cloning Lookup Reference: " + ex.Message);
-                return (Lookup)null;
+                return null;
             }
 
         }

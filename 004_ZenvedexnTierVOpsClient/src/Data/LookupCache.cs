@@ -314,7 +314,7 @@ namespace Zenvedex.nTier.VOps.Client.Data
                     // The fill is told whether prefill was requested.
                     retVal.PopulateCodeDecodeList(prefill);
                 }
-                return (Lookup)retVal;
+                return retVal;
             }
             else
             {
@@ -353,7 +353,7 @@ namespace Zenvedex.nTier.VOps.Client.Data
                     retVal.ControlName = controlname;
                     retVal.PopulateCodeDecodeList(like);
                 }
-                return (Lookup)retVal;
+                return retVal;
             }
             else
             {
@@ -440,7 +440,7 @@ namespace Zenvedex.nTier.VOps.Client.Data
                     retVal.ControlName = controlname;
                     retVal.PopulateCodeDecodeList(true);
                 }
-                return (Lookup)retVal;
+                return retVal;
             }
             else
             {
@@ -523,7 +523,7 @@ namespace Zenvedex.nTier.VOps.Client.Data
                     retVal.ControlName = controlname;
                     retVal.PopulateCodeDecodeList(like);
                 }
-                return (Lookup)retVal;
+                return retVal;
             }
             else
             {

@@ -14,7 +14,7 @@ namespace Zenvedex.Data.Tools {
 		///<summary>
 		/// Stores the pointer to a null pointer.
 		///</summary>
-		private static IntPtr NullPtr = ((IntPtr)((int)(0)));
+		private static IntPtr NullPtr = IntPtr.Zero;
 
 		///<summary>
 		/// Flag to inhibit prompting in the Data Protection API encryption functions.
@@ -148,7 +148,7 @@ namespace Zenvedex.Data.Tools {
 			}
 
 			//Assign data to the PBYTE.
-			blob.pbData = Marshal.AllocHGlobal((int)data.Length);
+			blob.pbData = Marshal.AllocHGlobal(data.Length);
 			// Marshal.AllocHGlobal throws on failure rather than returning zero, so this check is
 			// a second guard only.
 			if(blob.pbData == IntPtr.Zero) {

@@ -729,7 +729,7 @@ namespace Zenvedex.UI.Controls
                     LoggerFactory.Instance.CreateLogger().Log("Zenvedex.UI.Controls.ComboBox", new ZenvedexException( CustomMessage.Message(t) ), LogType.Error);
                     
                 }
-                else if ((!UseZeroAsValidCodeValue && (String)value == "0") || String.IsNullOrEmpty(value))
+                else if ((!UseZeroAsValidCodeValue && value == "0") || String.IsNullOrEmpty(value))
                 {
                     SelectedIndex = -1;
                 }
@@ -749,7 +749,7 @@ namespace Zenvedex.UI.Controls
                 }
                 // The code is stored even when it could not be shown, so CodeValue still returns
                 // it before the list has been populated.
-                codevalue = (String)value;
+                codevalue = value;
                 valid = true;
             }
         }
@@ -931,7 +931,7 @@ namespace Zenvedex.UI.Controls
         {
             if ( DebugControl.DebugFieldsSwitch.Enabled )
             {
-                fielddebug = ( FieldDebug ) FieldDebug.ShowFieldTip( this );
+                fielddebug = FieldDebug.ShowFieldTip( this );
             }
             base.OnMouseHover( e );
         }
@@ -1108,7 +1108,7 @@ namespace Zenvedex.UI.Controls
             {
                 // Computed before base.Text changes: true only when a non-empty text is being
                 // cleared, so clearing a filled field still runs full validation.
-                Boolean notAllowedToBeEmpty = (value == null || (String.IsNullOrEmpty(((String) value).ToString()))) &&
+                Boolean notAllowedToBeEmpty = (value == null || (String.IsNullOrEmpty(value))) &&
                      (!String.IsNullOrEmpty(base.Text));
 
                 base.Text = value;
@@ -1117,7 +1117,7 @@ namespace Zenvedex.UI.Controls
                 // flag.
                 if ( deltaField != null || lookup != null)
                 {
-                    if ( (value != null && !String.IsNullOrEmpty(((String) value).ToString())) ||
+                    if ( (value != null && !String.IsNullOrEmpty(value)) ||
                         notAllowedToBeEmpty)
                     {
                         OnValidating(new System.ComponentModel.CancelEventArgs(false));

@@ -282,7 +282,7 @@ namespace Zenvedex.UI.Controls
 		}
 		#endregion
 
-        [Category("IDeltaField"), Browsable(true), DefaultValue((int)0)]
+        [Category("IDeltaField"), Browsable(true), DefaultValue(0)]
         [Description("Maps the control to an entry the DeltaField table")]
         public int FieldId
         {
@@ -344,8 +344,8 @@ namespace Zenvedex.UI.Controls
             // Without a logon, or with FieldId 0, any field info loaded earlier is kept.
             if (Db.Logon.Logon.Established && this.FieldId != 0)
             {
-                deltaFieldInfo = new Zenvedex.Data.DeltaField((int)this.FieldId);
-                deltaFieldId = (int)this.FieldId;
+                deltaFieldInfo = new Zenvedex.Data.DeltaField(this.FieldId);
+                deltaFieldId = this.FieldId;
             }
         }
 

@@ -24,7 +24,7 @@ namespace Zenvedex.nTier.VOps.Client.Data.Tools
         /// <summary>
         /// Used for the prompt window handle. It is the same value as IntPtr.Zero.
         /// </summary>
-        static IntPtr NullPtr = ((IntPtr)((int)(0)));
+        static IntPtr NullPtr = IntPtr.Zero;
         
         [StructLayout(LayoutKind.Sequential, CharSet = CharSet.Unicode)]
         internal struct DATA_BLOB

@@ -159,7 +159,7 @@ namespace Zenvedex.nTier.VOps.Client.Database.CRUD
 			// Create fields
 			for( int i=0; i<cpcl.Count; ++i )
 			{
-				ChangedPropertyCollection.ChangedProperty cp = (ChangedPropertyCollection.ChangedProperty)cpcl[i];
+				ChangedPropertyCollection.ChangedProperty cp = cpcl[i];
 				
 				// Comma between assignments; the last is followed by a space so "WHERE" does not
 				// run into it.
@@ -276,7 +276,7 @@ namespace Zenvedex.nTier.VOps.Client.Database.CRUD
 			// column lines up with its placeholder.
 			for( int i=0; i<cpl.Count; ++i )
 			{
-				ChangedPropertyCollection.ChangedProperty cp = (ChangedPropertyCollection.ChangedProperty)cpl[i];
+				ChangedPropertyCollection.ChangedProperty cp = cpl[i];
 				
 				if( i+1 < cpl.Count )
 					sb.Append("["+cp.PropertyName+"], "); 
@@ -288,7 +288,7 @@ namespace Zenvedex.nTier.VOps.Client.Database.CRUD
 			
 			for( int i=0; i<cpl.Count; ++i )
 			{
-				ChangedPropertyCollection.ChangedProperty cp = (ChangedPropertyCollection.ChangedProperty)cpl[i];
+				ChangedPropertyCollection.ChangedProperty cp = cpl[i];
 				
 				if( i+1 < cpl.Count )
 					sb.Append("@"+cp.PropertyName+","); 
@@ -547,7 +547,7 @@ namespace Zenvedex.nTier.VOps.Client.Database.CRUD
 
 			for( int i=0; i<ccs.Length; ++i )
 			{
-				ColumnComparison cc = (ColumnComparison)ccs[i];
+				ColumnComparison cc = ccs[i];
 
 				if( i+1 < ccs.Length ) // Quick hack to make sure to insert AND between the matches.
 					sb.Append( cc.ColumnName + " " + cc.OperatorString + "@" + cc.ColumnName + i + " AND " );

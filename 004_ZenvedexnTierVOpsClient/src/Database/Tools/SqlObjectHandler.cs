@@ -62,8 +62,8 @@ namespace Zenvedex.nTier.VOps.Client.Database.Tools
 
             internal CommitObject(ISqlObject tableObj, ISqlRelational relationalObj, Type commitType)
             {
-                this.tableObj = (ISqlObject)tableObj;
-                this.relationObj = (ISqlRelational)relationalObj;
+                this.tableObj = tableObj;
+                this.relationObj = relationalObj;
                 this.commitType = commitType;
                 this.handled = false;
             }

@@ -48,12 +48,12 @@ namespace Zenvedex.UI.Controls.GridCellEditors
             // Writes the cell's value and the owner editor's value to the console before and after
             // the base update, for comparison.
             Console.WriteLine("UpdateEditValue BEFORE: " + (this.EditValue == null? "empty " : this.EditValue.ToString()) + 
-                ((OwnerEdit != null && ((BaseEdit)OwnerEdit).EditValue != null)? " - OwnerEditValue: " + ((BaseEdit)OwnerEdit).EditValue.ToString() : " - Owner or value is null") );
+                ((OwnerEdit != null && OwnerEdit.EditValue != null)? " - OwnerEditValue: " + OwnerEdit.EditValue.ToString() : " - Owner or value is null") );
 
             base.UpdateEditValue();
 
             Console.WriteLine("UpdateEditValue AFTER: " + (this.EditValue == null ? "empty " : this.EditValue.ToString()) + 
-                ((OwnerEdit != null && ((BaseEdit)OwnerEdit).EditValue != null) ? " - OwnerEditValue: " + ((BaseEdit)OwnerEdit).EditValue.ToString() : " - Owner or value is null"));
+                ((OwnerEdit != null && OwnerEdit.EditValue != null) ? " - OwnerEditValue: " + OwnerEdit.EditValue.ToString() : " - Owner or value is null"));
         }
 
         

@@ -43,12 +43,12 @@ namespace Zenvedex.UI.Controls.GridCellEditors
             
             // Console trace of the cell's value and the owner's value around the base update.
             Console.WriteLine("UpdateEditValue BEFORE: " + (this.EditValue == null? "empty " : this.EditValue.ToString()) + 
-                ((OwnerEdit != null && ((BaseEdit)OwnerEdit).EditValue != null)? " - OwnerEditValue: " + ((BaseEdit)OwnerEdit).EditValue.ToString() : " - Owner or value is null") );
+                ((OwnerEdit != null && OwnerEdit.EditValue != null)? " - OwnerEditValue: " + OwnerEdit.EditValue.ToString() : " - Owner or value is null") );
 
             base.UpdateEditValue();
 
             Console.WriteLine("UpdateEditValue AFTER: " + (this.EditValue == null ? "empty " : this.EditValue.ToString()) + 
-                ((OwnerEdit != null && ((BaseEdit)OwnerEdit).EditValue != null) ? " - OwnerEditValue: " + ((BaseEdit)OwnerEdit).EditValue.ToString() : " - Owner or value is null"));
+                ((OwnerEdit != null && OwnerEdit.EditValue != null) ? " - OwnerEditValue: " + OwnerEdit.EditValue.ToString() : " - Owner or value is null"));
         }
 
         

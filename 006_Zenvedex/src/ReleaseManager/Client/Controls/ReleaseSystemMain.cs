@@ -272,7 +272,7 @@ namespace Zenvedex.ReleaseManager.Client.Controls
                 profileBaseform.EnableCaptionPrefix = false;
                 profileBaseform.Text = title;
                 profileBaseform.IsResizable = false;
-                profileBaseform.Icon = (Icon)Properties.Resources.ReleaseManager;
+                profileBaseform.Icon = Properties.Resources.ReleaseManager;
                 profileBaseform.AddControl(addEditProfile);
                 profileBaseform.Size = new System.Drawing.Size(810, 380);
                 profileBaseform.FormBorderStyle = FormBorderStyle.FixedSingle;
@@ -706,7 +706,7 @@ namespace Zenvedex.ReleaseManager.Client.Controls
                 //release window
                 window.Text = string.Format("VesselOps Upgrade {0}", selectedProfile.ProfileName);
                 window.StartPosition = FormStartPosition.CenterParent;
-                window.Icon = (Icon)Properties.Resources.ReleaseManager;
+                window.Icon = Properties.Resources.ReleaseManager;
                 window.FormClosing += new FormClosingEventHandler(ReleaseFormClosing);
                 window.Size = new System.Drawing.Size(490, 380);
                 window.IsResizable = false;
