@@ -146,9 +146,7 @@ namespace Zenvedex.nTier.Framework.Shared
         public T FindObjectByID(int objectID)
         {
             // Returns the first match, or default(T), meaning null for this reference type.
-            T obj = this.Find(v => v.ID == objectID);
-
-            return obj;
+            return this.Find(v => v.ID == objectID);
         }
 
         /// <summary>

@@ -81,7 +81,7 @@ namespace DevExpress.XtraBars
             {
                 text.Append("Alt+");
             }
-            text.Append(code >= Keys.D0 && code <= Keys.D9 ? ((int)(code - Keys.D0)).ToString() : code.ToString());
+            text.Append(code >= Keys.D0 && code <= Keys.D9 ? (code - Keys.D0).ToString() : code.ToString());
             return text.ToString();
         }
     }

@@ -304,8 +304,7 @@ namespace DevExpress.XtraEditors
         protected override void OnMouseHover(EventArgs e)
         {
             base.OnMouseHover(e);
-            BaseEditViewInfo info = ViewInfo;
-            TextEditViewInfo textInfo = info as TextEditViewInfo;
+            TextEditViewInfo textInfo = ViewInfo as TextEditViewInfo;
             if (textInfo == null)
             {
                 return;

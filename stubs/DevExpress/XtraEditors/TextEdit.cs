@@ -119,8 +119,7 @@ namespace DevExpress.XtraEditors
         {
             get
             {
-                RepositoryItem item = base.Properties;
-                return !item.ReadOnly;
+                return !base.Properties.ReadOnly;
             }
         }
 
