@@ -89,21 +89,21 @@ namespace Zenvedex.Data
         }
         public Lookup(int lookupRef, bool lemptyAllowed, string lparameter1, string lparameter2, string lparameter3, string lcontrolName)
         {
-            Lookup lkuP = Zenvedex.Data.LookUpCache.GetLookUpInfo(lookupRef, lemptyAllowed, lparameter1, lparameter2, lparameter3, lcontrolName);
-            this.tableName = lkuP.tableName;
-            this.codeColumnName = lkuP.codeColumnName;
-            this.decodeColumnName = lkuP.decodeColumnName;
-            this.clause = lkuP.clause;
-            this.orderByCols = lkuP.orderByCols;
+            Lookup cached = Zenvedex.Data.LookUpCache.GetLookUpInfo(lookupRef, lemptyAllowed, lparameter1, lparameter2, lparameter3, lcontrolName);
+            this.tableName = cached.tableName;
+            this.codeColumnName = cached.codeColumnName;
+            this.decodeColumnName = cached.decodeColumnName;
+            this.clause = cached.clause;
+            this.orderByCols = cached.orderByCols;
             this.parameter1 = lparameter1;
             this.parameter2 = lparameter2;
             this.parameter3 = lparameter3;
             this.emptyAllowed = lemptyAllowed;
             this.controlName = lcontrolName;
 
-            if ((lkuP.codeDecodeList != null) && (lkuP.codeDecodeList.Count > 0))
+            if ((cached.codeDecodeList != null) && (cached.codeDecodeList.Count > 0))
             {
-                this.codeDecodeList = lkuP.codeDecodeList;
+                this.codeDecodeList = cached.codeDecodeList;
             }
             else
             {

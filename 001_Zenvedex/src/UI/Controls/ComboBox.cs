@@ -1108,7 +1108,7 @@ namespace Zenvedex.UI.Controls
             {
                 // Computed before base.Text changes: true only when a non-empty text is being
                 // cleared, so clearing a filled field still runs full validation.
-                Boolean notAllowedToBeEmpty = (value == null || (String.IsNullOrEmpty(value))) &&
+                Boolean clearingFilledText = (value == null || (String.IsNullOrEmpty(value))) &&
                      (!String.IsNullOrEmpty(base.Text));
 
                 base.Text = value;
@@ -1118,7 +1118,7 @@ namespace Zenvedex.UI.Controls
                 if ( deltaField != null || lookup != null)
                 {
                     if ( (value != null && !String.IsNullOrEmpty(value)) ||
-                        notAllowedToBeEmpty)
+                        clearingFilledText)
                     {
                         OnValidating(new System.ComponentModel.CancelEventArgs(false));
                     }

@@ -200,16 +200,16 @@ namespace Zenvedex.nTier.VOps.Client.UI.Controls
             {
               // The digits after a decimal separator are read as a fraction: "5.5" gives 0.5 × 60
               // = 30 minutes, and "5.25" gives 15 minutes.
-              double min1 = Convert.ToDouble("0." + m.Groups["minutes"].ToString(), CultureInfo.InvariantCulture);
+              double hourFraction = Convert.ToDouble("0." + m.Groups["minutes"].ToString(), CultureInfo.InvariantCulture);
               if (sign == "-")
               {
                 utcOffset = TimeSpan.FromHours(-1 * hr);
-                utcOffset = utcOffset.Add(TimeSpan.FromMinutes(-1 * (min1 * 60)));
+                utcOffset = utcOffset.Add(TimeSpan.FromMinutes(-1 * (hourFraction * 60)));
               }
               else
               {
                 utcOffset = TimeSpan.FromHours(hr);
-                utcOffset = utcOffset.Add(TimeSpan.FromMinutes((min1 * 60)));
+                utcOffset = utcOffset.Add(TimeSpan.FromMinutes((hourFraction * 60)));
               }
             }           
           }
