@@ -95,7 +95,7 @@ namespace Zenvedex.Data.Tools {
 		/// Returns a string containing the decrypted data.  This is called from CryptDecode.
 		/// </summary>
 		/// <param name="pCipherText">The encrypted data.</param>
-		/// <param name="pszDescription">Out.  A string description of the data, if applicable.</param>
+		/// <param name="ppszDescription">The description is not requested; IntPtr.Zero is passed.</param>
 		/// <param name="pEntropy">The string used to encrypt the data, i.e. the extra entropy.</param>
 		/// <param name="pReserved">Not used.</param>
 		/// <param name="pPrompt">If user interface is allowed, the user interface structure.  Useful for
@@ -104,12 +104,6 @@ namespace Zenvedex.Data.Tools {
 		/// a user prompt, pass CRYPTPROTECT_UI_FORBIDDEN.</param>
 		/// <param name="pPlainText">Out.  The decrypted plain text.</param>
 		/// <returns>Whether or not the decryption API functions successfully performed.</returns>
-		[DllImport("crypt32.dll", SetLastError = true, CharSet = System.Runtime.InteropServices.CharSet.Auto)]
-		private static extern bool CryptUnprotectData(ref DATA_BLOB pCipherText, ref string pszDescription,
-			ref DATA_BLOB pEntropy, IntPtr pReserved,
-			ref CRYPTPROTECT_PROMPTSTRUCT pPrompt, int dwFlags,
-			ref DATA_BLOB pPlainText);
-
 		[DllImport("crypt32.dll", SetLastError = true, CharSet = System.Runtime.InteropServices.CharSet.Auto)]
 		private static extern bool CryptUnprotectData(ref DATA_BLOB pCipherText, IntPtr ppszDescription,
 			ref DATA_BLOB pEntropy, IntPtr pReserved,
