@@ -357,6 +357,7 @@ namespace Zenvedex.Database.Logon
         public static bool CopyLogOn(IntPtr existingWindow, IntPtr mainWindow)
         {
             sqlConnectionString = null;
+            userId = -1;
             if (connected)
             {
                 NativeMethods.DLL_RemoveLoginInfo();
@@ -373,6 +374,7 @@ namespace Zenvedex.Database.Logon
         public static bool TryDirectConnect(string _datasource, string _username, string _passoword, bool _useWindowsAuth)
         {
             sqlConnectionString = null;
+            userId = -1;
             Logon.Username = _username;
             Logon.Password = _passoword;
             Logon.Datasource = _datasource;
@@ -388,6 +390,7 @@ namespace Zenvedex.Database.Logon
         public static bool Display(IntPtr handle)
         {
             sqlConnectionString = null;
+            userId = -1;
             if (connected)
             {
                 NativeMethods.DLL_RemoveLoginInfo();
@@ -641,7 +644,7 @@ namespace Zenvedex.Database.Logon
 
         /// <summary>
         /// Throws DBConnectionException until a login succeeds. After that, the first value read is
-        /// cached.
+        /// cached until the next sign-in.
         /// </summary>
         public static int UserId
         {
