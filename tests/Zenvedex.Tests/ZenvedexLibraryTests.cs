@@ -833,6 +833,12 @@ namespace Zenvedex.Tests
             // With no end day the range runs to the end of the end month.
             Assert.True(OpenDateRangeHelper.ValidateDayMonthYearRangeString("5 JAN 25-APR 25", ref start, ref end));
             Assert.Equal(new DateTime(2025, 4, 30), end);
+
+            // With only the start year typed, the end is in that year, or the next when its month comes first.
+            Assert.True(OpenDateRangeHelper.ValidateDayMonthYearRangeString("5 JAN 2020-APR", ref start, ref end));
+            Assert.Equal(new DateTime(2020, 4, 30), end);
+            Assert.True(OpenDateRangeHelper.ValidateDayMonthYearRangeString("5 NOV 2020-FEB", ref start, ref end));
+            Assert.Equal(new DateTime(2021, 2, 28), end);
         }
 
         [Fact]

@@ -573,16 +573,15 @@ namespace Zenvedex.Runtime
                     // in this case the endyear should be startyear + 1
                     if (endYear == 0)
                     {
-                        // Only the start year was typed. The same month keeps that year; otherwise
-                        // ElevenMonthCalendar picks one. That year is raised by at most one if it
-                        // falls before the start year.
+                        // Only the start year was typed. The end takes that year, or the next one
+                        // when its month comes before the start month.
                         if (startMonthFromMonth == endMonthFromMonth)
                         {
                             endYear = startYear;
                         }
                         else
                         {
-                            endYear = ElevenMonthCalendar(endMonthFromMonth);
+                            endYear = startMonthFromMonth < endMonthFromMonth ? startYear : startYear + 1;
                         }
 
                         if (endYear < startYear)
