@@ -114,6 +114,13 @@ namespace Zenvedex.nTier.VOps.Client.Data
                         // An empty or null order string is stored as DBNull. The cached-row paths
                         // then leave OrderByCols unset instead of setting an empty string.
                         newrow["orderBy"] = (!string.IsNullOrEmpty(retVal.OrderByCols)) ? (object)retVal.OrderByCols : DBNull.Value; 
+                        // The id is the table's key, so a row already held for it, preloaded or read
+                        // before, is replaced.
+                        DataRow cachedRow = lookupset.Tables["lookUpRef"].Rows.Find(id);
+                        if (cachedRow != null)
+                        {
+                            lookupset.Tables["lookUpRef"].Rows.Remove(cachedRow);
+                        }
                         lookupset.Tables["lookUpRef"].Rows.Add(newrow);
                         // OrderedDictionary.Add throws on a duplicate key, so an existing entry is
                         // removed before the fresh definition goes in.
@@ -158,34 +165,41 @@ namespace Zenvedex.nTier.VOps.Client.Data
             if (callingassembly != null)
             {
                 SqlConnection conn = SQL_conn;
-                conn.Open();
-                SecurityContextManager.SetSecurityContext(conn, Logon.SecurityContext);
-                using (ApplicationRoles applicationRoles = new ApplicationRoles(conn))
+                try
                 {
-                    SqlCommand readAssignedLkups = new SqlCommand(
-                        "SELECT LookUpRef.ID, LookUpRef.TableName, LookUpRef.ColumnName, LookUpRef.DeCodeColumnName, LookUpRef.Clause ,LookupRef.OrderByCol " +
-                        "FROM LookUpRef JOIN DialogLookUpManifest " +
-                        "ON DialogLookUpManifest.LookUpID = LookUpRef.ID " +
-                        "WHERE DialogLookUpManifest.NameSpace = @AssmName", conn);
+                    conn.Open();
+                    SecurityContextManager.SetSecurityContext(conn, Logon.SecurityContext);
+                    using (ApplicationRoles applicationRoles = new ApplicationRoles(conn))
+                    {
+                        SqlCommand readAssignedLkups = new SqlCommand(
+                            "SELECT LookUpRef.ID, LookUpRef.TableName, LookUpRef.ColumnName, LookUpRef.DeCodeColumnName, LookUpRef.Clause ,LookupRef.OrderByCol " +
+                            "FROM LookUpRef JOIN DialogLookUpManifest " +
+                            "ON DialogLookUpManifest.LookUpID = LookUpRef.ID " +
+                            "WHERE DialogLookUpManifest.NameSpace = @AssmName", conn);
 
-                    readAssignedLkups.Parameters.AddWithValue("AssmName", callingassembly.GetName().Name);
-                    // Fill accepts changes by default, so preloaded rows end up Unchanged. The
-                    // finalizer's Update skips them, and only ids read directly later get inserted
-                    // into the manifest.
-                    SqlDataAdapter da = new SqlDataAdapter(readAssignedLkups);
-                    // The mappings turn the database column names into the lower-case names of the
-                    // lookUpRef table that the Get methods filter on.
-                    da.TableMappings.Add("LookUpRef", "lookUpRef");
-                    da.TableMappings[0].ColumnMappings.Add("ID", "id");
-                    da.TableMappings[0].ColumnMappings.Add("TableName", "tableName");
-                    da.TableMappings[0].ColumnMappings.Add("ColumnName", "columnName");
-                    da.TableMappings[0].ColumnMappings.Add("DeCodeColumnName", "deCodeColumnName");
-                    da.TableMappings[0].ColumnMappings.Add("Clause", "clause");
-                    da.TableMappings[0].ColumnMappings.Add("OrderByCol", "orderBy");
-                    // AddWithKey also brings the key, so the id column becomes the table's primary
-                    // key when it is not already defined.
-                    da.MissingSchemaAction = MissingSchemaAction.AddWithKey;
-                    da.Fill(lookupset.Tables["lookUpRef"]);
+                        readAssignedLkups.Parameters.AddWithValue("AssmName", callingassembly.GetName().Name);
+                        // Fill accepts changes by default, so preloaded rows end up Unchanged. The
+                        // finalizer's Update skips them, and only ids read directly later get inserted
+                        // into the manifest.
+                        SqlDataAdapter da = new SqlDataAdapter(readAssignedLkups);
+                        // The mappings turn the database column names into the lower-case names of the
+                        // lookUpRef table that the Get methods filter on.
+                        da.TableMappings.Add("LookUpRef", "lookUpRef");
+                        da.TableMappings[0].ColumnMappings.Add("ID", "id");
+                        da.TableMappings[0].ColumnMappings.Add("TableName", "tableName");
+                        da.TableMappings[0].ColumnMappings.Add("ColumnName", "columnName");
+                        da.TableMappings[0].ColumnMappings.Add("DeCodeColumnName", "deCodeColumnName");
+                        da.TableMappings[0].ColumnMappings.Add("Clause", "clause");
+                        da.TableMappings[0].ColumnMappings.Add("OrderByCol", "orderBy");
+                        // AddWithKey also brings the key, so the id column becomes the table's primary
+                        // key when it is not already defined.
+                        da.MissingSchemaAction = MissingSchemaAction.AddWithKey;
+                        da.Fill(lookupset.Tables["lookUpRef"]);
+                    }
+                }
+                finally
+                {
+                    conn.Close();
                 }
             }
         }
@@ -259,6 +273,10 @@ namespace Zenvedex.nTier.VOps.Client.Data
                         {
                             MessageBox.Show("Zenvedex.Data.Lookup - LookupCache Error");
                         }
+                    }
+                    catch (Exception)
+                    {
+                        // nothing can be reported from the finalizer thread; the ids stay unrecorded.
                     }
                 }
                 finally
