@@ -79,14 +79,14 @@ namespace Zenvedex.UI.Controls {
                     if (thisScreen.WorkingArea.Width < formBounds.Width) {
                         formBounds.Width = thisScreen.WorkingArea.Width;
                     } else {
-                        formBounds.X = thisScreen.WorkingArea.Width - formBounds.Width;
+                        formBounds.X = thisScreen.WorkingArea.X + thisScreen.WorkingArea.Width - formBounds.Width;
                     }
                 }
 
                 if (thisScreen.WorkingArea.Y < formBounds.Y) {
                     formBounds.Y = thisScreen.WorkingArea.Y;
                 } else if (thisScreen.WorkingArea.Y + thisScreen.WorkingArea.Height > formBounds.Y) {
-                    formBounds.Y = thisScreen.WorkingArea.Height - formBounds.Height;
+                    formBounds.Y = thisScreen.WorkingArea.Y + thisScreen.WorkingArea.Height - formBounds.Height;
                 }
             
                 // Once the form extends past the bottom edge, it is shrunk to the working area
@@ -95,7 +95,7 @@ namespace Zenvedex.UI.Controls {
                     if (thisScreen.WorkingArea.Height < formBounds.Height) {
                         formBounds.Height = thisScreen.WorkingArea.Height;
                     } else {
-                        formBounds.Y = thisScreen.WorkingArea.Height - formBounds.Height;
+                        formBounds.Y = thisScreen.WorkingArea.Y + thisScreen.WorkingArea.Height - formBounds.Height;
                     } 
                 } 
 
