@@ -430,11 +430,11 @@ namespace Zenvedex.nTier.Framework.Client.Controls
         /// </summary>
         public DockPanel ShowAsTab(BaseControl control, TabsPosition tabPosition)
         {
+            // The active panel is read before ShowAsPanel, which makes the first panel active.
+            DockPanel prevDockPanel = this.baseDockManager.ActivePanel;
             DockPanel dockPanelChild = this.ShowAsPanel(control);
-            if (this.baseDockManager.ActivePanel != null)
+            if (prevDockPanel != null)
             {
-                DockPanel prevDockPanel = this.baseDockManager.ActivePanel;
-
                 PanelOptions prevOptions = new PanelOptions();
                 prevOptions.ShowAutoHideButton = prevDockPanel.Options.ShowAutoHideButton;
                 prevOptions.ShowCloseButton = prevDockPanel.Options.ShowCloseButton;
