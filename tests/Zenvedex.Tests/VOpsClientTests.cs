@@ -607,6 +607,7 @@ namespace Zenvedex.Tests
                     Assert.False(enter("5:75"));
                     Assert.False(enter("15"));
                     Assert.False(enter("5:30pm"));
+                    Assert.False(offset.C1EditorValueIsValid());
                     Assert.True(enter(""));
                     Assert.Null(offset.UtcOffsetAsDecimal);
 

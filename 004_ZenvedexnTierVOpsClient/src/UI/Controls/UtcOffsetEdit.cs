@@ -233,11 +233,11 @@ namespace Zenvedex.nTier.VOps.Client.UI.Controls
 
     public bool C1EditorValueIsValid()
     {
-      // Runs the same validation on a new, uncancelled event args; the result of the check is also
-      // left in Valid.
+      // Runs the same validation on a new, uncancelled event args; the check leaves its result in
+      // Valid, and a Validating handler may still cancel.
       CancelEventArgs e = new CancelEventArgs();
       OnValidating(e);
-      return !e.Cancel;
+      return !e.Cancel && valid;
     }
 
     public bool Valid
