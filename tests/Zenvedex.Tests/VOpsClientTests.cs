@@ -576,6 +576,7 @@ namespace Zenvedex.Tests
                 units.SelectedItem = "BBL";
                 Assert.True(changed > 0);
                 Assert.Equal("BBL", price.MoneyValueUnit.Unit);
+                Assert.Equal(price.MoneyValueUnit.ToString(), price.C1EditorGetValue());
 
                 price.Unit = null;
                 Assert.Equal("", price.Unit);

@@ -255,6 +255,8 @@ namespace Zenvedex.Tests
             MoneyUnit price = new MoneyUnit { EmptyAllowed = false };
             V.MoneyUnit twin = new V.MoneyUnit { EmptyAllowed = false };
             Assert.False(price.EmptyAllowed || twin.EmptyAllowed);
+            price.MoneyValueUnit = new MoneyValueUnit(new MoneyValue(2m, "USD"), "MT");
+            Assert.Equal(price.MoneyValueUnit.ToString(), price.C1EditorGetValue());
             price.MoneyValue = null;
             Assert.Null(price.MoneyValue.Value);
         }

@@ -308,7 +308,7 @@ namespace Zenvedex.UI.Controls
 
         public object C1EditorGetValue()
         {
-            return this.Text;
+            return this.MoneyValueUnit.ToString();
         }
 
         public void C1EditorInitialize(object value, System.Collections.IDictionary editorAttributes)

@@ -340,7 +340,7 @@ namespace Zenvedex.nTier.VOps.Client.UI.Controls
 
         public object C1EditorGetValue()
         {
-            return Text;
+            return MoneyValueUnit.ToString();
         }
 
         public void C1EditorInitialize(object value, IDictionary editorAttributes)
