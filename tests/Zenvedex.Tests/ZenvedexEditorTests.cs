@@ -36,6 +36,11 @@ namespace Zenvedex.Tests
                 twin.Text = "5 - 20 Mar 2024";
                 Assert.Equal(new DateTime(2024, 3, 5), laycan.LaycanFrom.Date);
                 Assert.Equal(new DateTime(2024, 3, 5), twin.LaycanFrom.Date);
+                // A January end keeps its month, and an end that does not parse is refused.
+                laycan.Text = twin.Text = "5 - 20 Jan 2027";
+                Assert.Equal(new[] { new DateTime(2027, 1, 20), new DateTime(2027, 1, 20) }, new[] { laycan.LaycanTo.Date, twin.LaycanTo.Date });
+                laycan.Text = twin.Text = "5 - Foo";
+                Assert.Equal(new[] { "5 - 20 Jan 2027", "5 - 20 Jan 2027" }, new[] { laycan.Text, twin.Text });
                 VOpsClientTests.Type(laycan, "32 Foo");
                 VOpsClientTests.Type(twin, "32 Foo");
                 Assert.False(laycan.Valid || twin.Valid);

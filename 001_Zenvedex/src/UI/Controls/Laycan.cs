@@ -121,9 +121,11 @@ namespace Zenvedex.UI.Controls
                         return DateTime.MinValue;
 
                     DateTime dtout = GetDateTime(splitstring[1].Trim());
+                    if (dtout == DateTime.MinValue)
+                        return DateTime.MinValue;
 
-                    // A "to" part left without month or year gets the current ones.
-                    if (dtout.Month == DateTime.MinValue.Month)
+                    // A "to" part left without month and year gets the current ones.
+                    if (dtout.Month == DateTime.MinValue.Month && dtout.Year == DateTime.MinValue.Year)
                         dtout = dtout.AddMonths(DateTime.Now.Month - 1);
 
                     if (dtout.Year == DateTime.MinValue.Year)

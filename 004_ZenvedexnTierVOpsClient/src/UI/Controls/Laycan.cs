@@ -153,9 +153,11 @@ namespace Zenvedex.nTier.VOps.Client.UI.Controls
                     if (strDates.Length != 2)
                         return DateTime.MinValue; // indicates error
                     DateTime to = GetDateTime(strDates[1].Trim());
+                    if (to == DateTime.MinValue)
+                        return DateTime.MinValue; // the to part does not parse
 
-                    // When the to part has no month or year, the current month and year are used.
-                    if (to.Month == DateTime.MinValue.Month)
+                    // When the to part has no month and no year, the current month and year are used.
+                    if (to.Month == DateTime.MinValue.Month && to.Year == DateTime.MinValue.Year)
                         to = to.AddMonths(DateTime.Now.Month - 1);
                     if (to.Year == DateTime.MinValue.Year)
                         to = to.AddYears(DateTime.Now.Year - 1);
