@@ -232,6 +232,11 @@ namespace Zenvedex.Tests
                 port.C1EditorInitialize(port.C1EditorGetValue(), null);
                 twin.C1EditorInitialize(twin.C1EditorGetValue(), null);
                 Assert.Equal(new[] { "Hamburg", "Hamburg" }, new[] { port.Position, twin.Position });
+                Assert.Equal(-1, range.FieldSize);
+                // A designer writes EmptyAllowed only where it differs from the default it is told of.
+                port.EmptyAllowed = twin.EmptyAllowed = true;
+                Assert.True(System.ComponentModel.TypeDescriptor.GetProperties(port)["EmptyAllowed"].ShouldSerializeValue(port));
+                Assert.True(System.ComponentModel.TypeDescriptor.GetProperties(twin)["EmptyAllowed"].ShouldSerializeValue(twin));
             }
         }
 

@@ -114,7 +114,7 @@ namespace Zenvedex.UI.Controls
         [System.ComponentModel.Browsable(false)]
         public int FieldSize
         {
-            get { return deltaFieldInfo.FieldSize; }
+            get { return deltaFieldInfo == null ? -1 : deltaFieldInfo.FieldSize; }
         }
 
         [System.ComponentModel.Browsable(false)]

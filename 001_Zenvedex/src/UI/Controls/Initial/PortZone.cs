@@ -221,7 +221,7 @@ namespace Zenvedex.UI.Controls.Initial
         }
         [Category("Behavior")]
         [Description("Can the control be empty?")]
-        [DefaultValue(true)]
+        [DefaultValue(false)]
         public bool EmptyAllowed
         {
             get

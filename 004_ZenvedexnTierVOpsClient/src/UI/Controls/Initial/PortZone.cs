@@ -308,7 +308,7 @@ namespace Zenvedex.nTier.VOps.Client.UI.Controls.Initial
 
         [Category("Behavior")]
         [Description("Can the control be empty?")]
-        [DefaultValue(true)]
+        [DefaultValue(false)]
         public bool EmptyAllowed
         {
             get { return isEmptyAllowed; }
