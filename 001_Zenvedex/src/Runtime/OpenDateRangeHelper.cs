@@ -581,10 +581,10 @@ namespace Zenvedex.Runtime
                         }
                         else
                         {
-                            endYear = startMonthFromMonth < endMonthFromMonth ? startYear : startYear + 1;
+                            endYear = startYear;
                         }
 
-                        if (endYear < startYear)
+                        if (endMonthFromMonth < startMonthFromMonth)
                         {
                             endYear++;
                         }
