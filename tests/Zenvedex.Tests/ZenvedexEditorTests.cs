@@ -237,6 +237,10 @@ namespace Zenvedex.Tests
                 port.EmptyAllowed = twin.EmptyAllowed = true;
                 Assert.True(System.ComponentModel.TypeDescriptor.GetProperties(port)["EmptyAllowed"].ShouldSerializeValue(port));
                 Assert.True(System.ComponentModel.TypeDescriptor.GetProperties(twin)["EmptyAllowed"].ShouldSerializeValue(twin));
+                range.EmptyAllowed = variance.EmptyAllowed = port.ValidateForZoneRequired = true;
+                Assert.True(System.ComponentModel.TypeDescriptor.GetProperties(range)["EmptyAllowed"].ShouldSerializeValue(range));
+                Assert.True(System.ComponentModel.TypeDescriptor.GetProperties(variance)["EmptyAllowed"].ShouldSerializeValue(variance));
+                Assert.True(System.ComponentModel.TypeDescriptor.GetProperties(port)["ValidateForZoneRequired"].ShouldSerializeValue(port));
             }
         }
 

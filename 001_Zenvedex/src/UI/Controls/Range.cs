@@ -231,7 +231,7 @@ namespace Zenvedex.UI.Controls
 
         #endregion Public Methods
 
-        [System.ComponentModel.DefaultValue(true)]
+        [System.ComponentModel.DefaultValue(false)]
         [System.ComponentModel.Category("Behavior")]
         [System.ComponentModel.Description("Can the control be empty?")]
         public bool EmptyAllowed

@@ -281,7 +281,7 @@ namespace Zenvedex.UI.Controls
         /// <summary>
         /// Can the control be empty?
         /// </summary>
-        [DefaultValue(true)]
+        [DefaultValue(false)]
         [Category("Behavior")]
         [Description("Can the control be empty?")]
         public bool EmptyAllowed

@@ -128,7 +128,7 @@ namespace Zenvedex.UI.Controls.Initial
         }
 
         [Browsable(true)]
-        [DefaultValue(true)]
+        [DefaultValue(false)]
         public bool ValidateForZoneRequired
         {
             get { return this.validateForZoneRequired; }
