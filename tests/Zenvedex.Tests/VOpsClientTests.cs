@@ -769,6 +769,12 @@ namespace Zenvedex.Tests
                 BindingSource legs = new BindingSource { DataSource = new List<Leg>() };
                 VesselEditor.FillLegs(voyage, legs, leg => ((Leg)leg).Port != "Bergen");
                 Assert.Equal(new[] { "Antwerp" }, legs.Cast<Leg>().Select(l => l.Port));
+                // Filled again with no voyage, a new leg does not go to the voyage filled before.
+                Zenvedex.UI.Data.ZenvedexBindingSource children = new Zenvedex.UI.Data.ZenvedexBindingSource { DataSource = typeof(Leg) };
+                VesselEditor.FillLegs(voyage, children, leg => true);
+                VesselEditor.FillLegs(null, children, leg => true);
+                children.AddNew();
+                Assert.Equal(2, voyage.VoyageID_Leg_list.Count);
             }
         }
 

@@ -119,6 +119,10 @@ namespace Zenvedex.Tests
             CargoEditor.Merge(ship, source);
             Assert.IsType<TestCargo>(source.AddNew());
             Assert.Equal(2, ship.Cargo.Count);
+            // Merged again with no parent, the source no longer adds to the earlier one.
+            CargoEditor.Merge(null, source);
+            source.AddNew();
+            Assert.Equal(2, ship.Cargo.Count);
             Assert.IsType<TestCargo>(new ZenvedexBindingSource { DataSource = new List<TestCargo>() }.AddNew());
         }
 

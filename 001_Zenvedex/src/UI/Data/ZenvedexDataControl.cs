@@ -110,6 +110,9 @@ namespace Zenvedex.UI.Data {
                     }
                 }
             }
+            else if (bindingSource is ZenvedexBindingSource) {
+                (bindingSource as ZenvedexBindingSource).DataParent = null;
+            }
 
             bindingSource.ResumeBinding();
             bindingSource.ResetBindings(false);

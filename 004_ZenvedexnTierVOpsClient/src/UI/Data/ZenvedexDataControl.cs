@@ -112,6 +112,10 @@ namespace Zenvedex.nTier.VOps.Client.UI.Data
 						bindingSource.Add(val);
 				}
 			}
+			else if (bindingSource is ZenvedexBindingSource)
+			{
+				(bindingSource as ZenvedexBindingSource).DataParent = null;
+			}
 			bindingSource.ResumeBinding();
 			bindingSource.ResetBindings(false);
 		}
