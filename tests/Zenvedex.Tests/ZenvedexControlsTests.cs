@@ -370,6 +370,38 @@ namespace Zenvedex.Tests
             Assert.Equal(new[] { "add New for 2", "remove V2" }, charter.Calls.ToArray());
         }
 
+        public class Fee { }
+
+        public class Hire
+        {
+            public Fee FeeID { get; set; }
+            public bool FeeID_override { get; set; }
+        }
+
+        private class FeeEditor : ZenvedexOverridableControl
+        {
+            protected internal override Type EditValueObjectType { get { return typeof(Fee); } }
+            protected override void ReadValues(object obj) { }
+            protected override void WriteValues(object obj) { }
+            public CheckEdit Box { get { return checkEditOverride; } }
+        }
+
+        [Fact]
+        public void OverrideCancelledByASubscriberPutsTheBoxBackWithoutAsking()
+        {
+            Hire hire = new Hire { FeeID = new Fee() };
+            FeeEditor editor = new FeeEditor();
+            using (Form form = Screen.Show(editor))
+            {
+                editor.EditValue = hire;
+                int changes = 0;
+                editor.OverrideChanged += (s, e) => e.CancelOverride = changes++ == 0;
+                Assert.Empty(Screen.Answering(() => editor.Box.Checked = true, DialogResult.No));
+                Assert.False(editor.Box.Checked);
+                Assert.False(hire.FeeID_override);
+            }
+        }
+
         // ---- tab controls, grid ----
 
         [Fact]

@@ -152,11 +152,14 @@ namespace Zenvedex.UI.Data
             OnOverrideChanged(overrideArgs); // raise the custom event
             
             /* the returned argument */
-            if (overrideArgs.CancelOverride)
+            if (overrideArgs.CancelOverride && !lockOverrideChangedEvents)
             {
-                // Flipping the box back re-enters this handler, so a cancel still ends with the
-                // inputs and flag matching the restored state.
+                // Flipping the box back re-enters this handler under the lock, so a cancel still
+                // ends with the inputs matching the restored state, with no confirmation and no
+                // second cancel.
+                lockOverrideChangedEvents = true;
                 checkEditOverride.Checked = !checkEditOverride.Checked;
+                lockOverrideChangedEvents = false;
             }
             else
             {
