@@ -168,6 +168,19 @@ namespace Zenvedex.Tests
             asked = Screen.Answering(form.Close, DialogResult.No);
             Assert.Single(asked);
             Assert.True(form.IsDisposed);
+
+            // A modified part nested under a child that is not the last one is asked about too.
+            BaseControl remarks = new BaseControl { Title = "Remarks" };
+            Panel inner = new Panel();
+            inner.Controls.Add(remarks);
+            Panel outer = new Panel();
+            outer.Controls.AddRange(new Control[] { inner, new Label() });
+            BaseControl voyage = new BaseControl { Title = "Voyage" };
+            voyage.Controls.Add(outer);
+            form = host.ShowAsWindow(voyage, new FormOptions { Title = "Voyage", TypeOfForm = FormType.Modeless });
+            Screen.Pump();
+            remarks.IsModified = true;
+            Assert.Single(Screen.Answering(form.Close, DialogResult.No));
         }
 
         [Fact]

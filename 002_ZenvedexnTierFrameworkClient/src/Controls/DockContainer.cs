@@ -272,9 +272,6 @@ namespace Zenvedex.nTier.Framework.Client.Controls
         {
             if (controlCollection != null)
             {
-                int controlCount = controlCollection.Count;
-                int countTemp = 0;
-
                 foreach (Control controls in controlCollection)
                 {
                     if (controls is BaseUserControl)
@@ -320,18 +317,12 @@ namespace Zenvedex.nTier.Framework.Client.Controls
 
                         (controls as BaseControl).UnSubscribe = true;
                     }
-                    // After the last control of a collection, recurses into that last control's
-                    // children only, then stops this loop.
-                    countTemp = countTemp + 1;
-                    if (controlCount == countTemp)
+                    // Recurses into each control's children, so a modified control nested under
+                    // any of them is reported; a BaseUserControl's parts were checked through its
+                    // panels above.
+                    if (!(controls is BaseUserControl) && controls.Controls.Count > 0)
                     {
-                        controlCount = controls.Controls.Count;
-                        countTemp = 0;
-                        if (controlCount > 0)
-                        {
-                            this.ValidateModifiedControls(controls.Controls);
-                        }
-                        break;
+                        this.ValidateModifiedControls(controls.Controls);
                     }
                 }
             }
