@@ -71,6 +71,14 @@ namespace Zenvedex.Tests
             public Berth Berth { get; } = new Berth();
         }
 
+        public class Crossing : ObjectBase
+        {
+            public Berth Berth { get; set; } = new Berth();
+            // Read while this object is cloned: clones another object on a second thread meanwhile.
+            public string Other { get { Thread other = new Thread(() => new Voyage().DeepCloneTo<Voyage>()); other.Start(); other.Join(); return ""; } set { } }
+            public ArrayList Berths { get; set; } = new ArrayList();
+        }
+
         [Fact]
         public void ObjectBaseDeepCloneAndResetReachEveryListItem()
         {
@@ -85,6 +93,12 @@ namespace Zenvedex.Tests
 
             voyage.RecursiveResetUpdateState();
             Assert.Equal(FrameworkSharedConstants.Enums.ObjectBaseUpdateState.Clean, leg.UpdateState);
+
+            // A clone on another thread meanwhile leaves this clone's shared child shared.
+            Crossing crossing = new Crossing();
+            crossing.Berths.Add(crossing.Berth);
+            Crossing copy = crossing.DeepCloneTo<Crossing>();
+            Assert.Same(copy.Berth, Assert.Single(copy.Berths.Cast<object>()));
         }
 
         public class Route

@@ -106,8 +106,8 @@ namespace Zenvedex.nTier.Framework.Shared.Utilities
             // copy.
             if (init)
             {
-                // The tracking table is a single static dictionary, so two clones running at once
-                // on different threads would share and corrupt it.
+                // The tracking table is one dictionary a thread, so clones on different threads
+                // do not share it.
                 ClearTrackingList();
                 SetTrackedCreated(from, to);
             }
@@ -388,8 +388,10 @@ namespace Zenvedex.nTier.Framework.Shared.Utilities
 
         #region Class Data
         /// <summary>
-        /// Tracking hash of objects for cloning routines
+        /// Tracking hash of objects for cloning routines; one a thread, created by the helpers on
+        /// other threads than the first
         /// </summary>
+        [ThreadStatic]
         private static Dictionary<Object, Object> objectsTracking = new Dictionary<Object, Object>();
 
         /// <summary>
